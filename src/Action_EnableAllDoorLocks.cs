@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+using Zenmetor.ContractKiller3.Model;
+
+namespace SS
+{
+	public class Action_EnableAllDoorLocks : Action
+	{
+		public override void Perform()
+		{
+		}
+	}
+}

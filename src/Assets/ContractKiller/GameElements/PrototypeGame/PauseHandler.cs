@@ -1,0 +1,68 @@
+using UnityEngine;
+using System;
+
+using Zenmetor.ContractKiller3;
+using Zenmetor.Localization;
+using GT = Zenmetor.ContractKiller3.GTexts.Ids;
+using Zenmetor.ContractKiller3.Game.Server;
+using GTServerModel = Zenmetor.ContractKiller3.Game.Server.Model;
+using Zenmetor.ContractKiller3.Model;
+
+namespace Zenmetor.ContractKiller3
+{
+    public class PauseHandler : MonoBehaviour, Message.ISubscriber, MessageInput.ISubscriber
+    {
+        private PauseDialog _pauseDialog; 
+
+        private bool _active = false;
+
+        private void Start()
+        {
+            _pauseDialog = PauseDialog.Create(OnClose, Env.play.rules.gameState.gameSettingsData);
+            GameMessenger.Get<MessageInput>().Subscribe(this);
+            _pauseDialog.Hide();
+            _active = false;
+        }
+
+        private void OnDestroy()
+        {
+            GameMessenger.UnsubscribeFromAll(this);
+        }
+
+        public void OnInput(MessageInput.Type inputType, bool pressed)
+        {
+            if (pressed && inputType == MessageInput.Type.Pause)
+            {
+                if (_pauseDialog != null && _active == false)
+                {
+                    Env.playTime.PushTimeScale(0.0f);
+                    _pauseDialog.Show();
+                    _active = true;
+                    GameMessenger.Get<MessagePauseStarted>().Send();
+
+                }
+            }
+        }
+
+        private void OnClose()
+        {
+            _active = false;
+            Env.playTime.PopTimeScale();
+            GameMessenger.Get<MessagePauseFinished>().Send();
+        }
+
+        private void Update()
+        {
+            if (Env.isPause && Env.pauseAction)
+            {
+                OnInput(MessageInput.Type.Pause, true);
+                Env.pauseAction = false;
+            }
+            else if (!Env.isPause && Env.pauseAction)
+            {
+                _pauseDialog.OnResumeClicked();
+                Env.pauseAction = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace zenmetor.Gluon
+{
+	public class DefaultGluonFactory : GluonFactory
+	{
+		public DefaultGluonFactory() { }
+		public Gluon Gluon { get { return GluonImpl.Instance; } }
+	}
+}

@@ -1,0 +1,8 @@
+namespace Zenmetor.ContractKiller3.Model
+{
+    public class DoorLocksCountRef : EntityRef
+    {
+        public int baseUpgradeTier;
+        public int doorLocksCount;
+    }
+}

@@ -1,0 +1,12 @@
+namespace zenmetor.Gluon
+{
+	/**
+	 * Different presence types
+	 */
+	public enum PresenceType
+	{
+		ONLINE,
+		OFFLINE,
+		EITHER
+	}
+}

@@ -1,0 +1,10 @@
+namespace Services
+{
+	public class Compatibility : Service
+	{
+		public bool CheckDeviceCompatibility()
+		{
+			return true;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Zenmetor.ContractKiller3
+{
+	public class RulesPage : MonoBehaviour
+	{
+	}
+}

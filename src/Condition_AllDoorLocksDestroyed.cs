@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace SS
+{
+	public class Condition_AllDoorLocksDestroyed : Condition
+	{
+		public override bool Succeeded()
+		{
+			return true;
+		}
+	}
+}

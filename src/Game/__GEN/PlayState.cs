@@ -1,0 +1,7 @@
+namespace Zenmetor.ContractKiller3
+{
+    public class PlayState
+    {
+        public string nickname;
+    }
+}

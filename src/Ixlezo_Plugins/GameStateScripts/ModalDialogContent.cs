@@ -1,0 +1,79 @@
+using UnityEngine;
+
+namespace Zenmetor.ContractKiller3
+{
+    public abstract class ModalDialogContent : MonoBehaviour
+    {
+        /// <summary>
+        /// Optional GameObjectOwner used for scale animation 
+        /// </summary>
+        public GameObject ScaleAnimationTarget;
+
+        [HideInInspector]
+        public ModalDialog Parent;
+
+
+        public bool IsVisible()
+        {
+            return Parent.gameObject.activeSelf;
+        }
+
+        public virtual void Init()
+        {
+            Singleton.Instance.AddDialog(Parent);
+        }
+
+        public virtual void Show()
+        {
+            Parent.Show();
+        }
+
+        public virtual void Hide()
+        {
+            Parent.Hide();
+        }
+
+        public virtual bool IsScaleAnimationEnabled()
+        {
+            return true;
+        }
+
+        public virtual void PlayShowAnimations()
+        {
+            Zenmetor.UIAnimation.UIAnimationAlphaPanel anim1 = NGUITools.AddMissingComponent<Zenmetor.UIAnimation.UIAnimationAlphaPanel>(gameObject).Setup(0, 1, 0, 0.3f);
+            anim1.destroyOnFinish = true;
+            anim1.SetSkipFrame(3);
+            anim1.lod = 1;
+            anim1.Play();
+
+            // If target is not provided, then take a local one
+            GameObject targetObject = ScaleAnimationTarget != null ? ScaleAnimationTarget : gameObject;
+            if (targetObject != null && IsScaleAnimationEnabled())
+            {
+                // play scale animation for self
+                Zenmetor.UIAnimation.UIAnimationScaleAbsolute anim = NGUITools.AddMissingComponent<Zenmetor.UIAnimation.UIAnimationScaleAbsolute>(targetObject).Setup(0.01f, 1f, 0f, 0.3f, Zenmetor.UIAnimation.Interpolators.EasingType.CircularOut);
+                anim.destroyOnFinish = false;
+                anim.SetSkipFrame(3);
+                anim.lod = 1;
+                anim.Play(ShowScaleAnimationFinished);
+            }
+        }
+
+        public virtual void ShowScaleAnimationFinished()
+        {
+        }
+
+        public virtual void Destroy()
+        {
+            if (Parent != null)
+            {
+                Singleton.Instance.RemoveDialog(Parent);
+                Parent.Destroy();
+            }
+            else
+            {
+                Destroy(gameObject);
+            }
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using Zenmetor.JSON;
+
+namespace Zenmetor.ContractKiller3.Game.Server
+{
+    public class Cmd_verifyVIPEventReward : Cmd
+    {
+        public Action<Response> OnResponse;
+
+        public Cmd_verifyVIPEventReward(Request.Parameters args)
+        {
+            BuildRequest(new Request { parameters = args });
+        }
+
+        protected override CmdFlow GetFlow()
+        {
+            return CmdFlow.Question;
+        }
+
+        protected override object BuildResponse(string response)
+        {
+            return JSONCodec.Decode<Response>(response);
+        }
+
+        protected override void HandleResponse()
+        {
+            if (OnResponse != null) OnResponse((Response)this.response);
+        }
+
+        public class Request : CmdRequest
+        {
+            public Parameters parameters = null;
+            public string command = "verifyVIPEventRewards";
+
+            public class Parameters : Cmd.Parameters
+            {
+                public List<string> rewardIds;
+            }
+
+        }
+
+        public class Response
+        {
+            public List<string> verifiedRewardIds;
+        }
+    }
+}

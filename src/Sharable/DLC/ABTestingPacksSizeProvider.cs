@@ -1,0 +1,19 @@
+using ContractKiller3 = Zenmetor.ContractKiller3;
+using Zenmetor.DynamicContentPipeline;
+
+namespace DLC
+{
+    public class ABTestingPacksSizeProvider : IAssetBundlePacksSizeProvider
+    {
+        public int GetSize(string packId)
+        {
+            var packRef = ContractKiller3.Env.play.reference.Get<ContractKiller3.Model.PackRef>(packId);
+            if (packRef == null)
+            {
+                return -1;
+            }
+
+            return packRef.size;
+        }
+    }
+}

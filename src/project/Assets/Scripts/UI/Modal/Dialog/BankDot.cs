@@ -1,0 +1,10 @@
+using UnityEngine;
+using NGUIControlsLibrary;
+
+namespace Zenmetor.ContractKiller3
+{
+    public class BankDot : ProgressDot<Transform>
+    {
+
+    }
+}
