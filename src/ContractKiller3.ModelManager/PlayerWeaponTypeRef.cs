@@ -1,4 +1,4 @@
-using ContractKiller3.Model;
+using Zenmetor.ContractKiller3.Model;
 
 namespace Zenmetor.ContractKiller3.Model
 {

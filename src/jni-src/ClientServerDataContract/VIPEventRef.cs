@@ -19,27 +19,27 @@ namespace Zenmetor.ContractKiller3.Model
         #region overriding stuff
         public string Get_lid()
         {
-            return GetOverrideOrDefault<string>("lid",lid);
+            return GetOverrideOrDefault("lid",lid);
         }
         public DateTime Get_begin_date_utc()
         {
-            return GetOverrideOrDefault<DateTime>("begin_date_utc",begin_date_utc);
+            return GetOverrideOrDefault("begin_date_utc",begin_date_utc);
         }
         public int Get_duration_hours()
         {
-            return GetOverrideOrDefault<int>("duration_hours",duration_hours);
+            return GetOverrideOrDefault("duration_hours",duration_hours);
         }
         public string Get_available_after_mission()
         {
-            return GetOverrideOrDefault<string>("available_after_mission",available_after_mission);
+            return GetOverrideOrDefault("available_after_mission",available_after_mission);
         }
         public bool Get_autorun()
         {
-            return GetOverrideOrDefault<bool>("autorun",autorun);
+            return GetOverrideOrDefault("autorun",autorun);
         }
         public int Get_priority()
         {
-            return GetOverrideOrDefault<int>("priority",priority);
+            return GetOverrideOrDefault("priority",priority);
         }
         public void Refresh()
         {

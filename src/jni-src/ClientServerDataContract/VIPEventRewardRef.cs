@@ -1,4 +1,3 @@
-using Zenmetor.ContractKiller3.Model.Rewards;
 
 namespace Zenmetor.ContractKiller3.Model
 {

@@ -22,15 +22,16 @@ namespace Zenmetor.ContractKiller3.Model
         public enum MissionResultType
         {
             None,
-            Fail,
-            Success
+            Lose,
+            Win
         }
 
         public enum EnergyEventType
         {
             None,
             FullLost,
-            EveryTime
+            EveryTime,
+            FullLostRepeat
         }
 
         public int periodInHours; // value in hours to limit the amount of displaying

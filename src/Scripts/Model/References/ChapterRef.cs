@@ -1,7 +1,7 @@
 using System;
 using Zenmetor.ContractKiller3;
-using Zenmetor.ContractKiller3.Localization;
-using Zenmetor.ContractKiller3.Services;
+using Zenmetor.Localization;
+using Services;
 using DLC;
 using DLC.ShortTermCache;
 

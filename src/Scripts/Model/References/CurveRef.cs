@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Zenmetor.ContractKiller3.Services;
+using Services;
 
 namespace Zenmetor.ContractKiller3.Model
 {

@@ -1649,7 +1649,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 
 		public StoreItemRef GetRefillEnergyItem(bool full)
 		{
-			string storeItemId = CountableItem.id((!full) ? CountableItem.Type.one_bar : CountableItem.Type.full);
+			string storeItemId = CountableItem.id((!full) ? CountableItem.Type.one_energy_recharger : CountableItem.Type.full_energy_recharger);
 			return GetStoreItemOf(storeItemId);
 		}
 

@@ -1,0 +1,10 @@
+using System;
+
+namespace Zenmetor.ContractKiller3
+{
+	public class TimeRange
+	{
+		public DateTime start;
+		public DateTime end;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Zenmetor.ContractKiller3.Model
+{
+	public interface IPackRef
+	{
+		string pack_id { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Zenmetor.ContractKiller3.Model
+{
+	public interface IPowerRef
+	{
+		int power { get; }
+	}
+}

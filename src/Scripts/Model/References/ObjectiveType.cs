@@ -1,0 +1,14 @@
+namespace Zenmetor.ContractKiller3.Model
+{
+	public enum ObjectiveType
+	{
+		KillAll,
+		KillBoss,
+		KillBossOnly,
+		KillMinionsThenBoss,
+		KillBossThenMinions,
+		KillBossWithHeadshot,
+		PlantBomb,
+		DestroyObject
+	}
+}

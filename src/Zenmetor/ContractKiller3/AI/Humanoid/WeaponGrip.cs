@@ -1,0 +1,6 @@
+namespace Zenmetor.ContractKiller3.AI.Humanoid
+{
+	public enum WeaponGrip
+	{
+	}
+}
