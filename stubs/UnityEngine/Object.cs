@@ -1,1 +1,276 @@
-namespace UnityEngine { public class Object { } }
+// Stand-in for UnityEngine.Object (Unity engine): name, instance id, "destroyed equals null", Destroy/Instantiate/Find.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int s_nextId;
+		int m_id = ++s_nextId;
+		string m_name = "";
+		internal bool m_destroyed;
+		internal bool m_dontDestroyOnLoad;
+
+		public virtual string name
+		{
+			get { return m_name; }
+			set { m_name = value; }
+		}
+
+		public int GetInstanceID()
+		{
+			return m_id;
+		}
+
+		internal virtual bool IsAlive
+		{
+			get { return !m_destroyed; }
+		}
+
+		public static implicit operator bool(Object o)
+		{
+			return (object)o != null && o.IsAlive;
+		}
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = (object)a == null || !a.IsAlive;
+			bool bNull = (object)b == null || !b.IsAlive;
+			if (aNull || bNull)
+			{
+				return aNull && bNull;
+			}
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
+
+		public override bool Equals(object other)
+		{
+			Object o = other as Object;
+			if (other != null && (object)o == null)
+			{
+				return false;
+			}
+			return this == o;
+		}
+
+		public override int GetHashCode()
+		{
+			return m_id;
+		}
+
+		public override string ToString()
+		{
+			return name + " (" + GetType().FullName + ")";
+		}
+
+		public static void Destroy(Object obj)
+		{
+			Destroy(obj, 0f);
+		}
+
+		public static void Destroy(Object obj, float t)
+		{
+			if ((object)obj != null)
+			{
+				PlayerLoop.QueueDestroy(obj, t);
+			}
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if ((object)obj != null)
+			{
+				PlayerLoop.DestroyNow(obj);
+			}
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			if ((object)target == null)
+			{
+				return;
+			}
+			Component c = target as Component;
+			GameObject go = (object)c != null ? c.gameObject : target as GameObject;
+			if ((object)go != null)
+			{
+				go.transform.root.gameObject.m_dontDestroyOnLoad = true;
+			}
+			target.m_dontDestroyOnLoad = true;
+		}
+
+		internal Object CloneShallow()
+		{
+			Object o = (Object)MemberwiseClone();
+			o.m_id = ++s_nextId;
+			o.m_destroyed = false;
+			o.m_dontDestroyOnLoad = false;
+			return o;
+		}
+
+		public static Object Instantiate(Object original)
+		{
+			return Clone(original, null);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object o = Clone(original, null);
+			Transform t = TransformOf(o);
+			if ((object)t != null)
+			{
+				t.position = position;
+				t.rotation = rotation;
+			}
+			return o;
+		}
+
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Clone(original, null);
+		}
+
+		static Transform TransformOf(Object o)
+		{
+			GameObject go = o as GameObject;
+			if ((object)go != null)
+			{
+				return go.transform;
+			}
+			Component c = o as Component;
+			return (object)c != null ? c.transform : null;
+		}
+
+		static Object Clone(Object original, Transform parent)
+		{
+			if (original == null)
+			{
+				throw new ArgumentException("The Object you want to instantiate is null.");
+			}
+			Component comp = original as Component;
+			GameObject go = (object)comp != null ? comp.gameObject : original as GameObject;
+			if ((object)go == null)
+			{
+				Object copy = original.CloneShallow();
+				copy.name = original.name + "(Clone)";
+				return copy;
+			}
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			GameObject clone = GameObject.CloneHierarchy(go, map);
+			clone.name = go.name + "(Clone)";
+			foreach (Object o in map.Values)
+			{
+				Remap(o, map);
+			}
+			clone.transform.SetParent(parent, false);
+			PlayerLoop.ActivateNew(clone);
+			return (object)comp != null ? map[comp] : clone;
+		}
+
+		static void Remap(Object o, Dictionary<Object, Object> map)
+		{
+			if (!(o is Component) || o is Transform)
+			{
+				return;
+			}
+			for (Type t = o.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.DeclaringType.Assembly == typeof(Object).Assembly)
+					{
+						continue;
+					}
+					object v = f.GetValue(o);
+					Object ov = v as Object;
+					Object mapped;
+					if ((object)ov != null)
+					{
+						if (map.TryGetValue(ov, out mapped))
+						{
+							f.SetValue(o, mapped);
+						}
+					}
+					else if (v is Array && typeof(Object).IsAssignableFrom(v.GetType().GetElementType()))
+					{
+						Array a = (Array)((Array)v).Clone();
+						for (int i = 0; i < a.Length; i++)
+						{
+							Object e = a.GetValue(i) as Object;
+							if ((object)e != null && map.TryGetValue(e, out mapped))
+							{
+								a.SetValue(mapped, i);
+							}
+						}
+						f.SetValue(o, a);
+					}
+					else if (v is IList && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
+					{
+						IList src = (IList)v;
+						IList l = (IList)Activator.CreateInstance(v.GetType());
+						foreach (object e in src)
+						{
+							Object eo = e as Object;
+							l.Add((object)eo != null && map.TryGetValue(eo, out mapped) ? mapped : e);
+						}
+						f.SetValue(o, l);
+					}
+				}
+			}
+		}
+
+		public static Object FindObjectOfType(Type type)
+		{
+			Object[] all = FindObjectsOfType(type);
+			return all.Length > 0 ? all[0] : null;
+		}
+
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return (T)FindObjectOfType(typeof(T));
+		}
+
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> result = new List<Object>();
+			foreach (GameObject go in PlayerLoop.AllObjects())
+			{
+				if (!go.activeInHierarchy)
+				{
+					continue;
+				}
+				if (type.IsInstanceOfType(go))
+				{
+					result.Add(go);
+				}
+				foreach (Component c in go.m_components)
+				{
+					if (type.IsInstanceOfType(c) && c)
+					{
+						result.Add(c);
+					}
+				}
+			}
+			return result.ToArray();
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			Object[] all = FindObjectsOfType(typeof(T));
+			T[] r = new T[all.Length];
+			for (int i = 0; i < all.Length; i++)
+			{
+				r[i] = (T)all[i];
+			}
+			return r;
+		}
+	}
+}

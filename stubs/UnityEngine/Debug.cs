@@ -1,0 +1,109 @@
+// Stand-in for UnityEngine.Debug (Unity engine): logs to the console; drawing calls do nothing.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static bool isDebugBuild
+		{
+			get { return true; }
+		}
+
+		static void Write(string level, object message)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			if (level == null)
+			{
+				Console.Out.WriteLine(text);
+			}
+			else
+			{
+				Console.Error.WriteLine(level + ": " + text);
+			}
+		}
+
+		public static void Log(object message)
+		{
+			Write(null, message);
+		}
+
+		public static void Log(object message, Object context)
+		{
+			Write(null, message);
+		}
+
+		public static void LogFormat(string format, params object[] args)
+		{
+			Write(null, string.Format(format, args));
+		}
+
+		public static void LogWarning(object message)
+		{
+			Write("Warning", message);
+		}
+
+		public static void LogWarning(object message, Object context)
+		{
+			Write("Warning", message);
+		}
+
+		public static void LogWarningFormat(string format, params object[] args)
+		{
+			Write("Warning", string.Format(format, args));
+		}
+
+		public static void LogError(object message)
+		{
+			Write("Error", message);
+		}
+
+		public static void LogError(object message, Object context)
+		{
+			Write("Error", message);
+		}
+
+		public static void LogErrorFormat(string format, params object[] args)
+		{
+			Write("Error", string.Format(format, args));
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Write("Exception", exception);
+		}
+
+		public static void LogException(Exception exception, Object context)
+		{
+			Write("Exception", exception);
+		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir)
+		{
+		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
+		{
+		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+		{
+		}
+
+		public static void Break()
+		{
+		}
+	}
+}

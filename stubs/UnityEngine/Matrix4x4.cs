@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.Matrix4x4 (Unity engine): a 4x4 matrix value (column-major fields as Unity's).
+namespace UnityEngine
+{
+	public struct Matrix4x4
+	{
+		public float m00, m10, m20, m30;
+		public float m01, m11, m21, m31;
+		public float m02, m12, m22, m32;
+		public float m03, m13, m23, m33;
+
+		public static Matrix4x4 identity
+		{
+			get
+			{
+				Matrix4x4 m = new Matrix4x4();
+				m.m00 = m.m11 = m.m22 = m.m33 = 1f;
+				return m;
+			}
+		}
+	}
+}

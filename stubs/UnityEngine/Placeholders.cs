@@ -1,0 +1,53 @@
+// Stand-in helper (not Unity's): fills a blank component added on a placeholder with blank placeholder objects.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Placeholders
+	{
+		const int MaxDepth = 3;
+
+		internal static void Fill(Component c, int depth, HashSet<Type> filling)
+		{
+			Type type = c.GetType();
+			if (depth >= MaxDepth || type.Assembly == typeof(Object).Assembly)
+			{
+				return;
+			}
+			filling = filling == null ? new HashSet<Type>() : new HashSet<Type>(filling);
+			filling.Add(type);
+			for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false))
+					{
+						continue;
+					}
+					Type ft = f.FieldType;
+					bool isGo = ft == typeof(GameObject);
+					bool isComp = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters;
+					if ((!isGo && !isComp) || filling.Contains(ft) || f.GetValue(c) != null)
+					{
+						continue;
+					}
+					GameObject child = new GameObject(f.Name, c.gameObject.m_asset);
+					child.m_placeholder = true;
+					child.transform.SetParentRaw(c.transform);
+					object value = child;
+					if (ft == typeof(Transform))
+					{
+						value = child.transform;
+					}
+					else if (isComp)
+					{
+						value = child.AddComponentInternal(ft, depth + 1, filling);
+					}
+					f.SetValue(c, value);
+				}
+			}
+		}
+	}
+}

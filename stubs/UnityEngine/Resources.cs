@@ -1,0 +1,90 @@
+// Stand-in for UnityEngine.Resources (Unity engine): text assets from Assets/Resources under the app folder; blank placeholders for the rest.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly string[] s_textExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
+		static Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+
+		internal static void Forget()
+		{
+			s_cache.Clear();
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path, typeof(T)) as T;
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = path + "|" + systemTypeInstance.FullName;
+			Object cached;
+			if (s_cache.TryGetValue(key, out cached) && cached)
+			{
+				return cached;
+			}
+			Object result = LoadUncached(path, systemTypeInstance);
+			if ((object)result != null)
+			{
+				s_cache[key] = result;
+			}
+			return result;
+		}
+
+		static Object LoadUncached(string path, Type type)
+		{
+			string baseName = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", path);
+			string shortName = Path.GetFileName(path);
+			if (type == typeof(Object) || type == typeof(TextAsset))
+			{
+				foreach (string ext in s_textExtensions)
+				{
+					if (File.Exists(baseName + ext))
+					{
+						TextAsset t = new TextAsset(File.ReadAllBytes(baseName + ext));
+						t.name = shortName;
+						return t;
+					}
+				}
+				if (type == typeof(TextAsset))
+				{
+					return null;
+				}
+			}
+			if (type == typeof(Object) || type == typeof(GameObject))
+			{
+				return new GameObject(shortName, true);
+			}
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				return new GameObject(shortName, true).GetComponent(type);
+			}
+			if (type.IsAbstract)
+			{
+				return null;
+			}
+			Object o = (Object)Activator.CreateInstance(type, true);
+			o.name = shortName;
+			return o;
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation();
+		}
+	}
+}

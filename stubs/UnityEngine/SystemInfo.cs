@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine.SystemInfo (Unity engine): a plain device description.
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+				return Convert.ToHexString(hash).ToLowerInvariant();
+			}
+		}
+
+		public static string deviceModel
+		{
+			get { return "Stand-in Android device"; }
+		}
+
+		public static string deviceName
+		{
+			get { return Environment.MachineName; }
+		}
+
+		public static string operatingSystem
+		{
+			get { return "Android OS 4.4.2 / API-19"; }
+		}
+
+		public static int systemMemorySize
+		{
+			get { return 2048; }
+		}
+	}
+}

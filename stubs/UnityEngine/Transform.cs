@@ -1,0 +1,373 @@
+// Stand-in for UnityEngine.Transform (Unity engine): hierarchy and TRS composed through the parents.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Transform : Component, IEnumerable
+	{
+		Vector3 m_localPosition = Vector3.zero;
+		Quaternion m_localRotation = Quaternion.identity;
+		Vector3 m_localScale = Vector3.one;
+		Transform m_parent;
+		internal List<Transform> m_children = new List<Transform>();
+
+		internal Transform()
+		{
+		}
+
+		internal void CopyLocal(Transform t)
+		{
+			m_localPosition = t.m_localPosition;
+			m_localRotation = t.m_localRotation;
+			m_localScale = t.m_localScale;
+		}
+
+		public Vector3 localPosition
+		{
+			get { return m_localPosition; }
+			set { m_localPosition = value; }
+		}
+
+		public Quaternion localRotation
+		{
+			get { return m_localRotation; }
+			set { m_localRotation = value; }
+		}
+
+		public Vector3 localScale
+		{
+			get { return m_localScale; }
+			set { m_localScale = value; }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return m_localRotation.eulerAngles; }
+			set { m_localRotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 position
+		{
+			get { return (object)m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
+			set { m_localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+		}
+
+		public Quaternion rotation
+		{
+			get { return (object)m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
+			set { m_localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 lossyScale
+		{
+			get { return (object)m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
+		}
+
+		public Vector3 forward
+		{
+			get { return rotation * Vector3.forward; }
+			set { rotation = Quaternion.LookRotation(value); }
+		}
+
+		public Vector3 up
+		{
+			get { return rotation * Vector3.up; }
+			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
+		}
+
+		public Vector3 right
+		{
+			get { return rotation * Vector3.right; }
+			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
+		}
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			Vector3 v = m_localRotation * Vector3.Scale(m_localScale, p) + m_localPosition;
+			return (object)m_parent == null ? v : m_parent.TransformPoint(v);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			if ((object)m_parent != null)
+			{
+				p = m_parent.InverseTransformPoint(p);
+			}
+			return DivScale(Quaternion.Inverse(m_localRotation) * (p - m_localPosition), m_localScale);
+		}
+
+		public Vector3 TransformDirection(Vector3 d)
+		{
+			return rotation * d;
+		}
+
+		public Vector3 InverseTransformDirection(Vector3 d)
+		{
+			return Quaternion.Inverse(rotation) * d;
+		}
+
+		public Vector3 TransformVector(Vector3 v)
+		{
+			Vector3 r = m_localRotation * Vector3.Scale(m_localScale, v);
+			return (object)m_parent == null ? r : m_parent.TransformVector(r);
+		}
+
+		public Vector3 InverseTransformVector(Vector3 v)
+		{
+			if ((object)m_parent != null)
+			{
+				v = m_parent.InverseTransformVector(v);
+			}
+			return DivScale(Quaternion.Inverse(m_localRotation) * v, m_localScale);
+		}
+
+		static Vector3 DivScale(Vector3 v, Vector3 s)
+		{
+			return new Vector3(s.x != 0f ? v.x / s.x : 0f, s.y != 0f ? v.y / s.y : 0f, s.z != 0f ? v.z / s.z : 0f);
+		}
+
+		public void Translate(Vector3 translation)
+		{
+			Translate(translation, Space.Self);
+		}
+
+		public void Translate(Vector3 translation, Space relativeTo)
+		{
+			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+		}
+
+		public void Translate(float x, float y, float z)
+		{
+			Translate(new Vector3(x, y, z));
+		}
+
+		public void Rotate(Vector3 eulers)
+		{
+			Rotate(eulers, Space.Self);
+		}
+
+		public void Rotate(Vector3 eulers, Space relativeTo)
+		{
+			Quaternion q = Quaternion.Euler(eulers);
+			if (relativeTo == Space.Self)
+			{
+				m_localRotation = m_localRotation * q;
+			}
+			else
+			{
+				rotation = q * rotation;
+			}
+		}
+
+		public void Rotate(float x, float y, float z)
+		{
+			Rotate(new Vector3(x, y, z));
+		}
+
+		public void Rotate(Vector3 axis, float angle)
+		{
+			Rotate(axis, angle, Space.Self);
+		}
+
+		public void Rotate(Vector3 axis, float angle, Space relativeTo)
+		{
+			if (relativeTo == Space.Self)
+			{
+				m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
+			}
+			else
+			{
+				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+			}
+		}
+
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+
+		public void LookAt(Transform target)
+		{
+			LookAt(target.position, Vector3.up);
+		}
+
+		public void LookAt(Vector3 worldPosition)
+		{
+			LookAt(worldPosition, Vector3.up);
+		}
+
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 d = worldPosition - position;
+			if (d.sqrMagnitude > 0f)
+			{
+				rotation = Quaternion.LookRotation(d, worldUp);
+			}
+		}
+
+		public Transform parent
+		{
+			get { return m_parent; }
+			set { SetParent(value, true); }
+		}
+
+		public Transform root
+		{
+			get { return (object)m_parent == null ? this : m_parent.root; }
+		}
+
+		public int childCount
+		{
+			get { return m_children.Count; }
+		}
+
+		public void SetParent(Transform p)
+		{
+			SetParent(p, true);
+		}
+
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if ((object)p == (object)m_parent)
+			{
+				return;
+			}
+			for (Transform t = p; (object)t != null; t = t.m_parent)
+			{
+				if ((object)t == (object)this)
+				{
+					throw new InvalidOperationException("A transform can not be its own ancestor.");
+				}
+			}
+			Vector3 pos = position;
+			Quaternion rot = rotation;
+			Vector3 scale = lossyScale;
+			List<Component> before = PlayerLoop.ActiveBehaviours(gameObject);
+			SetParentRaw(p);
+			if (worldPositionStays)
+			{
+				position = pos;
+				rotation = rot;
+				m_localScale = (object)p == null ? scale : DivScale(scale, p.lossyScale);
+			}
+			PlayerLoop.ActivityChanged(gameObject, before);
+		}
+
+		internal void SetParentRaw(Transform p)
+		{
+			if ((object)m_parent != null)
+			{
+				m_parent.m_children.Remove(this);
+			}
+			m_parent = p;
+			if ((object)p != null)
+			{
+				p.m_children.Add(this);
+			}
+		}
+
+		public Transform GetChild(int index)
+		{
+			if (index < 0 || index >= m_children.Count)
+			{
+				throw new UnityException("Transform child out of bounds");
+			}
+			return m_children[index];
+		}
+
+		public Transform Find(string name)
+		{
+			Transform t = this;
+			foreach (string part in name.Split('/'))
+			{
+				if ((object)t == null)
+				{
+					return null;
+				}
+				Transform found = null;
+				if (part == "..")
+				{
+					found = t.m_parent;
+				}
+				else
+				{
+					foreach (Transform c in t.m_children)
+					{
+						if (c.name == part)
+						{
+							found = c;
+							break;
+						}
+					}
+				}
+				t = found;
+			}
+			return t;
+		}
+
+		public Transform FindChild(string name)
+		{
+			return Find(name);
+		}
+
+		public bool IsChildOf(Transform p)
+		{
+			for (Transform t = this; (object)t != null; t = t.m_parent)
+			{
+				if ((object)t == (object)p)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public void DetachChildren()
+		{
+			foreach (Transform c in m_children.ToArray())
+			{
+				c.SetParent(null, true);
+			}
+		}
+
+		public int GetSiblingIndex()
+		{
+			return (object)m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
+		}
+
+		public void SetSiblingIndex(int index)
+		{
+			if ((object)m_parent != null)
+			{
+				List<Transform> l = m_parent.m_children;
+				l.Remove(this);
+				l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
+			}
+		}
+
+		public void SetAsFirstSibling()
+		{
+			SetSiblingIndex(0);
+		}
+
+		public void SetAsLastSibling()
+		{
+			SetSiblingIndex(int.MaxValue);
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return m_children.ToArray().GetEnumerator();
+		}
+	}
+}
