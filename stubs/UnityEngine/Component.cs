@@ -38,6 +38,16 @@ namespace UnityEngine
 			}
 		}
 
+		public Collider collider
+		{
+			get { return GetComponent<Collider>(); }
+		}
+
+		public ParticleSystem particleSystem
+		{
+			get { return GetComponent<ParticleSystem>(); }
+		}
+
 		public string tag
 		{
 			get { return m_gameObject.tag; }

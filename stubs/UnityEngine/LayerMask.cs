@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine.LayerMask (Unity engine): Unity's built-in layer names.
+// Stand-in for UnityEngine.LayerMask (Unity engine): Unity's built-in layers and the game's user layers (HUD, Bomb).
 namespace UnityEngine
 {
 	public struct LayerMask
 	{
-		static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "HUD", "Bomb" };
 
 		int m_Mask;
 

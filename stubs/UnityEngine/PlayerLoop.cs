@@ -36,7 +36,6 @@ namespace UnityEngine
 		static Dictionary<int, Level> s_levels = new Dictionary<int, Level>();
 		static Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 		static int s_pendingLevel = -1;
-		static bool s_inEndOfFrame;
 
 		public static bool QuitRequested { get; internal set; }
 
@@ -114,9 +113,7 @@ namespace UnityEngine
 					Call(b, "LateUpdate");
 				}
 			}
-			s_inEndOfFrame = true;
 			StepCoroutines(true);
-			s_inEndOfFrame = false;
 			foreach (Pending p in s_destroy.ToArray())
 			{
 				if (p.due <= Time.time)
