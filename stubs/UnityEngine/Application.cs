@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal static string s_loadedLevelName = "";
 
 		public static int targetFrameRate = 30;
-		public static bool runInBackground;
 
 		public static string persistentDataPath
 		{
@@ -39,26 +38,6 @@ namespace UnityEngine
 		public static string streamingAssetsPath
 		{
 			get { return AppContext.BaseDirectory.TrimEnd('/', '\\') + "/StreamingAssets"; }
-		}
-
-		public static string dataPath
-		{
-			get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
-		}
-
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.Android; }
-		}
-
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		public static bool isPlaying
-		{
-			get { return true; }
 		}
 
 		public static int loadedLevel

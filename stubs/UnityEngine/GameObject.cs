@@ -362,30 +362,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject go in PlayerLoop.AllObjects())
-			{
-				if (go.activeInHierarchy && go.tag == tag)
-				{
-					r.Add(go);
-				}
-			}
-			return r.ToArray();
-		}
-
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -442,14 +418,6 @@ namespace UnityEngine
 			foreach (Transform child in m_transform.m_children.ToArray())
 			{
 				child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			for (Transform t = m_transform; (object)t != null; t = t.parent)
-			{
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 

@@ -64,14 +64,5 @@ namespace UnityEngine
 			return s_mouse[button];
 		}
 
-		public static bool GetMouseButtonDown(int button)
-		{
-			return s_mouse[button] && !s_mousePrev[button];
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return !s_mouse[button] && s_mousePrev[button];
-		}
 	}
 }

@@ -49,17 +49,6 @@ namespace UnityEngine
 			set { m_props["_MainTex_Offset"] = value; }
 		}
 
-		public Vector2 mainTextureScale
-		{
-			get { return Get("_MainTex_Scale", Vector2.one); }
-			set { m_props["_MainTex_Scale"] = value; }
-		}
-
-		public bool HasProperty(string propertyName)
-		{
-			return m_props.ContainsKey(propertyName);
-		}
-
 		public void SetColor(string propertyName, Color value)
 		{
 			m_props[propertyName] = value;

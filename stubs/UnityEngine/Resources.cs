@@ -78,13 +78,5 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static void UnloadAsset(Object assetToUnload)
-		{
-		}
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			return new AsyncOperation();
-		}
 	}
 }

@@ -16,24 +16,5 @@ namespace UnityEngine
 			}
 		}
 
-		public static string deviceModel
-		{
-			get { return "Stand-in Android device"; }
-		}
-
-		public static string deviceName
-		{
-			get { return Environment.MachineName; }
-		}
-
-		public static string operatingSystem
-		{
-			get { return "Android OS 4.4.2 / API-19"; }
-		}
-
-		public static int systemMemorySize
-		{
-			get { return 2048; }
-		}
 	}
 }

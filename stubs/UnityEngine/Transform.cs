@@ -104,115 +104,14 @@ namespace UnityEngine
 			return DivScale(Quaternion.Inverse(m_localRotation) * (p - m_localPosition), m_localScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
-		}
-
-		public Vector3 TransformVector(Vector3 v)
-		{
-			Vector3 r = m_localRotation * Vector3.Scale(m_localScale, v);
-			return (object)m_parent == null ? r : m_parent.TransformVector(r);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 v)
-		{
-			if ((object)m_parent != null)
-			{
-				v = m_parent.InverseTransformVector(v);
-			}
-			return DivScale(Quaternion.Inverse(m_localRotation) * v, m_localScale);
-		}
-
 		static Vector3 DivScale(Vector3 v, Vector3 s)
 		{
 			return new Vector3(s.x != 0f ? v.x / s.x : 0f, s.y != 0f ? v.y / s.y : 0f, s.z != 0f ? v.z / s.z : 0f);
 		}
 
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z));
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			Rotate(eulers, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				m_localRotation = m_localRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
-		}
-
 		public void Rotate(Vector3 axis, float angle)
 		{
-			Rotate(axis, angle, Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-			{
-				m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
-			}
-			else
-			{
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-			}
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 0f)
-			{
-				rotation = Quaternion.LookRotation(d, worldUp);
-			}
+			m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
 		}
 
 		public Transform parent
@@ -330,39 +229,6 @@ namespace UnityEngine
 				}
 			}
 			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_children.ToArray())
-			{
-				c.SetParent(null, true);
-			}
-		}
-
-		public int GetSiblingIndex()
-		{
-			return (object)m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if ((object)m_parent != null)
-			{
-				List<Transform> l = m_parent.m_children;
-				l.Remove(this);
-				l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
-			}
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
 		}
 
 		public IEnumerator GetEnumerator()
