@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Transform (Unity engine): hierarchy and TRS composed through the parents.
+// Stand-in for UnityEngine.Transform (Unity engine): hierarchy and TRS composed through the parents; Find on a placeholder makes the missing children blank.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -208,6 +208,13 @@ namespace UnityEngine
 							break;
 						}
 					}
+				}
+				if ((object)found == null && part != ".." && t.gameObject.m_placeholder)
+				{
+					GameObject blank = new GameObject(part, t.gameObject.m_asset);
+					blank.m_placeholder = true;
+					blank.transform.SetParentRaw(t);
+					found = blank.transform;
 				}
 				t = found;
 			}

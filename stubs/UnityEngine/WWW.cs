@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient s_client = new HttpClient();
 
@@ -16,17 +16,13 @@ namespace UnityEngine
 		byte[] m_bytes = new byte[0];
 		string m_error;
 
-		public WWW(string url) : this(url, null)
-		{
-		}
-
-		public WWW(string url, byte[] postData)
+		public WWW(string url)
 		{
 			m_url = url;
-			Task.Run(() => Fetch(postData));
+			Task.Run(new Action(Fetch));
 		}
 
-		void Fetch(byte[] postData)
+		void Fetch()
 		{
 			try
 			{
@@ -37,7 +33,7 @@ namespace UnityEngine
 				}
 				else if ((uri.Scheme == "http" || uri.Scheme == "https") && uri.IsLoopback)
 				{
-					HttpResponseMessage r = postData == null ? s_client.GetAsync(uri).Result : s_client.PostAsync(uri, new ByteArrayContent(postData)).Result;
+					HttpResponseMessage r = s_client.GetAsync(uri).Result;
 					m_bytes = r.Content.ReadAsByteArrayAsync().Result;
 					if (!r.IsSuccessStatusCode)
 					{
@@ -84,10 +80,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; }
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }
