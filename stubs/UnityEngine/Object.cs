@@ -118,12 +118,12 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return Clone(original, null);
+			return Clone(original);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object o = Clone(original, null);
+			Object o = Clone(original);
 			Transform t = TransformOf(o);
 			if ((object)t != null)
 			{
@@ -135,7 +135,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Clone(original, null);
+			return (T)Clone(original);
 		}
 
 		static Transform TransformOf(Object o)
@@ -149,7 +149,7 @@ namespace UnityEngine
 			return (object)c != null ? c.transform : null;
 		}
 
-		static Object Clone(Object original, Transform parent)
+		static Object Clone(Object original)
 		{
 			if (original == null)
 			{
@@ -170,7 +170,8 @@ namespace UnityEngine
 			{
 				Remap(o, map);
 			}
-			clone.transform.SetParent(parent, false);
+			clone.transform.position = go.transform.position;
+			clone.transform.rotation = go.transform.rotation;
 			PlayerLoop.ActivateNew(clone);
 			return (object)comp != null ? map[comp] : clone;
 		}

@@ -158,6 +158,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Application.s_loadedLevel = -1;
 			Application.s_loadedLevelName = "";
+			Application.targetFrameRate = 30;
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Forget();

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		static readonly string[] s_textExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
+		static readonly string[] s_textExtensions = { ".xml", ".txt", ".json", ".bytes" };
 		static Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
 
 		internal static void Forget()
