@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Zenmetor.Tools;
 using UnityEngine;
-using LangUtils = Zenmetor.Localization.Utils;
+using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Zenmetor.Tools;
 using UnityEngine;
-using LangUtils = Zenmetor.Localization.Utils;
+using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {

@@ -9,7 +9,7 @@ namespace DLC
 {
     public class ABTestingPacksProvider : IAssetBundlePacksProvider
     {
-        public class Logger : DLC.LoggerSingleton<ABTestingPacksProvider.Logger>
+        public class Logger : LoggerSingleton<ABTestingPacksProvider.Logger>
         {
             public Logger() 
             {

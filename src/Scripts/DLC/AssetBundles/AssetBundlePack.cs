@@ -8,7 +8,7 @@ namespace DLC
 {
     public class AssetBundlePack : IAssetBundlePack
     {
-        public class Logger : DLC.LoggerSingleton<AssetBundlePack.Logger>
+        public class Logger : LoggerSingleton<AssetBundlePack.Logger>
         {
             public Logger() 
             {

@@ -65,7 +65,7 @@ namespace Services
             base.Release();
         }
 
-        public class Logger : Zenmetor.Logger.LoggerSingleton<Logger>
+        public class Logger : LoggerSingleton<Logger>
         {
             public Logger()
                 : base()
