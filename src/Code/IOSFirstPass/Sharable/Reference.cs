@@ -122,6 +122,7 @@ namespace Zenmetor.ContractKiller3
 			return entity as T;
 		}
 
+		// A copy in file order: some callers sort what they get.
 		public List<T> GetAll<T>() where T : class
 		{
 			IList list;
@@ -130,7 +131,7 @@ namespace Zenmetor.ContractKiller3
 				list = _entities.OfType<T>().ToList();
 				_lists[typeof(T)] = list;
 			}
-			return (List<T>)list;
+			return new List<T>((List<T>)list);
 		}
 
 		public string GetOverrideOrDefault(string id, string propertyName, string defaultValue)
