@@ -51,6 +51,10 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal("brg_tier_1", reference.GetCurrentBaseRoomSetGroupId(new List<string>()));
 			Assert.Equal(1000f, reference.GetInitBaseParameter(BaseUpgradeRef.Type.vault_cap, 1, new List<string>()));
 			Assert.NotEmpty(reference.Get<PVPEventRef>("test_event01").rewards);
+			List<StoreItemRef> items = reference.GetAll<StoreItemRef>();
+			Assert.All(reference.GetAll<UpgradeRef>(), u => Assert.Contains(items, s => s.item_id == u.id));
+			Assert.All(reference.GetAll<EntityRef>().Where(e => e is PlayerWeaponRef || e is BaseUnitSetRef), e =>
+				Assert.Contains(reference.GetAll<UpgradeRequirementsRef>(), r => r.upgradable_item_id == e.id && r.upgrade_tier == 1));
 		}
 
 		[Fact]
