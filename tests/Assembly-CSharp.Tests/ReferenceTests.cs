@@ -66,6 +66,7 @@ namespace AssemblyCSharp.Tests
 			Assert.Throws<FormatException>(() => Load("<NoSuchRef id='a'/>"));
 			Assert.Throws<FormatException>(() => Load("<CommonRef id='a' valu='1'/>"));
 			Assert.Throws<FormatException>(() => Load("<CommonRef id='a'/><ArmorRef id='a'/>"));
+			Assert.Contains("durability=\"x\"", Assert.Throws<FormatException>(() => Load("<ArmorRef id='a' durability='x'/>")).Message);
 		}
 
 		[Fact]

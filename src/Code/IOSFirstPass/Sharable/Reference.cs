@@ -34,7 +34,14 @@ namespace Zenmetor.ContractKiller3
 				entity.refClass = row.Name;
 				foreach (XmlAttribute attribute in row.Attributes)
 				{
-					RefUtils.Set(entity, attribute.Name, attribute.Value);
+					try
+					{
+						RefUtils.Set(entity, attribute.Name, attribute.Value);
+					}
+					catch (Exception e)
+					{
+						throw new FormatException("Reference: <" + row.Name + " id=\"" + row.GetAttribute("id") + "\"> " + attribute.Name + "=\"" + attribute.Value + "\": " + e.Message, e);
+					}
 				}
 				if (string.IsNullOrEmpty(entity.id) || _byId.ContainsKey(entity.id))
 				{
