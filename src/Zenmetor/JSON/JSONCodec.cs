@@ -51,7 +51,7 @@ namespace Zenmetor.JSON
 					var declared = new List<MemberInfo>();
 					foreach (FieldInfo f in t.GetFields(flags))
 					{
-						if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
+						if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						{
 							continue;
 						}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Zenmetor.GameplayUtils;
 using System.Collections.Generic;
-using Message;
+using static Message;
 
 namespace Zenmetor.ContractKiller3
 {
