@@ -15,6 +15,18 @@ namespace UnityEngine
 
 		internal Transform()
 		{
+			hasChanged = true;
+		}
+
+		public bool hasChanged { get; set; }
+
+		void MarkChanged()
+		{
+			hasChanged = true;
+			foreach (Transform c in m_children)
+			{
+				c.MarkChanged();
+			}
 		}
 
 		internal void CopyLocal(Transform t)
@@ -27,37 +39,49 @@ namespace UnityEngine
 		public Vector3 localPosition
 		{
 			get { return m_localPosition; }
-			set { m_localPosition = value; }
+			set
+			{
+				m_localPosition = value;
+				MarkChanged();
+			}
 		}
 
 		public Quaternion localRotation
 		{
 			get { return m_localRotation; }
-			set { m_localRotation = value; }
+			set
+			{
+				m_localRotation = value;
+				MarkChanged();
+			}
 		}
 
 		public Vector3 localScale
 		{
 			get { return m_localScale; }
-			set { m_localScale = value; }
+			set
+			{
+				m_localScale = value;
+				MarkChanged();
+			}
 		}
 
 		public Vector3 localEulerAngles
 		{
 			get { return m_localRotation.eulerAngles; }
-			set { m_localRotation = Quaternion.Euler(value); }
+			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 position
 		{
 			get { return (object)m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
-			set { m_localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+			set { localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value); }
 		}
 
 		public Quaternion rotation
 		{
 			get { return (object)m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
-			set { m_localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+			set { localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 
 		public Vector3 eulerAngles
@@ -111,7 +135,7 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 axis, float angle)
 		{
-			m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
+			localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
 		}
 
 		public Transform parent
@@ -157,7 +181,7 @@ namespace UnityEngine
 			{
 				position = pos;
 				rotation = rot;
-				m_localScale = (object)p == null ? scale : DivScale(scale, p.lossyScale);
+				localScale = (object)p == null ? scale : DivScale(scale, p.lossyScale);
 			}
 			PlayerLoop.ActivityChanged(gameObject, before);
 		}
@@ -173,6 +197,7 @@ namespace UnityEngine
 			{
 				p.m_children.Add(this);
 			}
+			MarkChanged();
 		}
 
 		public Transform GetChild(int index)
