@@ -3,7 +3,6 @@ using Zenmetor.ContractKiller3;
 using Zenmetor.Localization;
 using Services;
 using DLC;
-using DLC.ShortTermCache;
 
 namespace Zenmetor.ContractKiller3.Model
 {
