@@ -265,7 +265,7 @@ namespace UnityEngine
 		static void Activated(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if ((object)b == null || b.m_destroyed)
+			if ((object)b == null || !b.IsAlive || !b.gameObject.activeInHierarchy)
 			{
 				return;
 			}
