@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.Resources (Unity engine): text assets from Assets/Resources under the app folder; blank placeholders for the rest.
+// Stand-in for UnityEngine.Resources (Unity engine): text assets from Assets/Resources under the app folder; blank placeholders (or blank ScriptableObjects) for the rest.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -61,7 +62,15 @@ namespace UnityEngine
 					return null;
 				}
 			}
-			if (type == typeof(Object) || type == typeof(GameObject))
+			if (type == typeof(Object))
+			{
+				type = ScriptableObjectNamed(shortName);
+				if (type == null)
+				{
+					return new GameObject(shortName, true);
+				}
+			}
+			if (type == typeof(GameObject))
 			{
 				return new GameObject(shortName, true);
 			}
@@ -73,10 +82,34 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			Object o = (Object)Activator.CreateInstance(type, true);
+			Object o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
 			o.name = shortName;
 			return o;
 		}
 
+		// An untyped load of a ScriptableObject asset ("Config/GameProperties") gives a blank instance of the class of that name.
+		static Type ScriptableObjectNamed(string name)
+		{
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try
+				{
+					types = a.GetTypes();
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					types = e.Types;
+				}
+				foreach (Type t in types)
+				{
+					if (t != null && t.Name == name && typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract)
+					{
+						return t;
+					}
+				}
+			}
+			return null;
+		}
 	}
 }
