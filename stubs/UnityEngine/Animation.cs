@@ -9,6 +9,11 @@ namespace UnityEngine
 		List<AnimationState> m_states = new List<AnimationState>();
 		AnimationClip m_clip;
 
+		internal override void OnCloned()
+		{
+			m_states = new List<AnimationState>();
+		}
+
 		public AnimationClip clip
 		{
 			get

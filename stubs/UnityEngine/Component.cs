@@ -12,10 +12,6 @@ namespace UnityEngine
 			get { return !m_destroyed && (object)m_gameObject != null && !m_gameObject.m_destroyed; }
 		}
 
-		internal virtual void ResetEngineState()
-		{
-		}
-
 		public GameObject gameObject
 		{
 			get { return m_gameObject; }

@@ -438,7 +438,6 @@ namespace UnityEngine
 					continue;
 				}
 				Component copy = (Component)c.CloneShallow();
-				copy.ResetEngineState();
 				copy.m_gameObject = go;
 				go.m_components.Add(copy);
 				map[c] = copy;

@@ -9,6 +9,12 @@ namespace UnityEngine
 		float m_startWidth = 1f;
 		float m_endWidth = 1f;
 
+		internal override void OnCloned()
+		{
+			base.OnCloned();
+			m_positions = (Vector3[])m_positions.Clone();
+		}
+
 		public void SetVertexCount(int count)
 		{
 			System.Array.Resize(ref m_positions, count);

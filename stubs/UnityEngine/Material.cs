@@ -25,6 +25,11 @@ namespace UnityEngine
 		{
 		}
 
+		internal override void OnCloned()
+		{
+			m_props = new Dictionary<string, object>(m_props);
+		}
+
 		T Get<T>(string prop, T fallback)
 		{
 			object v;

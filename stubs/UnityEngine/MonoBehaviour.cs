@@ -9,7 +9,7 @@ namespace UnityEngine
 		internal bool m_started;
 		internal bool m_startQueued;
 
-		internal override void ResetEngineState()
+		internal override void OnCloned()
 		{
 			m_awakened = false;
 			m_started = false;

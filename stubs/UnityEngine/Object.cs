@@ -113,7 +113,13 @@ namespace UnityEngine
 			o.m_id = ++s_nextId;
 			o.m_destroyed = false;
 			o.m_dontDestroyOnLoad = false;
+			o.OnCloned();
 			return o;
+		}
+
+		// Gives a shallow copy its own engine state (collections, lifecycle flags).
+		internal virtual void OnCloned()
+		{
 		}
 
 		public static Object Instantiate(Object original)

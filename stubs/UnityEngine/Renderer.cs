@@ -8,6 +8,12 @@ namespace UnityEngine
 
 		public bool enabled = true;
 
+		internal override void OnCloned()
+		{
+			m_shared = (Material[])m_shared.Clone();
+			m_instanced = false;
+		}
+
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])m_shared.Clone(); }

@@ -16,6 +16,11 @@ namespace UnityEngine
 		{
 		}
 
+		internal override void OnCloned()
+		{
+			m_pixels = (Color[])m_pixels.Clone();
+		}
+
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < width && y < height)
