@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Coroutine (Unity engine): a running routine, yieldable to wait for its end.
 using System.Collections;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -14,6 +15,7 @@ namespace UnityEngine
 		internal Coroutine waitFor;
 		internal WWW waitWww;
 		internal bool endOfFrame;
+		internal List<Coroutine> waiters = new List<Coroutine>();
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{

@@ -34,8 +34,9 @@ namespace UnityEngine
 		static List<Timer> s_timers = new List<Timer>();
 		static List<Pending> s_destroy = new List<Pending>();
 		static Dictionary<int, Level> s_levels = new Dictionary<int, Level>();
-		static Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<Type, Dictionary<string, MethodInfo>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		static int s_pendingLevel = -1;
+		static float s_fixedTime;
 
 		public static bool QuitRequested { get; internal set; }
 
@@ -97,6 +98,7 @@ namespace UnityEngine
 			Time.Advance(deltaTime);
 			Input.BeginFrame();
 			RunStarts();
+			RunFixedSteps();
 			foreach (MonoBehaviour b in Behaviours())
 			{
 				if (b.m_started && b.isActiveAndEnabled)
@@ -127,6 +129,27 @@ namespace UnityEngine
 				LoadLevelNow(s_pendingLevel);
 			}
 			Input.EndFrame();
+		}
+
+		// FixedUpdate every 0.02 s of scaled time (at most 20 steps a frame, as Unity caps its catch-up).
+		static void RunFixedSteps()
+		{
+			for (int steps = 0; s_fixedTime + 0.02f <= Time.time; steps++)
+			{
+				if (steps == 20)
+				{
+					s_fixedTime = Time.time;
+					break;
+				}
+				s_fixedTime += 0.02f;
+				foreach (MonoBehaviour b in Behaviours())
+				{
+					if (b.m_started && b.isActiveAndEnabled)
+					{
+						Call(b, "FixedUpdate");
+					}
+				}
+			}
 		}
 
 		public static void PressKey(KeyCode key)
@@ -160,6 +183,7 @@ namespace UnityEngine
 			Application.s_loadedLevelName = "";
 			Application.targetFrameRate = 30;
 			Time.Reset();
+			s_fixedTime = 0f;
 			Input.Reset();
 			PlayerPrefs.Forget();
 			Resources.Forget();
@@ -194,30 +218,33 @@ namespace UnityEngine
 
 		static void RunStarts()
 		{
+			s_toStart.RemoveAll(b => !b.IsAlive);
 			while (true)
 			{
-				MonoBehaviour next = null;
-				foreach (MonoBehaviour b in s_toStart)
-				{
-					if (b.isActiveAndEnabled)
-					{
-						next = b;
-						break;
-					}
-				}
-				if ((object)next == null)
+				List<MonoBehaviour> ready = s_toStart.FindAll(b => b.isActiveAndEnabled);
+				if (ready.Count == 0)
 				{
 					break;
 				}
-				s_toStart.Remove(next);
-				next.m_started = true;
-				IEnumerator e = Call(next, "Start") as IEnumerator;
-				if (e != null)
+				s_toStart.RemoveAll(b => b.isActiveAndEnabled);
+				foreach (MonoBehaviour b in ready)
 				{
-					StartCoroutine(next, e);
+					if (!b.isActiveAndEnabled)
+					{
+						if (b.IsAlive)
+						{
+							s_toStart.Add(b);
+						}
+						continue;
+					}
+					b.m_started = true;
+					IEnumerator e = Call(b, "Start") as IEnumerator;
+					if (e != null)
+					{
+						StartCoroutine(b, e);
+					}
 				}
 			}
-			s_toStart.RemoveAll(b => !b.IsAlive);
 		}
 
 		// Behaviours whose gameObject is active in the hierarchy, under go: to compare before/after an activity change.
@@ -292,7 +319,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			s_coroutines.RemoveAll(co => (object)co.owner == (object)b);
+			KillCoroutines(b);
 			if (b.m_enabled && b.m_awakened)
 			{
 				Call(b, "OnDisable");
@@ -403,7 +430,7 @@ namespace UnityEngine
 				{
 					Call(b, "OnDestroy");
 				}
-				s_coroutines.RemoveAll(co => (object)co.owner == (object)b);
+				KillCoroutines(b);
 				s_timers.RemoveAll(t => (object)t.owner == (object)b);
 				s_toStart.Remove(b);
 			}
@@ -413,9 +440,15 @@ namespace UnityEngine
 		// Reflection calls of the engine's messages (any visibility, through the class hierarchy).
 		static MethodInfo FindMethod(Type type, string name, int argCount)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name + ":" + argCount;
+			Dictionary<string, MethodInfo> byName;
+			if (!s_methods.TryGetValue(type, out byName))
+			{
+				byName = new Dictionary<string, MethodInfo>();
+				s_methods[type] = byName;
+			}
+			string key = argCount == 0 ? name : name + "/" + argCount;
 			MethodInfo mi;
-			if (s_methods.TryGetValue(key, out mi))
+			if (byName.TryGetValue(key, out mi))
 			{
 				return mi;
 			}
@@ -430,7 +463,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			s_methods[key] = mi;
+			byName[key] = mi;
 			return mi;
 		}
 
@@ -560,20 +593,37 @@ namespace UnityEngine
 			{
 				co.waitWww = (WWW)y;
 			}
-			if (co.waitFor != null && co.waitFor.done)
+			if (co.waitFor != null)
 			{
-				co.waitFor = null;
-				Step(co);
+				if (co.waitFor.done)
+				{
+					co.waitFor = null;
+					Step(co);
+				}
+				else
+				{
+					co.waitFor.waiters.Add(co);
+				}
+			}
+		}
+
+		static void KillCoroutines(MonoBehaviour owner)
+		{
+			foreach (Coroutine co in s_coroutines)
+			{
+				if ((object)co.owner == (object)owner)
+				{
+					co.done = true;
+				}
 			}
 		}
 
 		static void Finish(Coroutine co)
 		{
 			co.done = true;
-			s_coroutines.Remove(co);
-			foreach (Coroutine other in s_coroutines.ToArray())
+			foreach (Coroutine other in co.waiters.ToArray())
 			{
-				if (other.waitFor == co && s_coroutines.Contains(other))
+				if (!other.done && other.waitFor == co)
 				{
 					other.waitFor = null;
 					Step(other);
@@ -585,13 +635,13 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in s_coroutines.ToArray())
 			{
-				if (co.done || !s_coroutines.Contains(co) || co.startFrame == Time.frameCount && !endOfFrame)
+				if (co.done || co.startFrame == Time.frameCount && !endOfFrame)
 				{
 					continue;
 				}
 				if (!co.owner.IsAlive)
 				{
-					s_coroutines.Remove(co);
+					co.done = true;
 					continue;
 				}
 				bool ready;
@@ -620,6 +670,7 @@ namespace UnityEngine
 					Step(co);
 				}
 			}
+			s_coroutines.RemoveAll(c => c.done);
 		}
 
 		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine handle, string methodName)
@@ -635,7 +686,6 @@ namespace UnityEngine
 					continue;
 				}
 				co.done = true;
-				s_coroutines.Remove(co);
 			}
 		}
 
