@@ -33,9 +33,14 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					GameObject child = new GameObject(f.Name, c.gameObject.m_asset);
+					// A field named "...Prefab" refers to an asset (as in Unity), anything else to a child in the scene.
+					bool asset = c.gameObject.m_asset || f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+					GameObject child = new GameObject(f.Name, asset);
 					child.m_placeholder = true;
-					child.transform.SetParentRaw(c.transform);
+					if (asset == c.gameObject.m_asset)
+					{
+						child.transform.SetParentRaw(c.transform);
+					}
 					object value = child;
 					if (ft == typeof(Transform))
 					{
