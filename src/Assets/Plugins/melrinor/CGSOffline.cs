@@ -217,7 +217,7 @@ namespace Services
         public override void SendCmd_buyWeaponUpgrade(Cmd_buyWeaponUpgrade.Request.Parameters args, System.Action<Cmd_buyWeaponUpgrade.Response> onResponse)
         {
             SaveOfflineGame();
-            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, Env.serverTime.UtcNow);
+            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, args.withConversion, Env.serverTime.UtcNow);
             if (canBeBought)
             {
                 LangUtils.InvokeEvent(onResponse, new Cmd_buyWeaponUpgrade.Response
@@ -237,7 +237,7 @@ namespace Services
         public override void SendCmd_buyBaseUpgrade(Cmd_buyBaseUpgrade.Request.Parameters args, System.Action<Cmd_buyBaseUpgrade.Response> onResponse)
         {
             SaveOfflineGame();
-            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, Env.serverTime.UtcNow);
+            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, args.withConversion, Env.serverTime.UtcNow);
             if (canBeBought)
             {
                 LangUtils.InvokeEvent(onResponse, new Cmd_buyBaseUpgrade.Response
@@ -257,7 +257,7 @@ namespace Services
         public override void SendCmd_buyWeapon(Cmd_buyWeapon.Request.Parameters args, System.Action<Cmd_buyWeapon.Response> onResponse)
         {
             SaveOfflineGame();
-            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, Env.serverTime.UtcNow);
+            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, args.withConversion, Env.serverTime.UtcNow);
             if (canBeBought)
             {
                 LangUtils.InvokeEvent(onResponse, new Cmd_buyWeapon.Response
@@ -277,7 +277,7 @@ namespace Services
         public override void SendCmd_buyBaseUnitSet(Cmd_buyBaseUnitSet.Request.Parameters args, System.Action<Cmd_buyBaseUnitSet.Response> onResponse)
         {
             SaveOfflineGame();
-            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, Env.serverTime.UtcNow);
+            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, args.withConversion, Env.serverTime.UtcNow);
             if (canBeBought)
             {
                 LangUtils.InvokeEvent(onResponse, new Cmd_buyBaseUnitSet.Response
@@ -297,7 +297,7 @@ namespace Services
         public override void SendCmd_buyCountable(Cmd_buyCountable.Request.Parameters args, System.Action<Cmd_buyCountable.Response> onResponse)
         {
             SaveOfflineGame();
-            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, Env.serverTime.UtcNow);
+            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, args.withConversion, Env.serverTime.UtcNow);
             if (canBeBought)
             {
                 LangUtils.InvokeEvent(onResponse, new Cmd_buyCountable.Response
@@ -317,7 +317,7 @@ namespace Services
         public override void SendCmd_buyItemPack(Cmd_buyItemPack.Request.Parameters args, System.Action<Cmd_buyItemPack.Response> onResponse)
         {
             SaveOfflineGame();
-            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, Env.serverTime.UtcNow);
+            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, args.withConversion, Env.serverTime.UtcNow);
             if (canBeBought)
             {
                 LangUtils.InvokeEvent(onResponse, new Cmd_buyItemPack.Response
@@ -337,7 +337,7 @@ namespace Services
         public override void SendCmd_buyArmor(Cmd_buyArmor.Request.Parameters args, System.Action<Cmd_buyArmor.Response> onResponse)
         {
             SaveOfflineGame();
-            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, Env.serverTime.UtcNow);
+            var canBeBought = Env.play.rules.CanBeBought(args.itemId, args.currencyType, args.currencyAmount, args.withConversion, Env.serverTime.UtcNow);
             if (canBeBought)
             {
                 LangUtils.InvokeEvent(onResponse, new Cmd_buyArmor.Response
@@ -389,11 +389,13 @@ namespace Services
         public override void SendCmd_unlockRepeatableMissionsSet(Cmd_unlockRepeatableMissionsSet.Request.Parameters args, System.Action<Cmd_unlockRepeatableMissionsSet.Response> onResponse)
         {
             SaveOfflineGame();
+            LangUtils.InvokeEvent(onResponse, new Cmd_unlockRepeatableMissionsSet.Response { result = "OK" });
         }
 
         public override void SendCmd_consumeEnergyItem(Cmd_consumeEnergyItem.Request.Parameters args, System.Action<Cmd_consumeEnergyItem.Response> onResponse)
         {
             SaveOfflineGame();
+            LangUtils.InvokeEvent(onResponse, new Cmd_consumeEnergyItem.Response());
         }
 
         public override void SendCmd_leaderboardsSync(Cmd_leaderboardsSync.Request.Parameters args, System.Action<Cmd_leaderboardsSync.Response> onResponse)
@@ -421,6 +423,7 @@ namespace Services
         public override void SendCmd_setGameSettings(Cmd_setGameSettings.Request.Parameters args, System.Action<Cmd_setGameSettings.Response> onResponse)
         {
             SaveOfflineGame();
+            LangUtils.InvokeEvent(onResponse, new Cmd_setGameSettings.Response());
         }
 
         public override void SendCmd_setTutorialStep(Cmd_setTutorialStep.Request.Parameters args, System.Action<Cmd_setTutorialStep.Response> onResponse)
@@ -471,17 +474,18 @@ namespace Services
 
         public override void SendCmd_checkPartnerCurrency(Cmd_checkPartnerCurrency.Request.Parameters args, Action<Cmd_checkPartnerCurrency.Response> onResponse, object domainOfUniqueness, bool isTimeCritical)
         {
-            // do nothing
+            LangUtils.InvokeEvent(onResponse, new Cmd_checkPartnerCurrency.Response { serverTime = DateTime.UtcNow });
         }
 
         public override void SendCmd_markMailMessagesAsRead(Cmd_markMailMessagesAsRead.Request.Parameters args, Action<Cmd_markMailMessagesAsRead.Response> onResponse)
         {
-            // do nothing
+            LangUtils.InvokeEvent(onResponse, new Cmd_markMailMessagesAsRead.Response());
         }
 
         public override void SendCmd_ratedOrDeniedButtonPressed(Cmd_ratedOrDeniedButtonPressed.Request.Parameters args, Action<Cmd_ratedOrDeniedButtonPressed.Response> onResponse)
         {
             SaveOfflineGame();
+            LangUtils.InvokeEvent(onResponse, new Cmd_ratedOrDeniedButtonPressed.Response());
         }
 
         public override void SendCmd_collectSupply(Cmd_collectSupply.Request.Parameters args, Action<Cmd_collectSupply.Response> onResponse)

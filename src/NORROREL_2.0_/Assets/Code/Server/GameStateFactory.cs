@@ -71,10 +71,10 @@ namespace Zenmetor.ContractKiller3.Game.Server
 		{	
 			state.Inventory.ClearCurrency();
 			GlucnDebug.LogError("[GameStateFactory.SetCurrencyFromRef]");
-			state.Inventory.GlucnHardCurrency = state.Inventory.GlucnOrgHardCurrency;
-			state.Inventory.GlucnSoftCurrency = state.Inventory.GlucnOrgSoftCurrency;	
-			GlucnDebug.LogError("[GameStateFactory.SetCurrencyFromRef][GlucnOrgHardCurrency]" + state.Inventory.GlucnOrgHardCurrency + " " + "[GlucnOrgSoftCurrency]" + state.Inventory.GlucnOrgSoftCurrency);
-			GlucnDebug.LogError("[GameStateFactory.SetCurrencyFromRef][GlucnHardCurrency]" + state.Inventory.GlucnHardCurrency + " " + "[GlucnSoftCurrency]" + state.Inventory.GlucnSoftCurrency);
+			state.Inventory.ZalvodorHardCurrency = state.Inventory.ZalvodorOrgHardCurrency;
+			state.Inventory.ZalvodorSoftCurrency = state.Inventory.ZalvodorOrgSoftCurrency;	
+			GlucnDebug.LogError("[GameStateFactory.SetCurrencyFromRef][GlucnOrgHardCurrency]" + state.Inventory.ZalvodorOrgHardCurrency + " " + "[GlucnOrgSoftCurrency]" + state.Inventory.ZalvodorOrgSoftCurrency);
+			GlucnDebug.LogError("[GameStateFactory.SetCurrencyFromRef][GlucnHardCurrency]" + state.Inventory.ZalvodorHardCurrency + " " + "[GlucnSoftCurrency]" + state.Inventory.ZalvodorSoftCurrency);
 			state.Inventory.AddSoftCurrency(stateRef.sc);
 			state.Inventory.AddHardCurrency(stateRef.hc);
 			state.Inventory.AddThirdCurrency(stateRef.tc);

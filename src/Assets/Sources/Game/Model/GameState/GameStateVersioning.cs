@@ -49,7 +49,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
                     return i;
                 }
             }
-            return -1;
+            return 0;
         }
 
         #region logger

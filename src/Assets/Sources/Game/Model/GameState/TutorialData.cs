@@ -16,7 +16,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
         {
             Step stepEnum = (Step)Enum.Parse(typeof(Step), CurrentStep);
 
-            if (!Env.Online || ZalvodorUpdate.Instance.Update)
+            if (!Env.Online || GlucnUpdate.Instance.Update)
             {
                 if (stepEnum == Step.Cheat_BeforePVP ||
                     stepEnum == Step.PVP ||

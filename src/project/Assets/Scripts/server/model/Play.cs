@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 
+using Zenmetor.ContractKiller3;
 using Zenmetor.ContractKiller3.Game.Server;
 using Zenmetor.ContractKiller3.Model;
 using Zenmetor.ContractKiller3.GameplayController;
@@ -261,7 +262,7 @@ namespace Services
 		{
 			Env.cgs.SendCmd_findWGOpponent(() =>
 				{
-					rules.ConsumeCurrency(null, currency, price, withConversion);
+					rules.ConsumeCurrency(null, currency, price, withConversion, true);
 					Env.gameAnalytics.ECO__CURRENCY_SINK(price, currency, Analytics.SINK_REASON.PVP_OPPONENT);
 					rules.ProcessFindingOpponent();
 					Done();
@@ -292,7 +293,7 @@ namespace Services
 						Analytics.Calculator.SetOpponentVP(response.opponentStats.victoryPoints);
 						if (string.IsNullOrEmpty(id))
 						{
-							rules.ConsumeCurrency(null, currency, price, withConversion);
+							rules.ConsumeCurrency(null, currency, price, withConversion, true);
 							Env.gameAnalytics.ECO__CURRENCY_SINK(price, currency, Analytics.SINK_REASON.PVP_OPPONENT);
 							rules.ProcessFindingOpponent();
 						}
@@ -1035,7 +1036,7 @@ namespace Services
 			}
 			else
 			{
-				StandardDialog.CreateOK(Strings.GetString("LID_WARNING"), Strings.GetString("LID_CHECK_YOUR_CONNECTION"));
+				StandardDialog.CreateOK(Strings.GetString("LID_WARNING"), Strings.GetString("LID_CHECK_YOUR_CONNECTION"), null);
 			}
 		}
 
@@ -1241,7 +1242,7 @@ namespace Services
 
 		public void BuyArmor(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion)
 		{
-			rules.ConsumeCurrency(item, currency, price, withConversion);
+			rules.ConsumeCurrency(item, currency, price, withConversion, true);
 			rules.AddBoughtArmor(item);
 
 			Env.cgs.SendCmd_buyArmor(new Cmd_buyArmor.Request.Parameters() { itemId = item.id, currencyType = currency, currencyAmount = price, withConversion = withConversion }, s => { });
@@ -1249,7 +1250,7 @@ namespace Services
 
 		public void BuyWeapon(StoreItemRef store, CountableItem.Type currency, int price, bool withConversion)
 		{
-			rules.ConsumeCurrency(store, currency, price, withConversion);
+			rules.ConsumeCurrency(store, currency, price, withConversion, true);
 			rules.AddBoughtWeapon(store);
 
 			Env.cgs.SendCmd_buyWeapon(new Cmd_buyWeapon.Request.Parameters() { itemId = store.id, currencyType = currency, currencyAmount = price, withConversion = withConversion }, s => { });
@@ -1278,10 +1279,10 @@ namespace Services
 			{
 				if (s.result == "Error")
 				{
-					NetworkErrorDialog.Create(Strings.GetString("LID_FAILED_TRANSACTION_TITLE"), Strings.GetParticularString("Dialog message for network error", "UNKNOWN ERROR"), ErrorDialogType.Close);
+					NetworkErrorDialog.Create(Strings.GetString("LID_FAILED_TRANSACTION_TITLE"), Strings.GetParticularString("Dialog message for network error", "UNKNOWN ERROR"), ErrorDialogType.Close, null);
 					return;
 				}
-				rules.ConsumeCurrency(store, currency, price, withConversion);
+				rules.ConsumeCurrency(store, currency, price, withConversion, true);
 			});
 		}
 
@@ -1323,7 +1324,7 @@ namespace Services
 				Analytics.Calculator.SetSpeedUpgrade(item);
 			}
 
-			rules.ConsumeCurrency(item, currency, price, withConversion);
+			rules.ConsumeCurrency(item, currency, price, withConversion, true);
 			Env.netflow.FlushOperationsQueue(() =>
 			{
 				Env.cgs.SendCmd_buyWeaponUpgrade(new Cmd_buyWeaponUpgrade.Request.Parameters(){itemId = item.id, currencyType = currency, currencyAmount = price, withConversion = withConversion}, s =>
@@ -1358,7 +1359,7 @@ namespace Services
 		{
 			if (itemPack.id != "item_pack_0_dolphin" && itemPack.id != "item_pack_0_whale")
 			{
-				rules.ConsumeCurrency(itemPack, currency, price, withConversion);
+				rules.ConsumeCurrency(itemPack, currency, price, withConversion, true);
 			}
 
 			rules.AddBoughtItemPack(itemPack);
@@ -1459,10 +1460,10 @@ namespace Services
 					DialogWait.HideModal();
 					if (s.result == "Error")
 					{
-						NetworkErrorDialog.Create(Strings.GetString("LID_UPGRADE_BASE"), Strings.GetParticularString("Dialog message for network error", "UNKNOWN ERROR"), ErrorDialogType.Close);
+						NetworkErrorDialog.Create(Strings.GetString("LID_UPGRADE_BASE"), Strings.GetParticularString("Dialog message for network error", "UNKNOWN ERROR"), ErrorDialogType.Close, null);
 						return;
 					}
-					rules.ConsumeCurrency(item, currency, price, withConversion);
+					rules.ConsumeCurrency(item, currency, price, withConversion, true);
 					if (item.Get_timer() <= 0 || currency == CountableItem.Type.hc)
 					{
 						Analytics.Calculator.EndUpgradeWithTimer(false, true);
@@ -1491,7 +1492,7 @@ namespace Services
 		public void BuyAndOpenMysteryBox(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, Action<List<KeyValuePair<string, Action>>> onComplete)
 		{
 			DialogWait.ShowModal();
-			rules.ConsumeCurrency(item, currency, price, withConversion);
+			rules.ConsumeCurrency(item, currency, price, withConversion, true);
 			Env.gameAnalytics.ECO__ITEM_SOURCE(item);
 
 			Env.netflow.FlushOperationsQueue(() =>
@@ -1590,7 +1591,7 @@ namespace Services
 			MissionsSetRef set = reference.Get<MissionsSetRef>(storeItemRef.item_id);
 			int price = rules.GetPrice(storeItemRef, currency);
 
-			rules.ConsumeCurrency(storeItemRef, currency, price, withConversion);
+			rules.ConsumeCurrency(storeItemRef, currency, price, withConversion, true);
 			Env.gameAnalytics.ECO__ITEM_SOURCE(storeItemRef);
 			rules.UnlockRepeatableMissionsSet(set.id);
 
@@ -1702,7 +1703,7 @@ namespace Services
 		{
 			Env.cgs.SendCmd_changeNickname(new Cmd_changeNickname.Request.Parameters { nickname = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(nickname)) }, response =>
 			{
-				if (response.result == Cmd_changeNickname.Response.Result.Ok)
+				if (response.result == Cmd_changeNickname.Response.Code.OK)
 				{
 					rules.ChangeNickname(nickname);
 				}
@@ -2044,7 +2045,7 @@ namespace Services
 		/// <param name="finishingDelegate">Finishing delegate.</param>
 		private void ProcessFinishDuel(bool isOfferVideoAvailable, float armorSufferedDamage, RewardData reward, string mailId, Action<RewardData, bool, DateTime> finishingDelegate)
 		{
-			rules.SetBragData(mailId, rules.gameState.ActiveDuelData.opponentId);
+			rules.SetBragData(rules.gameState.ActiveDuelData.opponentId, mailId);
 			Env.flags.Reset(EnvFlags.GameplayRunning);
 			if (Env.qualitySettings.Quality.currentQuality.disableRuntimeAnalytics) {
 				Env.gameAnalytics.tutorial.TryProcessQueue();
@@ -2127,7 +2128,7 @@ namespace Services
 			string title = Strings.GetString("LID_CANCELLED_TRANSACTION_TITLE");
 			string message = AGlucnUtils.GetString("glucn_purchase_canceled");
 
-			StandardDialog.CreateOK(title, message);
+			StandardDialog.CreateOK(title, message, null);
 			Env.gameAnalytics.IAPS__PURCHASE_CANCELED(GetIAPAnalytics());
 			EndPurchaise();
 		}
@@ -2137,7 +2138,7 @@ namespace Services
 			string title = Strings.GetString("LID_FAILED_TRANSACTION_TITLE");
 			string message = AGlucnUtils.GetString("glucn_purchase_failed");
 
-			StandardDialog.CreateOK(title, message);
+			StandardDialog.CreateOK(title, message, null);
 			Env.gameAnalytics.IAPS__PURCHASE_FAILED(GetIAPAnalytics());
 			EndPurchaise();
 		}
@@ -2298,7 +2299,7 @@ namespace Services
 			{
 				Env.playhaven.SendVgpResolutionRequest(PlayHaven.PurchaseResolution.Cancelled);
 			}
-			StandardDialog.CreateOK(title, message);
+			StandardDialog.CreateOK(title, message, null);
 			EndPurchaise();
 			Env.gameAnalytics.IAPS__PURCHASE_CANCELED(analyticsContext);
 		}
@@ -2313,7 +2314,7 @@ namespace Services
 				Env.playhaven.SendVgpResolutionRequest(PlayHaven.PurchaseResolution.Error);
 			}
 			if(!AJavaTools.Properties.IsBuildAmazon()){//对于亚马逊本地已做提示，无需再显示
-			StandardDialog.CreateOK(title, message);
+			StandardDialog.CreateOK(title, message, null);
 			}
 			EndPurchaise();
 			analyticsContext.failCode = 4;
@@ -2330,7 +2331,7 @@ namespace Services
 				Env.playhaven.SendVgpResolutionRequest(PlayHaven.PurchaseResolution.Error);
 			}
 			if(!AJavaTools.Properties.IsBuildAmazon()){//对于亚马逊本地已做提示，无需再显示
-				StandardDialog.CreateOK(title, message);
+				StandardDialog.CreateOK(title, message, null);
 			}
 			EndPurchaise();
 			analyticsContext.failCode = errCore;

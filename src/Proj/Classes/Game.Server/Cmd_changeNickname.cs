@@ -1,0 +1,53 @@
+using System;
+using Zenmetor.JSON;
+
+namespace Zenmetor.ContractKiller3.Game.Server
+{
+	public class Cmd_changeNickname : Cmd
+	{
+		public Action<Response> OnResponse;
+
+		public Cmd_changeNickname(Request.Parameters args)
+		{
+			BuildRequest(new Request { parameters = args });
+		}
+
+		protected override CmdFlow GetFlow()
+		{
+			return CmdFlow.Question;
+		}
+
+		protected override object BuildResponse(string response)
+		{
+			return JSONCodec.Decode<Response>(response);
+		}
+
+		protected override void HandleResponse()
+		{
+			if (OnResponse != null) OnResponse((Response)this.response);
+		}
+
+		public class Request : CmdRequest
+		{
+			public Parameters parameters = null;
+			public string command = "changeNickname";
+
+			public class Parameters : Cmd.Parameters
+			{
+				public string nickname;
+			}
+		}
+
+		public class Response
+		{
+			public enum Code
+			{
+				OK,
+				INVALID_NICKNAME,
+				PLAYER_ALREADY_EXISTS
+			}
+
+			public Code result;
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using Zenmetor.ContractKiller3.Model;
+using Zenmetor.JSON;
+
+namespace Zenmetor.ContractKiller3.Game.Server
+{
+	public class Cmd_processAchievement : Cmd
+	{
+		public Action<Response> OnResponse;
+
+		public Cmd_processAchievement(Request.Parameters args)
+		{
+			BuildRequest(new Request { parameters = args });
+		}
+
+		protected override CmdFlow GetFlow()
+		{
+			return CmdFlow.Directive;
+		}
+
+		protected override object BuildResponse(string response)
+		{
+			return JSONCodec.Decode<Response>(response);
+		}
+
+		protected override void HandleResponse()
+		{
+			if (OnResponse != null) OnResponse((Response)this.response);
+		}
+
+		protected override void HandleDefaultResponse()
+		{
+			if (OnResponse != null) OnResponse(new Response { result = "OK" });
+		}
+
+		public class Request : CmdRequest
+		{
+			public Parameters parameters = null;
+			public string command = "processAchievement";
+
+			public class Parameters : Cmd.Parameters
+			{
+				public AchievementRef.Type type;
+				public string data;
+			}
+		}
+
+		public class Response
+		{
+			public string result;
+		}
+	}
+}
