@@ -332,7 +332,7 @@ namespace Services
 			AddCmdToQueue(cmd);
 		}
 
-		public virtual void SendCmd_checkPartnerCurrency(Cmd_checkPartnerCurrency.Request.Parameters args, Action<Cmd_checkPartnerCurrency.Response> onResponse, Object domainOfUniqueness, Boolean isTimeCritical)
+		public virtual void SendCmd_checkPartnerCurrency(Cmd_checkPartnerCurrency.Request.Parameters args, Action<Cmd_checkPartnerCurrency.Response> onResponse, object domainOfUniqueness, Boolean isTimeCritical)
 		{
 			var cmd = new Cmd_checkPartnerCurrency(args)
 			{
