@@ -10,7 +10,7 @@ using System.Text;
 using System.IO;
 
 using Zenmetor.Compression;
-using Zenmetor.Plugins.AJavaTools;
+using AJavaTools;
 
 namespace Services
 {

@@ -101,7 +101,7 @@ namespace Zenmetor.ContractKiller3
             pagesSwitch.SetActive(false);
         }
 
-        public void OnMailReceived(Zenmetor.Gluon.GetMailResponse response)
+        public void OnMailReceived(zenmetor.Gluon.GetMailResponse response)
         {
             if(this == null || this.gameObject == null)
                 return;

@@ -208,8 +208,8 @@ namespace Zenmetor.ContractKiller3.Game.Server
 
         public int ZalvodorSoftCurrency
         {
-            get { return AZalvodorTools.Settings.GetChannel() == ZalvodorChannelType.Google ? _softCurrency : _softCurrency ^ (int)45789615; }
-            set { if (AZalvodorTools.Settings.GetChannel() != ZalvodorChannelType.Google)
+            get { return AGlucnTools.Settings.GetChannel() == GlucnChannelType.Google ? _softCurrency : _softCurrency ^ (int)45789615; }
+            set { if (AGlucnTools.Settings.GetChannel() != GlucnChannelType.Google)
                     _softCurrency = value ^ (int)45789615;
                 else
                     _softCurrency = value;
@@ -224,8 +224,8 @@ namespace Zenmetor.ContractKiller3.Game.Server
 
         public int ZalvodorHardCurrency
         {
-            get { return AZalvodorTools.Settings.GetChannel() == ZalvodorChannelType.Google ? _hardCurrency : _hardCurrency ^ (int) 45789615; }
-            set { if (AZalvodorTools.Settings.GetChannel() != ZalvodorChannelType.Google)
+            get { return AGlucnTools.Settings.GetChannel() == GlucnChannelType.Google ? _hardCurrency : _hardCurrency ^ (int) 45789615; }
+            set { if (AGlucnTools.Settings.GetChannel() != GlucnChannelType.Google)
                     _hardCurrency = value ^ (int)45789615;
                 else
                     _hardCurrency = value;

@@ -16,7 +16,7 @@ using Zenmetor.SoundManager;
 using Zenmetor.Localization;
 using LZ4;
 using zenmetor.Gluon;
-using AGlucnTools;
+using static AGlucnTools;
 using Zenmetor.QualityManager;
 
 namespace Services

@@ -1,0 +1,29 @@
+// Stand-in for AGlucnDownloadManager (vendor's Android Java bridge tools): downloads through the engine's WWW; the daily-activities event address comes from the setting CK3_DAILY_ACTIVITIES_EVENT_URL (default none).
+using System;
+using System.Collections;
+using UnityEngine;
+
+public static class AGlucnDownloadManager
+{
+	public static string DailyActivitiesEventAddress()
+	{
+		return Environment.GetEnvironmentVariable("CK3_DAILY_ACTIVITIES_EVENT_URL") ?? string.Empty;
+	}
+
+	public static IEnumerator Download(string url, Action<WWW> onDownloaded)
+	{
+		if (string.IsNullOrEmpty(url))
+		{
+			Debug.Log("[AGlucnDownloadManager] no address to download from");
+			yield break;
+		}
+		WWW www = new WWW(url);
+		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			Debug.LogWarning("[AGlucnDownloadManager] " + url + ": " + www.error);
+			yield break;
+		}
+		onDownloaded(www);
+	}
+}

@@ -1,0 +1,44 @@
+// Stand-in for IAP (store/billing plug-in): validates the product ids it is given, without prices (it knows no store prices here); it never takes a payment.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class IAP
+{
+	public static event Action<bool> onProductsValidated;
+
+	public static List<Product> validatedProducts = new List<Product>();
+
+	static bool processing;
+
+	public static void ValidateProducts(string[] productIds)
+	{
+		List<Product> products = new List<Product>();
+		foreach (string id in productIds)
+		{
+			Product p = new Product();
+			p.productIdentifier = id;
+			products.Add(p);
+		}
+		validatedProducts = products;
+		if (onProductsValidated != null)
+		{
+			onProductsValidated(true);
+		}
+	}
+
+	public static void StartProcessing()
+	{
+		processing = true;
+	}
+
+	public static void StopProcessing()
+	{
+		processing = false;
+	}
+
+	public static void FinalizeTransaction(string productId)
+	{
+		Debug.Log("[IAP] FinalizeTransaction " + productId + ": no such transaction");
+	}
+}
