@@ -158,6 +158,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Application.s_loadedLevel = -1;
 			Application.s_loadedLevelName = "";
+			Application.targetFrameRate = 30;
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Forget();
@@ -264,7 +265,7 @@ namespace UnityEngine
 		static void Activated(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if ((object)b == null || b.m_destroyed)
+			if ((object)b == null || !b.IsAlive || !b.gameObject.activeInHierarchy)
 			{
 				return;
 			}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Transform (Unity engine): hierarchy and TRS composed through the parents.
+// Stand-in for UnityEngine.Transform (Unity engine): hierarchy and TRS composed through the parents; Find on a placeholder makes the missing children blank.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +15,18 @@ namespace UnityEngine
 
 		internal Transform()
 		{
+			hasChanged = true;
+		}
+
+		public bool hasChanged { get; set; }
+
+		void MarkChanged()
+		{
+			hasChanged = true;
+			foreach (Transform c in m_children)
+			{
+				c.MarkChanged();
+			}
 		}
 
 		internal void CopyLocal(Transform t)
@@ -27,37 +39,49 @@ namespace UnityEngine
 		public Vector3 localPosition
 		{
 			get { return m_localPosition; }
-			set { m_localPosition = value; }
+			set
+			{
+				m_localPosition = value;
+				MarkChanged();
+			}
 		}
 
 		public Quaternion localRotation
 		{
 			get { return m_localRotation; }
-			set { m_localRotation = value; }
+			set
+			{
+				m_localRotation = value;
+				MarkChanged();
+			}
 		}
 
 		public Vector3 localScale
 		{
 			get { return m_localScale; }
-			set { m_localScale = value; }
+			set
+			{
+				m_localScale = value;
+				MarkChanged();
+			}
 		}
 
 		public Vector3 localEulerAngles
 		{
 			get { return m_localRotation.eulerAngles; }
-			set { m_localRotation = Quaternion.Euler(value); }
+			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 position
 		{
 			get { return (object)m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
-			set { m_localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+			set { localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value); }
 		}
 
 		public Quaternion rotation
 		{
 			get { return (object)m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
-			set { m_localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+			set { localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 
 		public Vector3 eulerAngles
@@ -104,115 +128,14 @@ namespace UnityEngine
 			return DivScale(Quaternion.Inverse(m_localRotation) * (p - m_localPosition), m_localScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
-		}
-
-		public Vector3 TransformVector(Vector3 v)
-		{
-			Vector3 r = m_localRotation * Vector3.Scale(m_localScale, v);
-			return (object)m_parent == null ? r : m_parent.TransformVector(r);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 v)
-		{
-			if ((object)m_parent != null)
-			{
-				v = m_parent.InverseTransformVector(v);
-			}
-			return DivScale(Quaternion.Inverse(m_localRotation) * v, m_localScale);
-		}
-
 		static Vector3 DivScale(Vector3 v, Vector3 s)
 		{
 			return new Vector3(s.x != 0f ? v.x / s.x : 0f, s.y != 0f ? v.y / s.y : 0f, s.z != 0f ? v.z / s.z : 0f);
 		}
 
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z));
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			Rotate(eulers, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				m_localRotation = m_localRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
-		}
-
 		public void Rotate(Vector3 axis, float angle)
 		{
-			Rotate(axis, angle, Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-			{
-				m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
-			}
-			else
-			{
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-			}
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 0f)
-			{
-				rotation = Quaternion.LookRotation(d, worldUp);
-			}
+			localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
 		}
 
 		public Transform parent
@@ -258,7 +181,7 @@ namespace UnityEngine
 			{
 				position = pos;
 				rotation = rot;
-				m_localScale = (object)p == null ? scale : DivScale(scale, p.lossyScale);
+				localScale = (object)p == null ? scale : DivScale(scale, p.lossyScale);
 			}
 			PlayerLoop.ActivityChanged(gameObject, before);
 		}
@@ -274,6 +197,7 @@ namespace UnityEngine
 			{
 				p.m_children.Add(this);
 			}
+			MarkChanged();
 		}
 
 		public Transform GetChild(int index)
@@ -310,6 +234,13 @@ namespace UnityEngine
 						}
 					}
 				}
+				if ((object)found == null && part != ".." && t.gameObject.m_placeholder)
+				{
+					GameObject blank = new GameObject(part, t.gameObject.m_asset);
+					blank.m_placeholder = true;
+					blank.transform.SetParentRaw(t);
+					found = blank.transform;
+				}
 				t = found;
 			}
 			return t;
@@ -330,39 +261,6 @@ namespace UnityEngine
 				}
 			}
 			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_children.ToArray())
-			{
-				c.SetParent(null, true);
-			}
-		}
-
-		public int GetSiblingIndex()
-		{
-			return (object)m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if ((object)m_parent != null)
-			{
-				List<Transform> l = m_parent.m_children;
-				l.Remove(this);
-				l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
-			}
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
 		}
 
 		public IEnumerator GetEnumerator()
