@@ -12,7 +12,7 @@ public static class AGlucnJson
 		{
 			return null;
 		}
-		int i = 0;
+		int i = json.Length > 0 && json[0] == '\uFEFF' ? 1 : 0;
 		try
 		{
 			object value = ParseValue(json, ref i);

@@ -6,7 +6,7 @@ public class XMLParser
 	public XMLNode Parse(string content)
 	{
 		XmlDocument doc = new XmlDocument();
-		doc.LoadXml(content);
+		doc.LoadXml(content.TrimStart('\uFEFF'));
 		XMLNode root = new XMLNode();
 		Add(root, doc.DocumentElement);
 		return root;
