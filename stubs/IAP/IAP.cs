@@ -9,8 +9,6 @@ public static partial class IAP
 
 	public static List<Product> validatedProducts = new List<Product>();
 
-	static bool processing;
-
 	public static void ValidateProducts(string[] productIds)
 	{
 		List<Product> products = new List<Product>();
@@ -29,12 +27,10 @@ public static partial class IAP
 
 	public static void StartProcessing()
 	{
-		processing = true;
 	}
 
 	public static void StopProcessing()
 	{
-		processing = false;
 	}
 
 	public static void FinalizeTransaction(string productId)
