@@ -117,8 +117,8 @@ public static class Env
 		qualitySettings = StartupService<QualitySettingsService>();
 		networkWatchdog = StartupService<NetworkWatchdog>();
 		netflow = StartupService<Netflow>();
-		gluon = StartupService<GlucnZenmetorOn>();
-		cgs = StartupService<GlucnCGS>();
+		gluon = flags.Has(EnvFlags.UsesOfflineProxy) ? StartupService<ZenmetorOnOffline>() : StartupService<ZenmetorOn>();
+		cgs = flags.Has(EnvFlags.UsesOfflineProxy) ? StartupService<CGSOffline>() : StartupService<CGS>();
 		sessionWriter = StartupService<SessionWriter>();
 		play = StartupService<Play>();
 		realTime = StartupService<RealTime>();
@@ -359,7 +359,7 @@ public static class Env
 			netflow.EnableExceptionsHandling();
             LevelLoader.LoadMenu();
 		}
-		iaps.RestoreLostTransactionsIfAny();
+		iaps.RestoreLostTransactionsIfAny(null);
         CustomAndroidUtils.isGameLoaded = true;
         ADebug.Log("DDD: Set isGameLoaded to "+CustomAndroidUtils.isGameLoaded);
 	}

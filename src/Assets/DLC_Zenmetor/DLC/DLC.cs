@@ -97,7 +97,7 @@ namespace DLC
                 IAssetBundlePack pack = _packs[i];
                 if (pack.status == AssetBundlePack.Status.Unknown)
                 {
-                    pack = new AssetBundlePack(pack.data);
+                    _packs[i] = new AssetBundlePack(pack.data);
                 }
             }
 
@@ -170,7 +170,7 @@ namespace DLC
 		public void AddPackToLoad(string packId)
 		{
 			IAssetBundlePack pack = _packs.Find(p => p.id == packId);
-			if (!_packsToLoad.Contains(pack))
+			if (pack != null && !_packsToLoad.Contains(pack))
 			{
 				_packsToLoad.Add(pack);
 			}

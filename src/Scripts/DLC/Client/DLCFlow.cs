@@ -244,7 +244,7 @@ public class DLCFlow : Service
 
     void CollectPacksFromInventory()
     {
-        List<string> ids = Env.play.rules.gameState.Inventory.GetEquippedWeaponIds(); // weapons must be here
+        var ids = Env.play.rules.gameState.Inventory.GetEquippedWeaponIds(); // weapons must be here
 
         foreach (string weaponID in ids)
         {

@@ -34,7 +34,7 @@ namespace Services
             return GetType().Name;
         }
 
-        protected void EnterModalMode(string message)
+        protected void EnterModalMode(string message = null)
         {
             if (Env.netflow.status.Has(Netflow.Status.DefferExceptionHandling) || Env.netflow.status.Has(Netflow.Status.AutoResolverException))
             {

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Text;
+using Services;
+using UnityEngine;
+
+namespace Zenmetor.ContractKiller3
+{
+	// The boot level's component: starts Env and drives it every frame.
+	public class EnvComponent : MonoBehaviour
+	{
+		private const string REFERENCE_CACHE = "reference.xml";
+
+		public static EnvComponent Instance { get; private set; }
+
+		public DateTime now
+		{
+			get { return NeedGetNow() ? DateTime.Now : Env.serverTime.UtcNow.ToLocalTime(); }
+		}
+
+		public bool NeedGetNow()
+		{
+			return Env.serverTime == null || !Env.serverTime.HasValidServerTime;
+		}
+
+		private void Awake()
+		{
+			Instance = this;
+			DontDestroyOnLoad(gameObject);
+		}
+
+		private void Start()
+		{
+			Startup();
+			Env.Startup();
+		}
+
+		public void Startup()
+		{
+			Boot.online = Env.Online;
+			LoadingLogger.Info("EnvComponent.Startup online=" + Boot.online);
+		}
+
+		private void Update()
+		{
+			Env.Update();
+		}
+
+		private void OnApplicationPause(bool pause)
+		{
+			Env.OnApplicationPause(pause);
+		}
+
+		private void OnGUI()
+		{
+			Env.DrawUnityGUI();
+		}
+
+		public void SaveOfflineGame()
+		{
+			CGSOffline offline = Env.cgs as CGSOffline;
+			if (offline != null && Env.flags.Has(EnvFlags.PlayStateLoaded))
+				offline.SaveOfflineGame();
+		}
+
+		public byte[] LoadReference(string text)
+		{
+			string path = ReferenceCachePath();
+			if (path != null && File.Exists(path))
+				return File.ReadAllBytes(path);
+			return Encoding.UTF8.GetBytes(text);
+		}
+
+		public void SaveReference(string s)
+		{
+			string path = ReferenceCachePath();
+			if (path != null)
+				File.WriteAllText(path, s, Encoding.UTF8);
+		}
+
+		public void UserAccountConflictPopup()
+		{
+			NetworkErrorDialog.Create(GlucnTextOnline.Instance.SynErrorTitle, GlucnTextOnline.Instance.SynErrorMessage, ErrorDialogType.Restart, Env.GlucnRestart);
+		}
+
+		private static string ReferenceCachePath()
+		{
+			return string.IsNullOrEmpty(Application.persistentDataPath) ? null : Path.Combine(Application.persistentDataPath, REFERENCE_CACHE);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace DLC
+{
+	public interface IAssetBundlePacksSizeProvider
+	{
+		int GetSize(string packId);
+	}
+}

@@ -1,0 +1,9 @@
+namespace Services
+{
+	public interface IOperationStatus
+	{
+		void Create();
+		void Destroy();
+		string text { set; }
+	}
+}

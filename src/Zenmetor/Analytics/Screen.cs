@@ -1,0 +1,8 @@
+namespace Analytics
+{
+	public enum Screen
+	{
+		gameplay,
+		pause
+	}
+}

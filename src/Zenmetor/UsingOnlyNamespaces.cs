@@ -1,0 +1,16 @@
+// Namespaces that files of the tree import without using any of their types.
+namespace Foundation.Tasks
+{
+}
+
+namespace Zenmetor.Network
+{
+}
+
+namespace LZ4
+{
+}
+
+namespace LZ4Sharp
+{
+}
