@@ -14,3 +14,27 @@ namespace LZ4
 namespace LZ4Sharp
 {
 }
+
+namespace Diagnostics
+{
+}
+
+namespace Simulation
+{
+}
+
+namespace Zenmetor.Shared
+{
+}
+
+namespace Zenmetor.ClientState
+{
+}
+
+namespace Zenmetor.ContractKiller3.Controller
+{
+}
+
+namespace Zenmetor.ContractKiller3.Common.Server
+{
+}

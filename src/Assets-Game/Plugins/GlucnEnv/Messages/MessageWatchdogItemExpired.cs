@@ -1,0 +1,12 @@
+public class MessageWatchdogItemExpired : Message
+{
+	public void Send(string itemId)
+	{
+		SendAll((m) => (m as ISubscriber).OnWatchdogItemExpired(itemId));
+	}
+
+	public interface ISubscriber : Message.ISubscriber
+	{
+		void OnWatchdogItemExpired(string itemId);
+	}
+}
