@@ -23,14 +23,22 @@ namespace Zenmetor.ContractKiller3
 			return Env.serverTime == null || !Env.serverTime.HasValidServerTime;
 		}
 
+		// The boot level is loaded again on a restart: the first component keeps running, a later one goes away.
 		private void Awake()
 		{
+			if (Instance != null && Instance != this)
+			{
+				Destroy(gameObject);
+				return;
+			}
 			Instance = this;
 			DontDestroyOnLoad(gameObject);
 		}
 
 		private void Start()
 		{
+			if (Instance != this)
+				return;
 			Startup();
 			Env.Startup();
 		}
@@ -43,17 +51,20 @@ namespace Zenmetor.ContractKiller3
 
 		private void Update()
 		{
-			Env.Update();
+			if (Instance == this)
+				Env.Update();
 		}
 
 		private void OnApplicationPause(bool pause)
 		{
-			Env.OnApplicationPause(pause);
+			if (Instance == this)
+				Env.OnApplicationPause(pause);
 		}
 
 		private void OnGUI()
 		{
-			Env.DrawUnityGUI();
+			if (Instance == this)
+				Env.DrawUnityGUI();
 		}
 
 		public void SaveOfflineGame()
