@@ -33,6 +33,9 @@ namespace Zenmetor.ContractKiller3
 			}
 			Instance = this;
 			DontDestroyOnLoad(gameObject);
+			// The boot object also carries the China build's daily activities and daily bonus managers.
+			gameObject.AddComponent<DailyActivitiesManager>();
+			gameObject.AddComponent<DailyBonusManager>();
 		}
 
 		private void Start()
