@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Linq;
+using Zenmetor.ContractKiller3.Model;
+using Zenmetor.Localization;
+
+namespace Zenmetor.ContractKiller3
+{
+	// A base (the player's or an opponent's): its room set, unit set and owned upgrades, and the parameters they give.
+	public class BaseDescriptor
+	{
+		private readonly string _roomSetId;
+		private readonly string _unitSetId;
+		private readonly List<BaseUpgradeRef> _upgrades;
+
+		public BaseDescriptor(string roomSetId, string unitSetId, List<BaseUpgradeRef> upgrades) : this(roomSetId, unitSetId, upgrades, 0)
+		{
+		}
+
+		public BaseDescriptor(string roomSetId, string unitSetId, List<BaseUpgradeRef> upgrades, int level)
+		{
+			_roomSetId = roomSetId;
+			_unitSetId = unitSetId;
+			_upgrades = upgrades != null ? new List<BaseUpgradeRef>(upgrades) : new List<BaseUpgradeRef>();
+		}
+
+		public string Id
+		{
+			get { return _unitSetId; }
+		}
+
+		public int Tier
+		{
+			get { return Reference.GetInitBaseTier(UpgradeIds); }
+		}
+
+		// The tier whose upgrades are being bought: the lowest one with an upgrade not owned yet.
+		public int UpgradeTier
+		{
+			get
+			{
+				List<BaseUpgradeRef> all = Reference.GetAll<BaseUpgradeRef>().FindAll(u => u.upgradable_item_id == _unitSetId);
+				List<BaseUpgradeRef> missing = all.FindAll(u => !_upgrades.Any(o => o.id == u.id));
+				if (missing.Count > 0)
+					return missing.Min(u => u.tier);
+				return all.Count > 0 ? all.Max(u => u.tier) : Tier;
+			}
+		}
+
+		public int supply_cap
+		{
+			get { return (int)Parameter(BaseUpgradeRef.Type.supply_cap); }
+		}
+
+		public int vault_cap
+		{
+			get { return (int)Parameter(BaseUpgradeRef.Type.vault_cap); }
+		}
+
+		public float tc_generation_per_hour
+		{
+			get { return Parameter(BaseUpgradeRef.Type.tc_generation_per_hour); }
+		}
+
+		public float power
+		{
+			get
+			{
+				BaseUnitSetRef unitSet = Reference.Find<BaseUnitSetRef>(_unitSetId);
+				return (unitSet != null ? unitSet.power : 0) + _upgrades.Sum(u => u.power);
+			}
+		}
+
+		public void AddUpgrade(BaseUpgradeRef upgrade)
+		{
+			if (!_upgrades.Any(u => u.id == upgrade.id))
+				_upgrades.Add(upgrade);
+		}
+
+		public string GetUpgradeIconPath()
+		{
+			BaseInfoRef info = Info();
+			return info != null ? info.upgradeIconPath : null;
+		}
+
+		public string GetLocalizedName()
+		{
+			BaseUnitSetRef unitSet = Reference.Find<BaseUnitSetRef>(_unitSetId);
+			return unitSet != null ? Strings.GetString(unitSet.lid) : string.Empty;
+		}
+
+		public string GetTierName()
+		{
+			BaseInfoRef info = Info();
+			return info != null ? Strings.GetString(info.lid) : Tier.ToString();
+		}
+
+		private static Reference Reference
+		{
+			get { return Env.play.reference; }
+		}
+
+		private List<string> UpgradeIds
+		{
+			get { return _upgrades.Select(u => u.id).ToList(); }
+		}
+
+		private float Parameter(BaseUpgradeRef.Type type)
+		{
+			return Reference.GetInitBaseParameter(type, Tier, UpgradeIds);
+		}
+
+		private BaseInfoRef Info()
+		{
+			int tier = Tier;
+			return Reference.GetAll<BaseInfoRef>().FirstOrDefault(i => (int)i.tier == tier);
+		}
+	}
+}
