@@ -38,3 +38,7 @@ namespace Zenmetor.ContractKiller3.Controller
 namespace Zenmetor.ContractKiller3.Common.Server
 {
 }
+
+namespace Zenmetor.QualityManager
+{
+}
