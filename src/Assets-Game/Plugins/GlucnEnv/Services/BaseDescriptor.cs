@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenmetor.ContractKiller3.Model;
@@ -6,7 +7,7 @@ using Zenmetor.Localization;
 namespace Zenmetor.ContractKiller3
 {
 	// A base (the player's or an opponent's): its room set, unit set and owned upgrades, and the parameters they give.
-	public class BaseDescriptor
+	public class BaseDescriptor : IUpgradableParameterInfoProvider
 	{
 		private readonly string _roomSetId;
 		private readonly string _unitSetId;
@@ -28,6 +29,11 @@ namespace Zenmetor.ContractKiller3
 			get { return _unitSetId; }
 		}
 
+		public IPowerRef Ref
+		{
+			get { return Reference.Find<BaseUnitSetRef>(_unitSetId); }
+		}
+
 		public int Tier
 		{
 			get { return Reference.GetInitBaseTier(UpgradeIds); }
@@ -38,8 +44,8 @@ namespace Zenmetor.ContractKiller3
 		{
 			get
 			{
-				List<BaseUpgradeRef> all = Reference.GetAll<BaseUpgradeRef>().FindAll(u => u.upgradable_item_id == _unitSetId);
-				List<BaseUpgradeRef> missing = all.FindAll(u => !_upgrades.Any(o => o.id == u.id));
+				List<UpgradeRef> all = UpgradeRef.GetAll(Reference, _unitSetId);
+				List<UpgradeRef> missing = all.FindAll(u => !_upgrades.Any(o => o.id == u.id));
 				if (missing.Count > 0)
 					return missing.Min(u => u.tier);
 				return all.Count > 0 ? all.Max(u => u.tier) : Tier;
@@ -74,6 +80,51 @@ namespace Zenmetor.ContractKiller3
 		{
 			if (!_upgrades.Any(u => u.id == upgrade.id))
 				_upgrades.Add(upgrade);
+		}
+
+		public string GetPowerName()
+		{
+			return Strings.GetParticularString("Upgrades screen power title", "BASE POWER");
+		}
+
+		public string GetUpgradeScreenName()
+		{
+			return Strings.GetString("LID_UPGRADE_BASE");
+		}
+
+		public string GetUpgradeScreenTitle()
+		{
+			return GetLocalizedName();
+		}
+
+		public string GetUpgradeParameterShortName(string parameterId)
+		{
+			return parameterId;
+		}
+
+		public string GetParameterType(string parameterId)
+		{
+			return parameterId;
+		}
+
+		public bool IsBottomBoardSection()
+		{
+			return true;
+		}
+
+		public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, Action finishBuyProcedure)
+		{
+			Env.play.BuyBaseUpgrade(item, currency, price, withConversion, finishBuyProcedure);
+		}
+
+		public void SetupUpgradeIcon(UpgradesIcon icon)
+		{
+			icon.ToggleArrows(true);
+		}
+
+		public string GetCategoryName()
+		{
+			return Strings.GetString("LID_UPGRADE_BASE");
 		}
 
 		public string GetUpgradeIconPath()
