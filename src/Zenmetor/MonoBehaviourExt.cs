@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zenmetor
+{
+	// The maker's common MonoBehaviour base.
+	public class MonoBehaviourExt : MonoBehaviour
+	{
+	}
+}

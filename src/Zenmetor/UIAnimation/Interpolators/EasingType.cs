@@ -1,0 +1,12 @@
+namespace Zenmetor.UIAnimation.Interpolators
+{
+	public enum EasingType
+	{
+		Linear,
+		CircularIn,
+		CircularOut,
+		ExponentialOut,
+		BounceInOut,
+		BackIn
+	}
+}

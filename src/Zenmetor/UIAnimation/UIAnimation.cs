@@ -1,0 +1,217 @@
+using System;
+using UnityEngine;
+using Zenmetor.UIAnimation.Interpolators;
+
+namespace Zenmetor.UIAnimation
+{
+	// Base of the maker's UI tweens: plays over frames in Update (unscaled time, so it runs while
+	// the game is paused), waits delayBeforeStart untouched, applies the start value, waits
+	// delayAfterStart, eases over duration, then loops or finishes (onFinish, destroyOnFinish).
+	public class UIAnimation : MonoBehaviour
+	{
+		public string id;
+		public float delayBeforeStart;
+		public float delayAfterStart;
+		public float duration = 0.5f;
+		public EasingType easing = EasingType.Linear;
+		public bool loop;
+		public bool pingPong = true;
+		public bool destroyOnFinish;
+		public int lod;
+		public int skipFramesAfterStart;
+		public Action onFinish;
+
+		public bool isPlaying { get; private set; }
+		public float factor { get; private set; }
+
+		private bool _started;
+		private bool _paused;
+		private float _time;
+		private int _framesToSkip;
+
+		public float TotalTime
+		{
+			get { return delayBeforeStart + delayAfterStart + duration; }
+		}
+
+		public UIAnimation SetSkipFrame(int frames)
+		{
+			skipFramesAfterStart = frames;
+			return this;
+		}
+
+		public UIAnimation SetLoopParameters(bool loop, bool pingPong = true)
+		{
+			this.loop = loop;
+			this.pingPong = pingPong;
+			return this;
+		}
+
+		public UIAnimation SetDelayBeforeStart(float delay)
+		{
+			delayBeforeStart = delay;
+			return this;
+		}
+
+		public UIAnimation SetOnFinish(Action onFinish)
+		{
+			this.onFinish = onFinish;
+			return this;
+		}
+
+		public UIAnimation Play()
+		{
+			if (!isPlaying)
+			{
+				Restart();
+			}
+			return this;
+		}
+
+		public UIAnimation Play(Action onFinish)
+		{
+			this.onFinish = onFinish;
+			return Play();
+		}
+
+		public UIAnimation ForcePlay()
+		{
+			Restart();
+			return this;
+		}
+
+		public UIAnimation ForcePlay(Action onFinish)
+		{
+			this.onFinish = onFinish;
+			return ForcePlay();
+		}
+
+		public UIAnimation Pause()
+		{
+			_paused = isPlaying;
+			isPlaying = false;
+			return this;
+		}
+
+		public UIAnimation Resume()
+		{
+			if (_paused)
+			{
+				_paused = false;
+				isPlaying = true;
+			}
+			return this;
+		}
+
+		public void Stop()
+		{
+			_paused = false;
+			isPlaying = false;
+			_started = false;
+			_time = 0f;
+		}
+
+		protected void SetTiming(float delay, float duration, EasingType easing)
+		{
+			delayAfterStart = delay;
+			this.duration = duration;
+			this.easing = easing;
+		}
+
+		protected virtual void OnStart()
+		{
+		}
+
+		protected virtual void Apply(float factor)
+		{
+		}
+
+		protected virtual void OnFinished()
+		{
+		}
+
+		private void Restart()
+		{
+			_paused = false;
+			isPlaying = true;
+			_started = false;
+			_time = 0f;
+			factor = 0f;
+			_framesToSkip = skipFramesAfterStart;
+			if (delayBeforeStart <= 0f)
+			{
+				Begin();
+			}
+		}
+
+		private void Begin()
+		{
+			_started = true;
+			OnStart();
+			Apply(Easing.Interpolate(easing, 0f));
+		}
+
+		protected virtual void Update()
+		{
+			if (!isPlaying)
+			{
+				return;
+			}
+			if (_framesToSkip > 0)
+			{
+				_framesToSkip--;
+				return;
+			}
+			_time += Time.unscaledDeltaTime;
+			if (!_started)
+			{
+				if (_time < delayBeforeStart)
+				{
+					return;
+				}
+				_time -= delayBeforeStart;
+				Begin();
+			}
+			float t = _time - delayAfterStart;
+			if (t < 0f)
+			{
+				return;
+			}
+			float n = duration > 0f ? t / duration : 1f;
+			if (loop)
+			{
+				int cycle = (int)n;
+				n -= cycle;
+				if (pingPong && cycle % 2 == 1)
+				{
+					n = 1f - n;
+				}
+			}
+			else if (n > 1f)
+			{
+				n = 1f;
+			}
+			factor = Easing.Interpolate(easing, n);
+			Apply(factor);
+			if (!loop && n >= 1f)
+			{
+				Finish();
+			}
+		}
+
+		private void Finish()
+		{
+			isPlaying = false;
+			_started = false;
+			OnFinished();
+			if (onFinish != null)
+			{
+				onFinish();
+			}
+			if (destroyOnFinish && !isPlaying)
+			{
+				Destroy(this);
+			}
+		}
+	}
+}

@@ -1,0 +1,20 @@
+namespace Zenmetor
+{
+	// A count-down in one label: MM:SS, or HH:MM:SS when Hours is set.
+	public class UITimerLabel : UITimer
+	{
+		public LabelLocalization Label;
+		public bool Hours;
+
+		public override void UpdateTimer(int seconds)
+		{
+			if (seconds < 0)
+			{
+				seconds = 0;
+			}
+			Label.nonLocalizedText = Hours
+				? string.Format("{0:D2}:{1:D2}:{2:D2}", seconds / 3600, seconds / 60 % 60, seconds % 60)
+				: string.Format("{0:D2}:{1:D2}", seconds / 60, seconds % 60);
+		}
+	}
+}
