@@ -309,12 +309,12 @@ namespace Zenmetor.ContractKiller3
 		void LateUpdate()
 		{
 			float windowAlpha = Mathf.Lerp(0f, 1f, _appearAnimationTime / 0.4f);
-			float baseScale = UIAnimation.Interpolators.circOut(Mathf.Lerp(0.01f, 1f, _appearAnimationTime / 0.2f), 0, 1, 1);
+			float baseScale = UIAnimation.Interpolators.Easing.circOut(Mathf.Lerp(0.01f, 1f, _appearAnimationTime / 0.2f), 0, 1, 1);
 			_appearAnimationTime += Time.deltaTime;
 
 			_itemLabelsAlpha = Mathf.MoveTowards(_itemLabelsAlpha, _itemLabelsVisible ? 1 : 0, Time.deltaTime * 2);
 			float widthFactor = _onlyCenteredItemVisible ? 20 : WidthFactor;
-			var interpolator = UIAnimation.Interpolators.GetInterpolator(ScaleEasing);
+			var interpolator = UIAnimation.Interpolators.Easing.GetInterpolator(ScaleEasing);
 			foreach (var plate in _plates)
 			{
 				float viewPosX = GetViewPosXForPlate(plate);

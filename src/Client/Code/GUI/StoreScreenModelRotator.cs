@@ -11,7 +11,7 @@ namespace Zenmetor.ContractKiller3
         public float DragRotateSpeedY = 1f;
         public float DragRotateSpeedX = 1f;
         public float MaxDragRotateSpeedX = 12f;
-        public UIAnimation ShowAnimation;
+        public UIAnimation.UIAnimation ShowAnimation;
         public bool AutorotationEnabled = true;
         public float AutorotationDamping = 3;
 

@@ -116,7 +116,7 @@ namespace Zenmetor.ContractKiller3
             }
 
             ObjectiveLabel.gameObject.AddMissingComponent<UIAnimationTypingTextWithSticking>()
-                          .Setup(0.4f, 0.2f, 0.5f, 1f, Interpolators.EasingType.Linear)
+                          .Setup(0.4f, 0.2f, 0.5f, 1f, UIAnimation.Interpolators.EasingType.Linear)
                           .ForcePlay();
         }
 

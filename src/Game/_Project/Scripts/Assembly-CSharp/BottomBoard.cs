@@ -80,13 +80,13 @@ namespace Zenmetor
 				{
 					gameObject.SetActive(true);
 					var anim = NGUITools.AddMissingComponent<UIAnimationMoveAbsolute>(gameObject);
-					anim.Setup(outPos, _localPos, 0f, 0.5f, Interpolators.EasingType.CircularOut);
+					anim.Setup(outPos, _localPos, 0f, 0.5f, UIAnimation.Interpolators.EasingType.CircularOut);
 					anim.ForcePlay();
 				}
 				else if(deactivating)
 				{
 					var anim = NGUITools.AddMissingComponent<UIAnimationMoveAbsolute>(gameObject);
-					anim.Setup(_localPos, outPos, 0f, 0.5f, Interpolators.EasingType.Linear);
+					anim.Setup(_localPos, outPos, 0f, 0.5f, UIAnimation.Interpolators.EasingType.Linear);
 					anim.ForcePlay(() => gameObject.SetActive(false));
 				}
 

@@ -13,7 +13,7 @@ public class UIButtonSelflum : MonoBehaviour {
   private void OnPress(bool isPressed)
   {
     if(enabled && _animation != null) {
-      _animation.Setup(isPressed ? 1f : multiplier, isPressed ? multiplier : 1f, 0, transition, Interpolators.EasingType.ExponentialOut);
+      _animation.Setup(isPressed ? 1f : multiplier, isPressed ? multiplier : 1f, 0, transition, UIAnimation.Interpolators.EasingType.ExponentialOut);
       _animation.Play();
 
       if(_conflictedAnimation != null) {
