@@ -1,0 +1,32 @@
+// Stand-in for NGUI's UICamera (Tasharen NGUI): the UI camera; enabled ones are in `list`. No touch input here.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public static List<UICamera> list = new List<UICamera>();
+
+	Camera mCam;
+
+	public Camera cachedCamera
+	{
+		get
+		{
+			if (mCam == null)
+			{
+				mCam = GetComponent<Camera>();
+			}
+			return mCam;
+		}
+	}
+
+	void OnEnable()
+	{
+		list.Add(this);
+	}
+
+	void OnDisable()
+	{
+		list.Remove(this);
+	}
+}
