@@ -2,6 +2,7 @@
 // (content bounds against the panel's clip region); no dragging, so no momentum and no spring.
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement
