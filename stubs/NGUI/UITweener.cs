@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UITweener (Tasharen NGUI): moves a value from `from` to `to` over `duration` in Update;
-// fires onFinished when a Once tween ends.
+// fires onFinished when a Once tween ends. Like NGUI's default (ignoreTimeScale), it runs on unscaled time.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -54,7 +54,7 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		mFactor += duration > 0f ? mDirection * Time.deltaTime / duration : 1f;
+		mFactor += duration > 0f ? mDirection * Time.unscaledDeltaTime / duration : 1f;
 		if (style == Style.Loop && mFactor > 1f)
 		{
 			mFactor -= Mathf.Floor(mFactor);
