@@ -70,6 +70,11 @@ namespace UnityEngine
 			return (float)Math.Round(f, MidpointRounding.ToEven);
 		}
 
+		public static float Floor(float f)
+		{
+			return (float)Math.Floor(f);
+		}
+
 		public static int FloorToInt(float f)
 		{
 			return (int)Math.Floor(f);
