@@ -72,17 +72,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * p;
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
-
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);

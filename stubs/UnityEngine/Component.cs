@@ -50,11 +50,6 @@ namespace UnityEngine
 			set { m_gameObject.tag = value; }
 		}
 
-		public bool CompareTag(string t)
-		{
-			return m_gameObject.tag == t;
-		}
-
 		public Component GetComponent(Type type)
 		{
 			return m_gameObject.GetComponent(type);
@@ -63,11 +58,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(string type)
-		{
-			return m_gameObject.GetComponent(type);
 		}
 
 		public Component[] GetComponents(Type type)
@@ -135,44 +125,5 @@ namespace UnityEngine
 			return m_gameObject.GetComponentsInParent<T>(includeInactive);
 		}
 
-		public void SendMessage(string methodName)
-		{
-			m_gameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_gameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			m_gameObject.SendMessage(methodName, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			m_gameObject.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			m_gameObject.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			m_gameObject.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			m_gameObject.BroadcastMessage(methodName, options);
-		}
 	}
 }

@@ -102,8 +102,5 @@ namespace UnityEngine
 		{
 		}
 
-		public static void Break()
-		{
-		}
 	}
 }

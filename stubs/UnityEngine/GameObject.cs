@@ -74,12 +74,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (m_activeSelf == value)
@@ -89,11 +83,6 @@ namespace UnityEngine
 			List<Component> before = PlayerLoop.ActiveBehaviours(this);
 			m_activeSelf = value;
 			PlayerLoop.ActivityChanged(this, before);
-		}
-
-		public bool CompareTag(string t)
-		{
-			return tag == t;
 		}
 
 		public Component AddComponent(Type componentType)
@@ -163,18 +152,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return (T)(object)GetComponent(typeof(T));
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-			{
-				if (c.GetType().Name == type && !c.m_destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
 		}
 
 		public Component[] GetComponents(Type type)
@@ -362,16 +339,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			SendMessage(methodName, null, options);
@@ -390,34 +357,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver && !m_destroyed)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			if (!activeInHierarchy)
-			{
-				return;
-			}
-			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in m_transform.m_children.ToArray())
-			{
-				child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 

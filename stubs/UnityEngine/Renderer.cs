@@ -24,12 +24,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material sharedMaterial
-		{
-			get { return m_shared.Length > 0 ? m_shared[0] : null; }
-			set { sharedMaterials = new Material[] { value }; }
-		}
-
 		public Material[] materials
 		{
 			get
