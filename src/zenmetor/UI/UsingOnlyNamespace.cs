@@ -1,0 +1,4 @@
+// Imported by ModalDialogsParentWithBlur without using any of its types.
+namespace zenmetor.UI
+{
+}
