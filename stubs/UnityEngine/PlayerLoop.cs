@@ -116,6 +116,17 @@ namespace UnityEngine
 				}
 			}
 			StepCoroutines(true);
+			RunDestroys();
+			if (s_pendingLevel >= 0)
+			{
+				LoadLevelNow(s_pendingLevel);
+				RunDestroys();
+			}
+			Input.EndFrame();
+		}
+
+		static void RunDestroys()
+		{
 			foreach (Pending p in s_destroy.ToArray())
 			{
 				if (p.due <= Time.time)
@@ -124,11 +135,6 @@ namespace UnityEngine
 					DestroyNow(p.obj);
 				}
 			}
-			if (s_pendingLevel >= 0)
-			{
-				LoadLevelNow(s_pendingLevel);
-			}
-			Input.EndFrame();
 		}
 
 		// FixedUpdate every 0.02 s of scaled time (at most 20 steps a frame, as Unity caps its catch-up).
