@@ -12,10 +12,6 @@ namespace UnityEngine
 			get { return !m_destroyed && (object)m_gameObject != null && !m_gameObject.m_destroyed; }
 		}
 
-		internal virtual void ResetEngineState()
-		{
-		}
-
 		public GameObject gameObject
 		{
 			get { return m_gameObject; }
@@ -54,11 +50,6 @@ namespace UnityEngine
 			set { m_gameObject.tag = value; }
 		}
 
-		public bool CompareTag(string t)
-		{
-			return m_gameObject.tag == t;
-		}
-
 		public Component GetComponent(Type type)
 		{
 			return m_gameObject.GetComponent(type);
@@ -67,11 +58,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(string type)
-		{
-			return m_gameObject.GetComponent(type);
 		}
 
 		public Component[] GetComponents(Type type)
@@ -139,44 +125,5 @@ namespace UnityEngine
 			return m_gameObject.GetComponentsInParent<T>(includeInactive);
 		}
 
-		public void SendMessage(string methodName)
-		{
-			m_gameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_gameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			m_gameObject.SendMessage(methodName, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			m_gameObject.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			m_gameObject.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			m_gameObject.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			m_gameObject.BroadcastMessage(methodName, options);
-		}
 	}
 }

@@ -8,6 +8,12 @@ namespace UnityEngine
 
 		public bool enabled = true;
 
+		internal override void OnCloned()
+		{
+			m_shared = (Material[])m_shared.Clone();
+			m_instanced = false;
+		}
+
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])m_shared.Clone(); }
@@ -16,12 +22,6 @@ namespace UnityEngine
 				m_shared = value != null ? (Material[])value.Clone() : new Material[0];
 				m_instanced = false;
 			}
-		}
-
-		public Material sharedMaterial
-		{
-			get { return m_shared.Length > 0 ? m_shared[0] : null; }
-			set { sharedMaterials = new Material[] { value }; }
 		}
 
 		public Material[] materials
