@@ -34,7 +34,14 @@ namespace Zenmetor.ContractKiller3
 				entity.refClass = row.Name;
 				foreach (XmlAttribute attribute in row.Attributes)
 				{
-					RefUtils.Set(entity, attribute.Name, attribute.Value);
+					try
+					{
+						RefUtils.Set(entity, attribute.Name, attribute.Value);
+					}
+					catch (Exception e)
+					{
+						throw new FormatException("Reference: <" + row.Name + " id=\"" + row.GetAttribute("id") + "\"> " + attribute.Name + "=\"" + attribute.Value + "\": " + e.Message, e);
+					}
 				}
 				if (string.IsNullOrEmpty(entity.id) || _byId.ContainsKey(entity.id))
 				{
@@ -122,6 +129,7 @@ namespace Zenmetor.ContractKiller3
 			return entity as T;
 		}
 
+		// A copy in file order: some callers sort what they get.
 		public List<T> GetAll<T>() where T : class
 		{
 			IList list;
@@ -130,7 +138,7 @@ namespace Zenmetor.ContractKiller3
 				list = _entities.OfType<T>().ToList();
 				_lists[typeof(T)] = list;
 			}
-			return (List<T>)list;
+			return new List<T>((List<T>)list);
 		}
 
 		public string GetOverrideOrDefault(string id, string propertyName, string defaultValue)
