@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zenmetor.Actor
+{
+	// The component of a destructible object (unit, door lock) that its HUD plate is kept for.
+	public class DestructibleActor : MonoBehaviour
+	{
+	}
+}

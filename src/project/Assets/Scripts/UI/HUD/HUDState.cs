@@ -1,0 +1,11 @@
+namespace Zenmetor.ContractKiller3
+{
+	// States of the gameplay HUD that other parts react to (MessageHUDState).
+	public enum HUDState
+	{
+		Zoomed,
+		PreFinalSecuenceDefault,
+		PreFinalSecuenceScope,
+		FinalSequence
+	}
+}
