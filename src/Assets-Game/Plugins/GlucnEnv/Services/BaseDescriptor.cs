@@ -1,39 +1,26 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using Zenmetor.ContractKiller3.Model;
 using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {
-	// A base (the player's or an opponent's): its room set, unit set and owned upgrades, and the
-	// parameters these give through the reference.
+	// A base (the player's or an opponent's): its room set, unit set and owned upgrades, and the parameters they give.
 	public class BaseDescriptor : IUpgradableParameterInfoProvider
 	{
+		private readonly string _roomSetId;
 		private readonly string _unitSetId;
 		private readonly List<BaseUpgradeRef> _upgrades;
-		private readonly int _level;
 
-		public BaseDescriptor(string roomSetId, string unitSetId, List<BaseUpgradeRef> upgrades)
-			: this(roomSetId, unitSetId, upgrades, 0)
+		public BaseDescriptor(string roomSetId, string unitSetId, List<BaseUpgradeRef> upgrades) : this(roomSetId, unitSetId, upgrades, 0)
 		{
 		}
 
 		public BaseDescriptor(string roomSetId, string unitSetId, List<BaseUpgradeRef> upgrades, int level)
 		{
+			_roomSetId = roomSetId;
 			_unitSetId = unitSetId;
-			_upgrades = upgrades ?? new List<BaseUpgradeRef>();
-			_level = level;
-		}
-
-		private static Reference reference
-		{
-			get { return Env.play.reference; }
-		}
-
-		// The level of the base's owner (opponents only; 0 when not known).
-		public int Level
-		{
-			get { return _level; }
+			_upgrades = upgrades != null ? new List<BaseUpgradeRef>(upgrades) : new List<BaseUpgradeRef>();
 		}
 
 		public string Id
@@ -41,73 +28,80 @@ namespace Zenmetor.ContractKiller3
 			get { return _unitSetId; }
 		}
 
-		public IPowerRef Ref
-		{
-			get { return reference.Get<BaseUnitSetRef>(_unitSetId); }
-		}
-
-		public int UpgradeTier
-		{
-			get { return reference.GetInitBaseTier(GetUpgradeIds()); }
-		}
-
 		public int Tier
 		{
-			get { return UpgradeTier; }
+			get { return Reference.GetInitBaseTier(UpgradeIds); }
 		}
 
-		public int power
+		// The tier whose upgrades are being bought: the lowest one with an upgrade not owned yet.
+		public int UpgradeTier
 		{
 			get
 			{
-				BaseUnitSetRef unitSet = reference.Get<BaseUnitSetRef>(_unitSetId);
-				int result = unitSet != null ? unitSet.power : 0;
-				foreach (BaseUpgradeRef upgrade in _upgrades)
-				{
-					result += upgrade.power;
-				}
-				return result;
+				List<BaseUpgradeRef> all = Reference.GetAll<BaseUpgradeRef>().FindAll(u => u.upgradable_item_id == _unitSetId);
+				List<BaseUpgradeRef> missing = all.FindAll(u => !_upgrades.Any(o => o.id == u.id));
+				if (missing.Count > 0)
+					return missing.Min(u => u.tier);
+				return all.Count > 0 ? all.Max(u => u.tier) : Tier;
 			}
 		}
 
 		public int supply_cap
 		{
-			get { return (int)GetParameter(BaseUpgradeRef.Type.supply_cap); }
+			get { return (int)Parameter(BaseUpgradeRef.Type.supply_cap); }
 		}
 
 		public int vault_cap
 		{
-			get { return (int)GetParameter(BaseUpgradeRef.Type.vault_cap); }
+			get { return (int)Parameter(BaseUpgradeRef.Type.vault_cap); }
 		}
 
 		public float tc_generation_per_hour
 		{
-			get { return GetParameter(BaseUpgradeRef.Type.tc_generation_per_hour); }
+			get { return Parameter(BaseUpgradeRef.Type.tc_generation_per_hour); }
+		}
+
+		public float power
+		{
+			get
+			{
+				BaseUnitSetRef unitSet = Reference.Find<BaseUnitSetRef>(_unitSetId);
+				return (unitSet != null ? unitSet.power : 0) + _upgrades.Sum(u => u.power);
+			}
 		}
 
 		public void AddUpgrade(BaseUpgradeRef upgrade)
 		{
-			if (!_upgrades.Contains(upgrade))
-			{
+			if (!_upgrades.Any(u => u.id == upgrade.id))
 				_upgrades.Add(upgrade);
-			}
+		}
+
+		public string GetUpgradeIconPath()
+		{
+			BaseInfoRef info = Info();
+			return info != null ? info.upgradeIconPath : null;
 		}
 
 		public string GetLocalizedName()
 		{
-			BaseInfoRef info = GetInfo();
-			return info != null ? Strings.GetString(info.lid) : string.Empty;
-		}
-
-		public string GetCategoryName()
-		{
-			BaseUnitSetRef unitSet = reference.Get<BaseUnitSetRef>(_unitSetId);
+			BaseUnitSetRef unitSet = Reference.Find<BaseUnitSetRef>(_unitSetId);
 			return unitSet != null ? Strings.GetString(unitSet.lid) : string.Empty;
 		}
 
 		public string GetTierName()
 		{
-			return Strings.GetStringFormat("LID_TIER", Tier);
+			BaseInfoRef info = Info();
+			return info != null ? Strings.GetString(info.lid) : Tier.ToString();
+		}
+
+		public IPowerRef Ref
+		{
+			get { return Reference.Find<BaseUnitSetRef>(_unitSetId); }
+		}
+
+		public string GetCategoryName()
+		{
+			return Strings.GetString("LID_BASE");
 		}
 
 		public string GetPowerName()
@@ -125,12 +119,6 @@ namespace Zenmetor.ContractKiller3
 			return GetLocalizedName();
 		}
 
-		public string GetUpgradeIconPath()
-		{
-			BaseInfoRef info = GetInfo();
-			return info != null ? info.upgradeIconPath : null;
-		}
-
 		public string GetUpgradeParameterShortName(string parameterId)
 		{
 			return parameterId;
@@ -138,7 +126,7 @@ namespace Zenmetor.ContractKiller3
 
 		public string GetParameterType(string parameterId)
 		{
-			BaseUpgradeRef upgrade = reference.GetAll<BaseUpgradeRef>().Find(u => u.upgradable_item_id == _unitSetId && u.parameter_id == parameterId);
+			BaseUpgradeRef upgrade = Reference.GetAll<BaseUpgradeRef>().Find(u => u.upgradable_item_id == _unitSetId && u.parameter_id == parameterId);
 			return upgrade != null ? upgrade.parameter_type.ToString() : parameterId;
 		}
 
@@ -152,25 +140,30 @@ namespace Zenmetor.ContractKiller3
 			icon.ToggleArrows(true);
 		}
 
-		public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, Action finishBuyProcedure)
+		public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, System.Action finishBuyProcedure)
 		{
 			Env.play.BuyBaseUpgrade(item, currency, price, withConversion, finishBuyProcedure);
 		}
 
-		private BaseInfoRef GetInfo()
+		private static Reference Reference
 		{
-			int tier = UpgradeTier;
-			return reference.GetAll<BaseInfoRef>().Find(b => (int)b.tier == tier);
+			get { return Env.play.reference; }
 		}
 
-		private float GetParameter(BaseUpgradeRef.Type type)
+		private List<string> UpgradeIds
 		{
-			return reference.GetInitBaseParameter(type, UpgradeTier, GetUpgradeIds());
+			get { return _upgrades.Select(u => u.id).ToList(); }
 		}
 
-		private List<string> GetUpgradeIds()
+		private float Parameter(BaseUpgradeRef.Type type)
 		{
-			return _upgrades.ConvertAll(u => u.id);
+			return Reference.GetInitBaseParameter(type, Tier, UpgradeIds);
+		}
+
+		private BaseInfoRef Info()
+		{
+			int tier = Tier;
+			return Reference.GetAll<BaseInfoRef>().FirstOrDefault(i => (int)i.tier == tier);
 		}
 	}
 }

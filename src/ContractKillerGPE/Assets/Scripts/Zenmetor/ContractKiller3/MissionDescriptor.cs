@@ -77,7 +77,7 @@ namespace Zenmetor.ContractKiller3
 			}
 			if (_isPVP)
 			{
-				return _base.Level;
+				return _base.Tier;
 			}
 			return UnityEngine.Random.Range(_ref.enemies_level_min, _ref.enemies_level_max + 1);
 		}
