@@ -66,7 +66,7 @@ namespace Zenmetor.ContractKiller3
 		// The tier of the attacked base; a campaign mission counts as the starting base tier.
 		public int BaseUpgradeTier
 		{
-			get { return _base != null ? _base.UpgradeTier : Env.play.reference.GetInitBaseTier(new List<string>()); }
+			get { return _base != null ? _base.Tier : Env.play.reference.GetInitBaseTier(new List<string>()); }
 		}
 
 		public int GetEnemyLevel(UpgradableType type)
