@@ -86,15 +86,3 @@ namespace Zenmetor.Animations
 namespace Zenmetor.QA
 {
 }
-
-namespace Zenmetor.QualityManager
-{
-}
-
-namespace DLC.ShortTermCache
-{
-}
-
-namespace zenmetor.UI
-{
-}
