@@ -303,7 +303,7 @@ namespace Zenmetor.ContractKiller3
 
         public override BottomBoard.Category BottomBoardCategory
         {
-            get { return infoProvider.IsBottomBoardSection() ? BottomBoard.Category.Garage : BottomBoard.Category.Home; }
+            get { return infoProvider.IsBottomBoardSection() ? BottomBoard.Category.Base : BottomBoard.Category.Home; }
         }
 
         public override bool IsCached()

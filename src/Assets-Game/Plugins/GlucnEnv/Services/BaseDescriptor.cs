@@ -145,57 +145,6 @@ namespace Zenmetor.ContractKiller3
 			return info != null ? Strings.GetString(info.lid) : Tier.ToString();
 		}
 
-		public IPowerRef Ref
-		{
-			get { return Reference.Find<BaseUnitSetRef>(_unitSetId); }
-		}
-
-		public string GetCategoryName()
-		{
-			return Strings.GetString("LID_BASE");
-		}
-
-		public string GetPowerName()
-		{
-			return Strings.GetString("LID_BASE_POWER");
-		}
-
-		public string GetUpgradeScreenName()
-		{
-			return Strings.GetString("LID_UPGRADE_BASE");
-		}
-
-		public string GetUpgradeScreenTitle()
-		{
-			return GetLocalizedName();
-		}
-
-		public string GetUpgradeParameterShortName(string parameterId)
-		{
-			return parameterId;
-		}
-
-		public string GetParameterType(string parameterId)
-		{
-			BaseUpgradeRef upgrade = Reference.GetAll<BaseUpgradeRef>().Find(u => u.upgradable_item_id == _unitSetId && u.parameter_id == parameterId);
-			return upgrade != null ? upgrade.parameter_type.ToString() : parameterId;
-		}
-
-		public bool IsBottomBoardSection()
-		{
-			return true;
-		}
-
-		public void SetupUpgradeIcon(UpgradesIcon icon)
-		{
-			icon.ToggleArrows(true);
-		}
-
-		public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, System.Action finishBuyProcedure)
-		{
-			Env.play.BuyBaseUpgrade(item, currency, price, withConversion, finishBuyProcedure);
-		}
-
 		private static Reference Reference
 		{
 			get { return Env.play.reference; }

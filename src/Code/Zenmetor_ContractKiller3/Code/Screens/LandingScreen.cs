@@ -395,7 +395,7 @@ namespace Zenmetor.ContractKiller3
 		
         public void OnTestReceiveMail()
         {
-            Zenmetor.Services.MailOffline.TestReceiveMessage();
+            Services.MailOffline.TestReceiveMessage();
         }
 
         public void OnChangeNickname()

@@ -38,7 +38,7 @@ namespace Zenmetor.ContractKiller3
             {
                 DialogWait.HideModal();
 
-                SoundManager.Instance.PauseSoundSystem(1f, AudioType.MenusMusic);
+                SoundManager.SoundManager.Instance.PauseSoundSystem(1f, AudioType.MenusMusic);
 
                 LevelLoader.Load();
             });
