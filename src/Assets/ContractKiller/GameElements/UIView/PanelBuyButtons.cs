@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Zenmetor.ContractKiller3.Model;
+using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {
