@@ -142,6 +142,11 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = GetComponentNoAdd(type);
+			if ((object)c == null && m_placeholder && (type.IsAbstract || type.IsInterface))
+			{
+				// A prefab's component of an abstract type is the concrete class the prefab is named after.
+				type = Resources.ConcreteTypeNamed(name.Replace("(Clone)", ""), type) ?? type;
+			}
 			if ((object)c == null && CanAddBlank(type))
 			{
 				c = AddComponent(type);

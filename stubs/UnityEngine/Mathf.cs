@@ -45,6 +45,16 @@ namespace UnityEngine
 			return Math.Abs(v);
 		}
 
+		public static float Min(params float[] values)
+		{
+			float m = values.Length > 0 ? values[0] : 0f;
+			foreach (float v in values)
+			{
+				m = v < m ? v : m;
+			}
+			return m;
+		}
+
 		public static float Min(float a, float b)
 		{
 			return a < b ? a : b;

@@ -90,6 +90,12 @@ namespace UnityEngine
 		// An untyped load of a ScriptableObject asset ("Config/GameProperties") gives a blank instance of the class of that name.
 		static Type ScriptableObjectNamed(string name)
 		{
+			return ConcreteTypeNamed(name, typeof(ScriptableObject));
+		}
+
+		// The concrete subclass of baseType with the given class name, in any loaded assembly (null when none).
+		internal static Type ConcreteTypeNamed(string name, Type baseType)
+		{
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;
@@ -103,7 +109,7 @@ namespace UnityEngine
 				}
 				foreach (Type t in types)
 				{
-					if (t != null && t.Name == name && typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract)
+					if (t != null && t.Name == name && baseType.IsAssignableFrom(t) && !t.IsAbstract)
 					{
 						return t;
 					}
