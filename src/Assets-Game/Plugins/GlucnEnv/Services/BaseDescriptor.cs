@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenmetor.ContractKiller3.Model;
@@ -28,6 +29,11 @@ namespace Zenmetor.ContractKiller3
 			get { return _unitSetId; }
 		}
 
+		public IPowerRef Ref
+		{
+			get { return Reference.Find<BaseUnitSetRef>(_unitSetId); }
+		}
+
 		public int Tier
 		{
 			get { return Reference.GetInitBaseTier(UpgradeIds); }
@@ -38,8 +44,8 @@ namespace Zenmetor.ContractKiller3
 		{
 			get
 			{
-				List<BaseUpgradeRef> all = Reference.GetAll<BaseUpgradeRef>().FindAll(u => u.upgradable_item_id == _unitSetId);
-				List<BaseUpgradeRef> missing = all.FindAll(u => !_upgrades.Any(o => o.id == u.id));
+				List<UpgradeRef> all = UpgradeRef.GetAll(Reference, _unitSetId);
+				List<UpgradeRef> missing = all.FindAll(u => !_upgrades.Any(o => o.id == u.id));
 				if (missing.Count > 0)
 					return missing.Min(u => u.tier);
 				return all.Count > 0 ? all.Max(u => u.tier) : Tier;
@@ -76,37 +82,9 @@ namespace Zenmetor.ContractKiller3
 				_upgrades.Add(upgrade);
 		}
 
-		public string GetUpgradeIconPath()
-		{
-			BaseInfoRef info = Info();
-			return info != null ? info.upgradeIconPath : null;
-		}
-
-		public string GetLocalizedName()
-		{
-			BaseUnitSetRef unitSet = Reference.Find<BaseUnitSetRef>(_unitSetId);
-			return unitSet != null ? Strings.GetString(unitSet.lid) : string.Empty;
-		}
-
-		public string GetTierName()
-		{
-			BaseInfoRef info = Info();
-			return info != null ? Strings.GetString(info.lid) : Tier.ToString();
-		}
-
-		public IPowerRef Ref
-		{
-			get { return Reference.Find<BaseUnitSetRef>(_unitSetId); }
-		}
-
-		public string GetCategoryName()
-		{
-			return Strings.GetString("LID_BASE");
-		}
-
 		public string GetPowerName()
 		{
-			return Strings.GetString("LID_BASE_POWER");
+			return Strings.GetParticularString("Upgrades screen power title", "BASE POWER");
 		}
 
 		public string GetUpgradeScreenName()
@@ -126,8 +104,7 @@ namespace Zenmetor.ContractKiller3
 
 		public string GetParameterType(string parameterId)
 		{
-			BaseUpgradeRef upgrade = Reference.GetAll<BaseUpgradeRef>().Find(u => u.upgradable_item_id == _unitSetId && u.parameter_id == parameterId);
-			return upgrade != null ? upgrade.parameter_type.ToString() : parameterId;
+			return parameterId;
 		}
 
 		public bool IsBottomBoardSection()
@@ -135,14 +112,37 @@ namespace Zenmetor.ContractKiller3
 			return true;
 		}
 
+		public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, Action finishBuyProcedure)
+		{
+			Env.play.BuyBaseUpgrade(item, currency, price, withConversion, finishBuyProcedure);
+		}
+
 		public void SetupUpgradeIcon(UpgradesIcon icon)
 		{
 			icon.ToggleArrows(true);
 		}
 
-		public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, System.Action finishBuyProcedure)
+		public string GetCategoryName()
 		{
-			Env.play.BuyBaseUpgrade(item, currency, price, withConversion, finishBuyProcedure);
+			return Strings.GetString("LID_UPGRADE_BASE");
+		}
+
+		public string GetUpgradeIconPath()
+		{
+			BaseInfoRef info = Info();
+			return info != null ? info.upgradeIconPath : null;
+		}
+
+		public string GetLocalizedName()
+		{
+			BaseUnitSetRef unitSet = Reference.Find<BaseUnitSetRef>(_unitSetId);
+			return unitSet != null ? Strings.GetString(unitSet.lid) : string.Empty;
+		}
+
+		public string GetTierName()
+		{
+			BaseInfoRef info = Info();
+			return info != null ? Strings.GetString(info.lid) : Tier.ToString();
 		}
 
 		private static Reference Reference

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Zenmetor.ContractKiller3.Model;
+using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {
@@ -20,9 +23,27 @@ namespace Zenmetor.ContractKiller3
 			get { return _id; }
 		}
 
-		public PlayerWeaponRef Ref
+		public IPowerRef Ref
 		{
-			get { return Env.play.reference.Get<PlayerWeaponRef>(_id); }
+			get { return Weapon; }
+		}
+
+		public int Tier
+		{
+			get { return (int)Env.play.GetTier(_id); }
+		}
+
+		// The tier whose upgrades are being bought: the lowest one with an upgrade not bought yet.
+		public int UpgradeTier
+		{
+			get
+			{
+				List<UpgradeRef> all = UpgradeRef.GetAll(Env.play.reference, _id);
+				List<UpgradeRef> missing = all.FindAll(u => !_upgrades.Any(o => o.id == u.id));
+				if (missing.Count > 0)
+					return missing.Min(u => u.tier);
+				return all.Count > 0 ? all.Max(u => u.tier) : Tier;
+			}
 		}
 
 		public int GetUpgradesCount()
@@ -30,68 +51,19 @@ namespace Zenmetor.ContractKiller3
 			return _upgrades.Count;
 		}
 
-		IPowerRef IUpgradableParameterInfoProvider.Ref
-		{
-			get { return Ref; }
-		}
-
-		public int Tier
-		{
-			get { return (int)Ref.stars; }
-		}
-
-		// The first tier whose upgrades are not all bought yet (the last tier once all are).
-		public int UpgradeTier
-		{
-			get
-			{
-				List<UpgradeRef> all = UpgradeRef.GetAll(Env.play.reference, _id);
-				all.Sort((a, b) => a.tier.CompareTo(b.tier));
-				foreach (UpgradeRef upgrade in all)
-				{
-					if (!_upgrades.Exists(u => u.id == upgrade.id))
-					{
-						return upgrade.tier;
-					}
-				}
-				return all.Count > 0 ? all[all.Count - 1].tier : 1;
-			}
-		}
-
-		public string GetLocalizedName()
-		{
-			return Zenmetor.Localization.Strings.GetString(Ref.lid);
-		}
-
-		public string GetCategoryName()
-		{
-			CategoryRef category = Env.play.GetStoreCategoryForWeaponType(Ref.type);
-			return category != null ? Zenmetor.Localization.Strings.GetString(category.lid) : string.Empty;
-		}
-
-		public string GetTierName()
-		{
-			return Zenmetor.Localization.Strings.GetStringFormat("LID_TIER", Tier);
-		}
-
 		public string GetPowerName()
 		{
-			return Zenmetor.Localization.Strings.GetString("LID_WEAPON_POWER");
+			return Strings.GetParticularString("Upgrades screen power title", "WEAPON POWER");
 		}
 
 		public string GetUpgradeScreenName()
 		{
-			return Zenmetor.Localization.Strings.GetString("LID_UPGRADE_WEAPON");
+			return Strings.GetParticularString("Upgrades screen title", "WEAPON UPGRADES");
 		}
 
 		public string GetUpgradeScreenTitle()
 		{
 			return GetLocalizedName();
-		}
-
-		public string GetUpgradeIconPath()
-		{
-			return Ref.icon_upgrades;
 		}
 
 		public string GetUpgradeParameterShortName(string parameterId)
@@ -109,14 +81,39 @@ namespace Zenmetor.ContractKiller3
 			return false;
 		}
 
+		public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, Action finishBuyProcedure)
+		{
+			Env.play.BuyWeaponUpgrade(item, currency, price, withConversion, finishBuyProcedure);
+		}
+
+		public string GetUpgradeIconPath()
+		{
+			return Weapon.icon_upgrades;
+		}
+
 		public void SetupUpgradeIcon(UpgradesIcon icon)
 		{
 			icon.ToggleArrows(true);
 		}
 
-		public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion, System.Action finishBuyProcedure)
+		public string GetLocalizedName()
 		{
-			Env.play.BuyWeaponUpgrade(item, currency, price, withConversion, finishBuyProcedure);
+			return Strings.GetString(Weapon.lid);
+		}
+
+		public string GetCategoryName()
+		{
+			return Strings.GetString("LID_" + Weapon.type.ToString().ToUpperInvariant() + "_ICON");
+		}
+
+		public string GetTierName()
+		{
+			return Strings.GetStringFormat("LID_TIER", Tier);
+		}
+
+		private PlayerWeaponRef Weapon
+		{
+			get { return Env.play.reference.Get<PlayerWeaponRef>(_id); }
 		}
 	}
 }
