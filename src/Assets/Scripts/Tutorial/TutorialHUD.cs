@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Zenmetor.ContractKiller3
+{
+	// The tutorial overlay of a screen (or of the mission HUD): hands, arrow, message, elements, focus and touch lock.
+	public class TutorialHUD : MonoBehaviour, ITutorialEntity
+	{
+		public TutorialHands Hands;
+		public TutorialArrow Arrow;
+		public TutorialMessage Message;
+		public TutorialElements Elements;
+		public TutorialFocus Focus;
+		public TutorialTouchInput TouchInput;
+
+		private bool _active;
+
+		public bool IsActive { get { return _active; } }
+
+		public void Activate()
+		{
+			gameObject.SetActive(true);
+			if (Focus != null)
+				Focus.SetElements(Elements);
+			foreach (ITutorialEntity entity in GetEntities())
+				entity.Activate();
+			_active = true;
+		}
+
+		public void Deactivate()
+		{
+			if (Focus != null)
+				Focus.ClearFocus();
+			foreach (ITutorialEntity entity in GetEntities())
+				entity.Deactivate();
+			_active = false;
+		}
+
+		private List<ITutorialEntity> GetEntities()
+		{
+			List<ITutorialEntity> entities = new List<ITutorialEntity>();
+			foreach (MonoBehaviour part in new MonoBehaviour[] { Elements, Focus, Hands, Arrow, Message, TouchInput })
+			{
+				if (part != null)
+					entities.Add((ITutorialEntity)part);
+			}
+			return entities;
+		}
+	}
+}
