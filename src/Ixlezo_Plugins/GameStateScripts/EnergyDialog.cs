@@ -52,7 +52,6 @@ namespace Zenmetor.ContractKiller3
 				return;
 
 			Env.play.ConsumeEnergyItem(type);
-			Refresh();
 		}
 
 		private void Refresh()

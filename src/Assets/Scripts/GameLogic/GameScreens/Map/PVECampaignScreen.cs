@@ -158,6 +158,17 @@ namespace Zenmetor.ContractKiller3
 			return Reference.GetAll<MissionRef>().Where(m => m.chapter_ref == _chapter && !m.hidden).OrderBy(m => m.order_number).Cast<TreeNodeRef>().ToList();
 		}
 
+		// The back key (BackKeyManager) asks to close the side panel through Env.isSidePanel.
+		private void Update()
+		{
+			if (Env.isSidePanel)
+			{
+				Env.isSidePanel = false;
+				if (!IsReorganizing)
+					SetSelection(null);
+			}
+		}
+
 		private IEnumerator Reorganize()
 		{
 			yield return null;
