@@ -25,6 +25,8 @@ namespace Zenmetor.ContractKiller3
 
 		public static bool LastTimeSidePanelWasShown;
 
+		private const float MAX_ANIMATION_WAIT = 6f;
+
 		private static string _lastChapterId;
 		private static string _lastSelectedMissionId;
 		private static int _completedMissionsSeen = -1;
@@ -180,7 +182,8 @@ namespace Zenmetor.ContractKiller3
 			if (_completedMissionsSeen >= 0 && completed.Count > _completedMissionsSeen)
 			{
 				last = Reference.Find<MissionRef>(Env.play.GetLastCompletedMissionId());
-				before = completed.Take(completed.Count - 1).ToList();
+				if (last != null)
+					before = completed.Take(completed.Count - 1).ToList();
 			}
 			_completedMissionsSeen = completed.Count;
 
@@ -196,11 +199,13 @@ namespace Zenmetor.ContractKiller3
 					node.PlayCompletion();
 					IntelPlate.TryPlayAnimation(node);
 				}
-				while (IntelPlate.IsAnimating() || IsAnyPlateAnimating())
+				float until = Time.realtimeSinceStartup + MAX_ANIMATION_WAIT;
+				while ((IntelPlate.IsAnimating() || IsAnyPlateAnimating()) && Time.realtimeSinceStartup < until)
 					yield return null;
 
 				UpdateMissions(last);
-				while (IsAnyPlateAnimating())
+				until = Time.realtimeSinceStartup + MAX_ANIMATION_WAIT;
+				while (IsAnyPlateAnimating() && Time.realtimeSinceStartup < until)
 					yield return null;
 				UpdateMissions(null);
 			}
@@ -209,7 +214,7 @@ namespace Zenmetor.ContractKiller3
 
 			MissionNodePlate selected = null;
 			if (LastTimeSidePanelWasShown && _lastSelectedMissionId != null)
-				selected = ForEachNode().FirstOrDefault(p => p.CurrentMission != null && p.CurrentMission.id == _lastSelectedMissionId);
+				selected = Nodes().FirstOrDefault(p => p.CurrentMission != null && p.CurrentMission.id == _lastSelectedMissionId);
 			SetSelection(selected);
 		}
 
@@ -252,7 +257,7 @@ namespace Zenmetor.ContractKiller3
 		// lastCompleted != null: animate the missions that come and go; null: apply the final state.
 		private void UpdateMissions(MissionRef lastCompleted)
 		{
-			foreach (MissionNodePlate plate in ForEachNode())
+			foreach (MissionNodePlate plate in Nodes())
 			{
 				foreach (MissionRef mission in GetRefs().Cast<MissionRef>().Where(m => m.location_id == (plate.Ref as MissionRef).location_id))
 				{
@@ -277,19 +282,19 @@ namespace Zenmetor.ContractKiller3
 			}
 		}
 
-		private IEnumerable<MissionNodePlate> ForEachNode()
+		private IEnumerable<MissionNodePlate> Nodes()
 		{
 			return _plates.OfType<MissionNodePlate>();
 		}
 
 		private MissionNodePlate FindPlate(MissionRef mission)
 		{
-			return ForEachNode().FirstOrDefault(p => p.HasMission(mission));
+			return Nodes().FirstOrDefault(p => p.HasMission(mission));
 		}
 
 		private bool IsAnyPlateAnimating()
 		{
-			return ForEachNode().Any(p => p.IsAnimating());
+			return Nodes().Any(p => p.IsAnimating());
 		}
 
 		private ChapterRef GetStartChapter()
