@@ -11,6 +11,7 @@ namespace Zenmetor.ContractKiller3 {
         public bool Online = false;
         public bool SauronsEye = false;
         public string UDID;
+        public InAppPurchasesProps InAppPurchases = new InAppPurchasesProps();
         public static GameProperties Load() {
             return Resources.Load(ASSET_PATH) as GameProperties;
         }

@@ -52,7 +52,7 @@ namespace Zenmetor.ContractKiller3
 
             GameMessenger.Get<MessageLeaderboardsUpdated>().Subscribe( this );
 
-            string id = Item.Get_item_id();
+            string id = apw.Get_item_id();
 
             _weapon = Env.play.reference.Get<Model.EntityRef>( id ) as Model.PlayerWeaponRef;
 
@@ -103,7 +103,7 @@ namespace Zenmetor.ContractKiller3
             }
 
             ModelRotator.gameObject.SetActive( true );
-            ItemName.nonLocalizedText = Env.play.GetLocalizedName( Item );
+            ItemName.nonLocalizedText = Env.play.GetLocalizedName( apw );
 
             UpdatePower();
             UpdateTier();
@@ -128,7 +128,7 @@ namespace Zenmetor.ContractKiller3
 
         protected override void OnBuy( Model.CountableItem.Type currency, int price )
         {
-            Env.play.TryToBuy( Item, currency, price, true, Buy );
+            Env.play.TryToBuy( apw, currency, price, true, Buy );
         }
 
         protected void Buy( Model.StoreItemRef storeItem, Model.CountableItem.Type currency, int price, bool withConversion )
@@ -195,32 +195,32 @@ namespace Zenmetor.ContractKiller3
 
         private void UpdateButtons()
         {
-            string itemId = Item.Get_item_id();
+            string itemId = apw.Get_item_id();
             Game.Server.InventoryData inventory = Env.play.rules.gameState.Inventory;
             bool hasItem = inventory.HasItem( itemId );
             bool isEquipped = inventory.IsItemEquipped( itemId ) && hasItem;
 
             _redirect = null;
 
-            if ( !hasItem && Item.Get_redirect_enabled() )
+            if ( !hasItem && apw.Get_redirect_enabled() )
             {
-                if ( Env.play.IsItemInCurrentVIPGoals( Item ) )
+                if ( Env.play.IsItemInCurrentVIPGoals( apw ) )
                 {
                     _redirect = RedirectToVIPEvent;
                     RedirectButtonLabel.nonLocalizedText = Strings.GetString( "LID_GO_TO_VIP_EVENT" );
                 }
-                else if ( Env.play.GetMysteryBoxWithContent( Item ) != null )
+                else if ( Env.play.GetMysteryBoxWithContent( apw ) != null )
                 {
                     _redirect = RedirectToMysteryBox;
                     RedirectButtonLabel.nonLocalizedText = Strings.GetString( "LID_GO_TO_MYSTERY" );
                 }
-                else if ( Env.play.GetCurrentEventWithReward( Item ) != null )
+                else if ( Env.play.GetCurrentEventWithReward( apw ) != null )
                 {
                     _redirect = RedirectToPVPEvent;
                     RedirectButtonLabel.nonLocalizedText = Strings.GetString( "LID_GO_TO_EVENT" );
                 }
 
-                if ( Env.play.GetItemPackWithContent( Item ) != null )
+                if ( Env.play.GetItemPackWithContent( apw ) != null )
                 {
                     _redirect = RedirectToPacks;
                     RedirectButtonLabel.nonLocalizedText = Strings.GetString( "LID_GO_TO_SPECIAL" );
@@ -230,7 +230,7 @@ namespace Zenmetor.ContractKiller3
             bool canHaveRedirect = _redirect != null;
             RedirectButton.SetActive( canHaveRedirect );
 
-            int unlockLevel = Env.play.GetUnlockLevel( Item );
+            int unlockLevel = Env.play.GetUnlockLevel( apw );
             bool isLocked = !hasItem && unlockLevel > _level && !canHaveRedirect;
             LockedPlate.SetActive( isLocked );
 
@@ -285,7 +285,7 @@ namespace Zenmetor.ContractKiller3
 
         private PlayerWeaponDescriptor GetDescriptor()
         {
-            return Env.player.GetWeapon( Item.Get_item_id() );
+            return Env.player.GetWeapon( apw.Get_item_id() );
         }
 
         private void RedirectToVIPEvent()
@@ -295,7 +295,7 @@ namespace Zenmetor.ContractKiller3
 
         private void RedirectToMysteryBox()
         {
-            Model.MysteryBoxRef mbox = Env.play.GetMysteryBoxWithContent( Item );
+            Model.MysteryBoxRef mbox = Env.play.GetMysteryBoxWithContent( apw );
 
             if ( mbox != null )
             {
@@ -314,7 +314,7 @@ namespace Zenmetor.ContractKiller3
 
         private void RedirectToPacks()
         {
-            Model.ItemPackRef pack = Env.play.GetItemPackWithContent( Item );
+            Model.ItemPackRef pack = Env.play.GetItemPackWithContent( apw );
 
             if ( pack != null )
             {
@@ -335,7 +335,7 @@ namespace Zenmetor.ContractKiller3
 
         private void EquipIfPossible()
         {
-            if ( Env.play.rules.CanItemBeEquipped( Item.Get_item_id() ) )
+            if ( Env.play.rules.CanItemBeEquipped( apw.Get_item_id() ) )
             {
                 Env.play.EquipItem( _weapon.id );
             }
