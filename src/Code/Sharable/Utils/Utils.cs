@@ -28,7 +28,7 @@ public static class Utils
 		return (T)Object.FindObjectOfType(typeof(T));
 	}
 
-	public static void PlaceUnder(GameObject go, Transform parent)
+	public static void PlaceUnder(this GameObject go, Transform parent)
 	{
 		Vector3 scale = go.transform.localScale;
 		Vector3 position = go.transform.localPosition;
@@ -39,7 +39,7 @@ public static class Utils
 		go.transform.localRotation = rotation;
 	}
 
-	public static void PlaceUnderAndApplyLayer(GameObject go, Transform parent)
+	public static void PlaceUnderAndApplyLayer(this GameObject go, Transform parent)
 	{
 		PlaceUnder(go, parent);
 		foreach (Transform t in go.GetComponentsInChildren<Transform>(true))

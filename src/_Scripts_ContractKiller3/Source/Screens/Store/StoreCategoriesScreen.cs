@@ -3,6 +3,7 @@ using NGUIControlsLibrary;
 using Zenmetor.UIAnimation;
 using Zenmetor.ContractKiller3.Model;
 using System.Linq;
+using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {
