@@ -212,7 +212,7 @@ namespace Services {
 
 				StandardDialog.CreateOK(Strings.GetParticularString("Dialog caption for network error", "NETWORK ERROR"), 
 				                        Strings.GetParticularString("Dialog message for network error",
-				                                                    "NETWORK ERROR HAS OCCURRED. CHECK YOUR INTERNET CONNECTION AND TRY AGAIN"));
+				                                                    "NETWORK ERROR HAS OCCURRED. CHECK YOUR INTERNET CONNECTION AND TRY AGAIN"),null);
 			}
 
 			else if (Env.iapRef != null)

@@ -72,7 +72,7 @@ namespace Zenmetor.ContractKiller3
             {
                 _lockFind = false;
                 DialogWait.HideModal();
-                StandardDialog.CreateOK(Strings.GetString("LID_PVP_THROTTLE_TITLE"), Strings.GetString("LID_PVP_THROTTLE_MESSAGE"));
+                StandardDialog.CreateOK(Strings.GetString("LID_PVP_THROTTLE_TITLE"), Strings.GetString("LID_PVP_THROTTLE_MESSAGE"),null);
             }
             else
             {

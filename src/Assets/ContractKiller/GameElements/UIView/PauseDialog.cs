@@ -34,7 +34,7 @@ namespace Zenmetor.ContractKiller3
         {
             StandardDialog.CreateYesNo(Strings.GetString("LID_QUIT_CONFIRMATION_TITLE"),
                                        Strings.GetString("LID_QUIT_CONFIRMATION_MESSAGE"), 
-                                       OnForfeitConfirmed);
+                                       OnForfeitConfirmed,null);
         }
 
         public void OnForfeitConfirmed()

@@ -41,7 +41,7 @@ public class LoginFacebookFlow
 	/// </summary>
 	public bool FacebookLogout()
 	{
-		if (facebook.status == FacebookStatus.COMPLETE || facebook.status == FacebookStatus.NONE)
+		if (facebook.status == FacebookStatus.COMPLETE || facebook.status == FacebookStatus.NOT_STARTED)
 		{
 			GluonClient.Instance.LogMessage("[FacebookFlow] Logging out of Facebook",LogLevel.LOG_LEVEL_DEBUG);																						
 			facebook.Logout();
@@ -164,7 +164,7 @@ public class LoginFacebookFlow
 		{
 			GluonClient.Instance.LogMessage("[FacebookFlow] Connect failed!", LogLevel.LOG_LEVEL_DEBUG);
 			
-			if (Gluon.Instance.loginError == ErrorType.NONE)
+			if (Gluon.Instance.loginError == ErrorType.NO_ERROR)
 			{
 				Gluon.Instance.loginError = ErrorType.SEND_ERROR;
 			    Gluon.Instance.loginErrorDescription = "Connection failed prior to Facebook auth";
@@ -283,7 +283,7 @@ public class LoginFacebookFlow
 		{
 			GluonClient.Instance.LogMessage("[FacebookFlow] Connect failed!", LogLevel.LOG_LEVEL_DEBUG);
 
-			if (Gluon.Instance.loginError == ErrorType.NONE)
+			if (Gluon.Instance.loginError == ErrorType.NO_ERROR)
 			{
 				Gluon.Instance.loginError = ErrorType.SEND_ERROR;
 			    Gluon.Instance.loginErrorDescription = "Connection failed prior to Facebook auth";
