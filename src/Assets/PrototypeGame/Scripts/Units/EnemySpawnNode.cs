@@ -1,0 +1,7 @@
+namespace Zenmetor.ContractKiller3
+{
+	// A node where enemies of the room are spawned.
+	public class EnemySpawnNode : UnitNode
+	{
+	}
+}

@@ -1,0 +1,31 @@
+using Zenmetor.ContractKiller3.Model;
+using Zenmetor.Destructible;
+
+namespace Zenmetor.ContractKiller3
+{
+	// A fighter of the mission (enemy, sentry gun or the player): reports its damage and death.
+	public class Unit : Destructible.Destructible
+	{
+		public string enemyClass;
+		public int level;
+		public UnitPlacingBehaviour placingBehaviour = new UnitPlacingBehaviour();
+
+		public void Init(DefensiveUnitRef unitRef)
+		{
+			enemyClass = unitRef.enemyClass;
+			level = unitRef.level;
+			maxHP = unitRef.health;
+			hp = maxHP;
+		}
+
+		protected override void OnDamaged(IWeapon weapon, DamageDescription damage, Hitable hitable)
+		{
+			GameMessenger.Get<MessageUnitDamaged>().Send(this, weapon, damage, hitable);
+		}
+
+		protected override void OnDied(IWeapon weapon, Hitable hitable)
+		{
+			GameMessenger.Get<MessageUnitDied>().Send(this, weapon, hitable);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace Zenmetor.ContractKiller3
+{
+	// Where a unit stands.
+	public class UnitPlacingBehaviour
+	{
+		public UnitNode CurrentNode;
+	}
+}
