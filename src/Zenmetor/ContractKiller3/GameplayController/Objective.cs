@@ -1,0 +1,8 @@
+namespace Zenmetor.ContractKiller3.GameplayController
+{
+	// A mission objective; Result stays None unless the objective was lost.
+	public class Objective
+	{
+		public ObjectiveResult Result { get; protected set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Zenmetor.ContractKiller3.GameplayController
+{
+	public class ObjectiveKillAll : Objective
+	{
+		public int EnemiesKilled { get; private set; }
+	}
+}
