@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zenmetor.ContractKiller3
+{
+	// A place of a room where the player stands.
+	public class PlayerNode : MonoBehaviour
+	{
+	}
+}

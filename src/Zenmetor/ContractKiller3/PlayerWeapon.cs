@@ -1,0 +1,11 @@
+using UnityEngine;
+using Zenmetor.ContractKiller3.Model;
+
+namespace Zenmetor.ContractKiller3
+{
+	// A weapon the player holds, of its reference type.
+	public class PlayerWeapon : MonoBehaviour
+	{
+		public WeaponType type;
+	}
+}
