@@ -11,7 +11,7 @@ namespace SS
 	{
 		protected override List<EnemySpawnNode> GetSpawnNodes()
 		{
-			var node = GameplayController.PlayerController.Protagonist.travelingBehaviour.CurrentNode;
+			var node = Zenmetor.ContractKiller3.GameplayController.PlayerController.Protagonist.travelingBehaviour.CurrentNode;
 			var assigned = node.GetComponent<PlayerNodeAssignedSpawns>();
 			return assigned.SpawnNodes;
 		}

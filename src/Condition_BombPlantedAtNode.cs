@@ -26,7 +26,7 @@ namespace SS
 		
 		public void OnBombPlanted()
 		{
-			if(Node == GameplayController.PlayerController.Protagonist.travelingBehaviour.CurrentNode) {
+			if(Node == Zenmetor.ContractKiller3.GameplayController.PlayerController.Protagonist.travelingBehaviour.CurrentNode) {
 				_bombPlanted = true;
 			}
 		}

@@ -19,7 +19,7 @@ namespace SS
 		
 		private static SentryGun GetSentryGunOnNode(EnemySpawnNode node)
 		{
-			Room room = GameplayController.PlayerController.Protagonist.roomBehaviour.CurrentRoom;
+			Room room = Zenmetor.ContractKiller3.GameplayController.PlayerController.Protagonist.roomBehaviour.CurrentRoom;
 
 			List<SentryGun> sentryGuns = room.UnitController.Units
 			    .FindAll(unit => unit as SentryGun != null)

@@ -51,6 +51,11 @@ namespace UnityEngine
 			get { return m_transform; }
 		}
 
+		public Collider collider
+		{
+			get { return GetComponent<Collider>(); }
+		}
+
 		public GameObject gameObject
 		{
 			get { return this; }

@@ -84,6 +84,11 @@ namespace UnityEngine
 			}
 		}
 
+		public static void DestroyObject(Object obj)
+		{
+			Destroy(obj);
+		}
+
 		public static void DestroyImmediate(Object obj)
 		{
 			if ((object)obj != null)

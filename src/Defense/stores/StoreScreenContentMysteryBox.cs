@@ -11,7 +11,7 @@ using Random=System.Random;
 
 namespace Zenmetor.ContractKiller3
 {
-	public class StoreScreenContentMysteryBox : StoreScreenContent
+	public partial class StoreScreenContentMysteryBox : StoreScreenContent
 	{
 		private const float MAX_SPEED = 3700f;
 		private const float ACCELERATION = 10 * 1000f;

@@ -7,7 +7,7 @@ namespace DLC
     {
         public int GetSize(string packId)
         {
-            var packRef = ContractKiller3.Env.play.reference.Find<ContractKiller3.Model.PackRef>(packId);
+            var packRef = Env.play.reference.Find<ContractKiller3.Model.PackRef>(packId);
             if (packRef == null)
             {
                 return -1;

@@ -13,6 +13,7 @@ namespace Analytics
 
 		public IAPRef iap;
 		public Origin origin;
+		public int failCode;
 
 		public override string ToString()
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Zenmetor.ContractKiller3
 {
 	// A place of a room where the player stands.
-	public class PlayerNode : MonoBehaviour
+	public class PlayerNode : UnitNode
 	{
 	}
 }

@@ -7,5 +7,7 @@ namespace Zenmetor.ContractKiller3
 	public class PlayerWeapon : MonoBehaviour
 	{
 		public WeaponType type;
+		public bool have_scope;
+		public GameObject HudScope;
 	}
 }

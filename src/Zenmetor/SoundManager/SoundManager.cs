@@ -105,6 +105,14 @@ namespace Zenmetor.SoundManager
 			return effect;
 		}
 
+		// Plays the effect now; with no audio device a looping effect is one play too.
+		public ISoundEffect PlayEffect(string name, bool loop)
+		{
+			ISoundEffect effect = GetEffect(name);
+			effect.Play();
+			return effect;
+		}
+
 		public ISoundEffectInstance GetEffectInstance(string name)
 		{
 			SoundEffect effect = (SoundEffect)GetEffect(name);

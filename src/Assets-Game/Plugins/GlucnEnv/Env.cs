@@ -16,7 +16,7 @@ using Networking=Zenmetor.Platform.Networking;
 using Logging=zenmetor.Gluon.Logging;
 
 
-public static class Env
+public static partial class Env
 {
 	public static string version;
 	

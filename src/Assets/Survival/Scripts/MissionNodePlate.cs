@@ -9,6 +9,7 @@ using Zenmetor.UIAnimation;
 using Interpolators = Zenmetor.UIAnimation.Interpolators;
 using LCG = UnityEngine.Random;
 using Zenmetor;
+using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {

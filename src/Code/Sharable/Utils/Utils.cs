@@ -70,6 +70,16 @@ public static class Utils
 		return Mathf.RoundToInt(UI_HEIGHT * GetScreenAspect());
 	}
 
+	// A world point seen by the main camera, put at the same place of the screen in hudCamera's world.
+	public static Vector3 TransformCoordFromMainCameraSpace(Camera hudCamera, Vector3 worldPosition, out float distanceFromCamera, out bool isVisible)
+	{
+		Vector3 viewport = Camera.main.WorldToViewportPoint(worldPosition);
+		distanceFromCamera = viewport.z;
+		isVisible = viewport.z > 0f && viewport.x >= 0f && viewport.x <= 1f && viewport.y >= 0f && viewport.y <= 1f;
+		viewport.z = 0f;
+		return hudCamera.ViewportToWorldPoint(viewport);
+	}
+
 	public static string GetLimitedName(string name)
 	{
 		int max = Zenmetor.ContractKiller3.Config.UI_MAX_NAME_LENGTH;

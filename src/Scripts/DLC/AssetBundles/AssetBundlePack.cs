@@ -27,7 +27,9 @@ namespace DLC
             // loaded from cache, doesn't need to be updated:
             UpToDate,
             // in progress:
-            Loading
+            Loading,
+            // failed to load:
+            Failed
         }
 
         private IAssetBundlePackData _data;
@@ -91,7 +93,7 @@ namespace DLC
                 return;
             }
             _startTime = DateTime.UtcNow;
-            ContractKiller3.Env.gameAnalytics.BUNDLES_START(_data.url);
+            Env.gameAnalytics.BUNDLES_START(_data.url);
             _status = Status.Loading;
         }
 
@@ -131,7 +133,7 @@ namespace DLC
             _status = Status.UpToDate;
             OnDownloadingFinished();
             Success();
-            ContractKiller3.Env.gameAnalytics.BUNDLES_END(this._startTime, _indexInfo);
+            Env.gameAnalytics.BUNDLES_END(this._startTime, _indexInfo);
         }
 
         private void OnFailed(IndexInfo.Error error)
@@ -139,7 +141,7 @@ namespace DLC
             _status = Status.Unknown;
             OnDownloadingFinished();
             Fail(error);
-            ContractKiller3.Env.gameAnalytics.BUNDLES_END(this._startTime, _indexInfo);
+            Env.gameAnalytics.BUNDLES_END(this._startTime, _indexInfo);
         }
 
         private void OnDownloadingFailed(IndexInfo.Resolver res)
@@ -151,14 +153,14 @@ namespace DLC
                     res.Fail();
                     Fail(res.error);
                     _status = Status.Unknown;
-                    ContractKiller3.Env.gameAnalytics.BUNDLES_END(this._startTime, _indexInfo);
+                    Env.gameAnalytics.BUNDLES_END(this._startTime, _indexInfo);
                     break;
                 case IndexInfo.Error.BundleNotFound:
                 case IndexInfo.Error.DiskOutOfFreeSpace:
                     res.Fail();
                     _status = Status.Unknown;
                     Fail(res.error);
-                    ContractKiller3.Env.gameAnalytics.BUNDLES_END(this._startTime, _indexInfo);
+                    Env.gameAnalytics.BUNDLES_END(this._startTime, _indexInfo);
                     break;
                 case IndexInfo.Error.None:
                     res.Retry();

@@ -7,6 +7,7 @@ namespace Zenmetor.ContractKiller3.Model
 		public int order;
 		public int level;
 		public int VP;
+		public int power;
 		public string unit_set_id;
 		public string room_set_id;
 		public List<string> names = new List<string>();

@@ -17,7 +17,7 @@ namespace Services
 		private Action onAuthenticaionAttemptSuccess;
 		private Action onAuthenticaionAttemptFailed;
 
-		public AuthenticationAttempt(Action onAuthenticaionAttemptSuccess, Action onAuthenticaionAttemptFailed)
+		public AuthenticationAttempt(Action onAuthenticaionAttemptSuccess, Action onAuthenticaionAttemptFailed = null)
         {
 			this.onAuthenticaionAttemptSuccess = onAuthenticaionAttemptSuccess;
 			this.onAuthenticaionAttemptFailed = onAuthenticaionAttemptFailed;

@@ -1,6 +1,6 @@
 using System.Globalization;
 
-namespace Zenmetor.ContractKiller3.GameplayController
+namespace Zenmetor.ContractKiller3
 {
 	public class ObjectiveDestroyObject : Objective
 	{

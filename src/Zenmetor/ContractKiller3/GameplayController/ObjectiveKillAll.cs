@@ -1,4 +1,4 @@
-namespace Zenmetor.ContractKiller3.GameplayController
+namespace Zenmetor.ContractKiller3
 {
 	public class ObjectiveKillAll : Objective
 	{

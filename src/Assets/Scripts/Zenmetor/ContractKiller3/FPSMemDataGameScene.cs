@@ -8,7 +8,7 @@ namespace Zenmetor.ContractKiller3
         protected override void Fill(FPSMemRecord record)
         {
             string scene = null;
-            if (GameplayController.Present)
+            if (global::GameplayController.Present)
             {
                 scene = GetGameplayScene();
             }

@@ -1,0 +1,7 @@
+namespace Zenmetor.ContractKiller3
+{
+	// The health of an explosive object; it blows up when it reaches zero.
+	public class ExplosiveDestructible : Zenmetor.Destructible.Destructible
+	{
+	}
+}
