@@ -13,10 +13,7 @@ public static class Program
 		{
 			maxFrames = int.Parse(args[1]);
 		}
-		PlayerLoop.RegisterLevel(0, "Boot", delegate
-		{
-			// The boot object with the EnvComponent is added here.
-		});
+		RegisterLevels();
 		PlayerLoop.LoadLevelNow(0);
 		Stopwatch clock = Stopwatch.StartNew();
 		double last = 0.0;
@@ -33,5 +30,22 @@ public static class Program
 			last = now;
 		}
 		return 0;
+	}
+
+	// The three scenes of the build: what each holds at its root.
+	public static void RegisterLevels()
+	{
+		PlayerLoop.RegisterLevel(0, "Boot", delegate
+		{
+			new GameObject("Env", typeof(Zenmetor.ContractKiller3.EnvComponent));
+		});
+		PlayerLoop.RegisterLevel(1, "Menu", delegate
+		{
+			new GameObject("UI", typeof(Zenmetor.ContractKiller3.ScreensManager));
+		});
+		PlayerLoop.RegisterLevel(2, "Game", delegate
+		{
+			new GameObject("Gameplay", typeof(GameplayController));
+		});
 	}
 }

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+using Zenmetor.ContractKiller3;
+using Zenmetor.ContractKiller3.Game.Server;
+using Zenmetor.JSON;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AssemblyCSharp.Tests
+{
+	// Runs the game as the player does, in a fresh save folder: the first start loads the boot level
+	// (EnvComponent → Env.Startup); Env is process-wide, so later starts go through the game's own Env.Restart().
+	internal static class GameRun
+	{
+		private static bool _booted;
+
+		// Saves the state as the offline server does, for the next start to load.
+		public static void Save(GameState state)
+		{
+			StorageManager.Write("offline_progress.json", Encoding.UTF8.GetBytes(JSONCodec.Encode(state, true)));
+		}
+
+		public static void NewFolder()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "ck3-test-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			Environment.SetEnvironmentVariable("CK3_PERSISTENT_DATA_PATH", folder);
+		}
+
+		// Starts (or restarts) the game on the current folder and runs frames until it has started.
+		public static void Start()
+		{
+			if (!_booted)
+			{
+				_booted = true;
+				PlayerLoop.Reset();
+				Program.RegisterLevels();
+				PlayerLoop.LoadLevelNow(0);
+			}
+			else
+			{
+				Env.Restart();
+			}
+			RunUntil(() => Env.flags.Has(EnvFlags.GameStarted));
+		}
+
+		// A saved player past the tutorial, with the initial state of the data otherwise.
+		public static void StartSavedPlayer()
+		{
+			NewFolder();
+			GameState state = GameStateFactory.CreateInitial(ReferenceDataTests.LoadShipped());
+			state.TutorialData.SetCurrentStep(TutorialData.Step.Completed);
+			Save(state);
+			Start();
+			RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+		}
+
+		public static void RunUntil(Func<bool> done, int maxFrames = 2000)
+		{
+			for (int i = 0; i < maxFrames && !done(); i++)
+			{
+				PlayerLoop.RunFrame(1f / 30f);
+			}
+			Assert.True(done(), "the game did not get there");
+		}
+
+		public static void RunFrames(int frames)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				PlayerLoop.RunFrame(1f / 30f);
+			}
+		}
+	}
+}
