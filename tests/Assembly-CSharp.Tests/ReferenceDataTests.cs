@@ -15,15 +15,10 @@ namespace AssemblyCSharp.Tests
 	// ParseTables, postLoadProcess, ParsePatchingSchedule, RefreshEntities.
 	public class ReferenceDataTests
 	{
-		// Rows of classes that do not compile yet (MissionRef waits for the DLC types) are left out.
 		internal static Reference LoadShipped()
 		{
-			XDocument rows = XDocument.Parse(((TextAsset)Resources.Load("Config/reference")).text);
-			rows.Root.Elements().Where(e => typeof(EntityRef).Assembly.GetType(typeof(EntityRef).Namespace + "." + e.Name.LocalName) == null).Remove();
-			Reference reference = new Reference();
-			reference.ParseTables(new MemoryStream(Encoding.UTF8.GetBytes(rows.ToString())));
-			reference.postLoadProcess();
-			reference.ParsePatchingSchedule(new MemoryStream(Encoding.UTF8.GetBytes(((TextAsset)Resources.Load("Config/reference_override")).text)));
+			Reference reference = ReferenceReader.ReadAndParse();
+			reference.ParsePatchingSchedule(new MemoryStream(ReferenceReader.ReadOverride()));
 			reference.RefreshEntities();
 			return reference;
 		}
