@@ -27,6 +27,12 @@ namespace UnityEngine
 						continue;
 					}
 					Type ft = f.FieldType;
+					// An array of scene objects is the prefab's list; a blank prefab lists none.
+					if (ft.IsArray && (ft.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft.GetElementType())) && f.GetValue(c) == null)
+					{
+						f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+						continue;
+					}
 					bool isGo = ft == typeof(GameObject);
 					bool isComp = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters;
 					if ((!isGo && !isComp) || filling.Contains(ft) || f.GetValue(c) != null)

@@ -96,7 +96,7 @@ namespace Zenmetor.ContractKiller3
 
         public void Buy(StoreItemRef item, CountableItem.Type currency, int price, bool withConversion)
         {
-            GlucnDebug.LogError("upgrade weapons do count! item = " + item.category_id);
+            GlucnDebug.LogDebug("upgrade weapons do count! item = " + item.category_id);
             switch (item.category_id)
             {
                 case "b_u":
@@ -298,12 +298,12 @@ namespace Zenmetor.ContractKiller3
 
         public override string TopPanelTitle
         {
-            get { return infoProvider.GetUpgradeScreenTitle(); }
+            get { return infoProvider != null ? infoProvider.GetUpgradeScreenTitle() : string.Empty; }
         }
 
         public override BottomBoard.Category BottomBoardCategory
         {
-            get { return infoProvider.IsBottomBoardSection() ? BottomBoard.Category.Base : BottomBoard.Category.Home; }
+            get { return infoProvider != null && infoProvider.IsBottomBoardSection() ? BottomBoard.Category.Base : BottomBoard.Category.Home; }
         }
 
         public override bool IsCached()
@@ -327,7 +327,7 @@ namespace Zenmetor.ContractKiller3
 
         public override bool HasBackButton
         {
-            get { return !infoProvider.IsBottomBoardSection(); }
+            get { return infoProvider == null || !infoProvider.IsBottomBoardSection(); }
         }
 
 

@@ -150,13 +150,13 @@ namespace Zenmetor.ContractKiller3
 			Utils.PlaceUnderAndApplyLayer(screen.gameObject, transform);
 			_current = screen;
 			_currentEntry = entry;
-			if (!screen.HasBackButton)
-			{
-				_history.Clear();
-			}
 			if (entry.Init != null)
 			{
 				entry.Init(screen);
+			}
+			if (!screen.HasBackButton)
+			{
+				_history.Clear();
 			}
 			UIElement.manager.Activate(screen);
 			UpdateBoards(screen);
