@@ -232,6 +232,7 @@ namespace Services
                     result = "Error"
                 });
             }
+            SaveOfflineGame();
         }
 
         public override void SendCmd_buyBaseUpgrade(Cmd_buyBaseUpgrade.Request.Parameters args, System.Action<Cmd_buyBaseUpgrade.Response> onResponse)
@@ -252,6 +253,7 @@ namespace Services
                     result = "Error"
                 });
             }
+            SaveOfflineGame();
         }
 
         public override void SendCmd_buyWeapon(Cmd_buyWeapon.Request.Parameters args, System.Action<Cmd_buyWeapon.Response> onResponse)
