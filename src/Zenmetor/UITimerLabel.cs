@@ -6,6 +6,15 @@ namespace Zenmetor
 		public LabelLocalization Label;
 		public bool Hours;
 
+		// The timer usually sits on its label's object.
+		void Awake()
+		{
+			if (Label == null)
+			{
+				Label = GetComponent<LabelLocalization>();
+			}
+		}
+
 		public override void UpdateTimer(int seconds)
 		{
 			if (seconds < 0)
