@@ -148,5 +148,165 @@ namespace AssemblyCSharp.Tests
 			Assert.True(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
 			Assert.Empty(State.WatchdogItems);
 		}
+	
+		[Fact]
+		public void TheBaseTabOpensTheBaseTreeAndOfflineItsBuyIsRefusedWithNothingSpent()
+		{
+			GameRun.StartSavedPlayer();
+			GiveTheUpgradesPrefabItsLockLine();
+			BottomBoard board = ScreensManager.Instance.BottomBoard;
+			board.TabControl.AddButton(board.BaseButton);
+			board.BaseButton.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			GameRun.RunFrames(2);
+			UpgradesScreen screen = (UpgradesScreen)ScreensManager.Instance.GetCurrentScreen();
+			Assert.Equal("base_units_01", screen.GetUpgradeableItemId());
+			Assert.Equal(TreeNodePlateState.AVAILABLE, screen.GetPlateForUpgradeId("bu_vault_1").State);
+			Assert.Equal(TreeNodePlateState.LOCKED, screen.GetPlateForUpgradeId("bu_vault_2").State);
+			Assert.Null(screen.GetPlateForUpgradeId("bu_tier_1"));
+			Assert.True(screen.BaseTierUpgradePlate.Locked.activeSelf);
+			int tc = State.Inventory.ThirdCurrency;
+
+			screen.GetPlateForUpgradeId("bu_vault_1").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			screen.OnBuyButtonPressed(CountableItem.Type.tc, 100);
+			GameRun.RunFrames(3);
+
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			Assert.False(State.Inventory.HasUpgrade("bu_vault_1"));
+			Assert.Equal(tc, State.Inventory.ThirdCurrency);
+			Restart();
+			Assert.False(State.Inventory.HasUpgrade("bu_vault_1"));
+			Assert.Equal(tc, State.Inventory.ThirdCurrency);
+		}
+
+		[Fact]
+		public void ATierUpgradeFinishedWhileAwayRaisesTheBaseTierCapsAndMovesItToTheNextRoomSetGroup()
+		{
+			StartSavedPlayer(s =>
+			{
+				foreach (string id in new[] { "bu_vault_1", "bu_vault_2", "bu_supply_1", "bu_generation_1" })
+					s.Inventory.AddBaseUpgrade(id);
+				s.WatchdogItems.Add(new WatchdogItem { Id = "si_bu_tier_1", ExpirationTime = DateTime.UtcNow.AddSeconds(-1) });
+			});
+			BaseDescriptor before = new BaseDescriptor(null, "base_units_01", InventoryUtils.GetUpgradesRef<BaseUpgradeRef>(Env.play.reference, new System.Collections.Generic.List<string> { "bu_vault_1", "bu_vault_2", "bu_supply_1", "bu_generation_1" }, "base_units_01"));
+			Assert.Equal(1, before.Tier);
+			Assert.Equal(1000 + 500 + 1000, before.vault_cap);
+			GameRun.RunFrames(3);
+
+			Assert.True(State.Inventory.HasUpgrade("bu_tier_1"));
+			BaseDescriptor after = Env.play.GetEquippedBaseDescriptor();
+			Assert.Equal(2, after.Tier);
+			Assert.Equal(2, after.UpgradeTier);
+			Assert.Equal(1000 + 500 + 1000 + 1500, after.vault_cap);
+			Assert.Equal(200 + 100 + 200, after.supply_cap);
+			Assert.Equal(60 + 30, after.tc_generation_per_hour);
+			Assert.Equal(after.vault_cap, Env.supplyCollector.maxVaultForSupply);
+			Assert.Equal(after.supply_cap, Env.supplyCollector.supplyCap);
+			Assert.Equal("brs_t2_a", State.Inventory.GetBaseRoomSet());
+			Assert.Equal(20 + 5 + 8 + 5 + 5 + 20, Env.play.GetPower(after));
+		}
+
+		[Fact]
+		public void PowerSumsTheItemsOwnPowerAndItsOwnedUpgradesOnTheLandingScreen()
+		{
+			StartSavedPlayer(s =>
+			{
+				foreach (string id in new[] { "wu_assault_01_damage_1", "wu_assault_01_clip_1", "wu_assault_01_damage_2", "wu_sniper_01_damage_1" })
+					s.Inventory.AddWeaponUpgrade(id);
+				s.Inventory.AddBaseUpgrade("bu_vault_1");
+				s.Inventory.AddBaseUpgrade("bu_supply_1");
+			});
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+
+			Assert.Equal("24", ((WeaponPlate)landing.GetPlateForType(WeaponType.Assault)).PowerLabel.nonLocalizedText);
+			Assert.Equal("15", ((WeaponPlate)landing.GetPlateForType(WeaponType.Sniper)).PowerLabel.nonLocalizedText);
+			Assert.Equal("30", landing.BasePowerLabel.nonLocalizedText);
+		}
+
+		[Fact]
+		public void OfflineTheSupplyCollectTapIsRefusedAndTheSupplyKept()
+		{
+			StartSavedPlayer(s => s.PlayerData.SupplyCount = 50);
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			int tc = State.Inventory.ThirdCurrency;
+
+			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			landing.OnCollectFausets();
+			GameRun.RunFrames(3);
+
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			Assert.Equal(tc, State.Inventory.ThirdCurrency);
+			Restart();
+			Assert.Equal(50, State.PlayerData.SupplyCount);
+		}
+
+		[Fact]
+		public void SupplyGrowsPerHourUpToTheSupplyCapAndCollectingStopsAtTheVaultCap()
+		{
+			DateTime now = DateTime.UtcNow;
+			StartSavedPlayer(s => { s.PlayerData.SupplyCount = 10; s.PlayerData.LastTimeOfCollectSupply = now.AddHours(-2); });
+			Assert.Equal(10 + 2 * 60, Env.play.rules.GetAvailableSupply(now));
+			Assert.Equal(130, Env.play.rules.GetCollectableSupplyCount(now));
+
+			StartSavedPlayer(s => { s.PlayerData.LastTimeOfCollectSupply = now.AddHours(-10); s.Inventory.AddThirdCurrency(850); });
+			Assert.Equal(200, Env.play.rules.GetAvailableSupply(now));
+			Assert.Equal(1000 - 950, Env.play.rules.GetCollectableSupplyCount(now));
+		}
+
+		[Fact]
+		public void OfflineTheTopBoardRefusesTheEnergyDialogWhoseItemsRestoreEnergyUpToTheMaximum()
+		{
+			StartSavedPlayer(s =>
+			{
+				s.PlayerData.EnergyBars = 1;
+				s.PlayerData.LastEnergyWaistOrRestore = DateTime.UtcNow;
+				s.Inventory.AddCountableItem("one_energy_recharger", 1);
+				s.Inventory.AddCountableItem("full_energy_recharger", 1);
+			});
+			TopBoard top = ScreensManager.Instance.TopBoard;
+			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			top.OnEnergyPressed();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<EnergyDialog>());
+			EnergyDialog dialog = EnergyDialog.Create();
+
+			dialog.OnOneRechargerTapped();
+			Assert.Equal(2, State.PlayerData.EnergyBars);
+			dialog.OnFullRechargerTapped();
+			GameRun.RunFrames(2);
+
+			Assert.Equal(5, State.PlayerData.EnergyBars);
+			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_FULL"), top.EnergyTimer.Label.nonLocalizedText);
+			Restart();
+			Assert.Equal(5, State.PlayerData.EnergyBars);
+			Assert.Equal(0, State.Inventory.GetCountableItemCount("one_energy_recharger"));
+			Assert.Equal(0, State.Inventory.GetCountableItemCount("full_energy_recharger"));
+		}
+
+		[Fact]
+		public void EnergyRegeneratesOneBarPerRestoreTimeUpToTheMaximum()
+		{
+			DateTime last = DateTime.UtcNow.AddSeconds(-(2 * 900 + 10));
+			StartSavedPlayer(s => { s.PlayerData.EnergyBars = 1; s.PlayerData.LastEnergyWaistOrRestore = last; });
+			GameRun.RunFrames(3);
+			Assert.Equal(3, State.PlayerData.EnergyBars);
+			Assert.Equal(last.AddSeconds(2 * 900), State.PlayerData.LastEnergyWaistOrRestore);
+
+			StartSavedPlayer(s => { s.PlayerData.EnergyBars = 4; s.PlayerData.LastEnergyWaistOrRestore = last.AddHours(-10); });
+			GameRun.RunFrames(3);
+			Assert.Equal(5, State.PlayerData.EnergyBars);
+		}
+
+		[Fact]
+		public void ArmorDamageReachingItsDurabilityRemovesTheArmor()
+		{
+			StartSavedPlayer(s => { s.Inventory.AddArmor(new ArmorData { Id = "armor_light", SufferedDamage = 90 }); s.Inventory.EquipArmor("armor_light"); });
+			Assert.True(Env.play.rules.SetArmorSufferedDamageAfterMission(5));
+			Assert.Equal(95, State.Inventory.GetEquippedArmor().SufferedDamage);
+
+			Assert.True(Env.play.rules.SetArmorSufferedDamageAfterMission(30));
+			Assert.Null(State.Inventory.GetEquippedArmor());
+			Assert.False(State.Inventory.HasArmor("armor_light"));
+		}
 	}
 }

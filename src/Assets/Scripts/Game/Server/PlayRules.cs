@@ -423,7 +423,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 					equippedArmor.SufferedDamage += sufferedDamage;
 					return true;
 				}
-				if (armorRef.durability == (int)(newDamage + 0.5f))
+				if (armorRef.durability <= (int)(newDamage + 0.5f))
 				{
 					gameState.Inventory.RemoveEquippedArmor();
 					return true;
