@@ -11,11 +11,23 @@ namespace AssemblyCSharp.Tests
 	// Issue 6: weapon and base upgrades, timed upgrades, supply and energy.
 	public class UpgradeTests
 	{
-		// The screen's prefab moves its lock line with an animation named "change"; the blank prefab gets it here.
+		// The screen's prefab moves its lock line with an animation named "change" and has rows for the
+		// parameters; the blank prefab gets them here.
 		static void GiveTheUpgradesPrefabItsLockLine()
 		{
 			GameObject prefab = (GameObject)Resources.Load("GUI/Menu/Prefabs/Screens/UpgradesScreen");
-			prefab.GetComponent<UpgradesScreen>().LockLine.GetComponent<UIAnimationMoveAbsolute>().id = "change";
+			UpgradesScreen screen = prefab.GetComponent<UpgradesScreen>();
+			screen.LockLine.GetComponent<UIAnimationMoveAbsolute>().id = "change";
+			if (screen.Parameters.Length == 0)
+			{
+				screen.Parameters = new UpgradeParameterPlate[3];
+				for (int i = 0; i < screen.Parameters.Length; i++)
+				{
+					screen.Parameters[i] = ((GameObject)Resources.Load("GUI/Menu/Prefabs/Screens/UpgradesScreen/Parameter" + i)).GetComponent<UpgradeParameterPlate>();
+					screen.Parameters[i].transform.parent = prefab.transform;
+					screen.Parameters[i].transform.localPosition = new Vector3(0, -100 * i, 0);
+				}
+			}
 		}
 
 		// A saved player past the tutorial, as GameRun.StartSavedPlayer, with the state changed first.
@@ -58,16 +70,23 @@ namespace AssemblyCSharp.Tests
 			TreeNodePlate damage1 = screen.GetPlateForUpgradeId("wu_assault_01_damage_1");
 			Assert.Equal(TreeNodePlateState.AVAILABLE, damage1.State);
 			Assert.Equal(TreeNodePlateState.LOCKED, screen.GetPlateForUpgradeId("wu_assault_01_damage_2").State);
+			UpgradeParameterPlate damageRow = Array.Find(screen.Parameters, p => p.Id == "damage_value");
+			UpgradeParameterPlate clipRow = Array.Find(screen.Parameters, p => p.Id == "clip_size");
 			int sc = Env.play.rules.gameState.Inventory.SoftCurrency;
 
 			damage1.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 			screen.OnBuyButtonPressed(CountableItem.Type.sc, 200);
-			GameRun.RunFrames(5);
+			GameRun.RunFrames(30);
 
 			Assert.Equal(TreeNodePlateState.EARNED, damage1.State);
 			Assert.Equal(TreeNodePlateState.AVAILABLE, screen.GetPlateForUpgradeId("wu_assault_01_damage_2").State);
 			Assert.Equal(sc - 200, Env.play.rules.gameState.Inventory.SoftCurrency);
 			Assert.Equal(10 + 5, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
+			Assert.Equal("2", damageRow.ValueLabel.nonLocalizedText);
+			screen.GetPlateForUpgradeId("wu_assault_01_damage_2").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			GameRun.RunFrames(30);
+			Assert.EndsWith("+3", damageRow.ValueLabel.nonLocalizedText);
+			Assert.Equal("0", clipRow.ValueLabel.nonLocalizedText);
 			GameRun.Start();
 			Assert.True(Env.play.rules.gameState.Inventory.HasUpgrade("wu_assault_01_damage_1"));
 			Assert.Equal(sc - 200, Env.play.rules.gameState.Inventory.SoftCurrency);
@@ -99,9 +118,11 @@ namespace AssemblyCSharp.Tests
 			screen.GetPlateForUpgradeId("wu_assault_01_damage_2").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 			int price = Env.play.rules.GetConvertedHCPrice(CountableItem.Type.time, (int)(Env.watchdog.GetItem("si_wu_assault_01_damage_2").ExpirationTime - DateTime.UtcNow).TotalSeconds);
 			screen.OnBuyButtonPressed(CountableItem.Type.hc, 0);
-			GameRun.RunFrames(5);
+			GameRun.RunFrames(90);
 
 			Assert.Null(Env.watchdog.GetItem("si_wu_assault_01_damage_2"));
+			Assert.Equal("5", Array.Find(screen.Parameters, p => p.Id == "damage_value").ValueLabel.nonLocalizedText);
+			Assert.Matches("^2( |$)", Array.Find(screen.Parameters, p => p.Id == "clip_size").ValueLabel.nonLocalizedText);
 			Assert.Equal(1, price);
 			GameRun.Start();
 			Assert.True(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));

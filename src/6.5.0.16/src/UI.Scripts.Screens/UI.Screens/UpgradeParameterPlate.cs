@@ -53,16 +53,26 @@ namespace Zenmetor.ContractKiller3
 			UIAnimationPresets.SetTextAndAnimate(ValueLabel, text, 0.2f, 0f);
 		}
 
-		// The sum the bought upgrades of one item add to one of its parameters.
+		// The sum the bought upgrades of one item add to one of its parameters (their additional parameters included).
 		public static float GetBoughtValue(string itemId, string parameterId)
 		{
 			float sum = 0;
 			List<UpgradeRef> upgrades = UpgradeRef.GetAll(Env.play.reference, itemId);
 			foreach (UpgradeRef upgrade in upgrades)
 			{
-				if (upgrade.parameter_id == parameterId && Env.play.rules.gameState.Inventory.HasUpgrade(upgrade.id))
+				if (Env.play.rules.gameState.Inventory.HasUpgrade(upgrade.id))
 				{
-					sum += upgrade.parameter_value;
+					if (upgrade.parameter_id == parameterId)
+					{
+						sum += upgrade.parameter_value;
+					}
+					foreach (UpgradeRef.AdditionalUpgradeParameter extra in upgrade.upgradeParameters)
+					{
+						if (extra.a_parameter_id == parameterId)
+						{
+							sum += extra.a_parameter_value;
+						}
+					}
 				}
 			}
 			return sum;
