@@ -135,11 +135,20 @@ namespace AssemblyCSharp.Tests
 		{
 			StartSavedPlayer(s => s.Inventory.AddWeaponUpgrade("wu_assault_01_clip_1"));
 			UpgradesScreen screen = OpenWeaponUpgrades(WeaponType.Assault);
-			Assert.Equal(TreeNodePlateState.LOCKED, screen.GetPlateForUpgradeId("wu_assault_01_damage_2").State);
+			TreeNodePlate damage2 = screen.GetPlateForUpgradeId("wu_assault_01_damage_2");
+			Assert.Equal(TreeNodePlateState.LOCKED, damage2.State);
+			damage2.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			Assert.True(screen.UpgradeInfoPlate.LockedLabel.gameObject.activeSelf);
+			Assert.False(damage2.Selected);
 
-			StartSavedPlayer(s => { });
-			Assert.True(Env.play.rules.IsUpgradeLocked("wu_assault_01_damage_2"));
-			Assert.False(Env.play.rules.IsUpgradeLocked("wu_assault_01_damage_1"));
+			StartSavedPlayer(s => s.Inventory.AddBaseUpgrade("bu_tier_1"));
+			Assert.True(Env.play.rules.IsUpgradeLocked("bu_vault_t2_1"));
+			StartSavedPlayer(s =>
+			{
+				foreach (string id in new[] { "bu_vault_1", "bu_vault_2", "bu_supply_1", "bu_generation_1", "bu_tier_1" })
+					s.Inventory.AddBaseUpgrade(id);
+			});
+			Assert.False(Env.play.rules.IsUpgradeLocked("bu_vault_t2_1"));
 		}
 	
 		[Fact]
