@@ -13,7 +13,7 @@ namespace AssemblyCSharp.Tests
 	{
 		// The screen's prefab moves its lock line with an animation named "change" and has rows for the
 		// parameters; the blank prefab gets them here.
-		static void GiveTheUpgradesPrefabItsLockLine()
+		static void GiveTheUpgradesPrefabItsParts()
 		{
 			GameObject prefab = (GameObject)Resources.Load("GUI/Menu/Prefabs/Screens/UpgradesScreen");
 			UpgradesScreen screen = prefab.GetComponent<UpgradesScreen>();
@@ -54,7 +54,7 @@ namespace AssemblyCSharp.Tests
 
 		static UpgradesScreen OpenWeaponUpgrades(WeaponType type)
 		{
-			GiveTheUpgradesPrefabItsLockLine();
+			GiveTheUpgradesPrefabItsParts();
 			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
 			landing.GetPlateForType(type).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 			GameRun.RunFrames(2);
@@ -183,7 +183,7 @@ namespace AssemblyCSharp.Tests
 		public void TheBaseTabOpensTheBaseTreeAndOfflineItsBuyIsRefusedWithNothingSpent()
 		{
 			GameRun.StartSavedPlayer();
-			GiveTheUpgradesPrefabItsLockLine();
+			GiveTheUpgradesPrefabItsParts();
 			BottomBoard board = ScreensManager.Instance.BottomBoard;
 			board.TabControl.AddButton(board.BaseButton);
 			board.BaseButton.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
