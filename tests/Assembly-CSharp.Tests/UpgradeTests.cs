@@ -1,0 +1,342 @@
+using System;
+using UnityEngine;
+using Xunit;
+using Zenmetor.ContractKiller3;
+using Zenmetor.ContractKiller3.Game.Server;
+using Zenmetor.ContractKiller3.Model;
+using Zenmetor.UIAnimation;
+
+namespace AssemblyCSharp.Tests
+{
+	// Issue 6: weapon and base upgrades, timed upgrades, supply and energy.
+	public class UpgradeTests
+	{
+		// The screen's prefab moves its lock line with an animation named "change" and has rows for the
+		// parameters; the blank prefab gets them here.
+		static void GiveTheUpgradesPrefabItsParts()
+		{
+			GameObject prefab = (GameObject)Resources.Load("GUI/Menu/Prefabs/Screens/UpgradesScreen");
+			UpgradesScreen screen = prefab.GetComponent<UpgradesScreen>();
+			screen.LockLine.GetComponent<UIAnimationMoveAbsolute>().id = "change";
+			if (screen.Parameters.Length == 0)
+			{
+				screen.Parameters = new UpgradeParameterPlate[3];
+				for (int i = 0; i < screen.Parameters.Length; i++)
+				{
+					screen.Parameters[i] = ((GameObject)Resources.Load("GUI/Menu/Prefabs/Screens/UpgradesScreen/Parameter" + i)).GetComponent<UpgradeParameterPlate>();
+					screen.Parameters[i].transform.parent = prefab.transform;
+					screen.Parameters[i].transform.localPosition = new Vector3(0, -100 * i, 0);
+				}
+			}
+		}
+
+		// A saved player past the tutorial, as GameRun.StartSavedPlayer, with the state changed first.
+		static void StartSavedPlayer(Action<GameState> change)
+		{
+			GameRun.NewFolder();
+			GameState state = GameStateFactory.CreateInitial(ReferenceDataTests.LoadShipped());
+			state.TutorialData.SetCurrentStep(TutorialData.Step.Completed);
+			change(state);
+			GameRun.Save(state);
+			Restart();
+		}
+
+		static void Restart()
+		{
+			GameRun.Start();
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+		}
+
+		static GameState State
+		{
+			get { return Env.play.rules.gameState; }
+		}
+
+		static UpgradesScreen OpenWeaponUpgrades(WeaponType type)
+		{
+			GiveTheUpgradesPrefabItsParts();
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			landing.GetPlateForType(type).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			GameRun.RunFrames(2);
+			return (UpgradesScreen)ScreensManager.Instance.GetCurrentScreen();
+		}
+
+		[Fact]
+		public void TappingAWeaponOpensItsTreeAndBuyingAnUpgradeRaisesItsPowerAndIsSaved()
+		{
+			GameRun.StartSavedPlayer();
+			UpgradesScreen screen = OpenWeaponUpgrades(WeaponType.Assault);
+			Assert.Equal("w_assault_01", screen.GetUpgradeableItemId());
+			TreeNodePlate damage1 = screen.GetPlateForUpgradeId("wu_assault_01_damage_1");
+			Assert.Equal(TreeNodePlateState.AVAILABLE, damage1.State);
+			Assert.Equal(TreeNodePlateState.LOCKED, screen.GetPlateForUpgradeId("wu_assault_01_damage_2").State);
+			UpgradeParameterPlate damageRow = Array.Find(screen.Parameters, p => p.Id == "damage_value");
+			UpgradeParameterPlate clipRow = Array.Find(screen.Parameters, p => p.Id == "clip_size");
+			int sc = Env.play.rules.gameState.Inventory.SoftCurrency;
+
+			damage1.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			screen.OnBuyButtonPressed(CountableItem.Type.sc, 200);
+			GameRun.RunFrames(30);
+
+			Assert.Equal(TreeNodePlateState.EARNED, damage1.State);
+			Assert.Equal(TreeNodePlateState.AVAILABLE, screen.GetPlateForUpgradeId("wu_assault_01_damage_2").State);
+			Assert.Equal(sc - 200, Env.play.rules.gameState.Inventory.SoftCurrency);
+			Assert.Equal(10 + 5, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
+			Assert.Equal("2", damageRow.ValueLabel.nonLocalizedText);
+			screen.GetPlateForUpgradeId("wu_assault_01_damage_2").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			GameRun.RunFrames(30);
+			Assert.EndsWith("+3", damageRow.ValueLabel.nonLocalizedText);
+			Assert.Equal("0", clipRow.ValueLabel.nonLocalizedText);
+			GameRun.Start();
+			Assert.True(Env.play.rules.gameState.Inventory.HasUpgrade("wu_assault_01_damage_1"));
+			Assert.Equal(sc - 200, Env.play.rules.gameState.Inventory.SoftCurrency);
+			Assert.Equal(10 + 5, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
+		}
+	
+		[Fact]
+		public void ATimedUpgradeCountsDownInTheWatchdogAndHardCurrencyFinishesIt()
+		{
+			StartSavedPlayer(s => { s.PlayerData.Experience = 100; s.Inventory.AddWeaponUpgrade("wu_assault_01_damage_1"); });
+			UpgradesScreen screen = OpenWeaponUpgrades(WeaponType.Assault);
+			TreeNodePlate damage2 = screen.GetPlateForUpgradeId("wu_assault_01_damage_2");
+			damage2.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			screen.OnBuyButtonPressed(CountableItem.Type.sc, 500);
+			GameRun.RunFrames(5);
+
+			WatchdogItem item = Env.watchdog.GetItem("si_wu_assault_01_damage_2");
+			Assert.InRange((item.ExpirationTime - DateTime.UtcNow).TotalSeconds, 590, 600);
+			Assert.False(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
+			Assert.Equal(TreeNodePlateState.EARNED, damage2.State);
+			Assert.True(screen.UpgradeInfoPlate.BuyButtons.TimerLabel.gameObject.activeSelf);
+			Assert.Matches("^(10:00|09:5[0-9])$", screen.UpgradeInfoPlate.BuyButtons.TimerLabel.Label.nonLocalizedText);
+			Assert.Equal(1000 - 500, State.Inventory.SoftCurrency);
+
+			Restart();
+			Assert.NotNull(Env.watchdog.GetItem("si_wu_assault_01_damage_2"));
+			int hc = State.Inventory.HardCurrency;
+			screen = OpenWeaponUpgrades(WeaponType.Assault);
+			screen.GetPlateForUpgradeId("wu_assault_01_damage_2").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			int price = Env.play.rules.GetConvertedHCPrice(CountableItem.Type.time, (int)(Env.watchdog.GetItem("si_wu_assault_01_damage_2").ExpirationTime - DateTime.UtcNow).TotalSeconds);
+			screen.OnBuyButtonPressed(CountableItem.Type.hc, 0);
+			GameRun.RunFrames(90);
+
+			Assert.Null(Env.watchdog.GetItem("si_wu_assault_01_damage_2"));
+			Assert.Equal("5", Array.Find(screen.Parameters, p => p.Id == "damage_value").ValueLabel.nonLocalizedText);
+			Assert.Matches("^2( |$)", Array.Find(screen.Parameters, p => p.Id == "clip_size").ValueLabel.nonLocalizedText);
+			Assert.Equal(1, price);
+			GameRun.Start();
+			Assert.True(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
+			Assert.Equal(hc - 1, State.Inventory.HardCurrency);
+			Assert.Equal(10 + 5 + 6, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
+		}
+
+		[Fact]
+		public void AnUpgradeIsLockedUntilItsParentsAndItsLevelsRequiredCountAreOwned()
+		{
+			StartSavedPlayer(s => s.Inventory.AddWeaponUpgrade("wu_assault_01_clip_1"));
+			UpgradesScreen screen = OpenWeaponUpgrades(WeaponType.Assault);
+			TreeNodePlate damage2 = screen.GetPlateForUpgradeId("wu_assault_01_damage_2");
+			Assert.Equal(TreeNodePlateState.LOCKED, damage2.State);
+			damage2.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			Assert.True(screen.UpgradeInfoPlate.LockedLabel.gameObject.activeSelf);
+			Assert.False(damage2.Selected);
+
+			StartSavedPlayer(s => s.Inventory.AddBaseUpgrade("bu_tier_1"));
+			Assert.True(Env.play.rules.IsUpgradeLocked("bu_vault_t2_1"));
+			StartSavedPlayer(s =>
+			{
+				foreach (string id in new[] { "bu_vault_1", "bu_vault_2", "bu_supply_1", "bu_generation_1", "bu_tier_1" })
+					s.Inventory.AddBaseUpgrade(id);
+			});
+			Assert.False(Env.play.rules.IsUpgradeLocked("bu_vault_t2_1"));
+		}
+	
+		[Fact]
+		public void AnUpgradeCompletesWhenItsTimeIsUpOnTheOpenScreenOrWhileTheGameWasOff()
+		{
+			Action<GameState> timing = s =>
+			{
+				s.PlayerData.Experience = 100;
+				s.Inventory.AddWeaponUpgrade("wu_assault_01_damage_1");
+				s.WatchdogItems.Add(new WatchdogItem { Id = "si_wu_assault_01_damage_2", ExpirationTime = DateTime.UtcNow.AddSeconds(600) });
+			};
+			StartSavedPlayer(timing);
+			UpgradesScreen screen = OpenWeaponUpgrades(WeaponType.Assault);
+			TreeNodePlate damage2 = screen.GetPlateForUpgradeId("wu_assault_01_damage_2");
+			Assert.False(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
+
+			Env.watchdog.GetItem("si_wu_assault_01_damage_2").ExpirationTime = DateTime.UtcNow.AddSeconds(-1);
+			GameRun.RunFrames(3);
+
+			Assert.Null(Env.watchdog.GetItem("si_wu_assault_01_damage_2"));
+			Assert.True(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
+			Assert.Equal(TreeNodePlateState.EARNED, damage2.State);
+			Assert.Equal(10 + 5 + 6, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
+
+			StartSavedPlayer(s => { timing(s); s.WatchdogItems[0].ExpirationTime = DateTime.UtcNow.AddSeconds(-1); });
+			GameRun.RunFrames(3);
+			Assert.True(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
+			Assert.Empty(State.WatchdogItems);
+		}
+	
+		[Fact]
+		public void TheBaseTabOpensTheBaseTreeAndOfflineItsBuyIsRefusedWithNothingSpent()
+		{
+			GameRun.StartSavedPlayer();
+			GiveTheUpgradesPrefabItsParts();
+			BottomBoard board = ScreensManager.Instance.BottomBoard;
+			board.TabControl.AddButton(board.BaseButton);
+			board.BaseButton.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			GameRun.RunFrames(2);
+			UpgradesScreen screen = (UpgradesScreen)ScreensManager.Instance.GetCurrentScreen();
+			Assert.Equal("base_units_01", screen.GetUpgradeableItemId());
+			Assert.Equal(TreeNodePlateState.AVAILABLE, screen.GetPlateForUpgradeId("bu_vault_1").State);
+			Assert.Equal(TreeNodePlateState.LOCKED, screen.GetPlateForUpgradeId("bu_vault_2").State);
+			Assert.Null(screen.GetPlateForUpgradeId("bu_tier_1"));
+			Assert.True(screen.BaseTierUpgradePlate.Locked.activeSelf);
+			int tc = State.Inventory.ThirdCurrency;
+
+			screen.GetPlateForUpgradeId("bu_vault_1").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			screen.OnBuyButtonPressed(CountableItem.Type.tc, 100);
+			GameRun.RunFrames(3);
+
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			Assert.False(State.Inventory.HasUpgrade("bu_vault_1"));
+			Assert.Equal(tc, State.Inventory.ThirdCurrency);
+			Restart();
+			Assert.False(State.Inventory.HasUpgrade("bu_vault_1"));
+			Assert.Equal(tc, State.Inventory.ThirdCurrency);
+		}
+
+		[Fact]
+		public void ATierUpgradeFinishedWhileAwayRaisesTheBaseTierCapsAndMovesItToTheNextRoomSetGroup()
+		{
+			StartSavedPlayer(s =>
+			{
+				foreach (string id in new[] { "bu_vault_1", "bu_vault_2", "bu_supply_1", "bu_generation_1" })
+					s.Inventory.AddBaseUpgrade(id);
+				s.WatchdogItems.Add(new WatchdogItem { Id = "si_bu_tier_1", ExpirationTime = DateTime.UtcNow.AddSeconds(-1) });
+			});
+			BaseDescriptor before = new BaseDescriptor(null, "base_units_01", InventoryUtils.GetUpgradesRef<BaseUpgradeRef>(Env.play.reference, new System.Collections.Generic.List<string> { "bu_vault_1", "bu_vault_2", "bu_supply_1", "bu_generation_1" }, "base_units_01"));
+			Assert.Equal(1, before.Tier);
+			Assert.Equal(1000 + 500 + 1000, before.vault_cap);
+			GameRun.RunFrames(3);
+
+			Assert.True(State.Inventory.HasUpgrade("bu_tier_1"));
+			BaseDescriptor after = Env.play.GetEquippedBaseDescriptor();
+			Assert.Equal(2, after.Tier);
+			Assert.Equal(2, after.UpgradeTier);
+			Assert.Equal(1000 + 500 + 1000 + 1500, after.vault_cap);
+			Assert.Equal(200 + 100 + 200, after.supply_cap);
+			Assert.Equal(60 + 30, after.tc_generation_per_hour);
+			Assert.Equal(after.vault_cap, Env.supplyCollector.maxVaultForSupply);
+			Assert.Equal(after.supply_cap, Env.supplyCollector.supplyCap);
+			Assert.Equal("brs_t2_a", State.Inventory.GetBaseRoomSet());
+			Assert.Equal(20 + 5 + 8 + 5 + 5 + 20, Env.play.GetPower(after));
+		}
+
+		[Fact]
+		public void PowerSumsTheItemsOwnPowerAndItsOwnedUpgradesOnTheLandingScreen()
+		{
+			StartSavedPlayer(s =>
+			{
+				foreach (string id in new[] { "wu_assault_01_damage_1", "wu_assault_01_clip_1", "wu_assault_01_damage_2", "wu_sniper_01_damage_1" })
+					s.Inventory.AddWeaponUpgrade(id);
+				s.Inventory.AddBaseUpgrade("bu_vault_1");
+				s.Inventory.AddBaseUpgrade("bu_supply_1");
+			});
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+
+			Assert.Equal("24", ((WeaponPlate)landing.GetPlateForType(WeaponType.Assault)).PowerLabel.nonLocalizedText);
+			Assert.Equal("15", ((WeaponPlate)landing.GetPlateForType(WeaponType.Sniper)).PowerLabel.nonLocalizedText);
+			Assert.Equal("30", landing.BasePowerLabel.nonLocalizedText);
+		}
+
+		[Fact]
+		public void OfflineTheSupplyCollectTapIsRefusedAndTheSupplyKept()
+		{
+			StartSavedPlayer(s => s.PlayerData.SupplyCount = 50);
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			int tc = State.Inventory.ThirdCurrency;
+
+			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			landing.OnCollectFausets();
+			GameRun.RunFrames(3);
+
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			Assert.Equal(tc, State.Inventory.ThirdCurrency);
+			Restart();
+			Assert.Equal(50, State.PlayerData.SupplyCount);
+		}
+
+		[Fact]
+		public void SupplyGrowsPerHourUpToTheSupplyCapAndCollectingStopsAtTheVaultCap()
+		{
+			DateTime now = DateTime.UtcNow;
+			StartSavedPlayer(s => { s.PlayerData.SupplyCount = 10; s.PlayerData.LastTimeOfCollectSupply = now.AddHours(-2); });
+			Assert.Equal(10 + 2 * 60, Env.play.rules.GetAvailableSupply(now));
+			Assert.Equal(130, Env.play.rules.GetCollectableSupplyCount(now));
+
+			StartSavedPlayer(s => { s.PlayerData.LastTimeOfCollectSupply = now.AddHours(-10); s.Inventory.AddThirdCurrency(850); });
+			Assert.Equal(200, Env.play.rules.GetAvailableSupply(now));
+			Assert.Equal(1000 - 950, Env.play.rules.GetCollectableSupplyCount(now));
+		}
+
+		[Fact]
+		public void OfflineTheTopBoardRefusesTheEnergyDialogWhoseItemsRestoreEnergyUpToTheMaximum()
+		{
+			StartSavedPlayer(s =>
+			{
+				s.PlayerData.EnergyBars = 1;
+				s.PlayerData.LastEnergyWaistOrRestore = DateTime.UtcNow;
+				s.Inventory.AddCountableItem("one_energy_recharger", 1);
+				s.Inventory.AddCountableItem("full_energy_recharger", 1);
+			});
+			TopBoard top = ScreensManager.Instance.TopBoard;
+			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			top.OnEnergyPressed();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<EnergyDialog>());
+			EnergyDialog dialog = EnergyDialog.Create();
+
+			dialog.OnOneRechargerTapped();
+			Assert.Equal(2, State.PlayerData.EnergyBars);
+			dialog.OnFullRechargerTapped();
+			GameRun.RunFrames(2);
+
+			Assert.Equal(5, State.PlayerData.EnergyBars);
+			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_FULL"), top.EnergyTimer.Label.nonLocalizedText);
+			Restart();
+			Assert.Equal(5, State.PlayerData.EnergyBars);
+			Assert.Equal(0, State.Inventory.GetCountableItemCount("one_energy_recharger"));
+			Assert.Equal(0, State.Inventory.GetCountableItemCount("full_energy_recharger"));
+		}
+
+		[Fact]
+		public void EnergyRegeneratesOneBarPerRestoreTimeUpToTheMaximum()
+		{
+			DateTime last = DateTime.UtcNow.AddSeconds(-(2 * 900 + 10));
+			StartSavedPlayer(s => { s.PlayerData.EnergyBars = 1; s.PlayerData.LastEnergyWaistOrRestore = last; });
+			GameRun.RunFrames(3);
+			Assert.Equal(3, State.PlayerData.EnergyBars);
+			Assert.Equal(last.AddSeconds(2 * 900), State.PlayerData.LastEnergyWaistOrRestore);
+
+			StartSavedPlayer(s => { s.PlayerData.EnergyBars = 4; s.PlayerData.LastEnergyWaistOrRestore = last.AddHours(-10); });
+			GameRun.RunFrames(3);
+			Assert.Equal(5, State.PlayerData.EnergyBars);
+		}
+
+		[Fact]
+		public void ArmorDamageReachingItsDurabilityRemovesTheArmor()
+		{
+			StartSavedPlayer(s => { s.Inventory.AddArmor(new ArmorData { Id = "armor_light", SufferedDamage = 90 }); s.Inventory.EquipArmor("armor_light"); });
+			Assert.True(Env.play.rules.SetArmorSufferedDamageAfterMission(5));
+			Assert.Equal(95, State.Inventory.GetEquippedArmor().SufferedDamage);
+
+			Assert.True(Env.play.rules.SetArmorSufferedDamageAfterMission(30));
+			Assert.Null(State.Inventory.GetEquippedArmor());
+			Assert.False(State.Inventory.HasArmor("armor_light"));
+		}
+	}
+}
