@@ -312,6 +312,7 @@ namespace Services
                     result = "Error"
                 });
             }
+            SaveOfflineGame();
         }
 
         public override void SendCmd_buyItemPack(Cmd_buyItemPack.Request.Parameters args, System.Action<Cmd_buyItemPack.Response> onResponse)

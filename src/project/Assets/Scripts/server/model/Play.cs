@@ -1273,8 +1273,6 @@ namespace Services
 				return;
 			}
 
-			rules.AddBoughtBaseUnitSet(store);
-
 			Env.cgs.SendCmd_buyBaseUnitSet(new Cmd_buyBaseUnitSet.Request.Parameters() { itemId = store.id, currencyType = currency, currencyAmount = price, withConversion = withConversion }, s =>
 			{
 				if (s.result == "Error")
@@ -1283,6 +1281,7 @@ namespace Services
 					return;
 				}
 				rules.ConsumeCurrency(store, currency, price, withConversion, true);
+				rules.AddBoughtBaseUnitSet(store);
 			});
 		}
 

@@ -1,0 +1,131 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Zenmetor.ContractKiller3;
+using Zenmetor.ContractKiller3.Game.Server;
+using Zenmetor.ContractKiller3.Model;
+
+namespace AssemblyCSharp.Tests
+{
+	// Issue 5: the store, bank and offers, from the screens a player taps through.
+	public class StoreTests
+	{
+		private static InventoryData Inventory
+		{
+			get { return Env.play.rules.gameState.Inventory; }
+		}
+
+		// A saved player past the tutorial, the initial state changed by the test.
+		private static void StartPlayer(Action<GameState> change)
+		{
+			GameRun.NewFolder();
+			GameState state = GameStateFactory.CreateInitial(ReferenceDataTests.LoadShipped());
+			state.TutorialData.SetCurrentStep(TutorialData.Step.Completed);
+			change(state);
+			GameRun.Save(state);
+			GameRun.Start();
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+		}
+
+		private static void Restart()
+		{
+			GameRun.Start();
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+		}
+
+		// The store screen's prefab holds a content panel per kind of item (the blank stand-in prefab holds none).
+		private static StoreScreen OpenStore(string categoryId)
+		{
+			ScreensManager.Instance.SwitchTo<StoreScreen>();
+			StoreScreen store = (StoreScreen)ScreensManager.Instance.GetCurrentScreen();
+			if (store.Contents == null || store.Contents.Length == 0)
+			{
+				StoreScreenContentWeapon weapon = store.transform.Find("Contents/Weapon").gameObject.GetComponent<StoreScreenContentWeapon>();
+				weapon.Parameters = Enumerable.Range(0, 4).Select(i => weapon.transform.Find("Parameter" + i).gameObject.GetComponent<WeaponParameterPlate>()).ToList();
+				store.Contents = new StoreScreenContent[]
+				{
+					weapon,
+					store.transform.Find("Contents/MysteryBox").gameObject.GetComponent<StoreScreenContentMysteryBox>(),
+					store.transform.Find("Contents/ItemPack").gameObject.GetComponent<StoreScreenContentItemPack>(),
+				};
+			}
+			ScreensManager.Instance.SwitchTo<StoreScreen>(s => (s as StoreScreen).Init(categoryId, false));
+			GameRun.RunFrames(2);
+			return store;
+		}
+
+		private static void SelectItem(StoreScreen store, string storeItemId)
+		{
+			BaseItemPlate plate = store.Grid.GetComponentsInChildren<BaseItemPlate>(true).First(p => p.Item.id == storeItemId);
+			plate.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			GameRun.RunFrames(2);
+		}
+
+		private static StoreBuyButton[] BuyButtons(Component owner)
+		{
+			return owner.GetComponentsInChildren<StoreBuyButton>(true);
+		}
+
+		private static void Tap(StoreBuyButton button)
+		{
+			GameRun.RunFrames(1);
+			button.OnButtonClicked();
+			GameRun.RunFrames(3);
+		}
+
+		private static T Dialog<T>() where T : Component
+		{
+			return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault();
+		}
+
+		[Fact]
+		public void StoreTabListsTheCategoryItemsWithTheirLockState()
+		{
+			GameRun.StartSavedPlayer();
+			BottomBoard board = ScreensManager.Instance.BottomBoard;
+			board.TabControl.SelectItem(board.StoreButton, true);
+			GameRun.RunFrames(3);
+			StoreCategoriesScreen categories = (StoreCategoriesScreen)ScreensManager.Instance.GetCurrentScreen();
+			CategoryPlate sidearms = categories.transform.Find("Sidearms").gameObject.GetComponent<CategoryPlate>();
+			sidearms.CategoryId = "weapons_sidearms";
+			sidearms.OnActivate();
+			sidearms.GetComponentInChildren<CategoryPlateVisual>().gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			GameRun.RunFrames(3);
+
+			StoreScreen store = (StoreScreen)ScreensManager.Instance.GetCurrentScreen();
+			WeaponItemPlate[] plates = store.Grid.GetComponentsInChildren<WeaponItemPlate>(true);
+			Assert.Equal(new[] { "si_w_pistol_01", "si_w_rifle_01", "si_w_smg_01" }, plates.Select(p => p.Item.id).ToArray());
+			Assert.Equal(new[] { false, true, true }, plates.Select(p => p.Locked.activeSelf).ToArray());
+		}
+
+		[Fact]
+		public void BuyingAWeaponWithSoftCurrencyTakesThePriceOwnsAndEquipsIt()
+		{
+			GameRun.StartSavedPlayer();
+			int sc = Env.play.rules.SoftCurrency;
+			StoreScreen store = OpenStore("weapons_assault");
+			SelectItem(store, "si_w_assault_02");
+			Tap(BuyButtons(store.Contents[0]).Single());
+
+			Assert.Equal(sc - 600, Env.play.rules.SoftCurrency);
+			Restart();
+			Assert.Equal(sc - 600, Env.play.rules.SoftCurrency);
+			Assert.True(Inventory.HasWeapon("w_assault_02"));
+			Assert.True(Inventory.IsItemEquipped("w_assault_02"));
+		}
+
+		// The base unit set is bought only online (Env.CheckOnlineRestart): offline the player is told and nothing changes.
+		[Fact]
+		public void BuyingABaseUnitSetOfflineShowsTheNetworkErrorAndChangesNothing()
+		{
+			StartPlayer(s => { s.PlayerData.Experience = 100; s.Inventory.AddHardCurrency(130); });
+			StoreItemRef set = Env.play.reference.Get<StoreItemRef>("si_base_units_02");
+			Env.play.TryToBuy(set, CountableItem.Type.hc, 100, true, Env.play.BuyBaseUnitSet);
+
+			Assert.NotNull(Dialog<NetworkErrorDialog>());
+			Assert.Equal(150, Env.play.rules.HardCurrency);
+			Assert.True(Inventory.CanBaseUnitSetBeAdded("base_units_02"));
+		}
+	}
+}
