@@ -115,6 +115,80 @@ namespace AssemblyCSharp.Tests
 			Assert.True(Inventory.IsItemEquipped("w_assault_02"));
 		}
 
+		[Fact]
+		public void ShortOfSoftCurrencyTheConversionDialogBuysForTheConvertedHardCurrency()
+		{
+			StartPlayer(s => s.Inventory.ConsumeSoftCurrency(500));
+			StoreScreen store = OpenStore("weapons_assault");
+			SelectItem(store, "si_w_assault_02");
+			Tap(BuyButtons(store.Contents[0]).Single());
+			Dialog<CurrencyConversionDialog>().OnCloseTapped();
+			GameRun.RunFrames(2);
+			Assert.Equal(500, Env.play.rules.SoftCurrency);
+			Assert.False(Inventory.HasWeapon("w_assault_02"));
+
+			Tap(BuyButtons(store.Contents[0]).Single());
+			CurrencyConversionDialog conversion = Dialog<CurrencyConversionDialog>();
+			Assert.Equal("1", conversion.PriceLabel.nonLocalizedText);
+			conversion.OnConvertTapped();
+			GameRun.RunFrames(2);
+
+			Restart();
+			Assert.Equal(0, Env.play.rules.SoftCurrency);
+			Assert.Equal(19, Env.play.rules.HardCurrency);
+			Assert.True(Inventory.HasWeapon("w_assault_02"));
+		}
+
+		[Fact]
+		public void ShortOfHardCurrencyWithNoConversionTheBankOpensAndNothingIsBought()
+		{
+			GameRun.StartSavedPlayer();
+			StoreScreen store = OpenStore("weapons_energy");
+			Tap(BuyButtons(store.Contents[0]).Single());
+
+			Assert.NotNull(Dialog<BankDialog>());
+			Assert.Null(Dialog<CurrencyConversionDialog>());
+			Assert.Equal(20, Env.play.rules.HardCurrency);
+			Assert.False(Inventory.HasWeapon("w_tesla_01"));
+		}
+
+		private static BigPlatesStoreScreen OpenEquipment(string categoryId)
+		{
+			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.StoreButton, true);
+			GameRun.RunFrames(3);
+			StoreCategoriesScreen categories = (StoreCategoriesScreen)ScreensManager.Instance.GetCurrentScreen();
+			categories.EquipmentPlate.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			GameRun.RunFrames(3);
+			BigPlatesStoreScreen equipment = (BigPlatesStoreScreen)ScreensManager.Instance.GetCurrentScreen();
+			NGUIControlsLibrary.TabButton tab = equipment.CategoriesControl.transform.Find(categoryId).gameObject.GetComponent<NGUIControlsLibrary.TabButton>();
+			tab.GetComponent<EquipmentCategoryPlate>().CategoryRefId = categoryId;
+			equipment.CategoriesControl.AddButton(tab);
+			tab.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			GameRun.RunFrames(10);
+			return equipment;
+		}
+
+		[Fact]
+		public void BuyingArmorAndAConsumableFromTheEquipmentStore()
+		{
+			GameRun.StartSavedPlayer();
+			BigPlatesStoreScreen equipment = OpenEquipment("armor");
+			BigItemPlate[] plates = equipment.ItemsCenterer.GetComponentsInChildren<BigItemPlate>(true);
+			Assert.Equal(2, plates.Length);
+			Tap(BuyButtons(plates[0]).Single());
+			Assert.True(plates[0].Owned.activeSelf);
+
+			equipment = OpenEquipment("medkits");
+			int medkits = Inventory.GetCountableItemCount("medkit");
+			Tap(BuyButtons(equipment.ItemsCenterer.GetComponentsInChildren<BigItemPlate>(true)[1]).Single());
+
+			Restart();
+			Assert.True(Inventory.HasArmor("armor_light"));
+			Assert.Equal(1000 - 400, Env.play.rules.SoftCurrency);
+			Assert.Equal(medkits + 5, Inventory.GetCountableItemCount("medkit"));
+			Assert.Equal(20 - 8, Env.play.rules.HardCurrency);
+		}
+
 		// The base unit set is bought only online (Env.CheckOnlineRestart): offline the player is told and nothing changes.
 		[Fact]
 		public void BuyingABaseUnitSetOfflineShowsTheNetworkErrorAndChangesNothing()

@@ -152,7 +152,7 @@ namespace Zenmetor.ContractKiller3
                 InfoLabel.gameObject.SetActive( false );
             }
 
-            bool isLocked = lockedLevel > 0;
+            bool isLocked = lockedLevel > Env.play.rules.GetPlayerLevel();
 
             if ( Locked != null )
             {
