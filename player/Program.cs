@@ -41,7 +41,8 @@ public static class Program
 		});
 		PlayerLoop.RegisterLevel(1, "Menu", delegate
 		{
-			new GameObject("UI", typeof(Zenmetor.ContractKiller3.ScreensManager));
+			GameObject ui = new GameObject("UI", typeof(Zenmetor.ContractKiller3.ScreensManager));
+			new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.parent = ui.transform;
 		});
 		PlayerLoop.RegisterLevel(2, "Game", delegate
 		{

@@ -189,6 +189,76 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(20 - 8, Env.play.rules.HardCurrency);
 		}
 
+		[Fact]
+		public void BuyingAnItemPackGrantsEveryItemOfThePack()
+		{
+			StartPlayer(s => s.Inventory.AddHardCurrency(40));
+			int medkits = Inventory.GetCountableItemCount("medkit");
+			int frags = Inventory.GetCountableItemCount("frag_grenade");
+			StoreScreen store = OpenStore("deals");
+			SelectItem(store, "pack_starter");
+			Tap(BuyButtons(store.Contents[2]).Single());
+
+			Restart();
+			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
+			Assert.True(Inventory.HasWeapon("w_heavy_01"));
+			Assert.Equal(medkits + 5, Inventory.GetCountableItemCount("medkit"));
+			Assert.Equal(frags + 3, Inventory.GetCountableItemCount("frag_grenade"));
+		}
+
+		private static string[] Owned(params string[] weapons)
+		{
+			return weapons.Where(w => Inventory.HasWeapon(w)).ToArray();
+		}
+
+		private static StoreScreenContentMysteryBox SpinMysteryBox()
+		{
+			StoreScreen store = OpenStore("mystery");
+			StoreScreenContentMysteryBox box = (StoreScreenContentMysteryBox)store.Contents[1];
+			Tap(box.BuyButtonNormal);
+			GameRun.RunUntil(() => box.ClaimButton.activeSelf, 5000);
+			box.OnClaim();
+			GameRun.RunUntil(() => box.StopButton.activeSelf, 5000);
+			box.OnStop();
+			GameRun.RunUntil(() => box.CongratulationLabel.activeSelf, 5000);
+			GameRun.RunUntil(() => ScreensManager.Instance.IsSwitchEnabled, 5000);
+			return box;
+		}
+
+		// Each spin waits for the player's claim and stop taps again.
+		[Fact]
+		public void AMysteryBoxIsBoughtSpunAndGrantsOneItemEachSpin()
+		{
+			StartPlayer(s => s.Inventory.AddHardCurrency(40));
+			int rockets = Inventory.GetCountableItemCount("law_rocket");
+			SpinMysteryBox();
+			int won = Owned("w_pistol_01", "w_smg_01", "w_rifle_01").Length + (Inventory.GetCountableItemCount("law_rocket") - rockets) / 2;
+			Assert.Equal(1, won);
+			Assert.Equal(60 - 25, Env.play.rules.HardCurrency);
+
+			SpinMysteryBox();
+			won = Owned("w_pistol_01", "w_smg_01", "w_rifle_01").Length + (Inventory.GetCountableItemCount("law_rocket") - rockets) / 2;
+			Assert.Equal(2, won);
+			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
+			Restart();
+			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
+		}
+
+		[Fact]
+		public void AMysteryBoxDrawsOnlyItemsThePlayerCanStillGet()
+		{
+			StartPlayer(s =>
+			{
+				s.Inventory.AddHardCurrency(40);
+				s.Inventory.AddWeapon("w_pistol_01");
+				s.Inventory.AddWeapon("w_smg_01");
+				s.Inventory.AddWeapon("w_rifle_01");
+			});
+			int rockets = Inventory.GetCountableItemCount("law_rocket");
+			SpinMysteryBox();
+			Assert.Equal(rockets + 2, Inventory.GetCountableItemCount("law_rocket"));
+		}
+
 		// The base unit set is bought only online (Env.CheckOnlineRestart): offline the player is told and nothing changes.
 		[Fact]
 		public void BuyingABaseUnitSetOfflineShowsTheNetworkErrorAndChangesNothing()

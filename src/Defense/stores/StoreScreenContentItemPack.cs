@@ -32,7 +32,7 @@ namespace Zenmetor.ContractKiller3
 
 		protected override void OnBuy(Model.CountableItem.Type currency, int price)
 		{
-			Env.play.TryToBuy(_item, currency, price, (i, c, p) => { });
+			Env.play.TryToBuy(_item, currency, price, (i, c, p) => Env.play.BuyItemPack(_item, c, p, false));
 		}
 
 		protected override void Awake()

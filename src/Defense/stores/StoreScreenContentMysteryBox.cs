@@ -333,6 +333,7 @@ namespace Zenmetor.ContractKiller3
 
 		void Init()
 		{
+			_claimed = _stopped = false;
 			ItemName.nonLocalizedText = Env.play.GetLocalizedName(_item);
 			CongratulationLabel.gameObject.SetActive(false);
 			ItemName.gameObject.SetActive(true);
