@@ -259,6 +259,33 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(rockets + 2, Inventory.GetCountableItemCount("law_rocket"));
 		}
 
+		// Equipping replaces the equipped weapon of the same type only; the landing screen shows it.
+		[Fact]
+		public void EquippingAnOwnedWeaponReplacesTheEquippedOneOfItsTypeOnTheLandingScreen()
+		{
+			GameRun.StartSavedPlayer();
+			StoreScreen store = OpenStore("weapons_assault");
+			SelectItem(store, "si_w_assault_02");
+			Tap(BuyButtons(store.Contents[0]).Single());
+			Assert.Equal(new[] { "w_assault_02", "w_sniper_01" }, Inventory.GetEquippedWeaponIds().OrderBy(w => w).ToArray());
+
+			store = OpenStore("weapons_assault");
+			StoreScreenContentWeapon content = (StoreScreenContentWeapon)store.Contents[0];
+			SelectItem(store, "si_w_assault_01");
+			Assert.True(content.EquipButton.activeSelf);
+			content.OnEquip();
+			GameRun.RunFrames(2);
+			Assert.True(content.EquippedPlate.activeSelf);
+
+			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			WeaponPlate assault = (WeaponPlate)landing.GetPlateForType(WeaponType.Assault);
+			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_W_ASSAULT_01"), assault.NameLabel.nonLocalizedText);
+			Restart();
+			Assert.Equal(new[] { "w_assault_01", "w_sniper_01" }, Inventory.GetEquippedWeaponIds().OrderBy(w => w).ToArray());
+		}
+
 		// The base unit set is bought only online (Env.CheckOnlineRestart): offline the player is told and nothing changes.
 		[Fact]
 		public void BuyingABaseUnitSetOfflineShowsTheNetworkErrorAndChangesNothing()
