@@ -286,6 +286,49 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(new[] { "w_assault_01", "w_sniper_01" }, Inventory.GetEquippedWeaponIds().OrderBy(w => w).ToArray());
 		}
 
+		// The billing stand-in answers unpaid: the player is told and gets nothing; a paid answer grants the pack's hard currency.
+		[Fact]
+		public void TheBankListsTheHardCurrencyPacksAndAnUnpaidPurchaseGrantsNothing()
+		{
+			GameRun.StartSavedPlayer();
+			ScreensManager.Instance.TopBoard.OnPlusPressed();
+			BankDialog bank = Dialog<BankDialog>();
+			GameRun.RunUntil(() => bank.Grid.GetComponentsInChildren<BankPlate>(true).Length > 0);
+			BankPlate[] plates = bank.Grid.GetComponentsInChildren<BankPlate>(true);
+			Assert.Equal(new[] { "1", "100", "100", "550" }, plates.Select(p => p.HardCurrencyLabel.nonLocalizedText).OrderBy(t => t.Length).ThenBy(t => t).ToArray());
+
+			BankPlate hc550 = plates.First(p => p.HardCurrencyLabel.nonLocalizedText == "550");
+			hc550.Purchase();
+			GameRun.RunFrames(2);
+			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_CANCELLED_TRANSACTION_TITLE"), Dialog<StandardDialog>().Title.nonLocalizedText);
+			Assert.Equal(20, Env.play.rules.HardCurrency);
+
+			AGlucnTools.IAP.TestAnswerNextPurchasePaid();
+			hc550.Purchase();
+			GameRun.RunFrames(2);
+			Assert.Equal(570, Env.play.rules.HardCurrency);
+		}
+
+		// The TStore build confirms a purchase with its price in won, whatever the device's number format.
+		[Fact]
+		public void TheTStoreConfirmationShowsThePriceInWon()
+		{
+			GameRun.StartSavedPlayer();
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				Env.ShowTStoreConfirmation(Env.play.reference.Get<IAPRef>("iap_hc_100_tstore"));
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+			StandardDialog confirmation = Dialog<StandardDialog>();
+			Assert.Equal(Zenmetor.Localization.Strings.GetStringFormat("tstore_confirmation", "100", "5260 WON"), confirmation.Message.nonLocalizedText);
+			Assert.True(confirmation.YesNoGroup.activeSelf);
+		}
+
 		// The base unit set is bought only online (Env.CheckOnlineRestart): offline the player is told and nothing changes.
 		[Fact]
 		public void BuyingABaseUnitSetOfflineShowsTheNetworkErrorAndChangesNothing()

@@ -560,63 +560,63 @@ public static partial class Env
 	
 	public static string GetTStorePrice(IAPRef iapRef)
 	{
-		if(iapRef.Get_default_price() == float.Parse(".99"))
+		if(iapRef.Get_default_price() == float.Parse(".99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "1050 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("1.99"))
+		if(iapRef.Get_default_price() == float.Parse("1.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "2100 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("2.99"))
+		if(iapRef.Get_default_price() == float.Parse("2.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "3150 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("3.99"))
+		if(iapRef.Get_default_price() == float.Parse("3.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "4200 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("4.99"))
+		if(iapRef.Get_default_price() == float.Parse("4.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "5260 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("5.99"))
+		if(iapRef.Get_default_price() == float.Parse("5.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "6310 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("6.99"))
+		if(iapRef.Get_default_price() == float.Parse("6.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "7360 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("7.99"))
+		if(iapRef.Get_default_price() == float.Parse("7.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "8420 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("8.99"))
+		if(iapRef.Get_default_price() == float.Parse("8.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "9470 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("9.99"))
+		if(iapRef.Get_default_price() == float.Parse("9.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "10520 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("14.99"))
+		if(iapRef.Get_default_price() == float.Parse("14.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "15780 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("19.99"))
+		if(iapRef.Get_default_price() == float.Parse("19.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "21050 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("29.99"))
+		if(iapRef.Get_default_price() == float.Parse("29.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "31570 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("49.99"))
+		if(iapRef.Get_default_price() == float.Parse("49.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "52630 WON";
 		}
-		if(iapRef.Get_default_price() == float.Parse("99.99"))
+		if(iapRef.Get_default_price() == float.Parse("99.99", System.Globalization.CultureInfo.InvariantCulture))
 		{
 			return "105260 WON";
 		}

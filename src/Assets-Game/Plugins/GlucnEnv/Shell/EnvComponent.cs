@@ -36,6 +36,7 @@ namespace Zenmetor.ContractKiller3
 			// The boot object also carries the China build's daily activities and daily bonus managers.
 			gameObject.AddComponent<DailyActivitiesManager>();
 			gameObject.AddComponent<DailyBonusManager>();
+			AGlucnTools.IAP.onPurchaseAnswered += OnPurchaseAnswered;
 		}
 
 		private void Start()
@@ -75,6 +76,15 @@ namespace Zenmetor.ContractKiller3
 			CGSOffline offline = Env.cgs as CGSOffline;
 			if (offline != null && Env.flags.Has(EnvFlags.PlayStateLoaded))
 				offline.SaveOfflineGame();
+		}
+
+		// The channel SDK's answer to a purchase (Java calls the boot object): Play grants or tells the player.
+		private void OnPurchaseAnswered(string productId, bool paid)
+		{
+			if (paid)
+				Env.play.OnPurchaseSuccessful();
+			else
+				Env.play.OnPurchaiseCanceled();
 		}
 
 		public byte[] LoadReference(string text)

@@ -23,6 +23,7 @@ namespace Zenmetor.ContractKiller3
         {
             if (isFreeCard)
             {
+                _iapRef = iapRef;
                 HardCurrencyLabel.nonLocalizedText = Strings.GetStringFormat("LID_FREE");
                 PriceLabel.nonLocalizedText = Strings.GetStringFormat("LID_FREE");
                 MostPopular.SetActive(false);
