@@ -329,6 +329,52 @@ namespace AssemblyCSharp.Tests
 			Assert.True(confirmation.YesNoGroup.activeSelf);
 		}
 
+		// Reaching the offer's level starts the limited time offer; the landing screen announces it once and opens the store on its packs.
+		[Fact]
+		public void ALimitedTimeOfferAppearsAtItsLevelAndItsPackIsBoughtFromTheStore()
+		{
+			StartPlayer(s => { s.PlayerData.Experience = 250; s.Inventory.AddHardCurrency(40); });
+			Env.play.rules.AddExperience(100, Env.serverTime.UtcNow);
+			Assert.Equal("lto_level_3", Env.offers.GetActiveLimitedTimeOffer().id);
+			OpenStore("weapons_sniper");
+			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
+			GameRun.RunFrames(2);
+			LimitedTimeOfferDialog announcement = Dialog<LimitedTimeOfferDialog>();
+			Assert.Equal("48h", announcement.DurationLabel.nonLocalizedText);
+
+			announcement.OnOKTapped();
+			GameRun.RunFrames(2);
+			StoreScreen store = (StoreScreen)ScreensManager.Instance.GetCurrentScreen();
+			Assert.Equal(new[] { "pack_starter", "pack_soldier" }, store.Grid.GetComponentsInChildren<BaseItemPlate>(true).Select(p => p.Item.id).ToArray());
+			int hc = Env.play.rules.HardCurrency;
+			Tap(BuyButtons(store.Contents[2]).Single());
+			Assert.Equal(hc - 50, Env.play.rules.HardCurrency);
+			Assert.True(Inventory.HasWeapon("w_heavy_01"));
+
+			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
+			GameRun.RunFrames(2);
+			Assert.Null(Dialog<LimitedTimeOfferDialog>());
+		}
+
+		// After the offer's mission, a one-time offer for a weapon the player lacks shows once; buying from it works as in the store.
+		[Fact]
+		public void AOneTimeOfferAfterItsMissionSellsItsWeapon()
+		{
+			StartPlayer(s => { s.LastPlayedMissionID = "m_006"; s.Inventory.AddHardCurrency(80); });
+			Env.play.TryToShowOneTimeOffer();
+			OneTimeOfferDialogItem offer = Dialog<OneTimeOfferDialogItem>();
+			Assert.True(offer.Trial.activeSelf);
+			Tap(BuyButtons(offer.Plate).Single());
+
+			Assert.Equal(20, Env.play.rules.HardCurrency);
+			Assert.True(Inventory.IsItemEquipped("w_tesla_01"));
+			Assert.Null(Dialog<OneTimeOfferDialogItem>());
+			Env.play.TryToShowOneTimeOffer();
+			Assert.Null(Dialog<OneTimeOfferDialogItem>());
+			Restart();
+			Assert.True(Inventory.HasWeapon("w_tesla_01"));
+		}
+
 		// The base unit set is bought only online (Env.CheckOnlineRestart): offline the player is told and nothing changes.
 		[Fact]
 		public void BuyingABaseUnitSetOfflineShowsTheNetworkErrorAndChangesNothing()

@@ -6,7 +6,7 @@ using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {
-	// Announces a limited time offer with its remaining time; OK opens the store.
+	// Announces a limited time offer with its remaining time; OK opens the store on the offer's packs.
 	public class LimitedTimeOfferDialog : ModalDialogContent
 	{
 		private const string RESOURCE_PATH = "GUI/Menu/Prefabs/LimitedTimeOfferDialog";
@@ -15,6 +15,7 @@ namespace Zenmetor.ContractKiller3
 		public LabelLocalization DurationLabel;
 
 		private bool _openStore;
+		private LimitedTimeOfferRef _offer;
 
 		public static LimitedTimeOfferDialog Create(LimitedTimeOfferRef offer, bool openStore)
 		{
@@ -22,6 +23,7 @@ namespace Zenmetor.ContractKiller3
 			dialog.Title.nonLocalizedText = Strings.GetString("LID_LIMITED_TIME_OFFER");
 			dialog.DurationLabel.nonLocalizedText = offer.duration_hours + "h";
 			dialog._openStore = openStore;
+			dialog._offer = offer;
 			dialog.Init();
 			return dialog;
 		}
@@ -30,7 +32,10 @@ namespace Zenmetor.ContractKiller3
 		{
 			Destroy();
 			if (_openStore)
-				ScreensManager.Instance.SwitchTo<StoreScreen>();
+			{
+				ItemPackRef pack = Env.play.reference.Get<ItemPackRef>(_offer.item_pack_1);
+				ScreensManager.Instance.SwitchTo<StoreScreen>(s => (s as StoreScreen).Init(pack.Get_category_id(), false));
+			}
 		}
 
 		public void OnCloseTapped()
