@@ -97,6 +97,12 @@ namespace AssemblyCSharp.Tests
 			WeaponItemPlate[] plates = store.Grid.GetComponentsInChildren<WeaponItemPlate>(true);
 			Assert.Equal(new[] { "si_w_pistol_01", "si_w_rifle_01", "si_w_smg_01" }, plates.Select(p => p.Item.id).ToArray());
 			Assert.Equal(new[] { false, true, true }, plates.Select(p => p.Locked.activeSelf).ToArray());
+			Assert.Equal(new[] { false, false, false }, plates.Select(p => p.Badge.activeSelf).ToArray());
+
+			StoreScreen energy = OpenStore("weapons_energy");
+			BaseItemPlate tesla = energy.Grid.GetComponentsInChildren<BaseItemPlate>(true).Single();
+			Assert.True(tesla.Badge.activeSelf);
+			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_BADGE_NEW"), tesla.BadgeLabel.nonLocalizedText);
 		}
 
 		[Fact]
@@ -242,6 +248,8 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
 			Restart();
 			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
+			won = Owned("w_pistol_01", "w_smg_01", "w_rifle_01").Length + (Inventory.GetCountableItemCount("law_rocket") - rockets) / 2;
+			Assert.True(won >= 1);
 		}
 
 		[Fact]
@@ -373,6 +381,35 @@ namespace AssemblyCSharp.Tests
 			Assert.Null(Dialog<OneTimeOfferDialogItem>());
 			Restart();
 			Assert.True(Inventory.HasWeapon("w_tesla_01"));
+		}
+
+		// The offline server sells only at the store price, above the level lock, with enough currency or an accepted conversion.
+		[Fact]
+		public void TheServerRefusesAWrongPriceALockedLevelOrTooLittleCurrency()
+		{
+			StartPlayer(s => s.Inventory.ConsumeSoftCurrency(900));
+			StoreItemRef knives = Env.play.reference.Get<StoreItemRef>("si_knife_5");
+			StoreItemRef emps = Env.play.reference.Get<StoreItemRef>("si_emp_3");
+			int knifeCount = Inventory.GetCountableItemCount("knife");
+			Env.play.BuyCountable(knives, CountableItem.Type.sc, 100, false, true);
+			Env.play.BuyCountable(knives, CountableItem.Type.sc, 150, false, true);
+			Assert.Equal(knifeCount, Inventory.GetCountableItemCount("knife"));
+			Assert.Equal(100, Env.play.rules.SoftCurrency);
+
+			Env.play.BuyCountable(knives, CountableItem.Type.sc, 150, true, true);
+			Assert.Equal(knifeCount + 5, Inventory.GetCountableItemCount("knife"));
+			Assert.Equal(0, Env.play.rules.SoftCurrency);
+			Assert.Equal(19, Env.play.rules.HardCurrency);
+
+			Env.play.BuyCountable(emps, CountableItem.Type.sc, 300, true, true);
+			Assert.Equal(0, Inventory.GetCountableItemCount("emp_grenade"));
+			Env.play.rules.AddExperience(100, Env.serverTime.UtcNow);
+			Env.play.BuyCountable(emps, CountableItem.Type.sc, 300, true, true);
+			Restart();
+			Assert.Equal(3, Inventory.GetCountableItemCount("emp_grenade"));
+			// the level 2 reward (200 SC, 5 HC) pays 200 SC of the price, 1 HC converts the rest
+			Assert.Equal(0, Env.play.rules.SoftCurrency);
+			Assert.Equal(19 + 5 - 1, Env.play.rules.HardCurrency);
 		}
 
 		// The base unit set is bought only online (Env.CheckOnlineRestart): offline the player is told and nothing changes.
