@@ -28,9 +28,9 @@ public class UIButtonSelflum : MonoBehaviour {
 
   private void Awake()  {
     if(target != null) {
+      _conflictedAnimation = target.gameObject.GetComponent<UIAnimationShaderSelflum>();
       _animation = target.gameObject.AddComponent<UIAnimationShaderSelflum>();
       _animation.revertMaterialAtTheEnd = false;
-      _conflictedAnimation = target.gameObject.GetComponent<UIAnimationShaderSelflum>();
     }
   }
 }
