@@ -115,6 +115,8 @@ namespace AssemblyCSharp.Tests
 			Tap(BuyButtons(store.Contents[0]).Single());
 
 			Assert.Equal(sc - 600, Env.play.rules.SoftCurrency);
+			GameRun.RunFrames(60);
+			Assert.Equal((sc - 600).ToString("n0"), ScreensManager.Instance.TopBoard.SoftCurrencyLabel.nonLocalizedText);
 			Restart();
 			Assert.Equal(sc - 600, Env.play.rules.SoftCurrency);
 			Assert.True(Inventory.HasWeapon("w_assault_02"));
