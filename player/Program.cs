@@ -41,8 +41,8 @@ public static class Program
 		});
 		PlayerLoop.RegisterLevel(1, "Menu", delegate
 		{
-			GameObject ui = new GameObject("UI", typeof(Zenmetor.ContractKiller3.ScreensManager));
-			new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.parent = ui.transform;
+			new GameObject("UICamera", typeof(Camera), typeof(UICamera));
+			new GameObject("UI", typeof(Zenmetor.ContractKiller3.ScreensManager));
 		});
 		PlayerLoop.RegisterLevel(2, "Game", delegate
 		{
