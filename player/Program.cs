@@ -41,6 +41,7 @@ public static class Program
 		});
 		PlayerLoop.RegisterLevel(1, "Menu", delegate
 		{
+			new GameObject("UICamera", typeof(Camera), typeof(UICamera));
 			new GameObject("UI", typeof(Zenmetor.ContractKiller3.ScreensManager));
 		});
 		PlayerLoop.RegisterLevel(2, "Game", delegate
