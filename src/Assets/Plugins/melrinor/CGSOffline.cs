@@ -549,7 +549,7 @@ namespace Services
                 level = 1,
                 victoryPoints = 42,
                 baseData = CreateOpponentBaseData(),
-                weapons = new List<string> { "SR_Ranger_338LM" },
+                weapons = new List<string> { Env.play.reference.GetAll<PlayerWeaponRef>().First().id },
                 weaponUpgrades = new List<string>(),
             };
 

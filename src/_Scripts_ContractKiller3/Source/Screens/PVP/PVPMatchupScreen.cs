@@ -366,9 +366,9 @@ namespace Zenmetor.ContractKiller3
 
 			var shortRangeWeapon = Env.play.rules.GetEquippedWeaponByType(shortRange ? WeaponType.Assault : WeaponType.Pistol);
 			var longRangeWeapon = Env.play.rules.GetEquippedWeaponByType(shortRange ? WeaponType.Rifle : WeaponType.SMG);
-			bestPlayerWeapon = longRangeWeapon == null || Env.play.GetPower(shortRangeWeapon) > Env.play.GetPower(longRangeWeapon) ? shortRangeWeapon : longRangeWeapon;
+			bestPlayerWeapon = longRangeWeapon == null || shortRangeWeapon != null && Env.play.GetPower(shortRangeWeapon) > Env.play.GetPower(longRangeWeapon) ? shortRangeWeapon : longRangeWeapon;
 			
-			int playerAttackPower = Env.play.GetPower(bestPlayerWeapon);
+			int playerAttackPower = bestPlayerWeapon == null ? 0 : Env.play.GetPower(bestPlayerWeapon);
 			PlayerAttackPower.nonLocalizedText = playerAttackPower.ToString();
 			PlayerStarsPlate.SetCount(bestPlayerWeapon);
 
