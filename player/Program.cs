@@ -42,6 +42,7 @@ public static class Program
 		PlayerLoop.RegisterLevel(1, "Menu", delegate
 		{
 			new GameObject("UI", typeof(Zenmetor.ContractKiller3.ScreensManager));
+			new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
 		});
 		PlayerLoop.RegisterLevel(2, "Game", delegate
 		{

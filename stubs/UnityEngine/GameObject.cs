@@ -152,6 +152,11 @@ namespace UnityEngine
 				// A prefab's component of an abstract type is the concrete class the prefab is named after.
 				type = Resources.ConcreteTypeNamed(name.Replace("(Clone)", ""), type) ?? type;
 			}
+			if ((object)c == null && m_placeholder && type.Assembly != typeof(Object).Assembly)
+			{
+				// ... and of a game base class, its subclass the prefab is named after ("PanelTimerReset" holds a PanelTimer).
+				type = Resources.SubclassNamedByPrefix(name.Replace("(Clone)", ""), type) ?? type;
+			}
 			if ((object)c == null && CanAddBlank(type))
 			{
 				c = AddComponent(type);

@@ -1,5 +1,6 @@
 // Stand-in helper (not Unity's): fills a blank component added on a placeholder with blank placeholder objects.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -27,6 +28,12 @@ namespace UnityEngine
 						continue;
 					}
 					Type ft = f.FieldType;
+					// Unity deserializes an array or List<T> field as an empty one, never null; one of scene objects gets a few blank ones.
+					if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+					{
+						FillList(c, f, depth, filling);
+						continue;
+					}
 					bool isGo = ft == typeof(GameObject);
 					bool isComp = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters;
 					if ((!isGo && !isComp) || filling.Contains(ft) || f.GetValue(c) != null)
@@ -53,6 +60,53 @@ namespace UnityEngine
 					f.SetValue(c, value);
 				}
 			}
+		}
+
+		const int ListCount = 8;
+
+		static void FillList(Component c, FieldInfo f, int depth, HashSet<Type> filling)
+		{
+			Type ft = f.FieldType;
+			Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+			IList list = (IList)f.GetValue(c);
+			bool objects = et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract && !et.ContainsGenericParameters && !filling.Contains(et));
+			int count = objects && !c.gameObject.m_asset && f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0 && (list == null || list.Count == 0) ? ListCount : 0;
+			if (list != null && count == 0)
+			{
+				return;
+			}
+			if (ft.IsArray)
+			{
+				list = Array.CreateInstance(et, count);
+			}
+			else if (list == null)
+			{
+				list = (IList)Activator.CreateInstance(ft);
+			}
+			for (int i = 0; i < count; i++)
+			{
+				GameObject child = new GameObject(f.Name + i, false);
+				child.m_placeholder = true;
+				child.transform.SetParentRaw(c.transform);
+				object value = child;
+				if (et == typeof(Transform))
+				{
+					value = child.transform;
+				}
+				else if (et != typeof(GameObject))
+				{
+					value = child.AddComponentInternal(et, depth + 1, filling);
+				}
+				if (ft.IsArray)
+				{
+					list[i] = value;
+				}
+				else
+				{
+					list.Add(value);
+				}
+			}
+			f.SetValue(c, list);
 		}
 	}
 }

@@ -93,6 +93,28 @@ namespace UnityEngine
 			return ConcreteTypeNamed(name, typeof(ScriptableObject));
 		}
 
+		private static Dictionary<string, Type> s_byPrefix = new Dictionary<string, Type>();
+
+		// The concrete proper subclass of baseType with the longest class name that begins the given name (null when none).
+		internal static Type SubclassNamedByPrefix(string name, Type baseType)
+		{
+			string key = baseType.FullName + "|" + name;
+			Type found;
+			if (s_byPrefix.TryGetValue(key, out found))
+			{
+				return found;
+			}
+			foreach (Type t in baseType.Assembly.GetTypes())
+			{
+				if (t != baseType && !t.IsAbstract && baseType.IsAssignableFrom(t) && name.StartsWith(t.Name, StringComparison.Ordinal) && (found == null || t.Name.Length > found.Name.Length))
+				{
+					found = t;
+				}
+			}
+			s_byPrefix[key] = found;
+			return found;
+		}
+
 		// The concrete subclass of baseType with the given class name, in any loaded assembly (null when none).
 		internal static Type ConcreteTypeNamed(string name, Type baseType)
 		{

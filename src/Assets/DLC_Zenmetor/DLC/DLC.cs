@@ -155,7 +155,7 @@ namespace DLC
 		public AssetBundlePack.Status GetPackStatus(string packId)
 		{
 			IAssetBundlePack pack = _packs.Find(p => p.id == packId);
-			return pack.status;
+			return pack != null ? pack.status : AssetBundlePack.Status.UpToDate;
 		}
 
         public void AddPacksToLoad()
