@@ -132,5 +132,81 @@ namespace AssemblyCSharp.Tests
 			Assert.True(NetworkErrorShown());
 			Assert.Equal(5, Env.play.rules.gameState.PlayerData.EnergyBars);
 		}
+
+		private static PVPMatchupScreen FindOpponent(bool botsBeaten, Action<GameState> change)
+		{
+			StartPlayer(botsBeaten, change);
+			PVPLandingScreen landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
+			Call(landing.CommonPanel, "OnMaintenanceUpdated");
+			PVPMatchupScreen matchup = Matchup();
+			CloseNetworkErrors();
+			return matchup;
+		}
+
+		// Job 2: the duel starts (one energy), its level needs the network this build checks for (back to the PVP
+		// screen without one), and the finish the mission flow sends counts offline as a loss: the server's loss
+		// reward (XP, stolen TC), no victory points, the ResultDialog; all saved.
+		[Fact]
+		public void DuelStartsWithEnergyAndFinishesOfflineAsALossWithTheResultDialog()
+		{
+			PVPMatchupScreen matchup = FindOpponent(true, null);
+			int tc = Env.play.rules.gameState.Inventory.ThirdCurrency;
+			bool started = false;
+			Env.play.StartDuel(null, () => started = true);
+			GameRun.RunUntil(() => started);
+			Assert.Equal(4, Env.play.rules.gameState.PlayerData.EnergyBars);
+			Assert.Equal("42", Env.play.rules.gameState.ActiveDuelData.opponentId);
+
+			Call(matchup, "GoToPvPOpponent");
+			Assert.True(PrototypeGame.Mission.IsPVP);
+			Assert.True(NetworkErrorShown());
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is PVPLandingScreen);
+
+			Env.play.FinishDuel(new MissionResult { win = true });
+			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<ResultDialog>() != null);
+			ResultDialog result = UnityEngine.Object.FindObjectOfType<ResultDialog>();
+			Assert.Equal("trololosha", result.Name.nonLocalizedText);
+			Assert.False(result.ResultWin.activeSelf);
+			Assert.Null(Env.play.rules.gameState.ActiveDuelData);
+			Assert.Equal("42", Env.play.rules.gameState.BragData.opponentId);
+
+			GameRun.Start();
+			GameState saved = Env.play.rules.gameState;
+			Assert.Equal(4, saved.PlayerData.EnergyBars);
+			Assert.Equal(0, saved.pvpWinPoints);
+			Assert.Equal(1, saved.PlayerData.Experience);
+			Assert.Equal(tc + 2, saved.Inventory.ThirdCurrency);
+		}
+
+		// The duel's rules: a win adds vp_win and records the revenged mail; the stolen vault and supply TC and the XP
+		// are added up to the vault cap; during a PVP event the score (AP) grows and a milestone crossed gives its reward.
+		[Fact]
+		public void DuelRewardAddsVictoryPointsStolenCurrencyAndEventScore()
+		{
+			StartPlayer(true, s => s.AP = 95);
+			PlayRules rules = Env.play.rules;
+			rules.gameState.PlayerData.CurrentEventName = "test_event01";
+			int sc = rules.gameState.Inventory.SoftCurrency;
+			int tc = rules.gameState.Inventory.ThirdCurrency;
+			rules.StoreDuelData(new DuelData { opponentId = "7", revengeMailId = "mail_7" });
+			rules.FinishDuel(new RewardData { Win = true, Experience = 40, ThirdCurrencyVault = 30, ThirdCurrencySupply = 12, AP = 10 }, false, DateTime.UtcNow);
+
+			Assert.Equal(10, rules.gameState.pvpWinPoints);
+			Assert.Equal("mail_7", rules.gameState.RevengedMails[0].Id);
+			Assert.Equal(tc + 42, rules.gameState.Inventory.ThirdCurrency);
+			Assert.Equal(40, rules.gameState.PlayerData.Experience);
+			Assert.Equal(105, rules.gameState.AP);
+			Assert.Equal(1, rules.gameState.consecutiveWins);
+			Assert.Equal(sc + 300, rules.gameState.Inventory.SoftCurrency);
+			Assert.Null(rules.gameState.ActiveDuelData);
+
+			rules.StoreDuelData(new DuelData { opponentId = "8" });
+			rules.FinishDuel(new RewardData { Win = false, AP = 1, ThirdCurrencyVault = 5000 }, false, DateTime.UtcNow);
+			Assert.Equal(1000, rules.gameState.Inventory.ThirdCurrency);
+			Assert.Equal(10, rules.gameState.pvpWinPoints);
+			Assert.Equal(0, rules.gameState.consecutiveWins);
+			Assert.Equal(106, rules.gameState.AP);
+			Assert.Single(rules.gameState.RevengedMails);
+		}
 	}
 }
