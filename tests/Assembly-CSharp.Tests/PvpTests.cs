@@ -208,5 +208,33 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(106, rules.gameState.AP);
 			Assert.Single(rules.gameState.RevengedMails);
 		}
+
+		// Job 3: before the bots are beaten the find gives the current walled-garden bot (its power and win reward on
+		// the matchup); its mission costs one energy; offline the finish counts as a loss: the bot's loss reward.
+		[Fact]
+		public void WalledGardenBotIsFoundAndItsMissionCostsOneEnergy()
+		{
+			PVPMatchupScreen matchup = FindOpponent(false, null);
+			PVPWalledGardenBotRef bot = Env.play.reference.Get<PVPWalledGardenBotRef>("bot_01");
+			Assert.Same(bot, Env.play.rules.GetCurrentWalledGardenBot());
+			Assert.Equal("150", matchup.EnemyAttackPower.nonLocalizedText);
+			Assert.Equal("150", matchup.RewardValue.nonLocalizedText);
+			Assert.Contains(matchup.EnemyName.nonLocalizedText, bot.names);
+			Assert.Equal(1, Env.play.rules.gameState.consecutivePvpFinds);
+
+			Call(matchup, "GoToPvPBot");
+			Assert.True(PrototypeGame.Mission.IsWalledGarden);
+			Env.play.StartMission(bot.id);
+			Assert.Equal(4, Env.play.rules.gameState.PlayerData.EnergyBars);
+			Assert.Equal(0, Env.play.rules.gameState.consecutivePvpFinds);
+
+			Env.play.FinishMission(new MissionResult { win = true });
+			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<ResultDialog>() != null);
+			GameRun.Start();
+			GameState saved = Env.play.rules.gameState;
+			Assert.Equal(4, saved.PlayerData.EnergyBars);
+			Assert.Equal(10, saved.PlayerData.Experience);
+			Assert.Equal(1000 + 20, saved.Inventory.SoftCurrency);
+		}
 	}
 }
