@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -6,6 +8,8 @@ using Zenmetor.ContractKiller3;
 using Zenmetor.ContractKiller3.Game.Server;
 using NGUIControlsLibrary;
 using Zenmetor.ContractKiller3.Model;
+using Zenmetor.JSON;
+using zenmetor.Gluon;
 
 namespace AssemblyCSharp.Tests
 {
@@ -236,5 +240,60 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(10, saved.PlayerData.Experience);
 			Assert.Equal(1000 + 20, saved.Inventory.SoftCurrency);
 		}
+
+		private static List<MailMessage> Mail()
+		{
+			return Env.mailDispatcher.LastReceivedMailMessages.ToList();
+		}
+
+		// Job 5: the mail polled at the start (the offline mail service's battle reports) marks the social tab with the
+		// unread defenses and opens the new-battles dialog; the battle log lists them and marks them read, which the
+		// offline server answers, so the next poll leaves the tab unmarked.
+		[Fact]
+		public void MailIsPolledListedAndMarkedRead()
+		{
+			StartPlayer(true, null);
+			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
+			GameRun.RunFrames(2);
+			BottomBoard board = ScreensManager.Instance.BottomBoard;
+			int unreadDefenses = Mail().Count(m => !m.isRead && m.subject == "Defense");
+			Assert.Equal(unreadDefenses > 0, board.SocialBadge.activeSelf);
+			Assert.Equal(unreadDefenses.ToString(), board.SocialBadgeLabel.nonLocalizedText);
+			Assert.Equal(unreadDefenses > 0, UnityEngine.Object.FindObjectOfType<NewBattleLogDialog>() != null);
+
+			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
+			social.OnBattleLogSelected();
+			GameRun.RunUntil(() => social.UIGrid.transform.childCount == Mail().Count(m => m.subject == "Attack" || m.subject == "Defense"));
+			Assert.Equal(Mail().Count(m => m.subject == "Defense"), social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).Length);
+			GameRun.RunFrames(5);
+			Assert.All(Mail(), m => Assert.True(m.isRead));
+
+			Env.mailDispatcher.Poll();
+			GameRun.RunFrames(30);
+			Assert.False(board.SocialBadge.activeSelf);
+			Assert.Equal("0", board.SocialBadgeLabel.nonLocalizedText);
+		}
+
+		// The debug mail of the landing screen: a defense and the matching attack report, whose win goes with its loot.
+		[Fact]
+		public void TestMailGivesADefenseAndAnAttackWhoseWinMatchesTheLoot()
+		{
+			StartPlayer(true, null);
+			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
+			((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).OnTestReceiveMail();
+			Env.mailDispatcher.Poll();
+			GameRun.RunFrames(30);
+			MailMessage defense = Mail()[Mail().Count - 2];
+			MailMessage attack = Mail()[Mail().Count - 1];
+			DefenseBody defenseBody = JSONCodec.Decode<DefenseBody>(defense.body);
+			RewardData attackData = JSONCodec.Decode<AttackBody>(attack.body).data;
+			Assert.Equal("trololosha", attack.fromPlayerInfo.nickName);
+			Assert.Equal(!defenseBody.hadWin, attackData.Win);
+			Assert.Equal(attackData.Win, attackData.ThirdCurrencyVault > 0);
+			Assert.Equal(attackData.Win ? 10 : 1, attackData.Experience);
+			Assert.Equal(attackData.Win ? 1 : 0, Env.play.rules.gameState.PlayerData.Wins);
+			Assert.Equal(attackData.Win ? 0 : 1, Env.play.rules.gameState.PlayerData.Loses);
+		}
+
 	}
 }

@@ -293,7 +293,7 @@ public static partial class Env
 		mailDispatcher = StartupService<MailDispatcher>();
 		mailDispatcher.MailReceived += mailDispatcher_MailReceived;
 		mailDispatcher.MailRecieveFailed += () => GameMessenger.Get<MessageMailReceiveFailed>().Send();
-		mail = StartupService<Mail>();		
+		mail = flags.Has(EnvFlags.UsesOfflineProxy) ? StartupService<MailOffline>() : StartupService<Mail>();		
 		mail.OnUnreadMailCountChanged += OnUnreadMailCountChanged;
 	}
 	

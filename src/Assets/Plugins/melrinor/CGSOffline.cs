@@ -479,6 +479,7 @@ namespace Services
 
         public override void SendCmd_markMailMessagesAsRead(Cmd_markMailMessagesAsRead.Request.Parameters args, Action<Cmd_markMailMessagesAsRead.Response> onResponse)
         {
+            args.idContainer.ids.ForEach(id => Env.mail.MarkAsReadZenmetorOn(id, null));
             LangUtils.InvokeEvent(onResponse, new Cmd_markMailMessagesAsRead.Response());
         }
 

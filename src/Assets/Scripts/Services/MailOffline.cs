@@ -60,6 +60,12 @@ namespace Services
 				});
 		}	
 
+		protected override void MarkZenmetorOnMailAsRead(string id, Action<MarkMailAsReadResponse> onSucceed, Action onFail)
+		{
+			Messages.FindAll(m => m.id == id).ForEach(m => m.isRead = true);
+			LangUtils.InvokeEvent(onSucceed, new MarkMailAsReadResponse());
+		}
+
 		protected override void SubscribeToMailMessages()
 		{
 			_subscribed = true;
@@ -98,7 +104,7 @@ namespace Services
 			vaultReward = winAttack ? rewardFromVault : 0;
 			supplyReward = winAttack ? rewardFromSupply : 0;
 			var exp = winAttack ? 10 : 1;
-			msg = CreateAttackTestMessage("trololosha", !winAttack, vaultReward, supplyReward, exp, vp);
+			msg = CreateAttackTestMessage("trololosha", winAttack, vaultReward, supplyReward, exp, vp);
 			
 			mail.Messages.Add(msg);
 			mail.OnMailMessage(
