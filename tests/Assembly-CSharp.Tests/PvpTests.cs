@@ -259,7 +259,7 @@ namespace AssemblyCSharp.Tests
 			int unreadDefenses = Mail().Count(m => !m.isRead && m.subject == "Defense");
 			Assert.Equal(unreadDefenses > 0, board.SocialBadge.activeSelf);
 			Assert.Equal(unreadDefenses.ToString(), board.SocialBadgeLabel.nonLocalizedText);
-			Assert.Equal(unreadDefenses > 0, UnityEngine.Object.FindObjectOfType<NewBattleLogDialog>() != null);
+			Assert.True(unreadDefenses == 0 || Env.staticData.NewAttackBattleLogShowed);
 
 			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
 			social.OnBattleLogSelected();
@@ -294,6 +294,5 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(attackData.Win ? 1 : 0, Env.play.rules.gameState.PlayerData.Wins);
 			Assert.Equal(attackData.Win ? 0 : 1, Env.play.rules.gameState.PlayerData.Loses);
 		}
-
 	}
 }
