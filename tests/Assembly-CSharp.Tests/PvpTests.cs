@@ -294,5 +294,43 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(attackData.Win ? 1 : 0, Env.play.rules.gameState.PlayerData.Wins);
 			Assert.Equal(attackData.Win ? 0 : 1, Env.play.rules.gameState.PlayerData.Loses);
 		}
+
+		// Job 4: an unread defense opens the new-battles dialog once; in the battle log a lost, not yet revenged defense
+		// offers revenge: the attacker is found free of charge and the duel starts against him (one energy) as a
+		// revenge of that mail; its level needs the network.
+		[Fact]
+		public void BattleLogRevengeStartsADuelAgainstTheAttacker()
+		{
+			StartPlayer(true, null);
+			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
+			GameRun.RunFrames(2);
+			MailMessage lost = Mail().First(m => m.subject == "Defense" && !JSONCodec.Decode<DefenseBody>(m.body).hadWin);
+			lost.isRead = false;
+			Env.staticData.NewAttackBattleLogShowed = false;
+			ScreensManager.Instance.BottomBoard.RefreshSocialBadge();
+			NewBattleLogDialog dialog = UnityEngine.Object.FindObjectOfType<NewBattleLogDialog>();
+			Assert.Equal(Mail().Count(m => m.subject == "Defense" && !m.isRead), dialog.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).Length);
+			Assert.True(Env.staticData.NewAttackBattleLogShowed);
+
+			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
+			social.OnBattleLogSelected();
+			GameRun.RunUntil(() => social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).Any(p => p.Message == lost));
+			DefenseLogPlate plate = social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).First(p => p.Message == lost);
+			Assert.True(plate.RevengeButton.activeSelf);
+			Assert.False(plate.WinGroup.activeSelf);
+			Assert.Equal(lost.fromPlayerInfo.nickName, plate.Name.nonLocalizedText);
+			Assert.False(social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).First(p => p.DefenseWon).RevengeButton.activeSelf);
+			int sc = Env.play.rules.gameState.Inventory.SoftCurrency;
+			CloseNetworkErrors();
+
+			plate.OnRevengeTapped();
+			GameRun.RunUntil(() => NetworkErrorShown());
+			Assert.True(PrototypeGame.Mission.IsPVP);
+			Assert.Equal(lost.id, Env.play.rules.gameState.ActiveDuelData.revengeMailId);
+			GameRun.Start();
+			Assert.Equal(4, Env.play.rules.gameState.PlayerData.EnergyBars);
+			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+			Assert.Equal(0, Env.play.rules.gameState.consecutivePvpFinds);
+		}
 	}
 }
