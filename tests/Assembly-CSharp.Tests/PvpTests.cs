@@ -332,5 +332,38 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
 			Assert.Equal(0, Env.play.rules.gameState.consecutivePvpFinds);
 		}
+
+		private static StandardDialog EnterNickname(NicknameDialog dialog, string name)
+		{
+			dialog.InputControl.value = name;
+			dialog.OnNameEntered();
+			GameRun.RunFrames(40);
+			return UnityEngine.Object.FindObjectOfType<StandardDialog>();
+		}
+
+		// Job 8: the landing screen's nickname button opens the dialog; an invalid name shows its error and is not
+		// sent, a valid one is kept by the offline server and saved.
+		[Fact]
+		public void NicknameDialogKeepsAValidNameAndRefusesAnInvalidOne()
+		{
+			StartPlayer(true, s => s.nicknameChanged = false);
+			((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).OnChangeNickname();
+			NicknameDialog dialog = UnityEngine.Object.FindObjectOfType<NicknameDialog>();
+
+			Assert.Equal("LID_NICKNAME_INCORRECT_CHARACTERS", EnterNickname(dialog, "Bad name!").Message.nonLocalizedText);
+			UnityEngine.Object.FindObjectOfType<StandardDialog>().OnOKTapped();
+			Assert.Equal("LID_NICKNAME_TOO_LONG", EnterNickname(dialog, "Abcdefghijklmno").Message.nonLocalizedText);
+			UnityEngine.Object.FindObjectOfType<StandardDialog>().OnOKTapped();
+			Assert.Equal("LID_NICKNAME_EMPTY", EnterNickname(dialog, "").Message.nonLocalizedText);
+			UnityEngine.Object.FindObjectOfType<StandardDialog>().OnOKTapped();
+			GameRun.RunFrames(2);
+			Assert.Equal("Hitman", Env.play.rules.gameState.nickname);
+
+			Assert.Null(EnterNickname(dialog, "Agent47"));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<NicknameDialog>());
+			GameRun.Start();
+			Assert.Equal("Agent47", Env.play.rules.gameState.nickname);
+			Assert.True(Env.play.rules.gameState.nicknameChanged);
+		}
 	}
 }
