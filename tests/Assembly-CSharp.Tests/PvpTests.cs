@@ -365,5 +365,53 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal("Agent47", Env.play.rules.gameState.nickname);
 			Assert.True(Env.play.rules.gameState.nicknameChanged);
 		}
+
+		private static void InVIPEvent(GameState state)
+		{
+			state.Inventory.ZalvodorHardCurrency = 200;
+			state.PlayerData.CompletedMissions_02.Add(new CompletedMissionData("m_003"));
+			state.WatchdogItems.Add(new WatchdogItem { Id = "vip_event_01", ExpirationTime = DateTime.UtcNow.AddDays(30) });
+		}
+
+		// Job 7: during the VIP event, hard currency spent past a goal queues its reward; after the currency change the
+		// offline server verifies it, the reward is given and its dialog shown; saved.
+		[Fact]
+		public void HardCurrencySpentPastAVIPGoalGivesItsReward()
+		{
+			StartPlayer(true, InVIPEvent);
+			StoreItemRef tesla = Env.play.reference.Get<StoreItemRef>("si_w_tesla_01");
+			Env.play.BuyWeapon(tesla, CountableItem.Type.hc, 80, false);
+			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<VIPEventRewardDialog>() != null);
+			Assert.Empty(Env.play.rules.gameState.PlayerData.PendingVIPEventRewards);
+
+			GameRun.Start();
+			GameState saved = Env.play.rules.gameState;
+			Assert.Equal(200 - 80 + 5, saved.Inventory.HardCurrency);
+			Assert.Equal(80, saved.PlayerData.CurrentVIPEventHCSpent);
+			Assert.Empty(saved.PlayerData.PendingVIPEventRewards);
+			Assert.Equal(120, Env.play.GetHCToVIPReward());
+		}
+
+		// The goals: spending queues each goal crossed (none again for one already passed); nothing counts without an event.
+		[Fact]
+		public void VIPGoalsAreQueuedWhenCrossed()
+		{
+			StartPlayer(true, InVIPEvent);
+			PlayRules rules = Env.play.rules;
+			PlayRulesVIPEvent.UpdateVIPEventState(rules, 49);
+			Assert.Empty(rules.gameState.PlayerData.PendingVIPEventRewards);
+			PlayRulesVIPEvent.UpdateVIPEventState(rules, 200);
+			Assert.Equal(new[] { "vip_rw_1", "vip_rw_2" }, rules.gameState.PlayerData.PendingVIPEventRewards);
+			PlayRulesVIPEvent.UpdateVIPEventState(rules, 10);
+			Assert.Equal(2, rules.gameState.PlayerData.PendingVIPEventRewards.Count);
+			Assert.True(PlayRulesVIPEvent.CheckAndGiveReward(rules, "vip_rw_2"));
+			Assert.False(PlayRulesVIPEvent.CheckAndGiveReward(rules, "vip_rw_2"));
+			Assert.True(rules.gameState.Inventory.HasArmor("armor_heavy"));
+
+			rules.RemoveWatchdogItems("vip_event_01");
+			PlayRulesVIPEvent.UpdateVIPEventState(rules, 500);
+			Assert.Equal(259, rules.gameState.PlayerData.CurrentVIPEventHCSpent);
+			GameRun.RunFrames(5);
+		}
 	}
 }
