@@ -9,6 +9,7 @@ using Zenmetor.ContractKiller3.Game.Server;
 using NGUIControlsLibrary;
 using Zenmetor.ContractKiller3.Model;
 using Zenmetor.JSON;
+using Zenmetor.Localization;
 using zenmetor.Gluon;
 
 namespace AssemblyCSharp.Tests
@@ -16,7 +17,7 @@ namespace AssemblyCSharp.Tests
 	// Issue 8: PVP duels, battle log, mail, leaderboards, PVP and VIP events, social and nickname.
 	public class PvpTests
 	{
-		// A saved player past the tutorial with a nickname; botsBeaten: the walled-garden bots are behind him.
+		// A saved player past the tutorial with a nickname, on the landing screen; botsBeaten: the walled-garden bots are behind him.
 		private static void StartPlayer(bool botsBeaten, Action<GameState> change)
 		{
 			GameRun.NewFolder();
@@ -37,6 +38,18 @@ namespace AssemblyCSharp.Tests
 			GameRun.Save(state);
 			GameRun.Start();
 			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			CloseNewBattleLog();
+		}
+
+		// The new-battles dialog the start may open over the landing screen (unread defenses in the offline mail), closed.
+		private static void CloseNewBattleLog()
+		{
+			GameRun.RunFrames(30);
+			foreach (NewBattleLogDialog d in UnityEngine.Object.FindObjectsOfType<NewBattleLogDialog>())
+			{
+				d.Destroy();
+			}
+			GameRun.RunFrames(2);
 		}
 
 		private static T OpenTab<T>(Func<BottomBoard, TabButton> tab) where T : BaseScreen
@@ -412,6 +425,64 @@ namespace AssemblyCSharp.Tests
 			PlayRulesVIPEvent.UpdateVIPEventState(rules, 500);
 			Assert.Equal(259, rules.gameState.PlayerData.CurrentVIPEventHCSpent);
 			GameRun.RunFrames(5);
+		}
+
+		// Job 6: the leaderboards come from the Gluon server, unreachable here: the social leaderboards page shows its
+		// error plate and no entries; the PVP event panel stays off without a network.
+		[Fact]
+		public void LeaderboardsShowTheirErrorAndTheEventPanelIsOffWithoutNetwork()
+		{
+			StartPlayer(true, null);
+			PVPLandingScreen landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
+			Assert.False(landing.EventPanel.gameObject.activeSelf);
+
+			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
+			CloseNetworkErrors();
+			social.OnLeaderboardsSelected();
+			GameRun.RunFrames(10);
+			Assert.True(NetworkErrorShown());
+			Assert.True(social.Leaderboards.errorPlate.activeSelf);
+			Assert.False(social.Leaderboards.loadingPlate.activeSelf);
+			Assert.Empty(social.UIGrid.GetComponentsInChildren<LeaderboardPlate>(true));
+		}
+
+		// The event's end mail (as the mail events hand it to Play): marked read by the offline server, the place reward
+		// for the rank is given, the score starts again, the reward dialog shows the rank; saved.
+		[Fact]
+		public void PVPEventFinishedGivesThePlaceRewardForTheRank()
+		{
+			StartPlayer(true, s => { s.AP = 250; s.consecutiveWins = 3; });
+			int hc = Env.play.rules.gameState.Inventory.HardCurrency;
+			Env.play.PVPEventFinished(new PVPEventFinishedBody { leaderboard = "test_event01", leaderboardRank = 5 }, "mail_event");
+			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>() != null);
+			Assert.Equal(string.Format(Strings.GetString("LID_EARNED_RANK_DIGIT"), 5), UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>().Message.nonLocalizedText);
+
+			GameRun.Start();
+			Assert.Equal(hc + 50, Env.play.rules.gameState.Inventory.HardCurrency);
+			Assert.Equal(0, Env.play.rules.gameState.AP);
+			Assert.Equal(0, Env.play.rules.gameState.consecutiveWins);
+		}
+
+		// Place rewards by rank (first place, a range's ends, past the last range) and milestones by score crossed.
+		[Fact]
+		public void EventRewardsFollowRankAndScore()
+		{
+			StartPlayer(true, null);
+			PlayRules rules = Env.play.rules;
+			Assert.Equal("pvp_rw_place_1", rules.GetRewardForPlace("test_event01", 1).id);
+			Assert.Equal("pvp_rw_place_2_10", rules.GetRewardForPlace("test_event01", 2).id);
+			Assert.Equal("pvp_rw_place_2_10", rules.GetRewardForPlace("test_event01", 10).id);
+			Assert.Equal("pvp_rw_place_11_100", rules.GetRewardForPlace("test_event01", 11).id);
+			Assert.Null(rules.GetRewardForPlace("test_event01", 101));
+			int sc = rules.gameState.Inventory.SoftCurrency;
+			Assert.Null(rules.PVPEventFinished(101, "test_event01", DateTime.UtcNow));
+			Assert.Equal(sc, rules.gameState.Inventory.SoftCurrency);
+
+			rules.gameState.PlayerData.CurrentEventName = "test_event01";
+			Assert.Equal(new[] { "pvp_rw_score_100", "pvp_rw_score_400" }, rules.GetCurrentEventScoreReward(99, 400).Select(r => r.id));
+			Assert.Empty(rules.GetCurrentEventScoreReward(100, 399));
+			rules.gameState.PlayerData.CurrentEventName = string.Empty;
+			Assert.Empty(rules.GetCurrentEventScoreReward(0, 1000));
 		}
 	}
 }

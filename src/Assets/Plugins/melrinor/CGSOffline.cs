@@ -481,6 +481,7 @@ namespace Services
         {
             args.idContainer.ids.ForEach(id => Env.mail.MarkAsReadZenmetorOn(id, null));
             LangUtils.InvokeEvent(onResponse, new Cmd_markMailMessagesAsRead.Response());
+            SaveOfflineGame();
         }
 
         public override void SendCmd_ratedOrDeniedButtonPressed(Cmd_ratedOrDeniedButtonPressed.Request.Parameters args, Action<Cmd_ratedOrDeniedButtonPressed.Response> onResponse)
