@@ -186,6 +186,8 @@ namespace AssemblyCSharp.Tests
 			Assert.False(result.ResultWin.activeSelf);
 			Assert.Null(Env.play.rules.gameState.ActiveDuelData);
 			Assert.Equal("42", Env.play.rules.gameState.BragData.opponentId);
+			result.OnNextTapped();
+			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<ResultDialog>() == null);
 
 			GameRun.Start();
 			GameState saved = Env.play.rules.gameState;
@@ -483,6 +485,58 @@ namespace AssemblyCSharp.Tests
 			Assert.Empty(rules.GetCurrentEventScoreReward(100, 399));
 			rules.gameState.PlayerData.CurrentEventName = string.Empty;
 			Assert.Empty(rules.GetCurrentEventScoreReward(0, 1000));
+		}
+
+		private static MailMessage Message(string id, object body, bool read)
+		{
+			return new MailMessage { id = id, subject = "Notify", body = JSONCodec.Encode(body, true), isRead = read, createDate = DateTime.UtcNow };
+		}
+
+		// Rewards from mail (the partner currency and video-offer mail, which no file of the tree hands on yet): the
+		// unread ones pay out once, their dialogs show, the offline server marks them read and saves.
+		[Fact]
+		public void MailRewardsPayTheUnreadMessagesOnce()
+		{
+			StartPlayer(true, null);
+			int hc = Env.play.rules.gameState.Inventory.HardCurrency;
+			Env.play.AddPartnerCurrencyFrom(new[]
+			{
+				Message("hc_1", new CurrencyNotifyBody { gainHc = 30 }, false),
+				Message("hc_2", new CurrencyNotifyBody { gainHc = 7 }, true),
+			});
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<HardCurrencyDialog>());
+			int energy = Env.play.rules.gameState.Inventory.GetCountableItemCount("one_energy_recharger");
+			Env.play.AddRewardFrom(new[] { Message("cva_1", new CVAOfferNotifyBody { offersIds = new List<string> { "cva_energy" } }, false) });
+			GameRun.RunFrames(5);
+
+			GameRun.Start();
+			Assert.Equal(hc + 30, Env.play.rules.gameState.Inventory.HardCurrency);
+			Assert.Equal(energy + 1, Env.play.rules.gameState.Inventory.GetCountableItemCount("one_energy_recharger"));
+		}
+
+		// Job 8: the social screen's pages switch with its tabs; the Facebook sign-in flow (no caller in the tree)
+		// against the sign-in stand-in answers not signed in, for both sign-in and registering, and signs out.
+		[Fact]
+		public void SocialPagesSwitchAndFacebookSignInAnswersNotSignedIn()
+		{
+			StartPlayer(true, null);
+			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
+			social.OnGCSelected();
+			Assert.True(social.GCPage.gameObject.activeSelf);
+			Assert.False(social.BattleLog.gameObject.activeSelf);
+			social.OnBattleLogSelected();
+			Assert.True(social.BattleLog.gameObject.activeSelf);
+			Assert.False(social.GCPage.gameObject.activeSelf);
+			Assert.Equal("BattleLogSocial", social.GetScreenName());
+			social.OnGCTapped();
+
+			LoginFacebookFlow flow = new LoginFacebookFlow();
+			List<bool> answers = new List<bool>();
+			flow.LoginFacebookPlayer(ok => answers.Add(ok));
+			flow.RegisterFacebookPlayer(ok => answers.Add(ok));
+			Assert.Equal(new[] { false, false }, answers);
+			Assert.Null(flow.GetFacebookName());
+			Assert.True(flow.FacebookLogout());
 		}
 	}
 }
