@@ -457,7 +457,10 @@ namespace AssemblyCSharp.Tests
 			int hc = Env.play.rules.gameState.Inventory.HardCurrency;
 			Env.play.PVPEventFinished(new PVPEventFinishedBody { leaderboard = "test_event01", leaderboardRank = 5 }, "mail_event");
 			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>() != null);
-			Assert.Equal(string.Format(Strings.GetString("LID_EARNED_RANK_DIGIT"), 5), UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>().Message.nonLocalizedText);
+			PVPEventRewardDialog dialog = UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>();
+			Assert.Equal(string.Format(Strings.GetString("LID_EARNED_RANK_DIGIT"), 5), dialog.Message.nonLocalizedText);
+			dialog.OnClaimTapped();
+			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>() == null);
 
 			GameRun.Start();
 			Assert.Equal(hc + 50, Env.play.rules.gameState.Inventory.HardCurrency);
