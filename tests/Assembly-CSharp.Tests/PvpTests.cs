@@ -342,6 +342,7 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => NetworkErrorShown());
 			Assert.True(PrototypeGame.Mission.IsPVP);
 			Assert.Equal(lost.id, Env.play.rules.gameState.ActiveDuelData.revengeMailId);
+			Assert.Equal(lost.fromPlayerInfo.playerId, Env.play.rules.gameState.ActiveDuelData.opponentId);
 			GameRun.Start();
 			Assert.Equal(4, Env.play.rules.gameState.PlayerData.EnergyBars);
 			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);

@@ -181,7 +181,9 @@ namespace Services
         {
             SimulateDelay(1, () =>
             {
-                LangUtils.InvokeEvent(onResponse, CreateFindOpponentResponse());
+                var response = CreateFindOpponentResponse();
+                if (args.opponentID != null) response.opponentStats.id = response.duelData.opponentId = args.opponentID;
+                LangUtils.InvokeEvent(onResponse, response);
                 SaveOfflineGame();
             });
         }
