@@ -93,6 +93,8 @@ namespace AssemblyCSharp.Tests
 		{
 			StartPlayer(true, null);
 			PVPLandingScreen landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
+			Assert.True(landing.CommonPanel.WithoutPrice.activeSelf);
+			Assert.Equal("Hitman", landing.CommonPanel.Name.nonLocalizedText);
 			CloseNetworkErrors();
 			landing.CommonPanel.OnFindMatch();
 			Assert.True(NetworkErrorShown());
@@ -114,6 +116,10 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(1000 - 50, Env.play.rules.gameState.Inventory.SoftCurrency);
 			Assert.Equal(2, Env.play.rules.gameState.consecutivePvpFinds);
 			Assert.Equal(50, Env.play.rules.GetPvpFindPrice());
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
+			Assert.True(landing.CommonPanel.WithPrice.activeSelf);
+			Assert.Equal((50).ToString("n0"), landing.CommonPanel.Price.nonLocalizedText);
 		}
 
 		// The find price: the level's list by consecutive finds, the last price after the list; the tutorial's free
