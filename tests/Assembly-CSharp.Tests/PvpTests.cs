@@ -5,8 +5,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Zenmetor.ContractKiller3;
-using Zenmetor.ContractKiller3.Game.Server;
 using NGUIControlsLibrary;
+using Zenmetor.ContractKiller3.Game.Server;
 using Zenmetor.ContractKiller3.Model;
 using Zenmetor.JSON;
 using Zenmetor.Localization;
@@ -52,6 +52,7 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunFrames(2);
 		}
 
+		// A bottom-board tab tapped (what TabControl.OnButtonTapped does; the blank tab buttons are not under the control).
 		private static T OpenTab<T>(Func<BottomBoard, TabButton> tab) where T : BaseScreen
 		{
 			BottomBoard board = ScreensManager.Instance.BottomBoard;
@@ -60,6 +61,7 @@ namespace AssemblyCSharp.Tests
 			return (T)ScreensManager.Instance.GetCurrentScreen();
 		}
 
+		// A screen's own handler that a tap reaches after a check this build makes first (the device's network).
 		private static void Call(object target, string method, params object[] args)
 		{
 			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
