@@ -43,6 +43,7 @@ public static class Program
 		{
 			new GameObject("UICamera", typeof(Camera), typeof(UICamera));
 			new GameObject("UI", typeof(Zenmetor.ContractKiller3.ScreensManager));
+			new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
 		});
 		PlayerLoop.RegisterLevel(2, "Game", delegate
 		{

@@ -181,7 +181,9 @@ namespace Services
         {
             SimulateDelay(1, () =>
             {
-                LangUtils.InvokeEvent(onResponse, CreateFindOpponentResponse());
+                var response = CreateFindOpponentResponse();
+                if (args.opponentID != null) response.opponentStats.id = response.duelData.opponentId = args.opponentID;
+                LangUtils.InvokeEvent(onResponse, response);
                 SaveOfflineGame();
             });
         }
@@ -482,7 +484,9 @@ namespace Services
 
         public override void SendCmd_markMailMessagesAsRead(Cmd_markMailMessagesAsRead.Request.Parameters args, Action<Cmd_markMailMessagesAsRead.Response> onResponse)
         {
+            args.idContainer.ids.ForEach(id => Env.mail.MarkAsReadZenmetorOn(id, null));
             LangUtils.InvokeEvent(onResponse, new Cmd_markMailMessagesAsRead.Response());
+            SaveOfflineGame();
         }
 
         public override void SendCmd_ratedOrDeniedButtonPressed(Cmd_ratedOrDeniedButtonPressed.Request.Parameters args, Action<Cmd_ratedOrDeniedButtonPressed.Response> onResponse)
@@ -552,7 +556,7 @@ namespace Services
                 level = 1,
                 victoryPoints = 42,
                 baseData = CreateOpponentBaseData(),
-                weapons = new List<string> { "SR_Ranger_338LM" },
+                weapons = new List<string> { Env.play.reference.GetAll<PlayerWeaponRef>().First().id },
                 weaponUpgrades = new List<string>(),
             };
 
