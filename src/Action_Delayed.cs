@@ -14,6 +14,7 @@ namespace SS
 		{
 			base.Init();
 			_childAction = GetChildOfType<Action>(transform);
+			_childAction.Init();
 		}
 		
 		public override void Release()

@@ -8,6 +8,7 @@ namespace SS
 	{
 		public override void Perform()
 		{
+			Room.DoorLocksController.EnableAllLocks();
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace SS
 
         public override void Perform()
         {
-
+            Debug.Log(Text);
         }
     }
 }

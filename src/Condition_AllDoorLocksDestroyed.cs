@@ -6,7 +6,7 @@ namespace SS
 	{
 		public override bool Succeeded()
 		{
-			return true;
+			return Room.DoorLocksController.AllLocksDestroyed;
 		}
 	}
 }

@@ -8,6 +8,13 @@ namespace Zenmetor.ContractKiller3
 	{
 		public UnitController UnitController = new UnitController();
 		public FrontlineController FrontlineController;
+		public RoomDoorLocksController DoorLocksController;
+
+		// Every scripted sequence of the room has fired and no enemy is left.
+		public bool IsCleared
+		{
+			get { return UnitController.Units.Count == 0 && GetComponentsInChildren<SS.Sequence>().Length == 0; }
+		}
 
 		private void Awake()
 		{

@@ -1,9 +1,24 @@
+using System.Collections.Generic;
 using UnityEngine;
+using Zenmetor.ContractKiller3;
+using Zenmetor.ContractKiller3.Model;
+using Zenmetor.ContractKiller3.Game.Server;
+using PlayerControllerState = Zenmetor.ContractKiller3.GameplayController.PlayerController;
+using ObjectiveControllerState = Zenmetor.ContractKiller3.GameplayController.ObjectiveController;
 
 // The game level's controller: Present while a mission scene is loaded, active while it is being played.
-public class GameplayController : MonoBehaviour
+// It builds the mission of PrototypeGame.Mission (the player, its rooms in order), walks the player through the
+// rooms as each is cleared, ends the mission when its objective is won or lost and goes back to the menu after.
+public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 {
 	private static GameplayController _instance;
+
+	private MissionDescriptor _mission;
+	private Objective _objective;
+	private readonly List<Room> _rooms = new List<Room>();
+	private int _roomIndex = -1;
+	private float _timeLeft;
+	private bool _finished;
 
 	public static bool Present
 	{
@@ -20,11 +35,155 @@ public class GameplayController : MonoBehaviour
 		_instance = this;
 	}
 
+	private void Start()
+	{
+		GameMessenger.Get<MessageGame>().Subscribe(this);
+		_mission = PrototypeGame.Mission;
+		if (_mission == null)
+		{
+			return;
+		}
+		_objective = ObjectiveControllerState.Objective;
+		_objective.Start();
+		gameObject.AddComponent<PauseHandler>();
+
+		List<RoomWaveSet> sets = GetRoomWaveSets();
+		CreatePlayer(sets[0]);
+		Transform level = new GameObject("Mission", typeof(SS.Environment)).transform;
+		for (int i = 0; i < sets.Count; i++)
+		{
+			_rooms.Add(RoomBuilder.Create(sets[i], i == sets.Count - 1, _mission, level));
+		}
+		_timeLeft = _mission.Ref != null ? _mission.Ref.time : 0;
+		EnterRoom(0);
+	}
+
+	private void Update()
+	{
+		if (_mission == null || _finished)
+		{
+			return;
+		}
+		if (_timeLeft > 0f)
+		{
+			_timeLeft -= Time.deltaTime;
+			if (_timeLeft <= 0f)
+			{
+				_objective.Fail(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.TimerExpired);
+			}
+		}
+		if (!_objective.Ended && _rooms[_roomIndex].IsCleared)
+		{
+			if (_roomIndex < _rooms.Count - 1)
+			{
+				EnterRoom(_roomIndex + 1);
+			}
+			else
+			{
+				_objective.OnAllRoomsCleared();
+			}
+		}
+		if (_objective.Ended)
+		{
+			Finish();
+		}
+	}
+
 	private void OnDestroy()
 	{
+		GameMessenger.Get<MessageGame>().Unsubscribe(this);
+		if (_objective != null)
+		{
+			_objective.Stop();
+		}
 		if (_instance == this)
 		{
 			_instance = null;
+		}
+	}
+
+	public void OnGame(MessageGame.Type type)
+	{
+		if (type == MessageGame.Type.LevelFinished)
+		{
+			LevelLoader.LoadMenu();
+		}
+	}
+
+	// A campaign or walled-garden mission plays its own wave sets; a duel plays the opponent's base rooms.
+	private List<RoomWaveSet> GetRoomWaveSets()
+	{
+		if (_mission.Ref != null && _mission.Ref.room_wave_sets.Count > 0)
+		{
+			return _mission.Ref.room_wave_sets;
+		}
+		return Env.play.reference.Get<BaseRoomSetRef>(Env.play.rules.gameState.ActiveDuelData.opponentRoomSetId).roomSets;
+	}
+
+	private void CreatePlayer(RoomWaveSet firstRoom)
+	{
+		GameObject player = new GameObject("Player");
+		Protagonist protagonist = player.AddComponent<Protagonist>();
+		protagonist.maxHP = Env.play.reference.GetInt("player_health");
+		protagonist.hp = protagonist.maxHP;
+		PlayerControllerState.Protagonist = protagonist;
+
+		GameObject view = new GameObject("PlayerCamera");
+		view.tag = "MainCamera";
+		view.transform.parent = player.transform;
+		PlayerControllerState.PlayerCameraController = view.AddComponent<PlayerCameraController>();
+		PlayerControllerState.PlayerCameraController.Camera = view.AddComponent<Camera>();
+
+		WeaponController weapons = new WeaponController();
+		WeaponType[] available = firstRoom.GetAvailableWeapons();
+		foreach (string id in Env.play.rules.gameState.Inventory.GetEquippedWeaponIds())
+		{
+			PlayerWeaponRef weaponRef = Env.play.reference.Get<PlayerWeaponRef>(id);
+			if (System.Array.IndexOf(available, weaponRef.type) >= 0 && !weapons.Weapons.Exists(w => w.type == weaponRef.type))
+			{
+				GameObject go = new GameObject(id);
+				go.transform.parent = player.transform;
+				PlayerWeapon weapon = go.AddComponent<PlayerWeapon>();
+				weapon.type = weaponRef.type;
+				weapon.have_scope = weaponRef.have_scope;
+				weapons.Weapons.Add(weapon);
+			}
+		}
+		weapons.CurrentWeapon = weapons.Weapons.Count > 0 ? weapons.Weapons[0] : null;
+		PlayerControllerState.WeaponController = weapons;
+		PlayerControllerState.ConsumableWeaponController = new ConsumableWeaponController();
+	}
+
+	// Leaves the current room (its sequences are released) and stands the player at the next one's first node.
+	private void EnterRoom(int index)
+	{
+		if (_roomIndex >= 0)
+		{
+			_rooms[_roomIndex].gameObject.SetActive(false);
+		}
+		_roomIndex = index;
+		Room room = _rooms[index];
+		Protagonist protagonist = PlayerControllerState.Protagonist;
+		protagonist.roomBehaviour.CurrentRoom = room;
+		protagonist.travelingBehaviour.CurrentNode = room.GetComponentInChildren<PlayerNode>(true);
+		protagonist.transform.position = protagonist.travelingBehaviour.CurrentNode != null ? protagonist.travelingBehaviour.CurrentNode.transform.position : room.transform.position;
+		room.gameObject.SetActive(true);
+	}
+
+	private void Finish()
+	{
+		_finished = true;
+		_objective.Stop();
+		MissionResult result = new MissionResult();
+		result.win = _objective.Completed;
+		enabled = false;
+		if (_mission.IsPVP && !_mission.IsWalledGarden)
+		{
+			Env.play.FinishDuel(result);
+		}
+		else
+		{
+			Env.play.FinishMission(result);
 		}
 	}
 }

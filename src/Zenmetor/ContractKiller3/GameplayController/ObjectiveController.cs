@@ -12,11 +12,13 @@ namespace Zenmetor.ContractKiller3.GameplayController
 		{
 			get
 			{
+				// The finished mission's objective stays for the result dialog after PrototypeGame.Mission is cleared.
 				MissionDescriptor mission = PrototypeGame.Mission;
-				if (_objective == null || _mission != mission)
+				if (_objective == null || (mission != null && _mission != mission))
 				{
 					_mission = mission;
 					_objective = Create(mission == null || mission.IsPVP ? (ObjectiveType?)null : mission.Ref.objective);
+					_objective.Type = mission == null || mission.IsPVP ? (ObjectiveType?)null : mission.Ref.objective;
 				}
 				return _objective;
 			}
@@ -30,7 +32,10 @@ namespace Zenmetor.ContractKiller3.GameplayController
 			}
 			if (type == ObjectiveType.PlantBomb)
 			{
-				return new ObjectivePlantBomb();
+				int count;
+				ObjectivePlantBomb plantBomb = new ObjectivePlantBomb();
+				plantBomb.BombsRequired = int.TryParse(PrototypeGame.Mission.Ref.objective_parameter, out count) && count > 0 ? count : 1;
+				return plantBomb;
 			}
 			if (type == ObjectiveType.DestroyObject)
 			{

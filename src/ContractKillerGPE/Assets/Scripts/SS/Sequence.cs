@@ -4,6 +4,7 @@ namespace SS
 {
 	// A scripted sequence: while active it polls its child conditions each frame; once all succeed it
 	// performs its child actions in order and switches itself off (Action_SequenceState can re-enable it).
+	// Only its conditions are released then: a delayed action still runs after the sequence is off.
 	public class Sequence : Element
 	{
 		private List<Condition> _conditions;
@@ -39,10 +40,6 @@ namespace SS
 			if (_conditions != null)
 			{
 				foreach (Element element in _conditions)
-				{
-					element.Release();
-				}
-				foreach (Element element in _actions)
 				{
 					element.Release();
 				}

@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Zenmetor.ContractKiller3.Model;
+
+namespace Zenmetor.ContractKiller3
+{
+	// Makes a room of the mission level from its wave set: the room prefab under the level root with its door locks
+	// (a duel's base only), and, when the prefab brings no scripted sequence (a blank placeholder), the plain content
+	// of a room: a player node, enemy spawn nodes and a sequence spawning the room's guards by class at the mission's
+	// level (and the boss in a boss mission's last room).
+	public static class RoomBuilder
+	{
+		private const string ROOMS_PATH = "Rooms/";
+		private const int SPAWN_NODES = 3;
+
+		public static Room Create(RoomWaveSet set, bool lastRoom, MissionDescriptor mission, Transform parent)
+		{
+			GameObject go = Utils.LoadAndInstantiate(ROOMS_PATH + set.Room);
+			go.SetActive(false);
+			go.name = set.Room;
+			go.transform.parent = parent;
+			Room room = go.GetComponent<Room>();
+			room.DoorLocksController = mission.IsPVP ? go.GetComponent<RoomDoorLocksController>() : RoomDoorLocksController.CreateEmpty();
+			room.DoorLocksController.Setup(room);
+			room.DoorLocksController.Init();
+			if (go.GetComponentsInChildren<SS.Sequence>(true).Length == 0)
+			{
+				AddPlainContent(room, set, lastRoom, mission);
+			}
+			return room;
+		}
+
+		private static void AddPlainContent(Room room, RoomWaveSet set, bool lastRoom, MissionDescriptor mission)
+		{
+			PlayerNode playerNode = NewChild<PlayerNode>(room.transform, "PlayerNode");
+			List<EnemySpawnNode> spawnNodes = new List<EnemySpawnNode>();
+			for (int i = 0; i < SPAWN_NODES; i++)
+			{
+				EnemySpawnNode node = NewChild<EnemySpawnNode>(room.transform, "EnemySpawnNode" + i);
+				node.Frontline = i;
+				node.Zone = i;
+				spawnNodes.Add(node);
+			}
+
+			SS.Sequence spawn = NewChild<SS.Sequence>(room.transform, "SpawnSequence");
+			SS.Action_SpawnEnemiesByTypeOnNodes spawnEnemies = NewChild<SS.Action_SpawnEnemiesByTypeOnNodes>(spawn.transform, "SpawnEnemies");
+			spawnEnemies.SpawnNodes = spawnNodes;
+			spawnEnemies.SpawnRecords.Add(Record(set.Weapon1 == WeaponType.Sniper ? "guard_sniper" : "guard_assault", SPAWN_NODES));
+			ObjectiveType? objective = mission.Ref != null && !mission.IsPVP ? mission.Ref.objective : (ObjectiveType?)null;
+			if (lastRoom && objective != null && objective.ToString().Contains("Boss"))
+			{
+				spawnEnemies.SpawnRecords.Add(Record("boss", 1));
+			}
+
+			if (room.DoorLocksController.DoorLocks.Count > 0)
+			{
+				NewChild<SS.Action_EnableAllDoorLocks>(spawn.transform, "EnableDoorLocks");
+				SS.Sequence locks = NewChild<SS.Sequence>(room.transform, "DoorLocksSequence");
+				NewChild<SS.Condition_AllDoorLocksDestroyed>(locks.transform, "AllDoorLocksDestroyed");
+				NewChild<SS.Action_Log>(locks.transform, "Log").Text = room.name + ": door locks destroyed";
+			}
+
+			if (lastRoom && objective == ObjectiveType.PlantBomb)
+			{
+				Bomb bomb = NewChild<Bomb>(playerNode.transform, "Bomb");
+				bomb.CanBeActivated = true;
+				SS.Sequence planted = NewChild<SS.Sequence>(room.transform, "BombSequence");
+				NewChild<SS.Condition_BombPlantedAtNode>(planted.transform, "BombPlantedAtNode").Node = playerNode;
+				NewChild<SS.Action_Log>(planted.transform, "Log").Text = room.name + ": bomb planted";
+			}
+		}
+
+		private static SS.Action_SpawnEnemiesByType.EnemySpawnRecord Record(string enemyClass, int count)
+		{
+			SS.Action_SpawnEnemiesByType.EnemySpawnRecord record = new SS.Action_SpawnEnemiesByType.EnemySpawnRecord();
+			record.EnemyClass = enemyClass;
+			record.Count = count;
+			return record;
+		}
+
+		private static T NewChild<T>(Transform parent, string name) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent;
+			return go.AddComponent<T>();
+		}
+	}
+}
