@@ -28,6 +28,30 @@ namespace AssemblyCSharp.Tests
 			return screen.GetComponentsInChildren<MissionNodePlate>(true).First(p => p.CurrentMission != null && p.CurrentMission.id == missionId);
 		}
 
+		// A saved player past the tutorial with the given missions completed (repeatable ones some minutes ago).
+		private static void StartPlayerWith(System.Action<GameState> edit, params string[] completed)
+		{
+			GameRun.NewFolder();
+			GameState state = GameStateFactory.CreateInitial(ReferenceDataTests.LoadShipped());
+			state.TutorialData.SetCurrentStep(TutorialData.Step.Completed);
+			foreach (string id in completed)
+			{
+				state.PlayerData.CompletedMissions_02.Add(id == "m_006" || id == "m_007" ? new CompletedRepeatableMissionData(id, System.DateTime.UtcNow.AddMinutes(-10)) : new CompletedMissionData(id));
+			}
+			if (edit != null)
+			{
+				edit(state);
+			}
+			GameRun.Save(state);
+			GameRun.Start();
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+		}
+
+		private static CampaignScreenSidePanel SidePanel(PVECampaignScreen screen)
+		{
+			return screen.GetComponentsInChildren<CampaignScreenSidePanel>(true).Single();
+		}
+
 		// Taps the mission's plate and Play: the game level with the mission's first room.
 		private static void PlayMission(string missionId)
 		{
@@ -104,6 +128,50 @@ namespace AssemblyCSharp.Tests
 			Assert.False(Env.play.rules.IsMissionCompleted("m_001"));
 			Assert.Equal(start.sc + reward.sc, Env.play.rules.gameState.Inventory.SoftCurrency);
 			Assert.Equal(start.xp + reward.xp, Env.play.rules.gameState.PlayerData.Experience);
+		}
+
+		[Fact]
+		public void MapShowsOnlyTheMissionsOpenToThePlayerAndAWeaponLockForAMissingWeapon()
+		{
+			StartPlayerWith(state => state.Inventory.UnequipWeapon("w_sniper_01"), "m_001", "m_002");
+
+			PVECampaignScreen screen = OpenMap();
+			MissionNodePlate[] plates = screen.GetComponentsInChildren<MissionNodePlate>(true);
+			Assert.Equal(new[] { "m_003" }, plates.SelectMany(p => p.Missions).Select(m => m.id).ToArray());
+			Plate(screen, "m_003").OnPlateClicked();
+			Assert.IsType<CampaignScreenSidePanelWeaponLock>(SidePanel(screen));
+
+			ScreensManager.Instance.BottomBoard.OnPlayTapped();
+			GameRun.RunFrames(5);
+			Assert.Equal((int)Level.MenuLevel, Application.loadedLevel);
+		}
+
+		[Fact]
+		public void RepeatableMissionWonLocksTheSetByItsTimerUntilUnlockedForCurrency()
+		{
+			StartPlayerWith(null, "m_001", "m_002", "m_003", "m_007");
+			int hc = Env.play.rules.gameState.Inventory.HardCurrency;
+
+			PlayMission("m_006");
+			KillRoom();
+			CloseResultAndReturn();
+
+			PVECampaignScreen screen = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
+			GameRun.RunUntil(() => !screen.IsReorganizing);
+			Assert.True(Env.play.rules.IsMissionLockedByTimer("m_007", Env.serverTime.UtcNow));
+			Plate(screen, "m_007").OnPlateClicked();
+			Assert.IsType<CampaignScreenSidePanelTimer>(SidePanel(screen));
+			StoreBuyButton buy = SidePanel(screen).GetComponentInChildren<StoreBuyButton>(true);
+			GameRun.RunFrames(5);
+			buy.OnButtonClicked();
+			GameRun.RunFrames(2);
+			Assert.IsType<CampaignScreenSidePanelBriefing>(SidePanel(screen));
+
+			GameRun.Start();
+			StoreItemRef unlock = Env.play.reference.Get<StoreItemRef>("si_set_airfield");
+			Assert.Equal(hc - Env.play.rules.GetPrice(unlock, CountableItem.Type.hc), Env.play.rules.gameState.Inventory.HardCurrency);
+			Assert.False(Env.play.rules.IsMissionLockedByTimer("m_007", Env.serverTime.UtcNow));
+			Assert.False(Env.play.rules.IsMissionLockedByTimer("m_006", Env.serverTime.UtcNow));
 		}
 
 		private class Inventory

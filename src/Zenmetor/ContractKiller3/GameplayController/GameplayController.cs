@@ -136,7 +136,13 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 
 		WeaponController weapons = new WeaponController();
 		WeaponType[] available = firstRoom.GetAvailableWeapons();
-		foreach (string id in Env.play.rules.gameState.Inventory.GetEquippedWeaponIds())
+		// A trial mission lends its weapon first.
+		List<string> ids = new List<string>(Env.play.rules.gameState.Inventory.GetEquippedWeaponIds());
+		if (_mission.Ref != null && _mission.Ref.weapon_trial_item != null)
+		{
+			ids.Insert(0, _mission.Ref.weapon_trial_item.Get_item_id());
+		}
+		foreach (string id in ids)
 		{
 			PlayerWeaponRef weaponRef = Env.play.reference.Get<PlayerWeaponRef>(id);
 			if (System.Array.IndexOf(available, weaponRef.type) >= 0 && !weapons.Weapons.Exists(w => w.type == weaponRef.type))
