@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -172,6 +173,135 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(hc - Env.play.rules.GetPrice(unlock, CountableItem.Type.hc), Env.play.rules.gameState.Inventory.HardCurrency);
 			Assert.False(Env.play.rules.IsMissionLockedByTimer("m_007", Env.serverTime.UtcNow));
 			Assert.False(Env.play.rules.IsMissionLockedByTimer("m_006", Env.serverTime.UtcNow));
+		}
+
+		private static T Element<T>(Transform parent, string name) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent;
+			return go.AddComponent<T>();
+		}
+
+		[Fact]
+		public void ScriptedSequenceInARoomPollsItsConditionsThenFiresItsActionsInOrderAndAfterTheirDelay()
+		{
+			GameRun.StartSavedPlayer();
+			PlayMission("m_001");
+			Room room = PlayerController.Protagonist.roomBehaviour.CurrentRoom;
+			SS.Environment environment = room.GetComponent<SS.Environment>();
+
+			GameObject holder = new GameObject("Scripted");
+			holder.SetActive(false);
+			holder.transform.parent = room.transform;
+			SS.Sequence sequence = Element<SS.Sequence>(holder.transform, "Sequence");
+			SS.Condition_And and = Element<SS.Condition_And>(sequence.transform, "And");
+			SS.Condition_Var phase = Element<SS.Condition_Var>(and.transform, "Phase");
+			phase.Name = "phase";
+			phase.Value = "2";
+			SS.Condition_UnitsCountOnFrontline front = Element<SS.Condition_UnitsCountOnFrontline>(and.transform, "FrontlineEmpty");
+			front.Frontline = 0;
+			front.Operator = SS.Condition_UnitsCount.OperatorType.Equal;
+			front.UnitsCount = 0;
+			SS.Condition_Or or = Element<SS.Condition_Or>(sequence.transform, "Or");
+			SS.Condition_UnitsCount many = Element<SS.Condition_UnitsCount>(or.transform, "Many");
+			many.Operator = SS.Condition_UnitsCount.OperatorType.Greater;
+			many.UnitsCount = 5;
+			SS.Condition_Var notDone = Element<SS.Condition_Var>(or.transform, "NotDone");
+			notDone.Name = "result";
+			notDone.Operator = SS.Condition_Var.OperatorType.NotEqual;
+			notDone.Value = "fired";
+			SS.Action_Var fired = Element<SS.Action_Var>(sequence.transform, "Fired");
+			fired.Name = "result";
+			fired.Value = "fired";
+			SS.Action_Delayed delayed = Element<SS.Action_Delayed>(sequence.transform, "Delayed");
+			delayed.Delay = 1f;
+			SS.Action_Var later = Element<SS.Action_Var>(delayed.transform, "Later");
+			later.Name = "result";
+			later.Value = "delayed";
+			holder.SetActive(true);
+
+			GameRun.RunFrames(3);
+			Assert.Null(environment.GetVar("result"));
+			environment.SetVar("phase", "2");
+			GameRun.RunFrames(3);
+			Assert.Null(environment.GetVar("result"));
+
+			Unit onFront = room.UnitController.Units.First(u => ((EnemySpawnNode)u.placingBehaviour.CurrentNode).Frontline == 0);
+			onFront.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(onFront.maxHP), null);
+			GameRun.RunFrames(1);
+			Assert.Equal("fired", environment.GetVar("result"));
+			Assert.False(sequence.gameObject.activeSelf);
+			GameRun.RunFrames(15);
+			Assert.Equal("fired", environment.GetVar("result"));
+			GameRun.RunFrames(30);
+			Assert.Equal("delayed", environment.GetVar("result"));
+			Assert.True(GameplayController.isGameplayActive);
+			KillRoom();
+			CloseResultAndReturn();
+		}
+
+		[Fact]
+		public void EnemiesAreSpawnedByClassAtTheMissionsEnemyLevelWithTheBossOfTheMission()
+		{
+			GameRun.StartSavedPlayer();
+			MissionRef mission = Env.play.reference.Get<MissionRef>("m_004");
+			PrototypeGame.Mission = MissionDescriptor.CreatePVE(mission);
+			GameObject go = new GameObject("Room");
+			go.SetActive(false);
+			SS.Action_SpawnEnemiesByTypeOnNodes spawn = Element<SS.Action_SpawnEnemiesByTypeOnNodes>(go.transform, "Spawn");
+			spawn.SpawnRecords.Add(new SS.Action_SpawnEnemiesByType.EnemySpawnRecord { EnemyClass = "guard_assault", Count = 20 });
+			spawn.SpawnRecords.Add(new SS.Action_SpawnEnemiesByType.EnemySpawnRecord { EnemyClass = "guard_sniper", Count = 20 });
+			spawn.SpawnRecords.Add(new SS.Action_SpawnEnemiesByType.EnemySpawnRecord { EnemyClass = "boss", Count = 1 });
+			spawn.Init();
+
+			List<DefensiveUnitRef> ids = spawn.GetEnemyTypes().Select(id => Env.play.reference.Get<DefensiveUnitRef>(id)).ToList();
+			Assert.Equal(41, ids.Count);
+			Assert.All(ids.Take(20), u => Assert.True(u.enemyClass == "guard_assault" && u.level >= mission.enemies_level_min && u.level <= mission.enemies_level_max));
+			// No sniper of level 3: the closest lower level or the first of the class.
+			Assert.All(ids.Skip(20).Take(20), u => Assert.True(u.enemyClass == "guard_sniper" && u.level <= 2));
+			Assert.Equal(mission.boss_minds[0], ids[40].id);
+			PrototypeGame.Mission = null;
+		}
+
+		[Fact]
+		public void DuelRoomsHaveTheDoorLocksOfTheBaseTierAndClearOnlyOnceTheLocksAreDestroyed()
+		{
+			GameRun.StartSavedPlayer();
+			RoomWaveSet set = Env.play.reference.Get<BaseRoomSetRef>("brs_t1_a").roomSets[0];
+			MissionDescriptor tier1 = MissionDescriptor.CreatePVP(new BaseDescriptor("brs_t1_a", "base_units_01", new List<BaseUpgradeRef>()), new List<string>(), new List<string>(), false);
+			MissionDescriptor tier2 = MissionDescriptor.CreatePVP(new BaseDescriptor("brs_t1_a", "base_units_01", new List<BaseUpgradeRef> { Env.play.reference.Get<BaseUpgradeRef>("bu_tier_1") }), new List<string>(), new List<string>(), false);
+			Assert.Equal(1, tier1.BaseUpgradeTier);
+			Assert.Equal(2, tier2.BaseUpgradeTier);
+
+			PrototypeGame.Mission = tier1;
+			Room room1 = RoomBuilder.Create(set, false, tier1, new GameObject("Level1", typeof(SS.Environment)).transform);
+			PrototypeGame.Mission = tier2;
+			Room room2 = RoomBuilder.Create(set, false, tier2, new GameObject("Level2", typeof(SS.Environment)).transform);
+			Assert.Single(room1.DoorLocksController.DoorLocks);
+			Assert.Equal(2, room2.DoorLocksController.DoorLocks.Count);
+			ExplosiveObjectRef lockRef = Env.play.reference.Get<ExplosiveObjectRef>("door_lock_lvl2");
+			Assert.All(room2.DoorLocksController.DoorLocks, l => Assert.Equal(lockRef.health, l.GetComponent<ExplosiveDestructible>().maxHP));
+
+			room2.gameObject.SetActive(true);
+			GameRun.RunFrames(2);
+			Assert.All(room2.DoorLocksController.DoorLocks, l => Assert.True(l.GetComponent<ExplosiveDestructible>().enabled));
+			foreach (Unit unit in room2.UnitController.Units.ToArray())
+			{
+				unit.Kill(null, null);
+			}
+			GameRun.RunFrames(2);
+			Assert.False(room2.IsCleared);
+			foreach (DoorLock doorLock in room2.DoorLocksController.DoorLocks.ToArray())
+			{
+				ExplosiveDestructible lockHealth = doorLock.GetComponent<ExplosiveDestructible>();
+				lockHealth.Damage(null, new DamageDescription(lockHealth.maxHP), null);
+			}
+			GameRun.RunFrames(3);
+			Assert.True(room2.DoorLocksController.AllLocksDestroyed);
+			Assert.True(room2.IsCleared);
+			Object.Destroy(room1.transform.parent.gameObject);
+			Object.Destroy(room2.transform.parent.gameObject);
+			PrototypeGame.Mission = null;
 		}
 
 		private class Inventory

@@ -4,7 +4,8 @@ using Zenmetor.ContractKiller3.Model;
 
 namespace Zenmetor.ContractKiller3
 {
-	// Makes a room of the mission level from its wave set: the room prefab under the level root with its door locks
+	// Makes a room of the mission level from its wave set: the room prefab (Room and its sequences' Environment at its root)
+	// under the level root with its door locks
 	// (a duel's base only), and, when the prefab brings no scripted sequence (a blank placeholder), the plain content
 	// of a room: a player node, enemy spawn nodes and a sequence spawning the room's guards by class at the mission's
 	// level (and the boss in a boss mission's last room).
@@ -20,6 +21,7 @@ namespace Zenmetor.ContractKiller3
 			go.name = set.Room;
 			go.transform.parent = parent;
 			Room room = go.GetComponent<Room>();
+			go.GetComponent<SS.Environment>();
 			room.DoorLocksController = mission.IsPVP ? go.GetComponent<RoomDoorLocksController>() : RoomDoorLocksController.CreateEmpty();
 			room.DoorLocksController.Setup(room);
 			room.DoorLocksController.Init();

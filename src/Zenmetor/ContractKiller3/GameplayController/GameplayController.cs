@@ -49,7 +49,7 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 
 		List<RoomWaveSet> sets = GetRoomWaveSets();
 		CreatePlayer(sets[0]);
-		Transform level = new GameObject("Mission", typeof(SS.Environment)).transform;
+		Transform level = new GameObject("Mission").transform;
 		for (int i = 0; i < sets.Count; i++)
 		{
 			_rooms.Add(RoomBuilder.Create(sets[i], i == sets.Count - 1, _mission, level));
