@@ -78,12 +78,31 @@ namespace AssemblyCSharp.Tests
 			return killed;
 		}
 
+		// Taps through the end of the mission (result, reward items, level-up) back to the map.
 		private static void CloseResultAndReturn()
 		{
-			ResultDialog result = null;
-			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
-			result.OnNextTapped();
-			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+			GameRun.RunUntil(() => Object.FindObjectOfType<ResultDialog>() != null);
+			HashSet<Object> tapped = new HashSet<Object>();
+			GameRun.RunUntil(() =>
+			{
+				ResultDialog result = Object.FindObjectOfType<ResultDialog>();
+				MissionRewardDialog items = Object.FindObjectOfType<MissionRewardDialog>();
+				LevelUpDialog levelUp = Object.FindObjectOfType<LevelUpDialog>();
+				if (result != null && tapped.Add(result))
+				{
+					result.OnNextTapped();
+				}
+				if (items != null && tapped.Add(items))
+				{
+					items.OnClaimTapped();
+				}
+				if (levelUp != null && tapped.Add(levelUp))
+				{
+					levelUp.OnOKTapped();
+				}
+				return Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen;
+			});
+			GameRun.RunFrames(30);
 		}
 
 		[Fact]
@@ -304,15 +323,112 @@ namespace AssemblyCSharp.Tests
 			PrototypeGame.Mission = null;
 		}
 
+		private static Objective CurrentObjective
+		{
+			get { return Zenmetor.ContractKiller3.GameplayController.ObjectiveController.Objective; }
+		}
+
+		[Fact]
+		public void WinningAMissionPastALevelsExperienceGivesTheLevelRewardAfterTheResult()
+		{
+			StartPlayerWith(state => state.PlayerData.Experience = 50);
+			Inventory start = new Inventory(Env.play.rules.gameState);
+			RewardRef win = Env.play.reference.Get<RewardRef>("rw_story_win");
+			RewardRef level = Env.play.reference.Get<RewardRef>("rw_level_2");
+
+			PlayMission("m_001");
+			KillRoom();
+			ResultDialog result = null;
+			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
+			Assert.Equal(2, Env.play.rules.GetPlayerLevel());
+			result.OnNextTapped();
+			LevelUpDialog levelUp = null;
+			GameRun.RunUntil(() => (levelUp = Object.FindObjectOfType<LevelUpDialog>()) != null);
+			levelUp.OnOKTapped();
+			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+
+			GameRun.Start();
+			Assert.Equal(start.sc + win.sc + level.sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+			Assert.Equal(start.hc + win.hc + level.hc, Env.play.rules.gameState.Inventory.HardCurrency);
+			Assert.Equal(start.xp + win.xp, Env.play.rules.gameState.PlayerData.Experience);
+		}
+
+		[Fact]
+		public void BossMissionGoesThroughItsRoomsAndIsWonWhenTheBossDiesWithItsGuardsAlive()
+		{
+			StartPlayerWith(null, "m_001", "m_002", "m_003");
+			MissionRef mission = Env.play.reference.Get<MissionRef>("m_004");
+
+			PlayMission("m_004");
+			Assert.Equal(mission.room_wave_sets[0].Room, PlayerController.Protagonist.roomBehaviour.CurrentRoom.name);
+			KillRoom();
+			GameRun.RunUntil(() => PlayerController.Protagonist.roomBehaviour.CurrentRoom.name == mission.room_wave_sets[1].Room && PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units.Count > 0);
+			Room last = PlayerController.Protagonist.roomBehaviour.CurrentRoom;
+			Unit boss = last.UnitController.Units.Single(u => u.enemyClass == Objective.BOSS_CLASS);
+			Assert.Equal(mission.boss_minds[0], boss.name);
+			boss.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(boss.maxHP), null);
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			Assert.True(CurrentObjective.Completed);
+			Assert.NotEmpty(last.UnitController.Units);
+			CloseResultAndReturn();
+
+			Assert.True(Env.play.rules.IsMissionCompleted("m_004"));
+		}
+
+		[Fact]
+		public void BombMissionIsWonOnceItsBombIsPlantedNotByClearingItsRooms()
+		{
+			StartPlayerWith(null, "m_001", "m_002", "m_003", "m_006");
+
+			PlayMission("m_007");
+			KillRoom();
+			GameRun.RunFrames(5);
+			Assert.True(GameplayController.isGameplayActive);
+			GameMessenger.Get<MessageBombPlantingStarted>().Send();
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			Assert.Equal(1, ((ObjectivePlantBomb)CurrentObjective).BombsPlanted);
+			CloseResultAndReturn();
+
+			Assert.True(Env.play.rules.IsMissionCompleted("m_007"));
+		}
+
+		[Fact]
+		public void MissionIsLostWhenThePlayerDiesAndWhenItsTimeRunsOut()
+		{
+			GameRun.StartSavedPlayer();
+			Inventory start = new Inventory(Env.play.rules.gameState);
+			RewardRef lose = Env.play.reference.Get<RewardRef>("rw_story_lose");
+
+			PlayMission("m_001");
+			Protagonist player = PlayerController.Protagonist;
+			player.Damage(null, new DamageDescription(player.maxHP), null);
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			Assert.Equal(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.PlayerDied, CurrentObjective.Result);
+			CloseResultAndReturn();
+			Assert.Equal(start.sc + lose.sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+
+			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			PlayMission("m_001");
+			GameRun.RunFrames(30 * (Env.play.reference.Get<MissionRef>("m_001").time - 1));
+			Assert.True(GameplayController.isGameplayActive);
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive, 60);
+			Assert.Equal(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.TimerExpired, CurrentObjective.Result);
+			CloseResultAndReturn();
+			Assert.False(Env.play.rules.IsMissionCompleted("m_001"));
+		}
+
 		private class Inventory
 		{
 			public int sc;
+			public int hc;
 			public int tc;
 			public int xp;
 
 			public Inventory(GameState state)
 			{
 				sc = state.Inventory.SoftCurrency;
+				hc = state.Inventory.HardCurrency;
 				tc = state.Inventory.ThirdCurrency;
 				xp = state.PlayerData.Experience;
 			}
