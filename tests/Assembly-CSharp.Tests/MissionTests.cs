@@ -418,6 +418,33 @@ namespace AssemblyCSharp.Tests
 			Assert.False(Env.play.rules.IsMissionCompleted("m_001"));
 		}
 
+		[Fact]
+		public void HitEnemyShowsItsHealthPlateOnTheHUDUntilItDiesAndThePlatePoolGrowsPastItsSize()
+		{
+			GameRun.StartSavedPlayer();
+			PlayMission("m_001");
+			Unit guard = PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units[0];
+			System.Func<int> shown = () => Object.FindObjectsOfType<Zenmetor.ContractKiller3.HUD.UnitPlate>().Length;
+			Assert.Equal(0, shown());
+
+			guard.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(guard.maxHP / 2f), null);
+			Assert.Equal(guard.maxHP / 2f, guard.hp);
+			Assert.Equal(1, shown());
+			guard.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(guard.maxHP), null);
+			Assert.Equal(0, shown());
+
+			for (int i = 0; i < 31; i++)
+			{
+				GameMessenger.Get<MessageUnitPlatePart>().Send(Zenmetor.ContractKiller3.HUD.UnitPlate.PlateType.Health, true, new GameObject("Actor" + i).AddComponent<Zenmetor.Actor.DestructibleActor>());
+			}
+			Assert.Equal(31, shown());
+			GameMessenger.Get<MessageHUDReset>().Send();
+			Assert.Equal(0, shown());
+
+			KillRoom();
+			CloseResultAndReturn();
+		}
+
 		private class Inventory
 		{
 			public int sc;

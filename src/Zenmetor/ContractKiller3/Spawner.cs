@@ -15,6 +15,7 @@ namespace Zenmetor.ContractKiller3
 				GameObject go = new GameObject(unitRef.id);
 				Unit unit = unitRef is SentryGunRef ? go.AddComponent<SentryGun.SentryGun>() : go.AddComponent<Unit>();
 				unit.Init(unitRef);
+				go.AddComponent<Zenmetor.Actor.DestructibleActor>();
 				EnemySpawnNode node = spawnNodes[i % spawnNodes.Count];
 				unit.placingBehaviour.CurrentNode = node;
 				go.transform.parent = room.transform;

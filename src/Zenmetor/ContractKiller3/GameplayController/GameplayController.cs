@@ -46,6 +46,9 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		_objective = ObjectiveControllerState.Objective;
 		_objective.Start();
 		gameObject.AddComponent<PauseHandler>();
+		GameObject plates = new GameObject("UnitPlates");
+		plates.transform.parent = new GameObject("HUD", typeof(UIRoot)).transform;
+		plates.AddComponent<Zenmetor.ContractKiller3.HUD.UnitPlatesController>();
 
 		List<RoomWaveSet> sets = GetRoomWaveSets();
 		CreatePlayer(sets[0]);
@@ -66,7 +69,12 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		}
 		if (_timeLeft > 0f)
 		{
+			int shown = (int)System.Math.Ceiling(_timeLeft);
 			_timeLeft -= Time.deltaTime;
+			if ((int)System.Math.Ceiling(_timeLeft) != shown)
+			{
+				GameMessenger.Get<MessageMissionTimeRemaining>().Send((int)System.Math.Ceiling(_timeLeft));
+			}
 			if (_timeLeft <= 0f)
 			{
 				_objective.Fail(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.TimerExpired);

@@ -3,7 +3,8 @@ using Zenmetor.Destructible;
 
 namespace Zenmetor.ContractKiller3
 {
-	// A fighter of the mission (enemy, sentry gun or the player): reports its damage and death.
+	// A fighter of the mission (enemy, sentry gun or the player): reports its damage and death, and shows an
+	// enemy's health plate on the HUD once hit (an enemy carries a DestructibleActor).
 	public class Unit : Destructible.Destructible
 	{
 		public string enemyClass;
@@ -21,11 +22,21 @@ namespace Zenmetor.ContractKiller3
 		protected override void OnDamaged(IWeapon weapon, DamageDescription damage, Hitable hitable)
 		{
 			GameMessenger.Get<MessageUnitDamaged>().Send(this, weapon, damage, hitable);
+			Zenmetor.Actor.DestructibleActor actor = GetComponent<Zenmetor.Actor.DestructibleActor>();
+			if (actor != null && !IsDead)
+			{
+				GameMessenger.Get<MessageUnitPlatePart>().Send(HUD.UnitPlate.PlateType.Health, true, actor);
+			}
 		}
 
 		protected override void OnDied(IWeapon weapon, Hitable hitable)
 		{
 			GameMessenger.Get<MessageUnitDied>().Send(this, weapon, hitable);
+			Zenmetor.Actor.DestructibleActor actor = GetComponent<Zenmetor.Actor.DestructibleActor>();
+			if (actor != null)
+			{
+				GameMessenger.Get<MessageUnitPlateRemove>().Send(actor);
+			}
 		}
 	}
 }

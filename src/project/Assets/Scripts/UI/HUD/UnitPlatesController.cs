@@ -48,7 +48,7 @@ namespace Zenmetor.ContractKiller3.HUD
 
         private UnitPlate AssignPlate(DestructibleActor actor)
         {
-            var plate = _freePlates.Pop();
+            var plate = _freePlates.Count > 0 ? _freePlates.Pop() : InstantiatePlate(Utils.Load(PLATE_PREFAB_PATH), NGUITools.FindInParents<UIRoot>(gameObject).transform);
             plate.Init(actor);
             _activePlates.Add(actor, plate);
 
