@@ -29,7 +29,7 @@ namespace UnityEngine
 					}
 					Type ft = f.FieldType;
 					// Unity deserializes an array or List<T> field as an empty one, never null; one of scene objects gets a few blank ones.
-					if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+					if (ListElement(ft) != null)
 					{
 						FillList(c, f, depth, filling);
 						continue;
@@ -64,10 +64,27 @@ namespace UnityEngine
 
 		const int ListCount = 8;
 
+		// The element type of an array, a List<T> or a class derived from one (null for anything else).
+		static Type ListElement(Type ft)
+		{
+			if (ft.IsArray)
+			{
+				return ft.GetElementType();
+			}
+			for (Type t = ft; t != null; t = t.BaseType)
+			{
+				if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					return t.GetGenericArguments()[0];
+				}
+			}
+			return null;
+		}
+
 		static void FillList(Component c, FieldInfo f, int depth, HashSet<Type> filling)
 		{
 			Type ft = f.FieldType;
-			Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+			Type et = ListElement(ft);
 			IList list = (IList)f.GetValue(c);
 			bool objects = et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract && !et.ContainsGenericParameters && !filling.Contains(et));
 			int count = objects && !c.gameObject.m_asset && f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0 && (list == null || list.Count == 0) ? ListCount : 0;

@@ -102,6 +102,7 @@ namespace AssemblyCSharp.Tests
 				}
 				return Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen;
 			});
+			GameRun.RunUntil(() => !((PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen()).IsReorganizing);
 			GameRun.RunFrames(30);
 		}
 
@@ -440,6 +441,30 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(31, shown());
 			GameMessenger.Get<MessageHUDReset>().Send();
 			Assert.Equal(0, shown());
+
+			KillRoom();
+			CloseResultAndReturn();
+		}
+
+		private static T HUDElement<T>() where T : Component
+		{
+			return GameObject.Find("HUD").GetComponentsInChildren<T>(true).Single();
+		}
+
+		[Fact]
+		public void HUDWeaponWidgetsFollowTheWeaponsOfTheMission()
+		{
+			StartPlayerWith(state =>
+			{
+				state.Inventory.AddWeapon("w_heavy_01");
+				state.Inventory.EquipWeapon("w_heavy_01");
+			}, "m_001", "m_002", "m_003", "m_004");
+			PlayMission("m_005");
+			GameRun.RunFrames(2);
+			Assert.Equal(new[] { WeaponType.Assault, WeaponType.Heavy }, PlayerController.WeaponController.Weapons.Select(w => w.type).ToArray());
+			Assert.Equal(WeaponType.Assault, PlayerController.WeaponController.CurrentWeapon.type);
+			Assert.True(HUDElement<WeaponSwitchButtonVisibility>().Visible);
+			Assert.False(HUDElement<ZoomButtonController>().gameObject.activeSelf);
 
 			KillRoom();
 			CloseResultAndReturn();

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenmetor.ContractKiller3;
@@ -11,6 +12,9 @@ using ObjectiveControllerState = Zenmetor.ContractKiller3.GameplayController.Obj
 // rooms as each is cleared, ends the mission when its objective is won or lost and goes back to the menu after.
 public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 {
+	private const string HUD_WEAPON_SWITCH_PATH = "GUI/HUD/Prefabs/WeaponSwitchButton";
+	private const string HUD_ZOOM_PATH = "GUI/HUD/Prefabs/ZoomButton";
+
 	private static GameplayController _instance;
 
 	private MissionDescriptor _mission;
@@ -46,9 +50,12 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		_objective = ObjectiveControllerState.Objective;
 		_objective.Start();
 		gameObject.AddComponent<PauseHandler>();
+		Transform hud = new GameObject("HUD", typeof(UIRoot)).transform;
 		GameObject plates = new GameObject("UnitPlates");
-		plates.transform.parent = new GameObject("HUD", typeof(UIRoot)).transform;
+		plates.transform.parent = hud;
 		plates.AddComponent<Zenmetor.ContractKiller3.HUD.UnitPlatesController>();
+		AddHUDElement<WeaponSwitchButtonVisibility>(HUD_WEAPON_SWITCH_PATH, hud);
+		AddHUDElement<ZoomButtonController>(HUD_ZOOM_PATH, hud);
 
 		List<RoomWaveSet> sets = GetRoomWaveSets();
 		CreatePlayer(sets[0]);
@@ -59,6 +66,7 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		}
 		_timeLeft = _mission.Ref != null ? _mission.Ref.time : 0;
 		EnterRoom(0);
+		StartCoroutine(TakeWeapon());
 	}
 
 	private void Update()
@@ -128,6 +136,21 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		return Env.play.reference.Get<BaseRoomSetRef>(Env.play.rules.gameState.ActiveDuelData.opponentRoomSetId).roomSets;
 	}
 
+	private static T AddHUDElement<T>(string path, Transform hud) where T : Component
+	{
+		GameObject go = Utils.LoadAndInstantiate(path);
+		Utils.PlaceUnder(go, hud);
+		return go.GetComponent<T>();
+	}
+
+	// Once the HUD has started, the player takes the first weapon; the switch button shows with a second one.
+	private IEnumerator TakeWeapon()
+	{
+		yield return null;
+		GameMessenger.Get<MessageWeaponSwitchButtonVisibility>().Send(PlayerControllerState.WeaponController.Weapons.Count > 1);
+		GameMessenger.Get<MessagePlayerWeaponChangeStarted>().Send(PlayerControllerState.WeaponController.CurrentWeapon);
+	}
+
 	private void CreatePlayer(RoomWaveSet firstRoom)
 	{
 		GameObject player = new GameObject("Player");
@@ -157,7 +180,11 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 			{
 				GameObject go = new GameObject(id);
 				go.transform.parent = player.transform;
-				PlayerWeapon weapon = go.AddComponent<PlayerWeapon>();
+				PlayerWeapon weapon = weaponRef.max_charges > 0 ? go.AddComponent<ChargingPlayerWeapon>() : go.AddComponent<PlayerWeapon>();
+				if (weapon is ChargingPlayerWeapon)
+				{
+					((ChargingPlayerWeapon)weapon).max_charges = weaponRef.max_charges;
+				}
 				weapon.type = weaponRef.type;
 				weapon.have_scope = weaponRef.have_scope;
 				weapons.Weapons.Add(weapon);
