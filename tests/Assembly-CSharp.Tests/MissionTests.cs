@@ -120,6 +120,10 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
 			Assert.Equal(killed, ((ObjectiveKillAll)Zenmetor.ContractKiller3.GameplayController.ObjectiveController.Objective).EnemiesKilled);
 			CloseResultAndReturn();
+			PVECampaignScreen map = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
+			string[] shown = map.GetComponentsInChildren<MissionNodePlate>(true).SelectMany(p => p.Missions).Select(m => m.id).ToArray();
+			Assert.DoesNotContain("m_001", shown);
+			Assert.Contains("m_002", shown);
 
 			GameRun.Start();
 			GameState state = Env.play.rules.gameState;
