@@ -65,6 +65,7 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 			_rooms.Add(RoomBuilder.Create(sets[i], i == sets.Count - 1, _mission, level));
 		}
 		_timeLeft = _mission.Ref != null ? _mission.Ref.time : 0;
+		DailyActivitiesManager.Instance.seconds = (int)_timeLeft;
 		EnterRoom(0);
 		StartCoroutine(TakeWeapon());
 	}
@@ -81,6 +82,7 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 			_timeLeft -= Time.deltaTime;
 			if ((int)System.Math.Ceiling(_timeLeft) != shown)
 			{
+				DailyActivitiesManager.Instance.seconds = (int)System.Math.Ceiling(_timeLeft);
 				GameMessenger.Get<MessageMissionTimeRemaining>().Send((int)System.Math.Ceiling(_timeLeft));
 			}
 			if (_timeLeft <= 0f)
