@@ -1,10 +1,15 @@
-// Stand-in for AGlucnDownloadManager (vendor's Android Java bridge tools): downloads through the engine's WWW; the daily-activities event address comes from the setting CK3_DAILY_ACTIVITIES_EVENT_URL (default none).
+// Stand-in for AGlucnDownloadManager (vendor's Android Java bridge tools): downloads through the engine's WWW; the daily-activities addresses come from the settings CK3_DAILY_ACTIVITIES_URL and CK3_DAILY_ACTIVITIES_EVENT_URL (default none).
 using System;
 using System.Collections;
 using UnityEngine;
 
 public static class AGlucnDownloadManager
 {
+	public static string DailyActivitiesAddress()
+	{
+		return Environment.GetEnvironmentVariable("CK3_DAILY_ACTIVITIES_URL") ?? string.Empty;
+	}
+
 	public static string DailyActivitiesEventAddress()
 	{
 		return Environment.GetEnvironmentVariable("CK3_DAILY_ACTIVITIES_EVENT_URL") ?? string.Empty;

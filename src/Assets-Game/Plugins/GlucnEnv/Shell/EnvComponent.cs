@@ -50,6 +50,16 @@ namespace Zenmetor.ContractKiller3
 		{
 			Boot.online = Env.Online;
 			LoadingLogger.Info("EnvComponent.Startup online=" + Boot.online);
+			ADebug.Init();
+			ANM_Wrapper.Init();
+			GetDailyActivities();
+		}
+
+		// The China build's daily activities come from the operator's address (then their event windows, see DailyActivitiesManager).
+		public void GetDailyActivities()
+		{
+			DailyActivitiesManager manager = GetComponent<DailyActivitiesManager>();
+			StartCoroutine(AGlucnDownloadManager.Download(AGlucnDownloadManager.DailyActivitiesAddress(), manager.OnDailyActivitiesDownloaded));
 		}
 
 		private void Update()
