@@ -106,7 +106,7 @@ public class DailyActivitiesManager : MonoBehaviour {
 					}
 					else
 					{
-						if(dai.CurrentAmount == 0)
+						if(dai.CurrentAmount != 0)
 						{
 							dai.CurrentAmount = 0;
 							dai.AlreadyGet = false;
@@ -237,6 +237,7 @@ public class DailyActivitiesManager : MonoBehaviour {
 					break;
 				}
 			}
+			if (weaponRef != null) break;
 		}
 		PlayerWeaponDescriptor descriptor =  Env.player.GetWeapon(weaponRef.id);
 		Utils.FindObjectOfType<ScreensManager>().SwitchTo<UpgradesScreen>((obj) => {                   

@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Zenmetor.ContractKiller3;
+using Zenmetor.ContractKiller3.Model;
+
+namespace AssemblyCSharp.Tests
+{
+	// Issue 10: the China build's daily activities, daily bonus, notices and achievements.
+	public class DailyTests
+	{
+		const string ACTIVITIES = "{\"DailyActivities\":{"
+			+ "\"1\":{\"id\":\"1\",\"activities_type\":\"upgrade_base\",\"target_amount\":\"2\",\"reward_amount\":\"500\",\"reward_type\":\"sc\",\"activities_des\":\"glucn_da_upgrade_base\",\"hidden\":false},"
+			+ "\"2\":{\"id\":\"2\",\"activities_type\":\"mission\",\"target_amount\":\"3\",\"reward_amount\":\"5\",\"reward_type\":\"hc\",\"activities_des\":\"glucn_da_mission\",\"hidden\":false},"
+			+ "\"3\":{\"id\":\"3\",\"activities_type\":\"headshot\",\"target_amount\":\"10\",\"reward_amount\":\"2\",\"reward_type\":\"knife\",\"activities_des\":\"glucn_da_headshot\",\"hidden\":true}}}";
+
+		// Boots a saved player and has the boot component fetch the activities (and one event window) from files on this machine.
+		internal static DailyActivitiesManager StartWithActivities(DateTime eventStart, DateTime eventEnd)
+		{
+			GameRun.StartSavedPlayer();
+			return FetchActivities(eventStart, eventEnd);
+		}
+
+		internal static DailyActivitiesManager FetchActivities(DateTime eventStart, DateTime eventEnd)
+		{
+			string events = "{\"DailyActivitiesEvent\":{\"1\":{\"StartTime\":\"" + eventStart.ToString("yyyy,M,d,H,m,s") + "\",\"EndTime\":\"" + eventEnd.ToString("yyyy,M,d,H,m,s")
+				+ "\",\"Activities_Group\":\"headshot\",\"EventName\":\"spring\"}}}";
+			string activitiesFile = Path.Combine(Application.persistentDataPath, "DailyActivities.json");
+			string eventFile = Path.Combine(Application.persistentDataPath, "DailyActivitiesEvent.json");
+			File.WriteAllText(activitiesFile, ACTIVITIES);
+			File.WriteAllText(eventFile, events);
+			Environment.SetEnvironmentVariable("CK3_DAILY_ACTIVITIES_URL", new Uri(activitiesFile).AbsoluteUri);
+			Environment.SetEnvironmentVariable("CK3_DAILY_ACTIVITIES_EVENT_URL", new Uri(eventFile).AbsoluteUri);
+			DailyActivitiesManager manager = DailyActivitiesManager.Instance;
+			manager.activities.Clear();
+			manager.eventActivities = null;
+			try
+			{
+				EnvComponent.Instance.Startup();
+				GameRun.RunUntil(() => manager.activities.Count == 3, 300);
+				GameRun.RunFrames(30);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("CK3_DAILY_ACTIVITIES_URL", null);
+				Environment.SetEnvironmentVariable("CK3_DAILY_ACTIVITIES_EVENT_URL", null);
+			}
+			return manager;
+		}
+
+		[Fact]
+		public void DailyActivityCountedFromUpgradesIsClaimedOnceAndItsRewardSaved()
+		{
+			DailyActivitiesManager manager = StartWithActivities(DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1));
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			int sc = Env.play.rules.gameState.Inventory.SoftCurrency;
+
+			landing.OnActivitiesTapped();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is GlucnActivitiesScreen);
+			GlucnActivitiesScreen screen = (GlucnActivitiesScreen)ScreensManager.Instance.GetCurrentScreen();
+			DailyActivitiesPlate[] plates = screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>();
+			Assert.Equal(3, plates.Length);
+			Assert.Equal("0/2", plates[0].ProcessLabel.nonLocalizedText);
+			Assert.True(plates[2].EventGroup.activeSelf);
+
+			// Two base upgrades bought (UpgradesScreen.Buy counts each before buying: issue 6's screen).
+			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.upgrade_base);
+			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.upgrade_base);
+			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.mission);
+
+			landing.OnActivitiesTapped();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is GlucnActivitiesScreen);
+			screen = (GlucnActivitiesScreen)ScreensManager.Instance.GetCurrentScreen();
+			DailyActivitiesPlate plate = screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>()[0];
+			Assert.Equal("2/2", plate.ProcessLabel.nonLocalizedText);
+			Assert.True(plate.ReceivedButton.gameObject.activeSelf);
+			Assert.Equal("1/3", screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>()[1].ProcessLabel.nonLocalizedText);
+			plate.OnReceivedTapped();
+
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<DailyBonusReceivedDialog>());
+			Assert.False(plate.ReceivedButton.gameObject.activeSelf);
+			Assert.True(manager.activities[0].AlreadyGet);
+			Assert.Equal(sc + 500, Env.play.rules.gameState.Inventory.SoftCurrency);
+			GameRun.Start();
+			Assert.Equal(sc + 500, Env.play.rules.gameState.Inventory.SoftCurrency);
+			Assert.True(manager.activities[0].AlreadyGet);
+		}
+
+		[Fact]
+		public void ANewDayResetsClaimedAndUnfinishedActivitiesButKeepsUnclaimedRewards()
+		{
+			DailyActivitiesManager manager = StartWithActivities(DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1));
+			DailyActivitiesItem claimed = manager.activities[0], unfinished = manager.activities[1], unclaimed = manager.activities[2];
+			DateTime today = DateTime.Now;
+			manager.TryResetProgress(today);
+			claimed.CurrentAmount = 2;
+			claimed.AlreadyGet = true;
+			unfinished.CurrentAmount = 1;
+			unclaimed.CurrentAmount = 10;
+
+			manager.TryResetProgress(today.AddMinutes(1));
+			Assert.Equal(1, unfinished.CurrentAmount);
+			Assert.True(claimed.AlreadyGet);
+
+			manager.TryResetProgress(today.Date.AddDays(1).AddHours(8));
+			Assert.Equal(0, claimed.CurrentAmount);
+			Assert.False(claimed.AlreadyGet);
+			Assert.Equal(0, unfinished.CurrentAmount);
+			Assert.Equal(10, unclaimed.CurrentAmount);
+			Assert.True(unclaimed.CanClaim());
+			Assert.Equal(today.Date.AddDays(1).AddHours(8).ToString("yyyy-MM-dd-HH-mm-ss"), AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_CURRENT_DATE));
+		}
+
+		[Fact]
+		public void EventActivitiesShowOnlyInTheirWindowAndResetWhenItIsOver()
+		{
+			DailyActivitiesManager manager = StartWithActivities(DateTime.Now.AddHours(-1), DateTime.Now.AddDays(2));
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			Assert.False(manager.activities[2].IsHidden);
+			landing.OnActivitiesTapped();
+			Assert.Equal("spring", AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
+			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.headshot);
+			Assert.Equal(1, manager.activities[2].CurrentAmount);
+
+			FetchActivities(DateTime.Now.AddDays(-5), DateTime.Now.AddDays(-1));
+			Assert.Null(manager.eventActivities);
+			Assert.True(manager.activities[2].IsHidden);
+			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.headshot);
+			manager.GOTODailyActivitiesScreen();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is GlucnActivitiesScreen);
+			GameRun.RunFrames(2);
+
+			GlucnActivitiesScreen screen = (GlucnActivitiesScreen)ScreensManager.Instance.GetCurrentScreen();
+			Assert.Equal(2, screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>().Length);
+			Assert.Equal(0, manager.activities[2].CurrentAmount);
+			Assert.Equal(string.Empty, AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
+		}
+	}
+}
