@@ -1,4 +1,4 @@
-// Stand-in for AGlucnDownloadManager (vendor's Android Java bridge tools): downloads through the engine's WWW; the daily-activities addresses come from the settings CK3_DAILY_ACTIVITIES_URL and CK3_DAILY_ACTIVITIES_EVENT_URL (default none).
+// Stand-in for AGlucnDownloadManager (vendor's Android Java bridge tools): downloads through the engine's WWW; the operator's addresses come from the settings CK3_DAILY_ACTIVITIES_URL, CK3_DAILY_ACTIVITIES_EVENT_URL, CK3_DAILY_BONUS_URL and CK3_NOTICE_URL (default none).
 using System;
 using System.Collections;
 using UnityEngine;
@@ -8,6 +8,16 @@ public static class AGlucnDownloadManager
 	public static string DailyActivitiesAddress()
 	{
 		return Environment.GetEnvironmentVariable("CK3_DAILY_ACTIVITIES_URL") ?? string.Empty;
+	}
+
+	public static string DailyBonusAddress()
+	{
+		return Environment.GetEnvironmentVariable("CK3_DAILY_BONUS_URL") ?? string.Empty;
+	}
+
+	public static string NoticeAddress()
+	{
+		return Environment.GetEnvironmentVariable("CK3_NOTICE_URL") ?? string.Empty;
 	}
 
 	public static string DailyActivitiesEventAddress()

@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 using Zenmetor.ContractKiller3;
+using Zenmetor.ContractKiller3.Game.Server;
 using Zenmetor.ContractKiller3.Model;
 
 namespace AssemblyCSharp.Tests
@@ -135,6 +136,91 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(2, screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>().Length);
 			Assert.Equal(0, manager.activities[2].CurrentAmount);
 			Assert.Equal(string.Empty, AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
+		}
+
+		// Has the boot component fetch a file of this machine from the address the setting names, then starts again (the landing shows what came).
+		internal static void FetchAndRestart(string setting, string json)
+		{
+			string file = Path.Combine(Application.persistentDataPath, setting + ".json");
+			File.WriteAllText(file, json);
+			Environment.SetEnvironmentVariable(setting, new Uri(file).AbsoluteUri);
+			try
+			{
+				EnvComponent.Instance.Startup();
+				GameRun.RunFrames(30);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable(setting, null);
+			}
+			GameRun.Start();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() != null);
+		}
+
+		const string BONUS = "{\"DailyBonus\":{\"normal\":{\"1\":{\"item_type\":\"sc\",\"item_count\":\"300\"},\"2\":{\"item_type\":\"knife\",\"item_count\":\"2\"}},"
+			+ "\"event\":{\"EventName\":\"spring\",\"StartTime\":\"2000,1,1\",\"EndTime\":\"2100,1,1\",\"Days\":{\"1\":{\"item_type\":\"hc\",\"item_count\":\"5\"}}}}}";
+
+		[Fact]
+		public void DailyBonusButtonsGrantTodaysBonusOnceAndItIsSaved()
+		{
+			GameRun.StartSavedPlayer();
+			FetchAndRestart("CK3_DAILY_BONUS_URL", BONUS);
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			InventoryData inventory = Env.play.rules.gameState.Inventory;
+			int sc = inventory.SoftCurrency, hc = inventory.HardCurrency;
+			Assert.True(landing.NormalDailyBonusButton.activeSelf);
+			Assert.True(landing.EventDailyBonusButton.activeSelf);
+
+			landing.OnNormalDailyBonusTapped();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<DailyBonusReceivedDialog>());
+			landing.OnNormalDailyBonusTapped();
+			landing.OnEventDailyBonusTapped();
+			landing.OnEventDailyBonusTapped();
+
+			Assert.Equal(sc + 300, inventory.SoftCurrency);
+			Assert.Equal(hc + 5, inventory.HardCurrency);
+			GameRun.Start();
+			Assert.Equal(sc + 300, Env.play.rules.gameState.Inventory.SoftCurrency);
+			Assert.Equal(hc + 5, Env.play.rules.gameState.Inventory.HardCurrency);
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			Assert.False(((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).NormalDailyBonusButton.activeSelf);
+		}
+
+		[Fact]
+		public void TheNextDayGrantsTheNextBonusDayUntilAllAreTaken()
+		{
+			GameRun.StartSavedPlayer();
+			FetchAndRestart("CK3_DAILY_BONUS_URL", BONUS);
+			DailyBonusManager bonus = DailyBonusManager.Instance;
+			string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+			bonus.PreGOTODailyBonusScreen("normal");
+			int knives = Env.play.rules.GetAmount(CountableItem.Type.knife);
+
+			AGlucnUtils.SaveCustomData(Configs.DailyBonus.CUSTOM_DATA_LAST_GET_NORMAL_BONUS_TIME, yesterday);
+			Assert.False(bonus.CheckNormalBonusState("normal"));
+			bonus.PreGOTODailyBonusScreen("normal");
+			Assert.Equal(knives + 2, Env.play.rules.GetAmount(CountableItem.Type.knife));
+			Assert.Equal(bool.TrueString, AGlucnUtils.GetCustomData(Configs.DailyBonus.CUSTOM_DATA_BONUS_FINISH));
+
+			AGlucnUtils.SaveCustomData(Configs.DailyBonus.CUSTOM_DATA_LAST_GET_NORMAL_BONUS_TIME, yesterday);
+			Assert.True(bonus.CheckNormalBonusState("normal"));
+			bonus.PreGOTODailyBonusScreen("normal");
+			Assert.Equal(knives + 2, Env.play.rules.GetAmount(CountableItem.Type.knife));
+			Assert.False(bonus.CheckNormalBonusState("spring"));
+		}
+
+		[Fact]
+		public void NoticesFromTheOperatorShowOnceAtStartAndOnTheNoticeButton()
+		{
+			GameRun.StartSavedPlayer();
+			Services.Play.showNoticeOnceTime = false;
+			FetchAndRestart("CK3_NOTICE_URL", "{\"Notice\":{\"1\":{\"Title\":\"Update\",\"Text\":\"New maps\"},\"2\":{\"Title\":\"Event\",\"Text\":\"Double rewards\"}}}");
+
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is NoticeScreen);
+			NoticeScreen notice = (NoticeScreen)ScreensManager.Instance.GetCurrentScreen();
+			Assert.Equal("Update", notice.TitleLabel.nonLocalizedText);
+			Assert.Equal("New maps\n\nEvent\nDouble rewards", notice.TextLabel.nonLocalizedText);
+			NoticeManager.Instance.Notices.Clear();
 		}
 	}
 }

@@ -55,11 +55,13 @@ namespace Zenmetor.ContractKiller3
 			GetDailyActivities();
 		}
 
-		// The China build's daily activities come from the operator's address (then their event windows, see DailyActivitiesManager).
+		// The China build's daily activities (then their event windows, see DailyActivitiesManager), daily bonus and notices come from the operator's addresses.
 		public void GetDailyActivities()
 		{
 			DailyActivitiesManager manager = GetComponent<DailyActivitiesManager>();
 			StartCoroutine(AGlucnDownloadManager.Download(AGlucnDownloadManager.DailyActivitiesAddress(), manager.OnDailyActivitiesDownloaded));
+			StartCoroutine(AGlucnDownloadManager.Download(AGlucnDownloadManager.DailyBonusAddress(), GetComponent<DailyBonusManager>().OnDailyBonusDownloaded));
+			StartCoroutine(AGlucnDownloadManager.Download(AGlucnDownloadManager.NoticeAddress(), NoticeManager.Instance.OnNoticesDownloaded));
 		}
 
 		private void Update()
