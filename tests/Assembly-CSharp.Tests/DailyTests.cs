@@ -222,5 +222,63 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal("New maps\n\nEvent\nDouble rewards", notice.TextLabel.nonLocalizedText);
 			NoticeManager.Instance.Notices.Clear();
 		}
+
+		internal static GlucnAchievementsPlate OpenAchievement(int id)
+		{
+			ScreensManager.Instance.SwitchTo<LandingScreen>();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).OnAchievementsTapped();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is AchievementScreen);
+			AchievementScreen screen = (AchievementScreen)ScreensManager.Instance.GetCurrentScreen();
+			return Array.Find(screen.UIGrid.GetComponentsInChildren<GlucnAchievementsPlate>(), p => p.Item.id == id);
+		}
+
+		[Fact]
+		public void HeadshotsCountTowardsTheAchievementWhoseRewardIsReceivedOnce()
+		{
+			GameRun.StartSavedPlayer();
+			int medkits = Env.play.rules.GetAmount(CountableItem.Type.medkit);
+			Env.play.ProcessAchievement(AchievementRef.Type.KillWithHeadshot, "30");
+			GlucnAchievementsPlate plate = OpenAchievement(4);
+			Assert.Equal("30/50", plate.CountLabel.nonLocalizedText);
+			Assert.False(plate.ReceiveButton.gameObject.activeSelf);
+
+			Env.play.ProcessAchievement(AchievementRef.Type.KillWithHeadshot, "25");
+			GameRun.RunFrames(5);
+			plate = OpenAchievement(4);
+			Assert.Equal("55/50", plate.CountLabel.nonLocalizedText);
+			Assert.True(plate.ReceiveButton.gameObject.activeSelf);
+			plate.OnReceiveTapped();
+			plate.OnReceiveTapped();
+
+			Assert.Equal(medkits + 3, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+			Assert.True(plate.ReceivedMark.activeSelf);
+			GameRun.Start();
+			Assert.Equal(medkits + 3, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+			Assert.Equal(GlucnAchievementsItem.State.Received, OpenAchievement(4).Item.CurrentState);
+		}
+
+		[Fact]
+		public void AchievementStatesFollowTheirRulesAndCountersAddUp()
+		{
+			GameRun.StartSavedPlayer();
+			GlucnAchievementsManager.RegisterTime = DateTime.Now.AddHours(-100);
+			Env.play.ProcessAchievement(AchievementRef.Type.WinPVP, "4");
+			Env.play.ProcessAchievement(AchievementRef.Type.WinPVP, "6");
+			Env.play.ProcessAchievement(AchievementRef.Type.CompleteContract, "2");
+
+			Assert.Equal(10, GlucnAchievementsManager.GetCountOf(GlucnAchievementsItem.Type.WinPVP));
+			Assert.Equal(2, GlucnAchievementsManager.GetCountOf(GlucnAchievementsItem.Type.CompleteContract));
+			Assert.Equal(0, GlucnAchievementsManager.GetCountOf(GlucnAchievementsItem.Type.KillWithHeadshot));
+			Assert.Equal(GlucnAchievementsItem.State.ToReceive, OpenAchievement(6).Item.CurrentState);
+			Assert.Equal(GlucnAchievementsItem.State.Open, OpenAchievement(5).Item.CurrentState);
+			Assert.Equal(GlucnAchievementsItem.State.ToReceive, OpenAchievement(7).Item.CurrentState);
+			Assert.Equal(GlucnAchievementsItem.State.Closed, OpenAchievement(1).Item.CurrentState);
+			Assert.Equal(GlucnAchievementsItem.State.Open, OpenAchievement(2).Item.CurrentState);
+
+			Env.play.ResetAchievements();
+			GameRun.RunFrames(5);
+			Assert.Null(Env.play.rules.gameState.AchievementsData.GetProgress(AchievementRef.Type.WinPVP));
+		}
 	}
 }

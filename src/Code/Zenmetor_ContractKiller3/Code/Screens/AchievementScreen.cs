@@ -1,9 +1,15 @@
+using UnityEngine;
+
 namespace Zenmetor.ContractKiller3
 {
-	// The list of GlucnAchievementsManager's achievements, one text line each.
+	// GlucnAchievementsManager's achievements, one plate each (and one text line each in ListLabel).
 	public class AchievementScreen : BaseScreen
 	{
+		private const string PLATE_PATH = "ChinaAndroid/Prefabs/GlucnAchievements/GlucnAchievementsPlate";
+
 		public LabelLocalization ListLabel;
+		public UIScrollView ScrollView;
+		public UIGrid UIGrid;
 
 		public override string TopPanelTitle
 		{
@@ -18,10 +24,18 @@ namespace Zenmetor.ContractKiller3
 		protected override void OnActivate()
 		{
 			GlucnAchievementsManager.Init();
+			UnityExtensions.DestroyChilds(UIGrid.transform);
 			System.Text.StringBuilder text = new System.Text.StringBuilder();
 			foreach (GlucnAchievementsItem item in GlucnAchievementsManager.achievements)
+			{
+				GameObject plate = (GameObject)Instantiate(Resources.Load(PLATE_PATH));
+				plate.transform.parent = UIGrid.transform;
+				plate.GetComponent<GlucnAchievementsPlate>().Init(item);
 				text.Append(item.Name).Append("  ").Append(item.CountText).Append("\n");
+			}
 			ListLabel.nonLocalizedText = text.ToString();
+			UIGrid.Reposition();
+			ScrollView.ResetPosition();
 		}
 	}
 }
