@@ -66,5 +66,64 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is SettingsScreen);
 			return (SettingsScreen)ScreensManager.Instance.GetCurrentScreen();
 		}
+
+		// Back on the menu after a won mission (what Play.FinishMission records), as the player's level loader brings it.
+		static RateMeDialog BackFromMission(string missionId)
+		{
+			Env.play.rules.gameState.LastPlayedMissionID = missionId;
+			Env.staticData.LastMissionCompleted = true;
+			Env.staticData.RateMeShowed = false;
+			LevelLoader.LoadMenu();
+			GameRun.RunFrames(3);
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
+			return Object.FindObjectOfType<RateMeDialog>();
+		}
+
+		[Fact]
+		public void RateMeAsksAfterATriggeringMissionUntilRatedOrRefused()
+		{
+			GameRun.StartSavedPlayer();
+			Assert.Null(BackFromMission("m_001"));
+			RateMeDialog dialog = BackFromMission("m_005");
+			Assert.NotNull(dialog);
+			dialog.OnRemindTapped();
+			GameRun.RunFrames(2);
+			Assert.False(Env.play.rules.gameState.RatedOrDenied);
+
+			BackFromMission("m_005").OnDontRemindTapped();
+			GameRun.RunFrames(5);
+			Assert.True(Env.play.rules.gameState.RatedOrDenied);
+			GameRun.Start();
+			Assert.True(Env.play.rules.gameState.RatedOrDenied);
+			Assert.Null(BackFromMission("m_005"));
+		}
+
+		[Fact]
+		public void NotificationsAreScheduledWhenTheGameGoesAwayClearedOnReturnAndOffByTheSetting()
+		{
+			GameRun.StartSavedPlayer();
+			SettingsSelectors selectors = OpenSettings().SettingsSelectors;
+			selectors.OnNotificationsSelected(1);
+			Env.play.rules.gameState.PlayerData.EnergyBars = 3;
+			GameRun.RunFrames(2);
+			int energyFull = Env.energy.SecondsBeforeRestoring + 900;
+			float perSecond = Env.play.GetEquippedBaseDescriptor().tc_generation_per_hour / 3600f;
+			int supplyFull = (int)((1 - Env.supplyCollector.supplyPercent) * Env.play.GetEquippedBaseDescriptor().supply_cap / perSecond);
+			System.DateTime now = System.DateTime.UtcNow;
+
+			Env.OnApplicationPause(true);
+			Assert.Contains(ANotificationManager.scheduled, n => n.message == "LID_ENERGY_IS_FULL" && System.Math.Abs((n.fireTimeUtc - now).TotalSeconds - energyFull) < 5);
+			Assert.Contains(ANotificationManager.scheduled, n => n.message == "LID_3C_SUPPLY_IS_FULL" && System.Math.Abs((n.fireTimeUtc - now).TotalSeconds - supplyFull) < 5);
+			Assert.Contains(ANotificationManager.scheduled, n => n.message == "LID_STREETS_ARE_UNSAFE" && System.Math.Abs((n.fireTimeUtc - now).TotalDays - 3) < 0.01);
+			Env.OnApplicationPause(false);
+			Assert.Empty(ANotificationManager.scheduled);
+
+			selectors.OnNotificationsSelected(0);
+			Env.OnApplicationPause(true);
+			Assert.Empty(ANotificationManager.scheduled);
+			Env.OnApplicationPause(false);
+			GameRun.Start();
+			Assert.False(Env.play.rules.gameState.gameSettingsData.NotificationsEnabled);
+		}
 	}
 }

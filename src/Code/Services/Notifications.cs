@@ -174,6 +174,8 @@ namespace Services
 
 		public void ClearAllDeviceLocalNotifications()
 		{
+			ANM_Wrapper.Instance.ClearScheduled();
+			ANM_Wrapper.Instance.ClearActive();
 		}
 
 		public void ClearNotificationsCount()

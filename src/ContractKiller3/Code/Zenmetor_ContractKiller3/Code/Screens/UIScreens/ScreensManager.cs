@@ -197,6 +197,8 @@ namespace Zenmetor.ContractKiller3
 			{
 				Show(new Entry { Type = start }, false);
 			}
+			// Back on the menu after a mission: the rate-me question, when that mission asks it.
+			Env.rateMe.TryToShow();
 		}
 
 		private void Update()
