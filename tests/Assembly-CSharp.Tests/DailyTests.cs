@@ -40,7 +40,7 @@ namespace AssemblyCSharp.Tests
 			{
 				EnvComponent.Instance.Startup();
 				GameRun.RunUntil(() => manager.activities.Count == 3, 300);
-				GameRun.RunFrames(30);
+				WaitForDownloads();
 			}
 			finally
 			{
@@ -138,6 +138,16 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(string.Empty, AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
 		}
 
+		// The downloads (WWW) run in the background: frames with a little real time between them.
+		internal static void WaitForDownloads()
+		{
+			for (int i = 0; i < 40; i++)
+			{
+				System.Threading.Thread.Sleep(5);
+				GameRun.RunFrames(1);
+			}
+		}
+
 		// Has the boot component fetch a file of this machine from the address the setting names, then starts again (the landing shows what came).
 		internal static void FetchAndRestart(string setting, string json)
 		{
@@ -147,7 +157,7 @@ namespace AssemblyCSharp.Tests
 			try
 			{
 				EnvComponent.Instance.Startup();
-				GameRun.RunFrames(30);
+				WaitForDownloads();
 			}
 			finally
 			{
