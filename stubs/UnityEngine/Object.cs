@@ -271,7 +271,10 @@ namespace UnityEngine
 					}
 				}
 			}
-			return result.ToArray();
+			// As Unity's, the array's element type is the type asked for (callers cast it: "as GameObject[]").
+			Object[] typed = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, result.Count) : new Object[result.Count];
+			result.CopyTo(typed);
+			return typed;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

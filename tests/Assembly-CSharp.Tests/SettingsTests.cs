@@ -125,5 +125,32 @@ namespace AssemblyCSharp.Tests
 			GameRun.Start();
 			Assert.False(Env.play.rules.gameState.gameSettingsData.NotificationsEnabled);
 		}
+
+		static void PressBack()
+		{
+			PlayerLoop.PressKey(KeyCode.Escape);
+			GameRun.RunFrames(3);
+		}
+
+		[Fact]
+		public void BackKeyClosesTheTopDialogThenGoesBackAScreenThenAsksToExitOnTheLanding()
+		{
+			GameRun.StartSavedPlayer();
+			OpenSettings();
+			DailyBonusReceivedDialog.Create("HCIcon", 5);
+			GameRun.RunFrames(2);
+
+			PressBack();
+			Assert.Null(Object.FindObjectOfType<DailyBonusReceivedDialog>());
+			Assert.IsType<SettingsScreen>(ScreensManager.Instance.GetCurrentScreen());
+			Assert.False(PlayerLoop.QuitRequested);
+
+			PressBack();
+			Assert.IsType<LandingScreen>(ScreensManager.Instance.GetCurrentScreen());
+			Assert.False(PlayerLoop.QuitRequested);
+
+			PressBack();
+			Assert.True(PlayerLoop.QuitRequested);
+		}
 	}
 }

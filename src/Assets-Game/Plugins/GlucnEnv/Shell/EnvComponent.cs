@@ -52,6 +52,7 @@ namespace Zenmetor.ContractKiller3
 			LoadingLogger.Info("EnvComponent.Startup online=" + Boot.online);
 			ADebug.Init();
 			ANM_Wrapper.Init();
+			BackKeyManager.Init();
 			GetDailyActivities();
 		}
 
@@ -66,8 +67,10 @@ namespace Zenmetor.ContractKiller3
 
 		private void Update()
 		{
-			if (Instance == this)
-				Env.Update();
+			if (Instance != this)
+				return;
+			Env.Update();
+			BackKeyManager.Instance.CheckBackKey();
 		}
 
 		private void OnApplicationPause(bool pause)

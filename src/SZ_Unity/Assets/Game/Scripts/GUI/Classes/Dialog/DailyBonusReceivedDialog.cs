@@ -13,12 +13,14 @@ namespace Zenmetor.ContractKiller3
 
 		public UISprite RewardIcon;
 		public LabelLocalization AmountLabel;
+		public UIButton ButtonOK;
 
 		public static DailyBonusReceivedDialog Create(string spriteName, int amount)
 		{
 			DailyBonusReceivedDialog dialog = ModalDialog.CreateFrom(RESOURCE_PATH) as DailyBonusReceivedDialog;
 			dialog.RewardIcon.spriteName = spriteName;
 			dialog.AmountLabel.nonLocalizedText = "x" + amount;
+			dialog.ButtonOK.onClick.Add(new EventDelegate(dialog.OnOKTapped));
 			dialog.Init();
 			return dialog;
 		}
