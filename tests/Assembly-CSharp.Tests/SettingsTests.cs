@@ -152,5 +152,49 @@ namespace AssemblyCSharp.Tests
 			PressBack();
 			Assert.True(PlayerLoop.QuitRequested);
 		}
+
+		// Runs the action and gives the boot steps it logs (the loading log: "[Loading] Env.StartGameloadFlow"...).
+		static string LoadingLog(System.Action action)
+		{
+			System.IO.TextWriter console = System.Console.Out;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.Console.SetOut(log);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				System.Console.SetOut(console);
+			}
+			return log.ToString();
+		}
+
+		static int Count(string log, string step)
+		{
+			return System.Text.RegularExpressions.Regex.Matches(log, System.Text.RegularExpressions.Regex.Escape("[Loading] " + step) + "\\b").Count;
+		}
+
+		[Fact]
+		public void TheSyncErrorsRestartBringsTheGameBackToTheMenuWithOneStartFlow()
+		{
+			GameRun.StartSavedPlayer();
+			int sc = Env.play.rules.gameState.Inventory.SoftCurrency;
+			Env.ShowRestartDialog();
+			NetworkErrorDialog dialog = Object.FindObjectOfType<NetworkErrorDialog>();
+
+			string log = LoadingLog(() =>
+			{
+				dialog.OnCloseTapped();
+				GameRun.RunUntil(() => Env.flags.Has(EnvFlags.GameStarted) && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+				GameRun.RunFrames(400);
+			});
+
+			Assert.Equal(1, Count(log, "Env.StartDCPUpdate"));
+			Assert.Equal(1, Count(log, "Env.StartGameloadFlow"));
+			Assert.IsType<LandingScreen>(ScreensManager.Instance.GetCurrentScreen());
+			Assert.Null(Object.FindObjectOfType<NetworkErrorDialog>());
+			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+		}
 	}
 }

@@ -667,6 +667,7 @@ public static partial class Env
 		services.Clear();
 		SoftRestart();
 		Env.Restart();
+		_connectSequence.Terminate(); _timeoutSequence.Terminate(); netflow.Restart();
 		if(gluon != null)
 		{
 			gluon.Shutdown();
