@@ -196,5 +196,32 @@ namespace AssemblyCSharp.Tests
 			Assert.Null(Object.FindObjectOfType<NetworkErrorDialog>());
 			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
 		}
+
+		[Fact]
+		public void ASoftRestartWithoutConnectionTimesOutToARetryDialogAndTheRestartRecovers()
+		{
+			GameRun.StartSavedPlayer();
+			Env.shouldSoftRestart = true;
+			GameRun.RunFrames(6 * 30);
+			Assert.Null(Object.FindObjectOfType<NetworkErrorDialog>());
+			GameRun.RunFrames(2 * 30);
+
+			NetworkErrorDialog dialog = Object.FindObjectOfType<NetworkErrorDialog>();
+			Assert.Equal("NETWORK ERROR", dialog.Title.nonLocalizedText);
+			Assert.NotNull(dialog.OnRetry);
+			Assert.Null(dialog.OnRestart);
+			Assert.False(Env.flags.Has(EnvFlags.GameStarted));
+			dialog.OnRetryTapped();
+			GameRun.RunFrames(2);
+			Assert.Null(Object.FindObjectOfType<NetworkErrorDialog>());
+			GameRun.RunFrames(8 * 30);
+			Assert.Single(Object.FindObjectsOfType<NetworkErrorDialog>());
+
+			Env.GlucnRestart();
+			GameRun.RunUntil(() => Env.flags.Has(EnvFlags.GameStarted) && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			GameRun.RunFrames(10 * 30);
+			Assert.Empty(Object.FindObjectsOfType<NetworkErrorDialog>());
+			Assert.IsType<LandingScreen>(ScreensManager.Instance.GetCurrentScreen());
+		}
 	}
 }
