@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application (Unity engine): data paths (CK3_PERSISTENT_DATA_PATH), levels, quit.
+// Stand-in for UnityEngine.Application (Unity engine): data paths (CK3_PERSISTENT_DATA_PATH; StreamingAssets: CK3_STREAMING_ASSETS_PATH), levels, quit.
 using System;
 using System.IO;
 
@@ -37,7 +37,7 @@ namespace UnityEngine
 
 		public static string streamingAssetsPath
 		{
-			get { return AppContext.BaseDirectory.TrimEnd('/', '\\') + "/StreamingAssets"; }
+			get { return (Environment.GetEnvironmentVariable("CK3_STREAMING_ASSETS_PATH") ?? AppContext.BaseDirectory.TrimEnd('/', '\\') + "/StreamingAssets").TrimEnd('/', '\\'); }
 		}
 
 		public static int loadedLevel

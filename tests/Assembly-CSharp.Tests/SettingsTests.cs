@@ -223,5 +223,83 @@ namespace AssemblyCSharp.Tests
 			Assert.Empty(Object.FindObjectsOfType<NetworkErrorDialog>());
 			Assert.IsType<LandingScreen>(ScreensManager.Instance.GetCurrentScreen());
 		}
+
+		[Fact]
+		public void DownloadedPacksLoadFromTheContentFolderAndAMissingOneAsksToRetry()
+		{
+			GameRun.StartSavedPlayer();
+			string content = System.IO.Path.Combine(Application.persistentDataPath, "content");
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(content, "AssetBundles"));
+			System.IO.File.WriteAllText(System.IO.Path.Combine(content, "AssetBundles", "weapons_pack.version"), "weapons");
+			PlayerPrefs.SetString("already_downloaded_packs", "weapons_pack;Heavy_Godhammer_pack;");
+			System.Environment.SetEnvironmentVariable("CK3_STREAMING_ASSETS_PATH", content);
+			try
+			{
+				Env.Restart();
+				GameRun.RunUntil(() => Object.FindObjectOfType<StandardDialog>() != null);
+				StandardDialog retry = Object.FindObjectOfType<StandardDialog>();
+				Assert.Equal("Error during bundles loading", retry.Message.nonLocalizedText);
+				Assert.Equal(DLC.AssetBundlePack.Status.UpToDate, Env.dlc.dlc.GetPackStatus("weapons_pack"));
+				Assert.Equal(DLC.AssetBundlePack.Status.Unknown, Env.dlc.dlc.GetPackStatus("Heavy_Godhammer_pack"));
+				Assert.Equal(Services.DLCFlow.State.Error, Env.dlc.mState);
+				Assert.False(Env.flags.Has(EnvFlags.GameStarted));
+
+				System.IO.File.WriteAllText(System.IO.Path.Combine(content, "AssetBundles", "Heavy_Godhammer_pack.version"), "godhammer");
+				retry.OnOKTapped();
+				GameRun.RunUntil(() => Env.flags.Has(EnvFlags.GameStarted));
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("CK3_STREAMING_ASSETS_PATH", null);
+			}
+			Assert.Equal(DLC.AssetBundlePack.Status.UpToDate, Env.dlc.dlc.GetPackStatus("Heavy_Godhammer_pack"));
+			Assert.Equal(DLC.AssetBundlePack.Status.NotPresent, Env.dlc.dlc.GetPackStatus("Tesla_rifle_T1_pack"));
+			Assert.Equal(DLC.AssetBundlePack.Status.UpToDate, Env.dlc.dlc.GetPackStatus("pack_chapter_01"));
+		}
+
+		[Fact]
+		public void PackStatusesGoFromNotPresentToUpToDateOrUnknownAndUnknownOnesAreCheckedAgain()
+		{
+			GameRun.StartSavedPlayer();
+			string content = System.IO.Path.Combine(Application.persistentDataPath, "content");
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(content, "AssetBundles"));
+			System.IO.File.WriteAllText(System.IO.Path.Combine(content, "AssetBundles", "b.version"), "b");
+			DLC.DLCTestProvider provider = new DLC.DLCTestProvider();
+			provider.AddPackData("a", "a.version", 10);
+			provider.AddPackData("b", "b.version", 5);
+			DLC.DLC dlc = new DLC.DLC();
+			System.Collections.Generic.List<Zenmetor.AssetBundles.IndexInfo.Error> errors = new System.Collections.Generic.List<Zenmetor.AssetBundles.IndexInfo.Error>();
+			dlc.OnError += errors.Add;
+			int completed = 0;
+			System.Environment.SetEnvironmentVariable("CK3_STREAMING_ASSETS_PATH", content);
+			try
+			{
+				dlc.Init(provider, false);
+				Assert.Equal(DLC.AssetBundlePack.Status.NotPresent, dlc.GetPackStatus("a"));
+				Assert.Equal(DLC.AssetBundlePack.Status.UpToDate, dlc.GetPackStatus("not_a_pack"));
+
+				dlc.AddPackToLoad("b");
+				dlc.AddPackToLoad("not_a_pack");
+				dlc.LoadFromCache(() => completed++);
+				Assert.Equal(1, completed);
+				Assert.Equal(DLC.AssetBundlePack.Status.UpToDate, dlc.GetPackStatus("b"));
+
+				dlc.AddPackToLoad("a");
+				dlc.Load(null);
+				Assert.Equal(DLC.AssetBundlePack.Status.Unknown, dlc.GetPackStatus("a"));
+				Assert.Equal(new[] { Zenmetor.AssetBundles.IndexInfo.Error.VersionNotFound }, errors);
+
+				dlc.CheckStatusForUnknown(() => completed++);
+				Assert.Equal(2, completed);
+				Assert.Equal(DLC.AssetBundlePack.Status.NotPresent, dlc.GetPackStatus("a"));
+				dlc.AddPackToLoad("a");
+				dlc.Load(null);
+				Assert.Equal(2, errors.Count);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("CK3_STREAMING_ASSETS_PATH", null);
+			}
+		}
 	}
 }

@@ -83,7 +83,7 @@ namespace DLC
             else
             {
                 SetOperationCompleteHandler(OnLoadFromCacheCompleted, _packsToLoad.Count);
-                foreach (IAssetBundlePack pack in _packsToLoad)
+                foreach (IAssetBundlePack pack in _packsToLoad.ToArray())
                 {
                     pack.LoadFromCache(_superPack.GetHashById(pack.id));
                 }
@@ -98,6 +98,8 @@ namespace DLC
                 if (pack.status == AssetBundlePack.Status.Unknown)
                 {
                     _packs[i] = new AssetBundlePack(pack.data);
+                    _packs[i].OnSuccess += OnBundlePackOperationSucceeded;
+                    _packs[i].OnFail += OnBundlePackOperationFailed;
                 }
             }
 
@@ -155,7 +157,7 @@ namespace DLC
 		public AssetBundlePack.Status GetPackStatus(string packId)
 		{
 			IAssetBundlePack pack = _packs.Find(p => p.id == packId);
-			return pack.status;
+			return pack != null ? pack.status : AssetBundlePack.Status.UpToDate;
 		}
 
         public void AddPacksToLoad()
