@@ -301,5 +301,25 @@ namespace AssemblyCSharp.Tests
 				System.Environment.SetEnvironmentVariable("CK3_STREAMING_ASSETS_PATH", null);
 			}
 		}
+
+		[Fact]
+		public void WithoutConnectionAnOnlineActionShowsTheNetworkErrorAndCloseLeavesTheGameAsItWas()
+		{
+			GameRun.StartSavedPlayer();
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			int tc = Env.play.rules.gameState.Inventory.ThirdCurrency;
+
+			landing.OnCollectFausets();
+			NetworkErrorDialog dialog = Object.FindObjectOfType<NetworkErrorDialog>();
+			Assert.Equal("NETWORK ERROR", dialog.Title.nonLocalizedText);
+			Assert.Null(dialog.OnRetry);
+			Assert.Null(dialog.OnRestart);
+			dialog.OnCloseTapped();
+			GameRun.RunFrames(2);
+
+			Assert.Null(Object.FindObjectOfType<NetworkErrorDialog>());
+			Assert.Equal(tc, Env.play.rules.gameState.Inventory.ThirdCurrency);
+			Assert.IsType<LandingScreen>(ScreensManager.Instance.GetCurrentScreen());
+		}
 	}
 }
