@@ -39,8 +39,9 @@ namespace AssemblyCSharp.Tests
 			try
 			{
 				EnvComponent.Instance.Startup();
-				GameRun.RunUntil(() => manager.activities.Count == 3, 300);
-				WaitForDownloads();
+				WaitForDownloads(() => manager.activities.Count == 3 && (manager.eventActivities != null || eventStart > DateTime.Now || eventEnd < DateTime.Now));
+				int frames = 0;
+				WaitForDownloads(() => manager.eventActivities != null || ++frames > 30);
 			}
 			finally
 			{
@@ -138,26 +139,30 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(string.Empty, AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
 		}
 
-		// The downloads (WWW) run in the background: frames with a little real time between them.
-		internal static void WaitForDownloads()
+		// The downloads (WWW) run in the background: frames with a little real time between them, until done (or a while).
+		internal static void WaitForDownloads(Func<bool> done)
 		{
-			for (int i = 0; i < 40; i++)
+			for (int i = 0; i < 500 && !done(); i++)
 			{
-				System.Threading.Thread.Sleep(5);
+				System.Threading.Thread.Sleep(10);
 				GameRun.RunFrames(1);
 			}
+			GameRun.RunFrames(2);
 		}
 
 		// Has the boot component fetch a file of this machine from the address the setting names, then starts again (the landing shows what came).
-		internal static void FetchAndRestart(string setting, string json)
+		internal static void FetchAndRestart(string setting, string json, Func<bool> fetched)
 		{
 			string file = Path.Combine(Application.persistentDataPath, setting + ".json");
 			File.WriteAllText(file, json);
 			Environment.SetEnvironmentVariable(setting, new Uri(file).AbsoluteUri);
+			DailyBonusManager.Instance.normalDailyBonus.Clear();
+			DailyBonusManager.Instance.eventBonus = null;
+			NoticeManager.Instance.Notices.Clear();
 			try
 			{
 				EnvComponent.Instance.Startup();
-				WaitForDownloads();
+				WaitForDownloads(fetched);
 			}
 			finally
 			{
@@ -174,7 +179,7 @@ namespace AssemblyCSharp.Tests
 		public void DailyBonusButtonsGrantTodaysBonusOnceAndItIsSaved()
 		{
 			GameRun.StartSavedPlayer();
-			FetchAndRestart("CK3_DAILY_BONUS_URL", BONUS);
+			FetchAndRestart("CK3_DAILY_BONUS_URL", BONUS, () => DailyBonusManager.Instance.normalDailyBonus.Count == 2 && DailyBonusManager.Instance.eventBonus != null);
 			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
 			InventoryData inventory = Env.play.rules.gameState.Inventory;
 			int sc = inventory.SoftCurrency, hc = inventory.HardCurrency;
@@ -200,7 +205,7 @@ namespace AssemblyCSharp.Tests
 		public void TheNextDayGrantsTheNextBonusDayUntilAllAreTaken()
 		{
 			GameRun.StartSavedPlayer();
-			FetchAndRestart("CK3_DAILY_BONUS_URL", BONUS);
+			FetchAndRestart("CK3_DAILY_BONUS_URL", BONUS, () => DailyBonusManager.Instance.normalDailyBonus.Count == 2 && DailyBonusManager.Instance.eventBonus != null);
 			DailyBonusManager bonus = DailyBonusManager.Instance;
 			string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
 			bonus.PreGOTODailyBonusScreen("normal");
@@ -224,7 +229,7 @@ namespace AssemblyCSharp.Tests
 		{
 			GameRun.StartSavedPlayer();
 			Services.Play.showNoticeOnceTime = false;
-			FetchAndRestart("CK3_NOTICE_URL", "{\"Notice\":{\"1\":{\"Title\":\"Update\",\"Text\":\"New maps\"},\"2\":{\"Title\":\"Event\",\"Text\":\"Double rewards\"}}}");
+			FetchAndRestart("CK3_NOTICE_URL", "{\"Notice\":{\"1\":{\"Title\":\"Update\",\"Text\":\"New maps\"},\"2\":{\"Title\":\"Event\",\"Text\":\"Double rewards\"}}}", () => NoticeManager.Instance.Notices.Count == 2);
 
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is NoticeScreen);
 			NoticeScreen notice = (NoticeScreen)ScreensManager.Instance.GetCurrentScreen();

@@ -53,11 +53,11 @@ namespace Zenmetor.ContractKiller3
 			ADebug.Init();
 			ANM_Wrapper.Init();
 			BackKeyManager.Init();
-			GetDailyActivities();
+			DownloadOperatorData();
 		}
 
 		// The China build's daily activities (then their event windows, see DailyActivitiesManager), daily bonus and notices come from the operator's addresses.
-		public void GetDailyActivities()
+		public void DownloadOperatorData()
 		{
 			DailyActivitiesManager manager = GetComponent<DailyActivitiesManager>();
 			StartCoroutine(AGlucnDownloadManager.Download(AGlucnDownloadManager.DailyActivitiesAddress(), manager.OnDailyActivitiesDownloaded));
