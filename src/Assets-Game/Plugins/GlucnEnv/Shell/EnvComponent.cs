@@ -51,12 +51,27 @@ namespace Zenmetor.ContractKiller3
 		{
 			Boot.online = Env.Online;
 			LoadingLogger.Info("EnvComponent.Startup online=" + Boot.online);
+			ADebug.Init();
+			ANM_Wrapper.Init();
+			BackKeyManager.Init();
+			DownloadOperatorData();
+		}
+
+		// The China build's daily activities (then their event windows, see DailyActivitiesManager), daily bonus and notices come from the operator's addresses.
+		public void DownloadOperatorData()
+		{
+			DailyActivitiesManager manager = GetComponent<DailyActivitiesManager>();
+			StartCoroutine(AGlucnDownloadManager.Download(AGlucnDownloadManager.DailyActivitiesAddress(), manager.OnDailyActivitiesDownloaded));
+			StartCoroutine(AGlucnDownloadManager.Download(AGlucnDownloadManager.DailyBonusAddress(), GetComponent<DailyBonusManager>().OnDailyBonusDownloaded));
+			StartCoroutine(AGlucnDownloadManager.Download(AGlucnDownloadManager.NoticeAddress(), NoticeManager.Instance.OnNoticesDownloaded));
 		}
 
 		private void Update()
 		{
-			if (Instance == this)
-				Env.Update();
+			if (Instance != this)
+				return;
+			Env.Update();
+			BackKeyManager.Instance.CheckBackKey();
 		}
 
 		private void OnApplicationPause(bool pause)

@@ -182,6 +182,9 @@ namespace Zenmetor.ContractKiller3
 			if (TopBoard == null)
 			{
 				TopBoard = CreateBoard<TopBoard>(TOP_BOARD_PATH);
+				// The board prefab's back button, named and wired as the back key (BackKeyManager) finds it.
+				TopBoard.BackButton.name = "ButtonBack";
+				TopBoard.BackButton.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(TopBoard.OnBackTapped));
 			}
 			if (BottomBoard == null)
 			{
@@ -197,6 +200,8 @@ namespace Zenmetor.ContractKiller3
 			{
 				Show(new Entry { Type = start }, false);
 			}
+			// Back on the menu after a mission: the rate-me question, when that mission asks it.
+			Env.rateMe.TryToShow();
 		}
 
 		private void Update()
