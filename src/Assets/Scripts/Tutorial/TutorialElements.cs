@@ -65,17 +65,17 @@ namespace Zenmetor.ContractKiller3
 
 		public TutorialElement GetFirst(ItemType itemType)
         {
-            return _data[itemType][0];
+            return _data.ContainsKey(itemType) ? _data[itemType][0] : null;
         }
 
         public TutorialElement GetFirstVisible(ItemType itemType)
         {
-            return _data[itemType].First(e => e.Visible && e.gameObject.activeInHierarchy);
+            return GetAll(itemType).FirstOrDefault(e => e.Visible && e.gameObject.activeInHierarchy);
         }
 
         public List<TutorialElement> GetAll(ItemType itemType)
         {
-            return _data[itemType];
+            return _data.ContainsKey(itemType) ? _data[itemType] : new List<TutorialElement>();
         }
 
         public List<TutorialElement> GetAllVisible()
@@ -134,7 +134,7 @@ namespace Zenmetor.ContractKiller3
 
         private void ForEach(ItemType itemType, Action<TutorialElement> action)
         {
-            foreach (var itemsForType in _data[itemType])
+            foreach (var itemsForType in GetAll(itemType))
             {
                 action(itemsForType);
             }

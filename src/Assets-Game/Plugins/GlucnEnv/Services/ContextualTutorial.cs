@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenmetor.ContractKiller3;
+using Zenmetor.ContractKiller3.GameplayController;
 
 namespace Services
 {
-	// The in-mission contextual tutorials (medkit, tesla, zoom, grenade, rocketeer): one may be active at a time.
+	// The in-mission contextual tutorials (medkit, tesla, zoom, grenade, rocketeer): offered to each mission once the player
+	// is placed in it, stopped when it ends; one may be active at a time.
 	public class ContextualTutorial : Service
 	{
 		private readonly List<ContextualTutorialStep> _steps = new List<ContextualTutorialStep>();
+		private MissionDescriptor _mission;
 
 		public override void StartUp()
 		{
@@ -22,18 +25,39 @@ namespace Services
 
 		public override void ShutDown()
 		{
-			foreach (ContextualTutorialStep step in _steps)
-			{
-				if (step.isTutorialActive)
-					step.StopTutorialSequence();
-			}
+			StopAll();
 			_steps.Clear();
 			base.ShutDown();
+		}
+
+		public override void Update()
+		{
+			base.Update();
+			bool playing = GameplayController.isGameplayActive && PlayerController.Protagonist != null && PrototypeGame.Mission != null;
+			if (playing && _mission != PrototypeGame.Mission)
+			{
+				StopAll();
+				_mission = PrototypeGame.Mission;
+				TutorialHUD hud = UnityEngine.Object.FindObjectOfType<TutorialHUD>();
+				foreach (ContextualTutorialStep step in _steps)
+					step.TryToActivate(PlayerController.Protagonist, hud);
+			}
+			else if (!playing && _mission != null)
+			{
+				_mission = null;
+				StopAll();
+			}
 		}
 
 		public ContextualTutorialStep GetActiveTutorial()
 		{
 			return _steps.FirstOrDefault(s => s.isTutorialActive);
+		}
+
+		private void StopAll()
+		{
+			foreach (ContextualTutorialStep step in _steps)
+				step.StopTutorialSequence();
 		}
 	}
 }

@@ -73,7 +73,8 @@ namespace Zenmetor.ContractKiller3
         {
             if ( isTutorialActive )
             {
-                base.AddCountableItemForTutorial( Model.CountableItem.Type.sticky_grenade, -1 );
+                if ( _tutorialSequence != null && _tutorialSequence.actionState == ActionState.Started )
+                    base.AddCountableItemForTutorial( Model.CountableItem.Type.sticky_grenade, -1 );
                 GameMessenger.Get<MessageInput>().Unsubscribe( this );
             }
             base.StopTutorialSequence();

@@ -25,7 +25,7 @@ namespace Zenmetor.ContractKiller3
 
             base.StartTutorialSequence( obj );
             isTutorialActive = false;
-            TutorialElement medkitButton = _thud.Elements.GetFirst( TutorialElements.ItemType.MedkitButton );
+            TutorialElement medkitButton = _thud != null ? _thud.Elements.GetFirst( TutorialElements.ItemType.MedkitButton ) : null;
             float percentage = GetReferenceValue( TUTORIAL_MEDKIT_LOW_HEALTH );
             float medkitCount = Env.play.rules.GetAmount( Model.CountableItem.Type.medkit );
 

@@ -14,6 +14,7 @@ namespace Zenmetor.ContractKiller3
         private bool _hitByRocketNotCrouching;
         private UnitNode _rocketeerAimingNode;
         private MessageInput.Type _lastPressedButton;
+        private bool _paused;
 
         #region Main methods
 
@@ -69,6 +70,7 @@ namespace Zenmetor.ContractKiller3
                     taunt.SetVisible( true );
 
                     Env.playTime.PushTimeScale( 0.0f );
+                    _paused = true;
                     Env.gameAnalytics.tutorial.Process( TutorialAnalytics.Step.TCONT5_ROCKETEER );
                 } ),
                 new ActionTrigger ( () =>
@@ -80,6 +82,7 @@ namespace Zenmetor.ContractKiller3
                     CompleteTutorial();
                     Env.gameAnalytics.tutorial.Process( TutorialAnalytics.Step.TCONT5_ROCKETEER_AVOIDED );
                     Env.playTime.PopTimeScale();
+                    _paused = false;
                     GameplayController.PlayerController.PlayerCameraController.SetControl( true );
                     if ( _thud != null )
                     {
@@ -100,7 +103,7 @@ namespace Zenmetor.ContractKiller3
                     Env.gameAnalytics.tutorial.Process( TutorialAnalytics.Step.TCONT5_ROCKETEER_HIT );
                     float lifeTime = GetReferenceValue( TUTORIAL_ROCKETEER_REDUCE_MESSAGE_LIFE_TIME );
                     timeByEnd = lifeTime + Env.realTime.SinceStartup ;
-                    base.SendGUIMessage( "LID_TAKE_COVER_TO_REDUCE_DAMAGE_FROM_ROCKETS", timeByEnd, () => { return timeByEnd >= Env.realTime.SinceStartup; } );
+                    base.SendGUIMessage( "LID_TAKE_COVER_TO_REDUCE_DAMAGE_FROM_ROCKETS", lifeTime, () => { return timeByEnd >= Env.realTime.SinceStartup; } );
                 } ),
                 new ActionTrigger ( () =>
                 {
@@ -126,6 +129,12 @@ namespace Zenmetor.ContractKiller3
         {
             if ( isTutorialActive )
                 GameMessenger.UnsubscribeFromAll( this );
+            if ( _paused )
+            {
+                _paused = false;
+                Env.playTime.PopTimeScale();
+                GameplayController.PlayerController.PlayerCameraController.SetControl( true );
+            }
             base.StopTutorialSequence();
         }
         #endregion

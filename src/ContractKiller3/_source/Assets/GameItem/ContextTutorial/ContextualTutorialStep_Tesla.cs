@@ -98,6 +98,8 @@ namespace Zenmetor.ContractKiller3
                 else if ( chargeCount > GetReferenceValue( TUTORIAL_TESLA_CHARGE_COUNT ) )
                 {
                     Env.gameAnalytics.tutorial.Process( TutorialAnalytics.Step.TCONT2_TESLA_USED );
+                    GameMessenger.Get<MessageChargedShotOccured>().Unsubscribe( this );
+                    GameMessenger.Get<MessagePlayerWeaponChangeFinished>().Unsubscribe( this );
                     isTutorialActive = false;
                     if ( _tutorialSequence != null )
                         _tutorialSequence.Terminate();

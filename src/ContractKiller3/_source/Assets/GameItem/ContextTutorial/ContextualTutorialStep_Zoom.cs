@@ -43,7 +43,7 @@ namespace Zenmetor.ContractKiller3
             float zoom_slider_percent = this.GetReferenceValue( ContextualTutorialStep_Zoom.TUTORIAL_ZOOM_SLIDER_PERCENT );
 
             HUDTelescopicSlider slider = null;
-            System.Collections.Generic.List<TutorialElement> visibleElements = _thud.Elements.GetAllVisible();
+            System.Collections.Generic.List<TutorialElement> visibleElements = _thud != null ? _thud.Elements.GetAllVisible() : new System.Collections.Generic.List<TutorialElement>();
             _tutorialSequence = new ActionSequence( new GameAction[]
             {
                 new ActionCall ( () =>
