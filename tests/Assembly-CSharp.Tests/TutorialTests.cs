@@ -19,6 +19,13 @@ namespace AssemblyCSharp.Tests
 
 			Assert.Equal("m_001", PrototypeGame.Mission.Ref.id);
 			Assert.Equal(TutorialData.Step.Mission_001, Env.tutorial.SavedStep);
+			Settle();
+		}
+
+		// The offline server saves a tutorial step a second later: let it land in this test's folder.
+		private static void Settle()
+		{
+			GameRun.RunFrames(60);
 		}
 
 		// The tutorial step in the offline server's save file.
