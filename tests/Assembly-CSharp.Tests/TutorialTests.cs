@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -20,6 +21,68 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal("m_001", PrototypeGame.Mission.Ref.id);
 			Assert.Equal(TutorialData.Step.Mission_001, Env.tutorial.SavedStep);
 			Settle();
+		}
+
+		// Each saved step starts with its own first sub-step; the steps with nothing to show pass on to the next one.
+		[Theory]
+		[InlineData(TutorialData.Step.After_Mission_001, "m_001", typeof(TutorialStep_After_Mission_001), TutorialData.Step.After_Mission_001)]
+		[InlineData(TutorialData.Step.After_Mission_001_WithAssault, "m_001", typeof(TutorialStep_After_Mission_001_WithAssault), TutorialData.Step.After_Mission_001_WithAssault)]
+		[InlineData(TutorialData.Step.After_Mission_002, "m_001,m_002", typeof(TutorialStep_After_Mission_002), TutorialData.Step.After_Mission_002)]
+		[InlineData(TutorialData.Step.After_Mission_003, "m_001,m_002,m_003", typeof(TutorialStep_After_Mission_003), TutorialData.Step.After_Mission_003)]
+		[InlineData(TutorialData.Step.After_Mission_003_WithUpgrade, "m_001,m_002,m_003", typeof(TutorialStep_After_Mission_003_WithUpgrade), TutorialData.Step.After_Mission_003_WithUpgrade)]
+		[InlineData(TutorialData.Step.Wait_For_Mission_005, "m_001,m_002,m_003,m_004", typeof(TutorialStep_Mission), TutorialData.Step.Mission_005)]
+		[InlineData(TutorialData.Step.After_Mission_006, "m_001,m_002,m_003,m_004,m_005,m_006", typeof(TutorialStep_After_Mission_006), TutorialData.Step.After_Mission_006)]
+		public void EachSavedStepStartsItsFirstSubStep(TutorialData.Step saved, string completed, Type first, TutorialData.Step running)
+		{
+			StartAt(saved, completed);
+			GameRun.RunUntil(() => Env.tutorial != null && Env.tutorial.ActiveStep != null);
+
+			Assert.IsType(first, Env.tutorial.ActiveStep);
+			Assert.Equal(running, Env.tutorial.SavedStep);
+			Settle();
+			Assert.Equal(running.ToString(), SavedStep());
+		}
+
+		// Offline the steps after the campaign part count as completed: those players get the menu as any player.
+		[Theory]
+		[InlineData(TutorialData.Step.Cheat_BeforePVP)]
+		[InlineData(TutorialData.Step.PVP)]
+		[InlineData(TutorialData.Step.Base)]
+		[InlineData(TutorialData.Step.BaseWithUpgrade)]
+		[InlineData(TutorialData.Step.Collect)]
+		public void OfflineTheStepsAfterTheCampaignCountAsCompleted(TutorialData.Step saved)
+		{
+			StartAt(saved, "m_001,m_002,m_003,m_004,m_005,m_006");
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+
+			Assert.Null(Env.tutorial);
+			Assert.False(TutorialProps.InProgress);
+			Settle();
+		}
+
+		// The last steps with nothing to show end the tutorial: the next saved step counts as completed, the service stops.
+		[Theory]
+		[InlineData(TutorialData.Step.WaitForSomeMissions, "PVP")]
+		[InlineData(TutorialData.Step.Complete, "Completed")]
+		public void TheLastStepsEndTheTutorialAndOpenTheMenu(TutorialData.Step saved, string next)
+		{
+			StartAt(saved, "m_001,m_002,m_003,m_004,m_005,m_006");
+			GameRun.RunUntil(() => Env.tutorial == null && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			Settle();
+
+			Assert.Equal(next, SavedStep());
+			Assert.False(TutorialProps.StoreLocked);
+		}
+
+		private static void StartAt(TutorialData.Step step, string completedMissions)
+		{
+			GameRun.NewFolder();
+			GameState state = GameStateFactory.CreateInitial(ReferenceDataTests.LoadShipped());
+			state.TutorialData.SetCurrentStep(step);
+			foreach (string id in completedMissions.Split(','))
+				state.PlayerData.CompletedMissions_02.Add(new CompletedMissionData(id));
+			GameRun.Save(state);
+			GameRun.Start();
 		}
 
 		// The offline server saves a tutorial step a second later: let it land in this test's folder.

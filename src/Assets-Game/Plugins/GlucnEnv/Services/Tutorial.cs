@@ -149,9 +149,9 @@ namespace Services
 					break;
 				case TutorialData.Step.After_Mission_001:
 					steps.Add(new TutorialStep_After_Mission_001());
+					steps.Add(new TutorialStep_BackFromStore());
 					break;
 				case TutorialData.Step.After_Mission_001_WithAssault:
-					steps.Add(new TutorialStep_BackFromStore());
 					steps.Add(new TutorialStep_After_Mission_001_WithAssault());
 					steps.Add(new TutorialStep_After_Mission_001_Finish());
 					break;
@@ -161,9 +161,9 @@ namespace Services
 					break;
 				case TutorialData.Step.After_Mission_003:
 					steps.Add(new TutorialStep_After_Mission_003());
+					steps.Add(new TutorialStep_BackFromWeaponUpgrade());
 					break;
 				case TutorialData.Step.After_Mission_003_WithUpgrade:
-					steps.Add(new TutorialStep_BackFromWeaponUpgrade());
 					steps.Add(new TutorialStep_After_Mission_003_WithUpgrade());
 					steps.Add(new TutorialStep_After_Mission_003_Finish());
 					break;
