@@ -26,7 +26,7 @@ namespace Zenmetor.ContractKiller3
                 var screen = ScreensManager.Instance.GetCurrentScreen() as PVECampaignScreen;
                 
                 // Initialization is done in Update, so need to check for completion
-                if(!screen.IsReorganizing)
+                if(screen != null && !screen.IsReorganizing)
                 {
                     OnScreenFullyInitialized();
                     _screenFullyInitialized = true;
