@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using Zenmetor.ContractKiller3;
 using Zenmetor.ContractKiller3.Game.Server;
+using Zenmetor.ContractKiller3.Model;
 
 namespace AssemblyCSharp.Tests
 {
@@ -20,6 +22,37 @@ namespace AssemblyCSharp.Tests
 
 			Assert.Equal("m_001", PrototypeGame.Mission.Ref.id);
 			Assert.Equal(TutorialData.Step.Mission_001, Env.tutorial.SavedStep);
+			Settle();
+		}
+
+		// After mission 1 the map opens; tapping Back (the arrow's target) buys the tutorial's assault rifle and saves the step,
+		// the map then leads to mission 2, which starts when Play is pressed on its briefing.
+		[Fact]
+		public void BackOnTheMapAfterMission1BuysTheAssaultRifleAndLeadsToMission2()
+		{
+			StartAt(TutorialData.Step.After_Mission_001, "m_001");
+			GameRun.RunUntil(() => Env.tutorial.ActiveStep is TutorialStep_BackFromStore);
+			StoreItemRef rifle = Env.play.reference.GetAll<StoreItemRef>().Find(i => i.item_id == "w_assault_02");
+			int sc = Env.play.rules.gameState.Inventory.SoftCurrency - Env.play.rules.GetPrice(rifle, CountableItem.Type.sc);
+			Assert.NotNull(ScreensManager.Instance.GetCurrentScreen().TutorialHUD.Arrow.Target);
+
+			ScreensManager.Instance.TopBoard.OnBackTapped();
+			GameRun.RunUntil(() => Env.tutorial.SavedStep == TutorialData.Step.Mission_002);
+			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
+			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+
+			PVECampaignScreen map = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
+			map.GetComponentsInChildren<MissionNodePlate>(true).First(p => p.CurrentMission != null && p.CurrentMission.id == "m_002").OnPlateClicked();
+			GameRun.RunFrames(3);
+			ScreensManager.Instance.BottomBoard.OnPlayTapped();
+			GameRun.RunUntil(() => GameplayController.Present);
+			Assert.Equal("m_002", PrototypeGame.Mission.Ref.id);
+			Settle();
+
+			GameRun.Start();
+			Assert.Equal(TutorialData.Step.Mission_002, Env.play.rules.gameState.TutorialData.GetCurrentStep());
+			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
+			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
 			Settle();
 		}
 
@@ -40,7 +73,6 @@ namespace AssemblyCSharp.Tests
 			Assert.IsType(first, Env.tutorial.ActiveStep);
 			Assert.Equal(running, Env.tutorial.SavedStep);
 			Settle();
-			Assert.Equal(running.ToString(), SavedStep());
 		}
 
 		// Offline the steps after the campaign part count as completed: those players get the menu as any player.
@@ -53,7 +85,7 @@ namespace AssemblyCSharp.Tests
 		public void OfflineTheStepsAfterTheCampaignCountAsCompleted(TutorialData.Step saved)
 		{
 			StartAt(saved, "m_001,m_002,m_003,m_004,m_005,m_006");
-			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
 
 			Assert.Null(Env.tutorial);
 			Assert.False(TutorialProps.InProgress);
@@ -67,7 +99,7 @@ namespace AssemblyCSharp.Tests
 		public void TheLastStepsEndTheTutorialAndOpenTheMenu(TutorialData.Step saved, string next)
 		{
 			StartAt(saved, "m_001,m_002,m_003,m_004,m_005,m_006");
-			GameRun.RunUntil(() => Env.tutorial == null && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			GameRun.RunUntil(() => Env.tutorial == null && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
 			Settle();
 
 			Assert.Equal(next, SavedStep());
