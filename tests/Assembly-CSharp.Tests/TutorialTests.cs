@@ -3,10 +3,13 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 using Zenmetor.ContractKiller3;
 using Zenmetor.ContractKiller3.Game.Server;
 using Zenmetor.ContractKiller3.Model;
+using Zenmetor.Destructible;
+using PlayerController = Zenmetor.ContractKiller3.GameplayController.PlayerController;
 
 namespace AssemblyCSharp.Tests
 {
@@ -25,6 +28,74 @@ namespace AssemblyCSharp.Tests
 			Settle();
 		}
 
+		// A new player's first start: mission 1 at once, won; the map with the Back step (assault rifle bought), mission 2 from
+		// its briefing (the grenade's contextual tutorial shows in it), won; each step saved on the way.
+		[Fact]
+		public void NewPlayerWinsTheFirstTwoTutorialMissionsWithEachStepSaved()
+		{
+			GameRun.NewFolder();
+			GameRun.Start();
+			WinMission("m_001");
+			GameRun.RunUntil(() => Env.tutorial.ActiveStep is TutorialStep_BackFromStore);
+			Assert.Equal(TutorialData.Step.After_Mission_001, Env.tutorial.SavedStep);
+			Assert.True(Env.play.rules.IsMissionCompleted("m_001"));
+
+			ContinueStory();
+			ScreensManager.Instance.TopBoard.OnBackTapped();
+			GameRun.RunUntil(() => Env.tutorial.SavedStep == TutorialData.Step.Mission_002 && Env.tutorial.ActiveStep is TutorialStep_Mission);
+			PlayFromTheMap("m_002");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
+			ContinueStory();
+			WinMission("m_002");
+			GameRun.RunUntil(() => Env.tutorial.ActiveStep is TutorialStep_After_Mission_002);
+			Settle();
+
+			Assert.Equal("After_Mission_002", SavedStep());
+			Assert.True(Env.play.rules.IsMissionCompleted("m_002"));
+			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
+		}
+
+		// Kills every enemy of each room as the player's weapon does, then closes the result (and level-up) dialogs.
+		private static void WinMission(string missionId)
+		{
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom != null);
+			Assert.Equal(missionId, PrototypeGame.Mission.Ref.id);
+			for (int i = 0; i < 50 && GameplayController.isGameplayActive; i++)
+			{
+				foreach (Unit unit in PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units.ToArray())
+					unit.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(unit.maxHP), null);
+				GameRun.RunFrames(3);
+			}
+			ResultDialog result = null;
+			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
+			result.OnNextTapped();
+			for (int i = 0; i < 200 && Application.loadedLevel != (int)Level.MenuLevel; i++)
+			{
+				LevelUpDialog levelUp = Object.FindObjectOfType<LevelUpDialog>();
+				if (levelUp != null)
+					levelUp.OnOKTapped();
+				GameRun.RunFrames(1);
+			}
+		}
+
+		// Taps the mission's plate on the open map, then Play on its briefing.
+		private static void PlayFromTheMap(string missionId)
+		{
+			PVECampaignScreen map = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
+			GameRun.RunUntil(() => !map.IsReorganizing);
+			map.GetComponentsInChildren<MissionNodePlate>(true).First(p => p.CurrentMission != null && p.CurrentMission.id == missionId).OnPlateClicked();
+			GameRun.RunFrames(3);
+			ScreensManager.Instance.BottomBoard.OnPlayTapped();
+		}
+
+		private static void ContinueStory()
+		{
+			StoryDialog story = null;
+			GameRun.RunUntil(() => (story = Object.FindObjectOfType<StoryDialog>()) != null);
+			story.OnContinue();
+			GameRun.RunFrames(2);
+		}
+
 		// After mission 1 the map opens; tapping Back (the arrow's target) buys the tutorial's assault rifle and saves the step,
 		// the map then leads to mission 2, which starts when Play is pressed on its briefing.
 		[Fact]
@@ -41,10 +112,7 @@ namespace AssemblyCSharp.Tests
 			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
 			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
 
-			PVECampaignScreen map = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
-			map.GetComponentsInChildren<MissionNodePlate>(true).First(p => p.CurrentMission != null && p.CurrentMission.id == "m_002").OnPlateClicked();
-			GameRun.RunFrames(3);
-			ScreensManager.Instance.BottomBoard.OnPlayTapped();
+			PlayFromTheMap("m_002");
 			GameRun.RunUntil(() => GameplayController.Present);
 			Assert.Equal("m_002", PrototypeGame.Mission.Ref.id);
 			Settle();
