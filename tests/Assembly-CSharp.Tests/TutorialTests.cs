@@ -55,6 +55,73 @@ namespace AssemblyCSharp.Tests
 			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
 		}
 
+		// The Tesla tutorial: in a mission with the energy rifle (the trial lends it) its story shows, then it waits for charged
+		// shots; done after enough of them, and recorded so that it never shows again.
+		[Fact]
+		public void TeslaContextualTutorialShowsInAMissionWithTheEnergyRifleOnlyOnce()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001,m_002,m_003");
+			OpenMap();
+			PlayFromTheMap("m_006");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
+			Assert.IsType<ContextualTutorialStep_Tesla>(Env.contextualTutorial.GetActiveTutorial());
+			ContinueStory();
+			GameRun.RunFrames(30 * 6);
+			Assert.NotNull(Env.contextualTutorial.GetActiveTutorial());
+
+			GameMessenger.Get<MessageChargedShotOccured>().Send(RefUtils.GetInt(Env.play.reference, "tutorial_tesla_charge_count") + 1);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Assert.Equal(1, PlayerPrefs.GetInt(new ContextualTutorialStep_Tesla().ToString(), 0));
+			Forfeit();
+
+			PlayFromTheMap("m_006");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			GameRun.RunFrames(10);
+			Assert.Null(Object.FindObjectOfType<StoryDialog>());
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Forfeit();
+		}
+
+		// The grenade tutorial gives a sticky grenade for mission 2; ended unused, the mission takes it back.
+		[Fact]
+		public void GrenadeContextualTutorialGivesAGrenadeThatAMissionEndedUnusedTakesBack()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001");
+			int grenades = Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade);
+			OpenMap();
+			PlayFromTheMap("m_002");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
+			Assert.Equal(grenades, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
+			ContinueStory();
+			Assert.Equal(grenades + 1, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
+			Assert.IsType<ContextualTutorialStep_Grenade>(Env.contextualTutorial.GetActiveTutorial());
+
+			Forfeit();
+			Assert.Equal(grenades, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+		}
+
+		private static void OpenMap()
+		{
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
+			BottomBoard board = ScreensManager.Instance.BottomBoard;
+			board.TabControl.SelectItem(board.CampaignButton, true);
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+		}
+
+		// Pause, forfeit, yes; the result dialog closed: back on the map.
+		private static void Forfeit()
+		{
+			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Pause, true);
+			Object.FindObjectOfType<PauseDialog>().OnForfeitClicked();
+			Object.FindObjectOfType<StandardDialog>().OnYesTapped();
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			ResultDialog result = null;
+			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
+			result.OnNextTapped();
+			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+		}
+
 		// Kills every enemy of each room as the player's weapon does, then closes the result (and level-up) dialogs.
 		private static void WinMission(string missionId)
 		{
