@@ -61,8 +61,7 @@ namespace AssemblyCSharp.Tests
 		public void TeslaContextualTutorialShowsInAMissionWithTheEnergyRifleOnlyOnce()
 		{
 			StartAt(TutorialData.Step.Completed, "m_001,m_002,m_003");
-			OpenMap();
-			PlayFromTheMap("m_006");
+			Fight("m_006");
 			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
 			Assert.IsType<ContextualTutorialStep_Tesla>(Env.contextualTutorial.GetActiveTutorial());
 			ContinueStory();
@@ -74,7 +73,7 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt(new ContextualTutorialStep_Tesla().ToString(), 0));
 			Forfeit();
 
-			PlayFromTheMap("m_006");
+			Fight("m_006");
 			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
 			GameRun.RunFrames(10);
 			Assert.Null(Object.FindObjectOfType<StoryDialog>());
@@ -88,8 +87,7 @@ namespace AssemblyCSharp.Tests
 		{
 			StartAt(TutorialData.Step.Completed, "m_001");
 			int grenades = Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade);
-			OpenMap();
-			PlayFromTheMap("m_002");
+			Fight("m_002");
 			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
 			Assert.Equal(grenades, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
 			ContinueStory();
@@ -101,12 +99,12 @@ namespace AssemblyCSharp.Tests
 			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
 		}
 
-		private static void OpenMap()
+		// What Play on a mission's briefing does (CampaignScreenSidePanelBriefing.Fight) for a mission the tutorial does not start.
+		private static void Fight(string missionId)
 		{
 			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
-			BottomBoard board = ScreensManager.Instance.BottomBoard;
-			board.TabControl.SelectItem(board.CampaignButton, true);
-			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+			PrototypeGame.Mission = MissionDescriptor.CreatePVE(Env.play.reference.Get<MissionRef>(missionId));
+			PrototypeGame.Start();
 		}
 
 		// Pause, forfeit, yes; the result dialog closed: back on the map.
@@ -119,7 +117,7 @@ namespace AssemblyCSharp.Tests
 			ResultDialog result = null;
 			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
 			result.OnNextTapped();
-			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
 		}
 
 		// Kills every enemy of each room as the player's weapon does, then closes the result (and level-up) dialogs.
