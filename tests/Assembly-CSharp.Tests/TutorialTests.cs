@@ -99,6 +99,67 @@ namespace AssemblyCSharp.Tests
 			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
 		}
 
+		// The medkit tutorial: at low health a medkit is given and the arrow points at the medkit button; recorded at once,
+		// so the next mission's low health shows nothing; a mission ended with the medkit unused takes it back.
+		[Fact]
+		public void MedkitContextualTutorialShowsAtLowHealthOnlyOnce()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001");
+			int medkits = Env.play.rules.GetAmount(CountableItem.Type.medkit);
+			Fight("m_001");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			Protagonist player = PlayerController.Protagonist;
+			player.Damage(null, new DamageDescription(player.maxHP * 0.5f), null);
+			GameRun.RunFrames(3);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+
+			player.Damage(null, new DamageDescription(player.maxHP * 0.3f), null);
+			GameRun.RunFrames(3);
+			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
+			Assert.IsType<ContextualTutorialStep_Medkit>(Env.contextualTutorial.GetActiveTutorial());
+			Assert.Equal(medkits + 1, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+			Assert.Same(hud.Elements.GetFirst(TutorialElements.ItemType.MedkitButton).GetSpriteRect(), hud.Arrow.Target);
+			Forfeit();
+			Assert.Equal(medkits, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+
+			Fight("m_001");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			PlayerController.Protagonist.Damage(null, new DamageDescription(PlayerController.Protagonist.maxHP * 0.8f), null);
+			GameRun.RunFrames(3);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Forfeit();
+		}
+
+		// The rocketeer tutorial pauses the game while a rocketeer aims until the player changes cover; a mission ended
+		// meanwhile resumes the game and leaves it to show again.
+		[Fact]
+		public void RocketeerContextualTutorialPausesUntilTheCoverChangesAndResumesWhenStopped()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001");
+			Fight("m_001");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			GameMessenger.Get<MessageRocketeerAimingStarted>().Send(null, Vector3.zero);
+			GameRun.RunFrames(2);
+			Assert.IsType<ContextualTutorialStep_Rocketeer>(Env.contextualTutorial.GetActiveTutorial());
+			Assert.Equal(0f, Time.timeScale);
+			Forfeit();
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(0, PlayerPrefs.GetInt(new ContextualTutorialStep_Rocketeer().ToString(), 0));
+
+			Fight("m_001");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			GameMessenger.Get<MessageRocketeerAimingStarted>().Send(null, Vector3.zero);
+			GameRun.RunFrames(2);
+			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
+			Assert.Same(hud.Elements.GetFirst(TutorialElements.ItemType.ChangeCoverLeft).GetSpriteRect(), hud.Arrow.Target);
+			Assert.True(hud.Elements.GetFirst(TutorialElements.ItemType.MedkitButton).Locked);
+			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Left, true);
+			GameRun.RunFrames(2);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(1, PlayerPrefs.GetInt(new ContextualTutorialStep_Rocketeer().ToString(), 0));
+			Forfeit();
+		}
+
 		// What Play on a mission's briefing does (CampaignScreenSidePanelBriefing.Fight) for a mission the tutorial does not start.
 		private static void Fight(string missionId)
 		{

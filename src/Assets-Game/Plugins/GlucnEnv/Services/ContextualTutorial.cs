@@ -38,7 +38,7 @@ namespace Services
 			{
 				StopAll();
 				_mission = PrototypeGame.Mission;
-				TutorialHUD hud = UnityEngine.Object.FindObjectOfType<TutorialHUD>();
+				TutorialHUD hud = TutorialHUD.InMission();
 				foreach (ContextualTutorialStep step in _steps)
 					step.TryToActivate(PlayerController.Protagonist, hud);
 			}

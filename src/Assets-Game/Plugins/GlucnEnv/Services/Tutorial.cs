@@ -26,7 +26,7 @@ namespace Services
 			{
 				if (ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null)
 					return ScreensManager.Instance.GetCurrentScreen().TutorialHUD;
-				return UnityEngine.Object.FindObjectOfType<TutorialHUD>();
+				return TutorialHUD.InMission();
 			}
 		}
 
