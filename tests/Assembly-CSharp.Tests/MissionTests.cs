@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -77,12 +78,31 @@ namespace AssemblyCSharp.Tests
 			return killed;
 		}
 
+		// Taps through the end of the mission (result, reward items, level-up) back to the map.
 		private static void CloseResultAndReturn()
 		{
-			ResultDialog result = null;
-			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
-			result.OnNextTapped();
-			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+			GameRun.RunUntil(() => Object.FindObjectOfType<ResultDialog>() != null);
+			HashSet<Object> tapped = new HashSet<Object>();
+			GameRun.RunUntil(() =>
+			{
+				ResultDialog result = Object.FindObjectOfType<ResultDialog>();
+				MissionRewardDialog items = Object.FindObjectOfType<MissionRewardDialog>();
+				LevelUpDialog levelUp = Object.FindObjectOfType<LevelUpDialog>();
+				if (result != null && tapped.Add(result))
+				{
+					result.OnNextTapped();
+				}
+				if (items != null && tapped.Add(items))
+				{
+					items.OnClaimTapped();
+				}
+				if (levelUp != null && tapped.Add(levelUp))
+				{
+					levelUp.OnOKTapped();
+				}
+				return Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen;
+			});
+			GameRun.RunFrames(30);
 		}
 
 		[Fact]
@@ -174,15 +194,268 @@ namespace AssemblyCSharp.Tests
 			Assert.False(Env.play.rules.IsMissionLockedByTimer("m_006", Env.serverTime.UtcNow));
 		}
 
+		private static T Element<T>(Transform parent, string name) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent;
+			return go.AddComponent<T>();
+		}
+
+		[Fact]
+		public void ScriptedSequenceInARoomPollsItsConditionsThenFiresItsActionsInOrderAndAfterTheirDelay()
+		{
+			GameRun.StartSavedPlayer();
+			PlayMission("m_001");
+			Room room = PlayerController.Protagonist.roomBehaviour.CurrentRoom;
+			SS.Environment environment = room.GetComponent<SS.Environment>();
+
+			GameObject holder = new GameObject("Scripted");
+			holder.SetActive(false);
+			holder.transform.parent = room.transform;
+			SS.Sequence sequence = Element<SS.Sequence>(holder.transform, "Sequence");
+			SS.Condition_And and = Element<SS.Condition_And>(sequence.transform, "And");
+			SS.Condition_Var phase = Element<SS.Condition_Var>(and.transform, "Phase");
+			phase.Name = "phase";
+			phase.Value = "2";
+			SS.Condition_UnitsCountOnFrontline front = Element<SS.Condition_UnitsCountOnFrontline>(and.transform, "FrontlineEmpty");
+			front.Frontline = 0;
+			front.Operator = SS.Condition_UnitsCount.OperatorType.Equal;
+			front.UnitsCount = 0;
+			SS.Condition_Or or = Element<SS.Condition_Or>(sequence.transform, "Or");
+			SS.Condition_UnitsCount many = Element<SS.Condition_UnitsCount>(or.transform, "Many");
+			many.Operator = SS.Condition_UnitsCount.OperatorType.Greater;
+			many.UnitsCount = 5;
+			SS.Condition_Var notDone = Element<SS.Condition_Var>(or.transform, "NotDone");
+			notDone.Name = "result";
+			notDone.Operator = SS.Condition_Var.OperatorType.NotEqual;
+			notDone.Value = "fired";
+			SS.Action_Var fired = Element<SS.Action_Var>(sequence.transform, "Fired");
+			fired.Name = "result";
+			fired.Value = "fired";
+			SS.Action_Delayed delayed = Element<SS.Action_Delayed>(sequence.transform, "Delayed");
+			delayed.Delay = 1f;
+			SS.Action_Var later = Element<SS.Action_Var>(delayed.transform, "Later");
+			later.Name = "result";
+			later.Value = "delayed";
+			holder.SetActive(true);
+
+			GameRun.RunFrames(3);
+			Assert.Null(environment.GetVar("result"));
+			environment.SetVar("phase", "2");
+			GameRun.RunFrames(3);
+			Assert.Null(environment.GetVar("result"));
+
+			Unit onFront = room.UnitController.Units.First(u => ((EnemySpawnNode)u.placingBehaviour.CurrentNode).Frontline == 0);
+			onFront.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(onFront.maxHP), null);
+			GameRun.RunFrames(1);
+			Assert.Equal("fired", environment.GetVar("result"));
+			Assert.False(sequence.gameObject.activeSelf);
+			GameRun.RunFrames(15);
+			Assert.Equal("fired", environment.GetVar("result"));
+			GameRun.RunFrames(30);
+			Assert.Equal("delayed", environment.GetVar("result"));
+			Assert.True(GameplayController.isGameplayActive);
+			KillRoom();
+			CloseResultAndReturn();
+		}
+
+		[Fact]
+		public void EnemiesAreSpawnedByClassAtTheMissionsEnemyLevelWithTheBossOfTheMission()
+		{
+			GameRun.StartSavedPlayer();
+			MissionRef mission = Env.play.reference.Get<MissionRef>("m_004");
+			PrototypeGame.Mission = MissionDescriptor.CreatePVE(mission);
+			GameObject go = new GameObject("Room");
+			go.SetActive(false);
+			SS.Action_SpawnEnemiesByTypeOnNodes spawn = Element<SS.Action_SpawnEnemiesByTypeOnNodes>(go.transform, "Spawn");
+			spawn.SpawnRecords.Add(new SS.Action_SpawnEnemiesByType.EnemySpawnRecord { EnemyClass = "guard_assault", Count = 20 });
+			spawn.SpawnRecords.Add(new SS.Action_SpawnEnemiesByType.EnemySpawnRecord { EnemyClass = "guard_sniper", Count = 20 });
+			spawn.SpawnRecords.Add(new SS.Action_SpawnEnemiesByType.EnemySpawnRecord { EnemyClass = "boss", Count = 1 });
+			spawn.Init();
+
+			List<DefensiveUnitRef> ids = spawn.GetEnemyTypes().Select(id => Env.play.reference.Get<DefensiveUnitRef>(id)).ToList();
+			Assert.Equal(41, ids.Count);
+			Assert.All(ids.Take(20), u => Assert.True(u.enemyClass == "guard_assault" && u.level >= mission.enemies_level_min && u.level <= mission.enemies_level_max));
+			// No sniper of level 3: the closest lower level or the first of the class.
+			Assert.All(ids.Skip(20).Take(20), u => Assert.True(u.enemyClass == "guard_sniper" && u.level <= 2));
+			Assert.Equal(mission.boss_minds[0], ids[40].id);
+			PrototypeGame.Mission = null;
+		}
+
+		[Fact]
+		public void DuelRoomsHaveTheDoorLocksOfTheBaseTierAndClearOnlyOnceTheLocksAreDestroyed()
+		{
+			GameRun.StartSavedPlayer();
+			RoomWaveSet set = Env.play.reference.Get<BaseRoomSetRef>("brs_t1_a").roomSets[0];
+			MissionDescriptor tier1 = MissionDescriptor.CreatePVP(new BaseDescriptor("brs_t1_a", "base_units_01", new List<BaseUpgradeRef>()), new List<string>(), new List<string>(), false);
+			MissionDescriptor tier2 = MissionDescriptor.CreatePVP(new BaseDescriptor("brs_t1_a", "base_units_01", new List<BaseUpgradeRef> { Env.play.reference.Get<BaseUpgradeRef>("bu_tier_1") }), new List<string>(), new List<string>(), false);
+			Assert.Equal(1, tier1.BaseUpgradeTier);
+			Assert.Equal(2, tier2.BaseUpgradeTier);
+
+			PrototypeGame.Mission = tier1;
+			Room room1 = RoomBuilder.Create(set, false, tier1, new GameObject("Level1", typeof(SS.Environment)).transform);
+			PrototypeGame.Mission = tier2;
+			Room room2 = RoomBuilder.Create(set, false, tier2, new GameObject("Level2", typeof(SS.Environment)).transform);
+			Assert.Single(room1.DoorLocksController.DoorLocks);
+			Assert.Equal(2, room2.DoorLocksController.DoorLocks.Count);
+			ExplosiveObjectRef lockRef = Env.play.reference.Get<ExplosiveObjectRef>("door_lock_lvl2");
+			Assert.All(room2.DoorLocksController.DoorLocks, l => Assert.Equal(lockRef.health, l.GetComponent<ExplosiveDestructible>().maxHP));
+
+			room2.gameObject.SetActive(true);
+			GameRun.RunFrames(2);
+			Assert.All(room2.DoorLocksController.DoorLocks, l => Assert.True(l.GetComponent<ExplosiveDestructible>().enabled));
+			foreach (Unit unit in room2.UnitController.Units.ToArray())
+			{
+				unit.Kill(null, null);
+			}
+			GameRun.RunFrames(2);
+			Assert.False(room2.IsCleared);
+			foreach (DoorLock doorLock in room2.DoorLocksController.DoorLocks.ToArray())
+			{
+				ExplosiveDestructible lockHealth = doorLock.GetComponent<ExplosiveDestructible>();
+				lockHealth.Damage(null, new DamageDescription(lockHealth.maxHP), null);
+			}
+			GameRun.RunFrames(3);
+			Assert.True(room2.DoorLocksController.AllLocksDestroyed);
+			Assert.True(room2.IsCleared);
+			Object.Destroy(room1.transform.parent.gameObject);
+			Object.Destroy(room2.transform.parent.gameObject);
+			PrototypeGame.Mission = null;
+		}
+
+		private static Objective CurrentObjective
+		{
+			get { return Zenmetor.ContractKiller3.GameplayController.ObjectiveController.Objective; }
+		}
+
+		[Fact]
+		public void WinningAMissionPastALevelsExperienceGivesTheLevelRewardAfterTheResult()
+		{
+			StartPlayerWith(state => state.PlayerData.Experience = 50);
+			Inventory start = new Inventory(Env.play.rules.gameState);
+			RewardRef win = Env.play.reference.Get<RewardRef>("rw_story_win");
+			RewardRef level = Env.play.reference.Get<RewardRef>("rw_level_2");
+
+			PlayMission("m_001");
+			KillRoom();
+			ResultDialog result = null;
+			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
+			Assert.Equal(2, Env.play.rules.GetPlayerLevel());
+			result.OnNextTapped();
+			LevelUpDialog levelUp = null;
+			GameRun.RunUntil(() => (levelUp = Object.FindObjectOfType<LevelUpDialog>()) != null);
+			levelUp.OnOKTapped();
+			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+
+			GameRun.Start();
+			Assert.Equal(start.sc + win.sc + level.sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+			Assert.Equal(start.hc + win.hc + level.hc, Env.play.rules.gameState.Inventory.HardCurrency);
+			Assert.Equal(start.xp + win.xp, Env.play.rules.gameState.PlayerData.Experience);
+		}
+
+		[Fact]
+		public void BossMissionGoesThroughItsRoomsAndIsWonWhenTheBossDiesWithItsGuardsAlive()
+		{
+			StartPlayerWith(null, "m_001", "m_002", "m_003");
+			MissionRef mission = Env.play.reference.Get<MissionRef>("m_004");
+
+			PlayMission("m_004");
+			Assert.Equal(mission.room_wave_sets[0].Room, PlayerController.Protagonist.roomBehaviour.CurrentRoom.name);
+			KillRoom();
+			GameRun.RunUntil(() => PlayerController.Protagonist.roomBehaviour.CurrentRoom.name == mission.room_wave_sets[1].Room && PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units.Count > 0);
+			Room last = PlayerController.Protagonist.roomBehaviour.CurrentRoom;
+			Unit boss = last.UnitController.Units.Single(u => u.enemyClass == Objective.BOSS_CLASS);
+			Assert.Equal(mission.boss_minds[0], boss.name);
+			boss.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(boss.maxHP), null);
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			Assert.True(CurrentObjective.Completed);
+			Assert.NotEmpty(last.UnitController.Units);
+			CloseResultAndReturn();
+
+			Assert.True(Env.play.rules.IsMissionCompleted("m_004"));
+		}
+
+		[Fact]
+		public void BombMissionIsWonOnceItsBombIsPlantedNotByClearingItsRooms()
+		{
+			StartPlayerWith(null, "m_001", "m_002", "m_003", "m_006");
+
+			PlayMission("m_007");
+			KillRoom();
+			GameRun.RunFrames(5);
+			Assert.True(GameplayController.isGameplayActive);
+			GameMessenger.Get<MessageBombPlantingStarted>().Send();
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			Assert.Equal(1, ((ObjectivePlantBomb)CurrentObjective).BombsPlanted);
+			CloseResultAndReturn();
+
+			Assert.True(Env.play.rules.IsMissionCompleted("m_007"));
+		}
+
+		[Fact]
+		public void MissionIsLostWhenThePlayerDiesAndWhenItsTimeRunsOut()
+		{
+			GameRun.StartSavedPlayer();
+			Inventory start = new Inventory(Env.play.rules.gameState);
+			RewardRef lose = Env.play.reference.Get<RewardRef>("rw_story_lose");
+
+			PlayMission("m_001");
+			Protagonist player = PlayerController.Protagonist;
+			player.Damage(null, new DamageDescription(player.maxHP), null);
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			Assert.Equal(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.PlayerDied, CurrentObjective.Result);
+			CloseResultAndReturn();
+			Assert.Equal(start.sc + lose.sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+
+			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			PlayMission("m_001");
+			GameRun.RunFrames(30 * (Env.play.reference.Get<MissionRef>("m_001").time - 1));
+			Assert.True(GameplayController.isGameplayActive);
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive, 60);
+			Assert.Equal(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.TimerExpired, CurrentObjective.Result);
+			CloseResultAndReturn();
+			Assert.False(Env.play.rules.IsMissionCompleted("m_001"));
+		}
+
+		[Fact]
+		public void HitEnemyShowsItsHealthPlateOnTheHUDUntilItDiesAndThePlatePoolGrowsPastItsSize()
+		{
+			GameRun.StartSavedPlayer();
+			PlayMission("m_001");
+			Unit guard = PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units[0];
+			System.Func<int> shown = () => Object.FindObjectsOfType<Zenmetor.ContractKiller3.HUD.UnitPlate>().Length;
+			Assert.Equal(0, shown());
+
+			guard.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(guard.maxHP / 2f), null);
+			Assert.Equal(guard.maxHP / 2f, guard.hp);
+			Assert.Equal(1, shown());
+			guard.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(guard.maxHP), null);
+			Assert.Equal(0, shown());
+
+			for (int i = 0; i < 31; i++)
+			{
+				GameMessenger.Get<MessageUnitPlatePart>().Send(Zenmetor.ContractKiller3.HUD.UnitPlate.PlateType.Health, true, new GameObject("Actor" + i).AddComponent<Zenmetor.Actor.DestructibleActor>());
+			}
+			Assert.Equal(31, shown());
+			GameMessenger.Get<MessageHUDReset>().Send();
+			Assert.Equal(0, shown());
+
+			KillRoom();
+			CloseResultAndReturn();
+		}
+
 		private class Inventory
 		{
 			public int sc;
+			public int hc;
 			public int tc;
 			public int xp;
 
 			public Inventory(GameState state)
 			{
 				sc = state.Inventory.SoftCurrency;
+				hc = state.Inventory.HardCurrency;
 				tc = state.Inventory.ThirdCurrency;
 				xp = state.PlayerData.Experience;
 			}

@@ -46,10 +46,13 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		_objective = ObjectiveControllerState.Objective;
 		_objective.Start();
 		gameObject.AddComponent<PauseHandler>();
+		GameObject plates = new GameObject("UnitPlates");
+		plates.transform.parent = new GameObject("HUD", typeof(UIRoot)).transform;
+		plates.AddComponent<Zenmetor.ContractKiller3.HUD.UnitPlatesController>();
 
 		List<RoomWaveSet> sets = GetRoomWaveSets();
 		CreatePlayer(sets[0]);
-		Transform level = new GameObject("Mission", typeof(SS.Environment)).transform;
+		Transform level = new GameObject("Mission").transform;
 		for (int i = 0; i < sets.Count; i++)
 		{
 			_rooms.Add(RoomBuilder.Create(sets[i], i == sets.Count - 1, _mission, level));
@@ -66,7 +69,12 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		}
 		if (_timeLeft > 0f)
 		{
+			int shown = (int)System.Math.Ceiling(_timeLeft);
 			_timeLeft -= Time.deltaTime;
+			if ((int)System.Math.Ceiling(_timeLeft) != shown)
+			{
+				GameMessenger.Get<MessageMissionTimeRemaining>().Send((int)System.Math.Ceiling(_timeLeft));
+			}
 			if (_timeLeft <= 0f)
 			{
 				_objective.Fail(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.TimerExpired);
