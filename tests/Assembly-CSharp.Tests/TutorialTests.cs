@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -26,33 +27,6 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal("m_001", PrototypeGame.Mission.Ref.id);
 			Assert.Equal(TutorialData.Step.Mission_001, Env.tutorial.SavedStep);
 			Settle();
-		}
-
-		// A new player's first start: mission 1 at once, won; the map with the Back step (assault rifle bought), mission 2 from
-		// its briefing (the grenade's contextual tutorial shows in it), won; each step saved on the way.
-		[Fact]
-		public void NewPlayerWinsTheFirstTwoTutorialMissionsWithEachStepSaved()
-		{
-			GameRun.NewFolder();
-			GameRun.Start();
-			WinMission("m_001");
-			GameRun.RunUntil(() => Env.tutorial.ActiveStep is TutorialStep_BackFromStore);
-			Assert.Equal(TutorialData.Step.After_Mission_001, Env.tutorial.SavedStep);
-			Assert.True(Env.play.rules.IsMissionCompleted("m_001"));
-
-			ContinueStory();
-			ScreensManager.Instance.TopBoard.OnBackTapped();
-			GameRun.RunUntil(() => Env.tutorial.SavedStep == TutorialData.Step.Mission_002 && Env.tutorial.ActiveStep is TutorialStep_Mission);
-			PlayFromTheMap("m_002");
-			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
-			ContinueStory();
-			WinMission("m_002");
-			GameRun.RunUntil(() => Env.tutorial.ActiveStep is TutorialStep_After_Mission_002);
-			Settle();
-
-			Assert.Equal("After_Mission_002", SavedStep());
-			Assert.True(Env.play.rules.IsMissionCompleted("m_002"));
-			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
 		}
 
 		// The Tesla tutorial: in a mission with the energy rifle (the trial lends it) its story shows, then it waits for charged
@@ -181,6 +155,48 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
 		}
 
+		// The whole tutorial from a new player's first start, played as a player does: the missions won (from the map when
+		// the tutorial does not start them), the story dialogs closed, Back tapped where the arrow points, the covers changed
+		// where mission 5 asks; every saved step in order, then the tutorial ends on the menu.
+		[Fact]
+		public void NewPlayerGoesThroughTheWholeTutorialToTheMenu()
+		{
+			GameRun.NewFolder();
+			GameRun.Start();
+			List<TutorialData.Step> saved = new List<TutorialData.Step>();
+			for (int i = 0; i < 400 && Env.tutorial != null; i++)
+			{
+				GameRun.RunFrames(3);
+				if (Env.tutorial == null)
+					break;
+				if (saved.Count == 0 || saved[saved.Count - 1] != Env.tutorial.SavedStep)
+					saved.Add(Env.tutorial.SavedStep);
+				TutorialStep step = Env.tutorial.ActiveStep;
+				StoryDialog story = Object.FindObjectOfType<StoryDialog>();
+				if (story != null)
+					story.OnContinue();
+				else if (step is TutorialStep_ChangeCover)
+					GameMessenger.Get<MessagePlayerNodeChangeFinished>().Send(PlayerController.Protagonist.travelingBehaviour.CurrentNode);
+				else if (GameplayController.isGameplayActive)
+					WinMission(PrototypeGame.Mission.Ref.id);
+				else if (step is TutorialStep_Back)
+					ScreensManager.Instance.TopBoard.OnBackTapped();
+				else if (step is TutorialStep_Mission && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen)
+					PlayFromTheMap(((TutorialStep_Mission)step).MissionId);
+			}
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
+			Settle();
+
+			Assert.Null(Env.tutorial);
+			Assert.Equal(new[] { TutorialData.Step.Mission_001, TutorialData.Step.After_Mission_001, TutorialData.Step.After_Mission_001_WithAssault,
+				TutorialData.Step.Mission_002, TutorialData.Step.After_Mission_002, TutorialData.Step.Mission_003, TutorialData.Step.After_Mission_003,
+				TutorialData.Step.After_Mission_003_WithUpgrade, TutorialData.Step.Mission_004, TutorialData.Step.Mission_005,
+				TutorialData.Step.Until_After_Mission_006, TutorialData.Step.After_Mission_006, TutorialData.Step.WaitForSomeMissions }, saved);
+			Assert.Equal("PVP", SavedStep());
+			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
+			Assert.Contains(RefUtils.GetString(Env.play.reference, "tutorial_weapon_upgrade"), Env.play.rules.gameState.Inventory.GetWeaponUpgrades());
+		}
+
 		// Kills every enemy of each room as the player's weapon does, then closes the result (and level-up) dialogs.
 		private static void WinMission(string missionId)
 		{
@@ -200,6 +216,9 @@ namespace AssemblyCSharp.Tests
 				LevelUpDialog levelUp = Object.FindObjectOfType<LevelUpDialog>();
 				if (levelUp != null)
 					levelUp.OnOKTapped();
+				MissionRewardDialog items = Object.FindObjectOfType<MissionRewardDialog>();
+				if (items != null)
+					items.OnClaimTapped();
 				GameRun.RunFrames(1);
 			}
 		}

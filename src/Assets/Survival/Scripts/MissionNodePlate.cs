@@ -167,6 +167,7 @@ namespace Zenmetor.ContractKiller3
             if(IsKeyMission && IsShown)
             {
                 KeyBlock.SetActive(true);
+                if(KeyBlockAnimations.collectedAnimations.Count > 0)
                 KeyBlockAnimations.collectedAnimations.GetLongest().onFinish = delegate()
                 {
                     KeyBlock.SetActive(false);
