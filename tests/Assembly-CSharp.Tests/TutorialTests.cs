@@ -134,6 +134,43 @@ namespace AssemblyCSharp.Tests
 			Forfeit();
 		}
 
+		// The zoom tutorial: in the zoom mission with a sniper rifle only the zoom button stays usable until the player zooms.
+		[Fact]
+		public void ZoomContextualTutorialLeavesOnlyTheZoomButtonUntilThePlayerZooms()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001,m_002");
+			Fight("m_003");
+			ContinueStory();
+			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
+			Assert.IsType<ContextualTutorialStep_Zoom>(Env.contextualTutorial.GetActiveTutorial());
+			Assert.False(hud.Elements.GetFirst(TutorialElements.ItemType.ZoomButton).Locked);
+			Assert.True(hud.Elements.GetFirst(TutorialElements.ItemType.Fire).Locked);
+
+			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.ZoomingSwitch, true);
+			GameRun.RunFrames(3);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Assert.False(hud.Elements.GetFirst(TutorialElements.ItemType.Fire).Locked);
+			Forfeit();
+		}
+
+		// The open screen's tutorial overlay is switched on with it (the step's arrow shows on it) and off when it closes.
+		[Fact]
+		public void TheOpenScreensTutorialHUDIsActiveWhileItIsOpen()
+		{
+			StartAt(TutorialData.Step.After_Mission_001, "m_001");
+			GameRun.RunUntil(() => Env.tutorial.ActiveStep is TutorialStep_BackFromStore);
+			BaseScreen map = ScreensManager.Instance.GetCurrentScreen();
+			Assert.True(map.TutorialHUD.IsActive);
+			Assert.Same(ScreensManager.Instance.TopBoard.BackButton.GetComponent<UIWidget>(), map.TutorialHUD.Arrow.Target);
+
+			ScreensManager.Instance.SwitchTo<LandingScreen>();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			Assert.False(map.TutorialHUD.IsActive);
+			Assert.False(map.TutorialHUD.Arrow.Visible);
+			Assert.True(ScreensManager.Instance.GetCurrentScreen().TutorialHUD.IsActive);
+			Settle();
+		}
+
 		// What Play on a mission's briefing does (CampaignScreenSidePanelBriefing.Fight) for a mission the tutorial does not start.
 		private static void Fight(string missionId)
 		{
