@@ -167,7 +167,6 @@ namespace Zenmetor.ContractKiller3
             if(IsKeyMission && IsShown)
             {
                 KeyBlock.SetActive(true);
-                if(KeyBlockAnimations.collectedAnimations.Count > 0)
                 KeyBlockAnimations.collectedAnimations.GetLongest().onFinish = delegate()
                 {
                     KeyBlock.SetActive(false);
