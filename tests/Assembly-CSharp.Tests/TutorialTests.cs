@@ -1,0 +1,386 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Xunit;
+using Zenmetor.ContractKiller3;
+using Zenmetor.ContractKiller3.Game.Server;
+using Zenmetor.ContractKiller3.Model;
+using Zenmetor.Destructible;
+using PlayerController = Zenmetor.ContractKiller3.GameplayController.PlayerController;
+
+namespace AssemblyCSharp.Tests
+{
+	// Issue 9: the onboarding tutorial and the contextual tutorials.
+	public class TutorialTests
+	{
+		[Fact]
+		public void NewPlayerBootsIntoTheFirstTutorialMission()
+		{
+			GameRun.NewFolder();
+			GameRun.Start();
+			GameRun.RunUntil(() => GameplayController.Present && SavedStep() == "Mission_001");
+
+			Assert.Equal("m_001", PrototypeGame.Mission.Ref.id);
+			Assert.Equal(TutorialData.Step.Mission_001, Env.tutorial.SavedStep);
+			Settle();
+		}
+
+		// The Tesla tutorial: in a mission with the energy rifle (the trial lends it) its story shows, then it waits for charged
+		// shots; done after enough of them, and recorded so that it never shows again.
+		[Fact]
+		public void TeslaContextualTutorialShowsInAMissionWithTheEnergyRifleOnlyOnce()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001,m_002,m_003");
+			Fight("m_006");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
+			Assert.IsType<ContextualTutorialStep_Tesla>(Env.contextualTutorial.GetActiveTutorial());
+			ContinueStory();
+			GameRun.RunFrames(30 * 6);
+			Assert.NotNull(Env.contextualTutorial.GetActiveTutorial());
+
+			GameMessenger.Get<MessageChargedShotOccured>().Send(RefUtils.GetInt(Env.play.reference, "tutorial_tesla_charge_count") + 1);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Assert.Equal(1, PlayerPrefs.GetInt(new ContextualTutorialStep_Tesla().ToString(), 0));
+			Forfeit();
+
+			Fight("m_006");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			GameRun.RunFrames(10);
+			Assert.Null(Object.FindObjectOfType<StoryDialog>());
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Forfeit();
+		}
+
+		// The grenade tutorial gives a sticky grenade for mission 2; ended unused, the mission takes it back.
+		[Fact]
+		public void GrenadeContextualTutorialGivesAGrenadeThatAMissionEndedUnusedTakesBack()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001");
+			int grenades = Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade);
+			Fight("m_002");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
+			Assert.Equal(grenades, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
+			ContinueStory();
+			Assert.Equal(grenades + 1, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
+			Assert.IsType<ContextualTutorialStep_Grenade>(Env.contextualTutorial.GetActiveTutorial());
+
+			Forfeit();
+			Assert.Equal(grenades, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+		}
+
+		// The medkit tutorial: at low health a medkit is given and the arrow points at the medkit button; recorded at once,
+		// so the next mission's low health shows nothing; a mission ended with the medkit unused takes it back.
+		[Fact]
+		public void MedkitContextualTutorialShowsAtLowHealthOnlyOnce()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001");
+			int medkits = Env.play.rules.GetAmount(CountableItem.Type.medkit);
+			Fight("m_001");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			Protagonist player = PlayerController.Protagonist;
+			player.Damage(null, new DamageDescription(player.maxHP * 0.5f), null);
+			GameRun.RunFrames(3);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+
+			player.Damage(null, new DamageDescription(player.maxHP * 0.3f), null);
+			GameRun.RunFrames(3);
+			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
+			Assert.IsType<ContextualTutorialStep_Medkit>(Env.contextualTutorial.GetActiveTutorial());
+			Assert.Equal(medkits + 1, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+			Assert.Same(hud.Elements.GetFirst(TutorialElements.ItemType.MedkitButton).GetSpriteRect(), hud.Arrow.Target);
+			Forfeit();
+			Assert.Equal(medkits, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+
+			Fight("m_001");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			PlayerController.Protagonist.Damage(null, new DamageDescription(PlayerController.Protagonist.maxHP * 0.8f), null);
+			GameRun.RunFrames(3);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Forfeit();
+		}
+
+		// The rocketeer tutorial pauses the game while a rocketeer aims until the player changes cover; a mission ended
+		// meanwhile resumes the game and leaves it to show again.
+		[Fact]
+		public void RocketeerContextualTutorialPausesUntilTheCoverChangesAndResumesWhenStopped()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001");
+			Fight("m_001");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			GameMessenger.Get<MessageRocketeerAimingStarted>().Send(null, Vector3.zero);
+			GameRun.RunFrames(2);
+			Assert.IsType<ContextualTutorialStep_Rocketeer>(Env.contextualTutorial.GetActiveTutorial());
+			Assert.Equal(0f, Time.timeScale);
+			Forfeit();
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(0, PlayerPrefs.GetInt(new ContextualTutorialStep_Rocketeer().ToString(), 0));
+
+			Fight("m_001");
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
+			GameMessenger.Get<MessageRocketeerAimingStarted>().Send(null, Vector3.zero);
+			GameRun.RunFrames(2);
+			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
+			Assert.Same(hud.Elements.GetFirst(TutorialElements.ItemType.ChangeCoverLeft).GetSpriteRect(), hud.Arrow.Target);
+			Assert.True(hud.Elements.GetFirst(TutorialElements.ItemType.MedkitButton).Locked);
+			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Left, true);
+			GameRun.RunFrames(2);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(1, PlayerPrefs.GetInt(new ContextualTutorialStep_Rocketeer().ToString(), 0));
+			Forfeit();
+		}
+
+		// The zoom tutorial: in the zoom mission with a sniper rifle only the zoom button stays usable until the player zooms.
+		[Fact]
+		public void ZoomContextualTutorialLeavesOnlyTheZoomButtonUntilThePlayerZooms()
+		{
+			StartAt(TutorialData.Step.Completed, "m_001,m_002");
+			Fight("m_003");
+			ContinueStory();
+			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
+			Assert.IsType<ContextualTutorialStep_Zoom>(Env.contextualTutorial.GetActiveTutorial());
+			Assert.False(hud.Elements.GetFirst(TutorialElements.ItemType.ZoomButton).Locked);
+			Assert.True(hud.Elements.GetFirst(TutorialElements.ItemType.Fire).Locked);
+
+			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.ZoomingSwitch, true);
+			GameRun.RunFrames(3);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Assert.False(hud.Elements.GetFirst(TutorialElements.ItemType.Fire).Locked);
+			Forfeit();
+		}
+
+		// The open screen's tutorial overlay is switched on with it (the step's arrow shows on it) and off when it closes.
+		[Fact]
+		public void TheOpenScreensTutorialHUDIsActiveWhileItIsOpen()
+		{
+			StartAt(TutorialData.Step.After_Mission_001, "m_001");
+			GameRun.RunUntil(() => Env.tutorial.ActiveStep is TutorialStep_BackFromStore);
+			BaseScreen map = ScreensManager.Instance.GetCurrentScreen();
+			Assert.True(map.TutorialHUD.IsActive);
+			Assert.Same(ScreensManager.Instance.TopBoard.BackButton.GetComponent<UIWidget>(), map.TutorialHUD.Arrow.Target);
+
+			ScreensManager.Instance.SwitchTo<LandingScreen>();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			Assert.False(map.TutorialHUD.IsActive);
+			Assert.False(map.TutorialHUD.Arrow.Visible);
+			Assert.True(ScreensManager.Instance.GetCurrentScreen().TutorialHUD.IsActive);
+			Settle();
+		}
+
+		// What Play on a mission's briefing does (CampaignScreenSidePanelBriefing.Fight) for a mission the tutorial does not start.
+		private static void Fight(string missionId)
+		{
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
+			PrototypeGame.Mission = MissionDescriptor.CreatePVE(Env.play.reference.Get<MissionRef>(missionId));
+			PrototypeGame.Start();
+		}
+
+		// Pause, forfeit, yes; the result dialog closed: back on the map.
+		private static void Forfeit()
+		{
+			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Pause, true);
+			Object.FindObjectOfType<PauseDialog>().OnForfeitClicked();
+			Object.FindObjectOfType<StandardDialog>().OnYesTapped();
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			ResultDialog result = null;
+			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
+			result.OnNextTapped();
+			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
+		}
+
+		// The whole tutorial from a new player's first start, played as a player does: the missions won (from the map when
+		// the tutorial does not start them), the story dialogs closed, Back tapped where the arrow points, the covers changed
+		// where mission 5 asks; every saved step in order, then the tutorial ends on the menu.
+		[Fact]
+		public void NewPlayerGoesThroughTheWholeTutorialToTheMenu()
+		{
+			GameRun.NewFolder();
+			GameRun.Start();
+			List<TutorialData.Step> saved = new List<TutorialData.Step>();
+			for (int i = 0; i < 400 && Env.tutorial != null; i++)
+			{
+				GameRun.RunFrames(3);
+				if (Env.tutorial == null)
+					break;
+				if (saved.Count == 0 || saved[saved.Count - 1] != Env.tutorial.SavedStep)
+					saved.Add(Env.tutorial.SavedStep);
+				TutorialStep step = Env.tutorial.ActiveStep;
+				StoryDialog story = Object.FindObjectOfType<StoryDialog>();
+				if (story != null)
+					story.OnContinue();
+				else if (step is TutorialStep_ChangeCover)
+					GameMessenger.Get<MessagePlayerNodeChangeFinished>().Send(PlayerController.Protagonist.travelingBehaviour.CurrentNode);
+				else if (GameplayController.isGameplayActive)
+					WinMission(PrototypeGame.Mission.Ref.id);
+				else if (step is TutorialStep_Back)
+					ScreensManager.Instance.TopBoard.OnBackTapped();
+				else if (step is TutorialStep_Mission && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen)
+					PlayFromTheMap(((TutorialStep_Mission)step).MissionId);
+			}
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
+			Settle();
+
+			Assert.Null(Env.tutorial);
+			Assert.Equal(new[] { TutorialData.Step.Mission_001, TutorialData.Step.After_Mission_001, TutorialData.Step.After_Mission_001_WithAssault,
+				TutorialData.Step.Mission_002, TutorialData.Step.After_Mission_002, TutorialData.Step.Mission_003, TutorialData.Step.After_Mission_003,
+				TutorialData.Step.After_Mission_003_WithUpgrade, TutorialData.Step.Mission_004, TutorialData.Step.Mission_005,
+				TutorialData.Step.Until_After_Mission_006, TutorialData.Step.After_Mission_006, TutorialData.Step.WaitForSomeMissions }, saved);
+			Assert.Equal("PVP", SavedStep());
+			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
+			Assert.Contains(RefUtils.GetString(Env.play.reference, "tutorial_weapon_upgrade"), Env.play.rules.gameState.Inventory.GetWeaponUpgrades());
+		}
+
+		// Kills every enemy of each room as the player's weapon does, then closes the result (and level-up) dialogs.
+		private static void WinMission(string missionId)
+		{
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom != null);
+			Assert.Equal(missionId, PrototypeGame.Mission.Ref.id);
+			for (int i = 0; i < 50 && GameplayController.isGameplayActive; i++)
+			{
+				foreach (Unit unit in PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units.ToArray())
+					unit.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(unit.maxHP), null);
+				GameRun.RunFrames(3);
+			}
+			ResultDialog result = null;
+			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
+			result.OnNextTapped();
+			for (int i = 0; i < 200 && Application.loadedLevel != (int)Level.MenuLevel; i++)
+			{
+				LevelUpDialog levelUp = Object.FindObjectOfType<LevelUpDialog>();
+				if (levelUp != null)
+					levelUp.OnOKTapped();
+				MissionRewardDialog items = Object.FindObjectOfType<MissionRewardDialog>();
+				if (items != null)
+					items.OnClaimTapped();
+				GameRun.RunFrames(1);
+			}
+		}
+
+		// Taps the mission's plate on the open map, then Play on its briefing.
+		private static void PlayFromTheMap(string missionId)
+		{
+			PVECampaignScreen map = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
+			GameRun.RunUntil(() => !map.IsReorganizing);
+			map.GetComponentsInChildren<MissionNodePlate>(true).First(p => p.CurrentMission != null && p.CurrentMission.id == missionId).OnPlateClicked();
+			GameRun.RunFrames(3);
+			ScreensManager.Instance.BottomBoard.OnPlayTapped();
+		}
+
+		private static void ContinueStory()
+		{
+			StoryDialog story = null;
+			GameRun.RunUntil(() => (story = Object.FindObjectOfType<StoryDialog>()) != null);
+			story.OnContinue();
+			GameRun.RunFrames(2);
+		}
+
+		// After mission 1 the map opens; tapping Back (the arrow's target) buys the tutorial's assault rifle and saves the step,
+		// the map then leads to mission 2, which starts when Play is pressed on its briefing.
+		[Fact]
+		public void BackOnTheMapAfterMission1BuysTheAssaultRifleAndLeadsToMission2()
+		{
+			StartAt(TutorialData.Step.After_Mission_001, "m_001");
+			GameRun.RunUntil(() => Env.tutorial.ActiveStep is TutorialStep_BackFromStore);
+			StoreItemRef rifle = Env.play.reference.GetAll<StoreItemRef>().Find(i => i.item_id == "w_assault_02");
+			int sc = Env.play.rules.gameState.Inventory.SoftCurrency - Env.play.rules.GetPrice(rifle, CountableItem.Type.sc);
+			Assert.NotNull(ScreensManager.Instance.GetCurrentScreen().TutorialHUD.Arrow.Target);
+
+			ScreensManager.Instance.TopBoard.OnBackTapped();
+			GameRun.RunUntil(() => Env.tutorial.SavedStep == TutorialData.Step.Mission_002);
+			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
+			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+
+			PlayFromTheMap("m_002");
+			GameRun.RunUntil(() => GameplayController.Present);
+			Assert.Equal("m_002", PrototypeGame.Mission.Ref.id);
+			Settle();
+
+			GameRun.Start();
+			Assert.Equal(TutorialData.Step.Mission_002, Env.play.rules.gameState.TutorialData.GetCurrentStep());
+			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
+			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
+			Settle();
+		}
+
+		// Each saved step starts with its own first sub-step; the steps with nothing to show pass on to the next one.
+		[Theory]
+		[InlineData(TutorialData.Step.After_Mission_001, "m_001", typeof(TutorialStep_After_Mission_001), TutorialData.Step.After_Mission_001)]
+		[InlineData(TutorialData.Step.After_Mission_001_WithAssault, "m_001", typeof(TutorialStep_After_Mission_001_WithAssault), TutorialData.Step.After_Mission_001_WithAssault)]
+		[InlineData(TutorialData.Step.After_Mission_002, "m_001,m_002", typeof(TutorialStep_After_Mission_002), TutorialData.Step.After_Mission_002)]
+		[InlineData(TutorialData.Step.After_Mission_003, "m_001,m_002,m_003", typeof(TutorialStep_After_Mission_003), TutorialData.Step.After_Mission_003)]
+		[InlineData(TutorialData.Step.After_Mission_003_WithUpgrade, "m_001,m_002,m_003", typeof(TutorialStep_After_Mission_003_WithUpgrade), TutorialData.Step.After_Mission_003_WithUpgrade)]
+		[InlineData(TutorialData.Step.Wait_For_Mission_005, "m_001,m_002,m_003,m_004", typeof(TutorialStep_Mission), TutorialData.Step.Mission_005)]
+		[InlineData(TutorialData.Step.After_Mission_006, "m_001,m_002,m_003,m_004,m_005,m_006", typeof(TutorialStep_After_Mission_006), TutorialData.Step.After_Mission_006)]
+		public void EachSavedStepStartsItsFirstSubStep(TutorialData.Step saved, string completed, Type first, TutorialData.Step running)
+		{
+			StartAt(saved, completed);
+			GameRun.RunUntil(() => Env.tutorial != null && Env.tutorial.ActiveStep != null);
+
+			Assert.IsType(first, Env.tutorial.ActiveStep);
+			Assert.Equal(running, Env.tutorial.SavedStep);
+			Settle();
+		}
+
+		// Offline the steps after the campaign part count as completed: those players get the menu as any player.
+		[Theory]
+		[InlineData(TutorialData.Step.Cheat_BeforePVP)]
+		[InlineData(TutorialData.Step.PVP)]
+		[InlineData(TutorialData.Step.Base)]
+		[InlineData(TutorialData.Step.BaseWithUpgrade)]
+		[InlineData(TutorialData.Step.Collect)]
+		public void OfflineTheStepsAfterTheCampaignCountAsCompleted(TutorialData.Step saved)
+		{
+			StartAt(saved, "m_001,m_002,m_003,m_004,m_005,m_006");
+			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
+
+			Assert.Null(Env.tutorial);
+			Assert.False(TutorialProps.InProgress);
+			Settle();
+		}
+
+		// The last steps with nothing to show end the tutorial: the next saved step counts as completed, the service stops.
+		[Theory]
+		[InlineData(TutorialData.Step.WaitForSomeMissions, "PVP")]
+		[InlineData(TutorialData.Step.Complete, "Completed")]
+		public void TheLastStepsEndTheTutorialAndOpenTheMenu(TutorialData.Step saved, string next)
+		{
+			StartAt(saved, "m_001,m_002,m_003,m_004,m_005,m_006");
+			GameRun.RunUntil(() => Env.tutorial == null && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
+			Settle();
+
+			Assert.Equal(next, SavedStep());
+			Assert.False(TutorialProps.StoreLocked);
+		}
+
+		private static void StartAt(TutorialData.Step step, string completedMissions)
+		{
+			GameRun.NewFolder();
+			GameState state = GameStateFactory.CreateInitial(ReferenceDataTests.LoadShipped());
+			state.TutorialData.SetCurrentStep(step);
+			foreach (string id in completedMissions.Split(','))
+				state.PlayerData.CompletedMissions_02.Add(new CompletedMissionData(id));
+			GameRun.Save(state);
+			GameRun.Start();
+		}
+
+		// The offline server saves a tutorial step a second later: let it land in this test's folder.
+		private static void Settle()
+		{
+			GameRun.RunFrames(60);
+		}
+
+		// The tutorial step in the offline server's save file.
+		private static string SavedStep()
+		{
+			string path = Path.Combine(Application.persistentDataPath, "offline_progress.json");
+			if (!File.Exists(path))
+				return null;
+			Match m = Regex.Match(File.ReadAllText(path), "\"CurrentStep\"\\s*:\\s*\"(\\w+)\"");
+			return m.Success ? m.Groups[1].Value : null;
+		}
+	}
+}
