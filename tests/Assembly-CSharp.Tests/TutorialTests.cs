@@ -194,20 +194,23 @@ namespace AssemblyCSharp.Tests
 
 		// The whole tutorial from a new player's first start, played as a player does: the missions won (from the map when
 		// the tutorial does not start them), the story dialogs closed, Back tapped where the arrow points, the covers changed
-		// where mission 5 asks; every saved step in order, then the tutorial ends on the menu.
+		// where mission 5 asks; every saved step in order (read each frame: a step with nothing to show is saved for one frame
+		// only), then the tutorial ends on the menu.
 		[Fact]
 		public void NewPlayerGoesThroughTheWholeTutorialToTheMenu()
 		{
 			GameRun.NewFolder();
 			GameRun.Start();
 			List<TutorialData.Step> saved = new List<TutorialData.Step>();
-			for (int i = 0; i < 400 && Env.tutorial != null; i++)
+			for (int i = 0; i < 1200 && Env.tutorial != null; i++)
 			{
-				GameRun.RunFrames(3);
+				GameRun.RunFrames(1);
 				if (Env.tutorial == null)
 					break;
 				if (saved.Count == 0 || saved[saved.Count - 1] != Env.tutorial.SavedStep)
 					saved.Add(Env.tutorial.SavedStep);
+				if (i % 3 != 2)
+					continue;
 				TutorialStep step = Env.tutorial.ActiveStep;
 				StoryDialog story = Object.FindObjectOfType<StoryDialog>();
 				if (story != null)
@@ -227,8 +230,8 @@ namespace AssemblyCSharp.Tests
 			Assert.Null(Env.tutorial);
 			Assert.Equal(new[] { TutorialData.Step.Mission_001, TutorialData.Step.After_Mission_001, TutorialData.Step.After_Mission_001_WithAssault,
 				TutorialData.Step.Mission_002, TutorialData.Step.After_Mission_002, TutorialData.Step.Mission_003, TutorialData.Step.After_Mission_003,
-				TutorialData.Step.After_Mission_003_WithUpgrade, TutorialData.Step.Mission_004, TutorialData.Step.Mission_005,
-				TutorialData.Step.Until_After_Mission_006, TutorialData.Step.After_Mission_006, TutorialData.Step.WaitForSomeMissions }, saved);
+				TutorialData.Step.After_Mission_003_WithUpgrade, TutorialData.Step.Mission_004, TutorialData.Step.Wait_For_Mission_005, TutorialData.Step.Mission_005,
+				TutorialData.Step.Until_After_Mission_006, TutorialData.Step.After_Mission_006, TutorialData.Step.Mission_1001, TutorialData.Step.WaitForSomeMissions }, saved);
 			Assert.Equal("PVP", SavedStep());
 			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
 			Assert.Contains(RefUtils.GetString(Env.play.reference, "tutorial_weapon_upgrade"), Env.play.rules.gameState.Inventory.GetWeaponUpgrades());
