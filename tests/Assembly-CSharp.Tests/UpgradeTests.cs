@@ -76,7 +76,8 @@ namespace AssemblyCSharp.Tests
 
 			damage1.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 			screen.OnBuyButtonPressed(CountableItem.Type.sc, 200);
-			GameRun.RunFrames(30);
+			// A second after the buy the screen selects the next upgrade and types the rows' values anew (0.2 s): past both.
+			GameRun.RunFrames(45);
 
 			Assert.Equal(TreeNodePlateState.EARNED, damage1.State);
 			Assert.Equal(TreeNodePlateState.AVAILABLE, screen.GetPlateForUpgradeId("wu_assault_01_damage_2").State);
