@@ -263,8 +263,8 @@ namespace AssemblyCSharp.Tests
 			plate = OpenAchievement(4);
 			Assert.Equal("55/50", plate.CountLabel.nonLocalizedText);
 			Assert.True(plate.ReceiveButton.gameObject.activeSelf);
-			plate.OnReceiveTapped();
-			plate.OnReceiveTapped();
+			plate.ReceiveButton.OnClick();
+			plate.ReceiveButton.OnClick();
 
 			Assert.Equal(medkits + 3, Env.play.rules.GetAmount(CountableItem.Type.medkit));
 			Assert.True(plate.ReceivedMark.activeSelf);

@@ -13,7 +13,7 @@ namespace AssemblyCSharp.Tests
 {
 	// Runs the game as the player does, in a fresh save folder: the first start loads the boot level
 	// (EnvComponent → Env.Startup); Env is process-wide, so later starts go through the game's own Env.Restart().
-	internal static partial class GameRun
+	internal static class GameRun
 	{
 		private static bool _booted;
 

@@ -27,6 +27,8 @@ public class GlucnAchievementsPlate : MonoBehaviour
 		NameLabel.nonLocalizedText = item.Name;
 		InfoLabel.nonLocalizedText = item.Info;
 		RewardIcon.spriteName = item.RewardSpriteName;
+		ReceiveButton.onClick.Clear();
+		ReceiveButton.onClick.Add(new EventDelegate(OnReceiveTapped));
 		Refresh();
 	}
 
