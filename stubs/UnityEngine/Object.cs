@@ -197,46 +197,80 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.DeclaringType.Assembly == typeof(Object).Assembly)
+					if (!f.IsInitOnly && f.DeclaringType.Assembly != typeof(Object).Assembly)
 					{
-						continue;
-					}
-					object v = f.GetValue(o);
-					Object ov = v as Object;
-					Object mapped;
-					if ((object)ov != null)
-					{
-						if (map.TryGetValue(ov, out mapped))
-						{
-							f.SetValue(o, mapped);
-						}
-					}
-					else if (v is Array && typeof(Object).IsAssignableFrom(v.GetType().GetElementType()))
-					{
-						Array a = (Array)((Array)v).Clone();
-						for (int i = 0; i < a.Length; i++)
-						{
-							Object e = a.GetValue(i) as Object;
-							if ((object)e != null && map.TryGetValue(e, out mapped))
-							{
-								a.SetValue(mapped, i);
-							}
-						}
-						f.SetValue(o, a);
-					}
-					else if (v is IList && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
-					{
-						IList src = (IList)v;
-						IList l = (IList)Activator.CreateInstance(v.GetType());
-						foreach (object e in src)
-						{
-							Object eo = e as Object;
-							l.Add((object)eo != null && map.TryGetValue(eo, out mapped) ? mapped : e);
-						}
-						f.SetValue(o, l);
+						f.SetValue(o, RemapValue(f.GetValue(o), map, 0));
 					}
 				}
 			}
+		}
+
+		// A reference into the copied hierarchy points at the copy; a serialized plain object (an NGUI event delegate, a
+		// [Serializable] class) is copied by value with its own references remapped, as Unity does.
+		static object RemapValue(object v, Dictionary<Object, Object> map, int depth)
+		{
+			Object ov = v as Object;
+			Object mapped;
+			if ((object)ov != null)
+			{
+				return map.TryGetValue(ov, out mapped) ? mapped : v;
+			}
+			if (v == null || depth > 4)
+			{
+				return v;
+			}
+			Type vt = v.GetType();
+			if (v is Array)
+			{
+				Type et = vt.GetElementType();
+				if (!typeof(Object).IsAssignableFrom(et) && !Copied(et))
+				{
+					return v;
+				}
+				Array a = (Array)((Array)v).Clone();
+				for (int i = 0; i < a.Length; i++)
+				{
+					a.SetValue(RemapValue(a.GetValue(i), map, depth + 1), i);
+				}
+				return a;
+			}
+			if (v is IList && vt.IsGenericType)
+			{
+				Type et = vt.GetGenericArguments()[0];
+				if (!typeof(Object).IsAssignableFrom(et) && !Copied(et))
+				{
+					return v;
+				}
+				IList l = (IList)Activator.CreateInstance(vt);
+				foreach (object e in (IList)v)
+				{
+					l.Add(RemapValue(e, map, depth + 1));
+				}
+				return l;
+			}
+			if (!Copied(vt))
+			{
+				return v;
+			}
+			object copy = s_memberwiseClone.Invoke(v, null);
+			for (Type t = vt; t != null && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false))
+					{
+						f.SetValue(copy, RemapValue(f.GetValue(copy), map, depth + 1));
+					}
+				}
+			}
+			return copy;
+		}
+
+		static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		static bool Copied(Type t)
+		{
+			return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
 		}
 
 		public static Object FindObjectOfType(Type type)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Resources (Unity engine): text assets from Assets/Resources under the app folder; blank placeholders (or blank ScriptableObjects) for the rest.
+// Stand-in for UnityEngine.Resources (Unity engine): text assets from Assets/Resources under the app folder, prefabs from their views
+// there (<path>.prefab.xml, see PrefabViews); blank placeholders (or blank ScriptableObjects) for the rest.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +45,17 @@ namespace UnityEngine
 
 		static Object LoadUncached(string path, Type type)
 		{
+			if (type != typeof(TextAsset) && File.Exists(PrefabViews.FileOf(path)))
+			{
+				Object view;
+				if (!s_cache.TryGetValue(path + "|view", out view) || !view)
+				{
+					view = PrefabViews.Load(path);
+					s_cache[path + "|view"] = view;
+				}
+				GameObject root = (GameObject)view;
+				return typeof(Component).IsAssignableFrom(type) ? root.GetComponent(type) : root;
+			}
 			string baseName = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", path);
 			string shortName = Path.GetFileName(path);
 			if (type == typeof(Object) || type == typeof(TextAsset))
@@ -118,6 +130,18 @@ namespace UnityEngine
 		// The concrete subclass of baseType with the given class name, in any loaded assembly (null when none).
 		internal static Type ConcreteTypeNamed(string name, Type baseType)
 		{
+			foreach (Type t in LoadedTypes())
+			{
+				if (t.Name == name && baseType.IsAssignableFrom(t) && !t.IsAbstract)
+				{
+					return t;
+				}
+			}
+			return null;
+		}
+
+		internal static IEnumerable<Type> LoadedTypes()
+		{
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;
@@ -131,13 +155,12 @@ namespace UnityEngine
 				}
 				foreach (Type t in types)
 				{
-					if (t != null && t.Name == name && baseType.IsAssignableFrom(t) && !t.IsAbstract)
+					if (t != null)
 					{
-						return t;
+						yield return t;
 					}
 				}
 			}
-			return null;
 		}
 	}
 }

@@ -67,6 +67,48 @@ namespace AssemblyCSharp.Tests
 			Assert.True(done(), "the game did not get there");
 		}
 
+		// A finger's tap on the object at the end of this path (names as in the views, "(Clone)" left out), the topmost
+		// when several show: what NGUI's UICamera sends to the touched object. Then a frame runs.
+		public static void Tap(string path)
+		{
+			GameObject found = Find(path);
+			Assert.True(found != null, "nothing to tap at " + path);
+			Tap(found);
+		}
+
+		public static void Tap(GameObject go)
+		{
+			Assert.True(go.activeInHierarchy, go.name + " is not shown");
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			RunFrames(1);
+		}
+
+		public static void Tap(Component c)
+		{
+			Tap(c.gameObject);
+		}
+
+		// The shown object at the end of this path, the one made last when several are (null when none).
+		public static GameObject Find(string path)
+		{
+			string[] parts = path.Split('/');
+			GameObject found = null;
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+			{
+				Transform t = go.transform;
+				int i = parts.Length - 1;
+				for (; i >= 0 && t != null && t.name.Replace("(Clone)", "") == parts[i]; i--)
+				{
+					t = t.parent;
+				}
+				if (i < 0)
+				{
+					found = go;
+				}
+			}
+			return found;
+		}
+
 		public static void RunFrames(int frames)
 		{
 			for (int i = 0; i < frames; i++)

@@ -133,7 +133,7 @@ namespace AssemblyCSharp.Tests
 		}
 
 		[Fact]
-		public void BackKeyClosesTheTopDialogThenGoesBackAScreenThenAsksToExitOnTheLanding()
+		public void BackKeyClosesTheTopDialogThenGoesBackAScreenThenOpensTheMapFromTheLanding()
 		{
 			GameRun.StartSavedPlayer();
 			OpenSettings();
@@ -149,8 +149,9 @@ namespace AssemblyCSharp.Tests
 			Assert.IsType<LandingScreen>(ScreensManager.Instance.GetCurrentScreen());
 			Assert.False(PlayerLoop.QuitRequested);
 
+			// On the landing the back key presses the campaign tab (BackKeyManager's "6. ButtonCampaign").
 			PressBack();
-			Assert.True(PlayerLoop.QuitRequested);
+			Assert.IsType<PVECampaignScreen>(ScreensManager.Instance.GetCurrentScreen());
 		}
 
 		// Runs the action and gives the boot steps it logs (the loading log: "[Loading] Env.StartGameloadFlow"...).

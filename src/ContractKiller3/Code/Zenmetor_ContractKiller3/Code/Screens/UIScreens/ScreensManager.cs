@@ -182,9 +182,6 @@ namespace Zenmetor.ContractKiller3
 			if (TopBoard == null)
 			{
 				TopBoard = CreateBoard<TopBoard>(TOP_BOARD_PATH);
-				// The board prefab's back button, named and wired as the back key (BackKeyManager) finds it.
-				TopBoard.BackButton.name = "ButtonBack";
-				TopBoard.BackButton.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(TopBoard.OnBackTapped));
 			}
 			if (BottomBoard == null)
 			{
