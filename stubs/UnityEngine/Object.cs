@@ -187,22 +187,53 @@ namespace UnityEngine
 			return (object)comp != null ? map[comp] : clone;
 		}
 
+		// A script's fields that Unity does not serialize (private, readonly, [NonSerialized], of a type it does not serialize) are
+		// as a new instance has them (its own lists...), not shared with the original.
 		static void Remap(Object o, Dictionary<Object, Object> map)
 		{
 			if (!(o is Component) || o is Transform)
 			{
 				return;
 			}
+			object fresh = null;
 			for (Type t = o.GetType(); t != null && t != typeof(Component); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsInitOnly && f.DeclaringType.Assembly != typeof(Object).Assembly)
+					if (f.DeclaringType.Assembly == typeof(Object).Assembly)
+					{
+						continue;
+					}
+					if (!Serialized(f))
+					{
+						fresh = fresh ?? Activator.CreateInstance(o.GetType(), true);
+						f.SetValue(o, f.GetValue(fresh));
+					}
+					else
 					{
 						f.SetValue(o, RemapValue(f.GetValue(o), map, 0));
 					}
 				}
 			}
+		}
+
+		// What Unity serializes: a public or [SerializeField] field, not readonly nor [NonSerialized], of a serializable type.
+		static bool Serialized(FieldInfo f)
+		{
+			return !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && SerializedType(f.FieldType);
+		}
+
+		static bool SerializedType(Type t)
+		{
+			if (t.IsArray)
+			{
+				return SerializedType(t.GetElementType());
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				return SerializedType(t.GetGenericArguments()[0]);
+			}
+			return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || Copied(t);
 		}
 
 		// A reference into the copied hierarchy points at the copy; a serialized plain object (an NGUI event delegate, a

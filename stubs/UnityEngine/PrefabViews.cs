@@ -1,7 +1,8 @@
 // Stand-in helper (not Unity's): builds a prefab from its view, Assets/Resources/<path>.prefab.xml (../../../shared/DESIGN.md,
 // "Prefabs are views"): <GameObject name active position prefab> elements with their children in order; any other element is a
 // component of that class with its serialized fields as attributes (values, enum names, paths from the view's root, lists
-// separated by commas, delegates as [path:]Component.Method). What the view leaves out stays a blank placeholder.
+// separated by commas, delegates as [path:]Component.Method; a reference may name another view, that prefab). What the view leaves out
+// stays a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -292,7 +293,8 @@ namespace UnityEngine
 			}
 			if (type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = Find(b, text);
+				// A path of this view, or another view's path: that prefab (an asset, as a "...Prefab" field refers to).
+				GameObject go = (object)b.root.transform.Find(text) == null && File.Exists(FileOf(text)) ? (GameObject)Resources.Load(text, typeof(GameObject)) : Find(b, text);
 				if (type == typeof(GameObject))
 				{
 					return go;

@@ -16,8 +16,7 @@ namespace AssemblyCSharp.Tests
 		// The Campaign tab, then a tap on the plate of the mission: the screen and its side panel.
 		private static PVECampaignScreen OpenMap()
 		{
-			BottomBoard board = ScreensManager.Instance.BottomBoard;
-			board.TabControl.SelectItem(board.CampaignButton, true);
+			GameRun.Tap("6. ButtonCampaign");
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
 			PVECampaignScreen screen = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
 			GameRun.RunUntil(() => !screen.IsReorganizing);
@@ -57,9 +56,9 @@ namespace AssemblyCSharp.Tests
 		private static void PlayMission(string missionId)
 		{
 			PVECampaignScreen screen = OpenMap();
-			Plate(screen, missionId).OnPlateClicked();
+			GameRun.Tap(Plate(screen, missionId));
 			GameRun.RunFrames(2);
-			ScreensManager.Instance.BottomBoard.OnPlayTapped();
+			GameRun.Tap("ButtonPlay");
 			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units.Count > 0);
 		}
 

@@ -370,10 +370,19 @@ namespace AssemblyCSharp.Tests
 			GameRun.Start();
 		}
 
-		// The offline server saves a tutorial step a second later: let it land in this test's folder.
+		// The offline server saves a tutorial step a second later: let it land in this test's folder (two seconds with no new step).
 		private static void Settle()
 		{
-			GameRun.RunFrames(60);
+			TutorialData.Step last = Env.play.rules.gameState.TutorialData.GetCurrentStep();
+			for (int quiet = 0; quiet < 60; quiet++)
+			{
+				GameRun.RunFrames(1);
+				if (Env.play.rules.gameState.TutorialData.GetCurrentStep() != last)
+				{
+					last = Env.play.rules.gameState.TutorialData.GetCurrentStep();
+					quiet = -1;
+				}
+			}
 		}
 
 		// The tutorial step in the offline server's save file.

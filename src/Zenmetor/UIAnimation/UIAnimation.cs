@@ -6,7 +6,8 @@ namespace Zenmetor.UIAnimation
 {
 	// Base of the maker's UI tweens: plays over frames in Update (unscaled time, so it runs while
 	// the game is paused), waits delayBeforeStart untouched, applies the start value, waits
-	// delayAfterStart, eases over duration, then loops or finishes (onFinish, destroyOnFinish).
+	// delayAfterStart, eases over duration (a ping-pong: there and back), then loops or finishes
+	// (onFinish, destroyOnFinish).
 	public class UIAnimation : MonoBehaviour
 	{
 		public string id;
@@ -15,7 +16,7 @@ namespace Zenmetor.UIAnimation
 		public float duration = 0.5f;
 		public EasingType easing = EasingType.Linear;
 		public bool loop;
-		public bool pingPong = true;
+		public bool pingPong;
 		public bool destroyOnFinish;
 		public int lod;
 		public int skipFramesAfterStart;
@@ -40,10 +41,10 @@ namespace Zenmetor.UIAnimation
 			return this;
 		}
 
-		public UIAnimation SetLoopParameters(bool loop, bool pingPong = true)
+		public UIAnimation SetLoopParameters(bool pingPong, bool loop = true)
 		{
-			this.loop = loop;
 			this.pingPong = pingPong;
+			this.loop = loop;
 			return this;
 		}
 
@@ -178,22 +179,12 @@ namespace Zenmetor.UIAnimation
 				return;
 			}
 			float n = duration > 0f ? t / duration : 1f;
-			if (loop)
-			{
-				int cycle = (int)n;
-				n -= cycle;
-				if (pingPong && cycle % 2 == 1)
-				{
-					n = 1f - n;
-				}
-			}
-			else if (n > 1f)
-			{
-				n = 1f;
-			}
-			factor = Easing.Interpolate(easing, n);
+			float cycle = pingPong ? 2f : 1f;
+			bool done = !loop && n >= cycle;
+			n = loop ? n % cycle : Mathf.Min(n, cycle);
+			factor = Easing.Interpolate(easing, n > 1f ? 2f - n : n);
 			Apply(factor);
-			if (!loop && n >= 1f)
+			if (done)
 			{
 				Finish();
 			}
