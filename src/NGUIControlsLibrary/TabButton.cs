@@ -1,11 +1,15 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Zenmetor;
 
 namespace NGUIControlsLibrary
 {
-	// One tab of a TabControl: a tap (NGUI's OnClick) selects it unless its LockableButton is locked.
+	// One tab of a TabControl: a tap (NGUI's OnClick) selects it unless its LockableButton is locked;
+	// onSelected runs when the control raises its selection (a page of the screen shown).
 	public class TabButton : MonoBehaviour
 	{
+		public List<EventDelegate> onSelected = new List<EventDelegate>();
+
 		internal TabControl Control;
 		internal bool Selected;
 

@@ -6,7 +6,7 @@ namespace NGUIControlsLibrary
 {
 	// A group of TabButtons of which one is selected. A tap on a button selects it and raises
 	// OnSelected; SelectItem(button) alone only shows the selection, SelectItem(button, true)
-	// also raises OnSelected when the selection changes (or always with force).
+	// also raises it (the button's onSelected, then OnSelected) when the selection changes (or always with force).
 	public class TabControl : MonoBehaviour
 	{
 		public event Action<TabButton> OnSelected;
@@ -84,9 +84,13 @@ namespace NGUIControlsLibrary
 				}
 			}
 			button.SetSelected(true);
-			if (select && (changed || force) && OnSelected != null)
+			if (select && (changed || force))
 			{
-				OnSelected(button);
+				EventDelegate.Execute(button.onSelected);
+				if (OnSelected != null)
+				{
+					OnSelected(button);
+				}
 			}
 		}
 
