@@ -88,7 +88,7 @@ namespace Services
 				() =>
 				{
 					_markedAsReadMailsInQueue--;
-					UnreadMailCount--;
+					GetZenmetorOnInboxStatus(status => UnreadMailCount = status.unreadMailCount, null);
 
 					LangUtils.InvokeEvent(onComplete);
 				},
@@ -96,7 +96,7 @@ namespace Services
 				() =>
 				{
 					_markedAsReadMailsInQueue--;
-					UnreadMailCount--;
+					GetZenmetorOnInboxStatus(status => UnreadMailCount = status.unreadMailCount, null);
 				});
 		}
 
@@ -133,6 +133,7 @@ namespace Services
 			
 			base.StartUp();
 			this.SubscribeToMailMessages();
+			GetZenmetorOnInboxStatus(status => UnreadMailCount = status.unreadMailCount, null);
 		}
 
 		public override void ShutDown()
