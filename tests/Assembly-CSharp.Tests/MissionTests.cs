@@ -77,27 +77,20 @@ namespace AssemblyCSharp.Tests
 			return killed;
 		}
 
-		// Taps through the end of the mission (result, reward items, level-up) back to the map.
+		// Taps through the end of the mission (Next on the result, Claim on the reward items, OK on the level-up) back to the map.
 		private static void CloseResultAndReturn()
 		{
-			GameRun.RunUntil(() => Object.FindObjectOfType<ResultDialog>() != null);
-			HashSet<Object> tapped = new HashSet<Object>();
+			GameRun.RunUntil(() => GameRun.Find("ResultDialog/LeaveButton") != null);
+			HashSet<GameObject> tapped = new HashSet<GameObject>();
 			GameRun.RunUntil(() =>
 			{
-				ResultDialog result = Object.FindObjectOfType<ResultDialog>();
-				MissionRewardDialog items = Object.FindObjectOfType<MissionRewardDialog>();
-				LevelUpDialog levelUp = Object.FindObjectOfType<LevelUpDialog>();
-				if (result != null && tapped.Add(result))
+				foreach (string button in new[] { "ResultDialog/LeaveButton", "MissionRewardDialog/ButtonClaim", "LevelUpDialog/ButtonOK" })
 				{
-					result.OnNextTapped();
-				}
-				if (items != null && tapped.Add(items))
-				{
-					items.OnClaimTapped();
-				}
-				if (levelUp != null && tapped.Add(levelUp))
-				{
-					levelUp.OnOKTapped();
+					GameObject shown = GameRun.Find(button);
+					if (shown != null && tapped.Add(shown))
+					{
+						GameRun.Tap(shown);
+					}
 				}
 				return Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen;
 			});
@@ -120,9 +113,11 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(killed, ((ObjectiveKillAll)Zenmetor.ContractKiller3.GameplayController.ObjectiveController.Objective).EnemiesKilled);
 			CloseResultAndReturn();
 			PVECampaignScreen map = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
-			string[] shown = map.GetComponentsInChildren<MissionNodePlate>(true).SelectMany(p => p.Missions).Select(m => m.id).ToArray();
+			string[] shown = map.GetComponentsInChildren<MissionNodePlate>().SelectMany(p => p.Missions).Select(m => m.id).ToArray();
 			Assert.DoesNotContain("m_001", shown);
 			Assert.Contains("m_002", shown);
+			GameRun.Tap(Plate(map, "m_002"));
+			Assert.IsType<CampaignScreenSidePanelBriefing>(SidePanel(map));
 
 			GameRun.Start();
 			GameState state = Env.play.rules.gameState;
@@ -141,9 +136,8 @@ namespace AssemblyCSharp.Tests
 
 			PlayMission("m_001");
 			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Pause, true);
-			PauseDialog pause = Object.FindObjectOfType<PauseDialog>();
-			pause.OnForfeitClicked();
-			Object.FindObjectOfType<StandardDialog>().OnYesTapped();
+			GameRun.Tap("PauseDialog/ButtonExit");
+			GameRun.Tap("StandardDialog/YesNoGroup/ButtonYes");
 			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
 			Assert.Equal(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.Forfeit, Zenmetor.ContractKiller3.GameplayController.ObjectiveController.Objective.Result);
 			CloseResultAndReturn();
@@ -160,14 +154,20 @@ namespace AssemblyCSharp.Tests
 			StartPlayerWith(state => state.Inventory.UnequipWeapon("w_sniper_01"), "m_001", "m_002");
 
 			PVECampaignScreen screen = OpenMap();
-			MissionNodePlate[] plates = screen.GetComponentsInChildren<MissionNodePlate>(true);
+			MissionNodePlate[] plates = screen.GetComponentsInChildren<MissionNodePlate>();
 			Assert.Equal(new[] { "m_003" }, plates.SelectMany(p => p.Missions).Select(m => m.id).ToArray());
-			Plate(screen, "m_003").OnPlateClicked();
+			GameRun.Tap(Plate(screen, "m_003"));
 			Assert.IsType<CampaignScreenSidePanelWeaponLock>(SidePanel(screen));
 
-			ScreensManager.Instance.BottomBoard.OnPlayTapped();
+			GameRun.Tap("ButtonPlay");
 			GameRun.RunFrames(5);
 			Assert.Equal((int)Level.MenuLevel, Application.loadedLevel);
+			GameRun.Tap("CampaignScreenSidePanelWeaponLock/StoreButton");
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is StoreScreen);
+			string snipers = Env.play.GetStoreCategoryForWeaponType(WeaponType.Sniper).id;
+			BaseItemPlate[] shown = ScreensManager.Instance.GetCurrentScreen().GetComponentsInChildren<BaseItemPlate>();
+			Assert.NotEmpty(shown);
+			Assert.All(shown, p => Assert.Equal(snipers, p.Item.Get_category_id()));
 		}
 
 		[Fact]
@@ -183,11 +183,9 @@ namespace AssemblyCSharp.Tests
 			PVECampaignScreen screen = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
 			GameRun.RunUntil(() => !screen.IsReorganizing);
 			Assert.True(Env.play.rules.IsMissionLockedByTimer("m_007", Env.serverTime.UtcNow));
-			Plate(screen, "m_007").OnPlateClicked();
+			GameRun.Tap(Plate(screen, "m_007"));
 			Assert.IsType<CampaignScreenSidePanelTimer>(SidePanel(screen));
-			StoreBuyButton buy = SidePanel(screen).GetComponentInChildren<StoreBuyButton>(true);
-			GameRun.RunFrames(5);
-			buy.OnButtonClicked();
+			GameRun.Tap("CampaignScreenSidePanelTimerReset/BuyButtonPlace/StoreButtonBuy");
 			GameRun.RunFrames(2);
 			Assert.IsType<CampaignScreenSidePanelBriefing>(SidePanel(screen));
 
@@ -342,13 +340,12 @@ namespace AssemblyCSharp.Tests
 
 			PlayMission("m_001");
 			KillRoom();
-			ResultDialog result = null;
-			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
+			GameRun.RunUntil(() => GameRun.Find("ResultDialog/LeaveButton") != null);
 			Assert.Equal(2, Env.play.rules.GetPlayerLevel());
-			result.OnNextTapped();
-			LevelUpDialog levelUp = null;
-			GameRun.RunUntil(() => (levelUp = Object.FindObjectOfType<LevelUpDialog>()) != null);
-			levelUp.OnOKTapped();
+			Assert.Null(GameRun.Find("LevelUpDialog"));
+			GameRun.Tap("ResultDialog/LeaveButton");
+			GameRun.RunUntil(() => GameRun.Find("LevelUpDialog/ButtonOK") != null);
+			GameRun.Tap("LevelUpDialog/ButtonOK");
 			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
 
 			GameRun.Start();
