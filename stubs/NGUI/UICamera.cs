@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UICamera (Tasharen NGUI): the UI camera; enabled ones are in `list`. No touch input here.
+// Stand-in for NGUI's UICamera (Tasharen NGUI): the UI camera; enabled ones are in `list`. No touch input here: a tap
+// is the message sent to the touched object, lastTouchPosition the screen point it was touched at.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,6 +7,7 @@ using UnityEngine;
 public class UICamera : MonoBehaviour
 {
 	public static List<UICamera> list = new List<UICamera>();
+	public static Vector2 lastTouchPosition;
 
 	Camera mCam;
 

@@ -26,6 +26,11 @@ namespace UnityEngine
 			z = 0f;
 		}
 
+		public float this[int index]
+		{
+			get { return index == 0 ? x : index == 1 ? y : z; }
+		}
+
 		public static Vector3 zero
 		{
 			get { return new Vector3(0f, 0f, 0f); }

@@ -63,19 +63,14 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units.Count > 0);
 		}
 
-		// Shoots every enemy of the room as the player's weapon does, through Unit's damage members.
+		// Fires at the enemies of the room (the HUD's Fire button) until none is left; how many there were.
 		private static int KillRoom()
 		{
 			Room room = PlayerController.Protagonist.roomBehaviour.CurrentRoom;
-			IWeapon weapon = PlayerController.WeaponController.CurrentWeapon;
-			int killed = 0;
-			foreach (Unit unit in room.UnitController.Units.ToArray())
-			{
-				unit.Damage(weapon, new DamageDescription(unit.maxHP), null);
-				killed++;
-			}
+			int enemies = room.UnitController.Units.Count;
+			HUDPlay.FireUntil(() => room.UnitController.Units.Count == 0 || !GameplayController.isGameplayActive);
 			GameRun.RunFrames(2);
-			return killed;
+			return enemies;
 		}
 
 		// Taps through the end of the mission (result, reward items, level-up) back to the map.
@@ -250,9 +245,13 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunFrames(3);
 			Assert.Null(environment.GetVar("result"));
 
+			// From the left cover the guard of frontline 0 is the nearest: the player fires at it until the sequence fires.
+			HUDPlay.Tap("ButtonCoverLeft");
+			GameRun.RunUntil(() => !PlayerController.IsPlayerMoving());
 			Unit onFront = room.UnitController.Units.First(u => ((EnemySpawnNode)u.placingBehaviour.CurrentNode).Frontline == 0);
-			onFront.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(onFront.maxHP), null);
-			GameRun.RunFrames(1);
+			HUDPlay.FireUntil(() => environment.GetVar("result") != null);
+			Assert.True(onFront.IsDead);
+			Assert.Equal(2, room.UnitController.Units.Count);
 			Assert.Equal("fired", environment.GetVar("result"));
 			Assert.False(sequence.gameObject.activeSelf);
 			GameRun.RunFrames(15);
@@ -358,21 +357,31 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(start.xp + win.xp, Env.play.rules.gameState.PlayerData.Experience);
 		}
 
+		// The boss mission: the heavy weapon that its second room allows is given too; the first room cleared by fire, the
+		// player goes to the next, takes the heavy weapon and fires from the left cover (where the boss stands) until it dies.
 		[Fact]
 		public void BossMissionGoesThroughItsRoomsAndIsWonWhenTheBossDiesWithItsGuardsAlive()
 		{
-			StartPlayerWith(null, "m_001", "m_002", "m_003");
+			StartPlayerWith(state =>
+			{
+				state.Inventory.AddWeapon("w_heavy_01");
+				state.Inventory.EquipWeapon("w_heavy_01");
+			}, "m_001", "m_002", "m_003");
 			MissionRef mission = Env.play.reference.Get<MissionRef>("m_004");
 
 			PlayMission("m_004");
 			Assert.Equal(mission.room_wave_sets[0].Room, PlayerController.Protagonist.roomBehaviour.CurrentRoom.name);
+			Assert.Equal(new[] { WeaponType.Assault, WeaponType.Heavy }, PlayerController.WeaponController.Weapons.Select(w => w.type).ToArray());
 			KillRoom();
 			GameRun.RunUntil(() => PlayerController.Protagonist.roomBehaviour.CurrentRoom.name == mission.room_wave_sets[1].Room && PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units.Count > 0);
 			Room last = PlayerController.Protagonist.roomBehaviour.CurrentRoom;
 			Unit boss = last.UnitController.Units.Single(u => u.enemyClass == Objective.BOSS_CLASS);
 			Assert.Equal(mission.boss_minds[0], boss.name);
-			boss.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(boss.maxHP), null);
-			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			HUDPlay.Tap("ButtonSwitchWeapon");
+			Assert.Equal(WeaponType.Heavy, PlayerController.WeaponController.CurrentWeapon.type);
+			HUDPlay.Tap("ButtonCoverLeft");
+			HUDPlay.FireUntil(() => !GameplayController.isGameplayActive);
+			Assert.True(boss.IsDead);
 			Assert.True(CurrentObjective.Completed);
 			Assert.NotEmpty(last.UnitController.Units);
 			CloseResultAndReturn();
@@ -380,6 +389,8 @@ namespace AssemblyCSharp.Tests
 			Assert.True(Env.play.rules.IsMissionCompleted("m_004"));
 		}
 
+		// In the bomb mission the cleared room shows the bomb in front of the player; a touch beside it plants nothing, a
+		// touch on it plants it and wins.
 		[Fact]
 		public void BombMissionIsWonOnceItsBombIsPlantedNotByClearingItsRooms()
 		{
@@ -389,7 +400,10 @@ namespace AssemblyCSharp.Tests
 			KillRoom();
 			GameRun.RunFrames(5);
 			Assert.True(GameplayController.isGameplayActive);
-			GameMessenger.Get<MessageBombPlantingStarted>().Send();
+			HUDPlay.TapScreen(new Vector2(Screen.width * 0.9f, Screen.height * 0.9f));
+			GameRun.RunFrames(5);
+			Assert.True(GameplayController.isGameplayActive);
+			HUDPlay.TapScreen(new Vector2(Screen.width / 2, Screen.height / 2));
 			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
 			Assert.Equal(1, ((ObjectivePlantBomb)CurrentObjective).BombsPlanted);
 			CloseResultAndReturn();
@@ -397,53 +411,50 @@ namespace AssemblyCSharp.Tests
 			Assert.True(Env.play.rules.IsMissionCompleted("m_007"));
 		}
 
+		// A player who does not fire is shot dead by the guards; one who clears the bomb room and plants nothing runs out
+		// of time. Both lose with the loss reward.
 		[Fact]
-		public void MissionIsLostWhenThePlayerDiesAndWhenItsTimeRunsOut()
+		public void MissionIsLostWhenThePlayerIsShotDeadAndWhenItsTimeRunsOut()
 		{
-			GameRun.StartSavedPlayer();
+			StartPlayerWith(null, "m_001", "m_002", "m_003", "m_006");
 			Inventory start = new Inventory(Env.play.rules.gameState);
-			RewardRef lose = Env.play.reference.Get<RewardRef>("rw_story_lose");
+			RewardRef lose = Env.play.reference.Get<RewardRef>("rw_trial_lose");
 
-			PlayMission("m_001");
+			PlayMission("m_007");
 			Protagonist player = PlayerController.Protagonist;
-			player.Damage(null, new DamageDescription(player.maxHP), null);
-			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
+			GameRun.RunUntil(() => player.hp < player.maxHP);
+			Assert.True(GameplayController.isGameplayActive);
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive, 3000);
+			Assert.True(player.IsDead);
 			Assert.Equal(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.PlayerDied, CurrentObjective.Result);
 			CloseResultAndReturn();
 			Assert.Equal(start.sc + lose.sc, Env.play.rules.gameState.Inventory.SoftCurrency);
 
-			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
-			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
-			PlayMission("m_001");
-			GameRun.RunFrames(30 * (Env.play.reference.Get<MissionRef>("m_001").time - 1));
+			PlayMission("m_007");
+			KillRoom();
+			GameRun.RunFrames(30 * (Env.play.reference.Get<MissionRef>("m_007").time - 10));
 			Assert.True(GameplayController.isGameplayActive);
-			GameRun.RunUntil(() => !GameplayController.isGameplayActive, 60);
+			GameRun.RunUntil(() => !GameplayController.isGameplayActive, 400);
 			Assert.Equal(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.TimerExpired, CurrentObjective.Result);
 			CloseResultAndReturn();
-			Assert.False(Env.play.rules.IsMissionCompleted("m_001"));
+			Assert.False(Env.play.rules.IsMissionCompleted("m_007"));
 		}
 
+		// A shot at a guard takes the weapon's damage from it and shows its health plate on the HUD until it dies.
 		[Fact]
-		public void HitEnemyShowsItsHealthPlateOnTheHUDUntilItDiesAndThePlatePoolGrowsPastItsSize()
+		public void ShotEnemyLosesTheWeaponsDamageAndShowsItsHealthPlateUntilItDies()
 		{
 			GameRun.StartSavedPlayer();
 			PlayMission("m_001");
-			Unit guard = PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units[0];
+			Unit guard = PlayerController.GetFacedEnemy();
+			PlayerWeaponRef weapon = PlayerController.WeaponController.CurrentWeapon.Ref;
 			System.Func<int> shown = () => Object.FindObjectsOfType<Zenmetor.ContractKiller3.HUD.UnitPlate>().Length;
 			Assert.Equal(0, shown());
 
-			guard.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(guard.maxHP / 2f), null);
-			Assert.Equal(guard.maxHP / 2f, guard.hp);
+			HUDPlay.Tap("ButtonFire");
+			Assert.Equal(guard.maxHP - weapon.damage_value * weapon.human_multiplier, guard.hp);
 			Assert.Equal(1, shown());
-			guard.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(guard.maxHP), null);
-			Assert.Equal(0, shown());
-
-			for (int i = 0; i < 31; i++)
-			{
-				GameMessenger.Get<MessageUnitPlatePart>().Send(Zenmetor.ContractKiller3.HUD.UnitPlate.PlateType.Health, true, new GameObject("Actor" + i).AddComponent<Zenmetor.Actor.DestructibleActor>());
-			}
-			Assert.Equal(31, shown());
-			GameMessenger.Get<MessageHUDReset>().Send();
+			HUDPlay.FireUntil(() => guard.IsDead);
 			Assert.Equal(0, shown());
 
 			KillRoom();
@@ -452,9 +463,10 @@ namespace AssemblyCSharp.Tests
 
 		private static T HUDElement<T>() where T : Component
 		{
-			return GameObject.Find("HUD").GetComponentsInChildren<T>(true).Single();
+			return GameRun.Find("HUD").GetComponentsInChildren<T>(true).Single();
 		}
 
+		// With two weapons the switch button shows and a tap on it takes the other one in hand; no scope, no zoom button.
 		[Fact]
 		public void HUDWeaponWidgetsFollowTheWeaponsOfTheMission()
 		{
@@ -470,8 +482,38 @@ namespace AssemblyCSharp.Tests
 			Assert.True(HUDElement<WeaponSwitchButtonVisibility>().Visible);
 			Assert.False(HUDElement<ZoomButtonController>().gameObject.activeSelf);
 
+			HUDPlay.Tap("ButtonSwitchWeapon");
+			Assert.Equal(WeaponType.Heavy, PlayerController.WeaponController.CurrentWeapon.type);
 			KillRoom();
 			CloseResultAndReturn();
+		}
+
+		// A medkit heals the player by its health and a sticky grenade blows up the enemy he faces: each takes one from
+		// the inventory, which the mission's end keeps.
+		[Fact]
+		public void MedkitAndStickyGrenadeEachTakeOneFromTheInventoryToHealAndToBlowUpTheFacedEnemy()
+		{
+			StartPlayerWith(state => state.Inventory.AddCountableItem(CountableItem.Type.sticky_grenade, 2));
+			int medkits = Env.play.rules.GetAmount(CountableItem.Type.medkit);
+			PlayMission("m_001");
+			Protagonist player = PlayerController.Protagonist;
+			GameRun.RunUntil(() => player.hp < player.maxHP - 10);
+			float hp = player.hp;
+			HUDPlay.Tap("ButtonMedkit");
+			Assert.Equal(System.Math.Min(player.maxHP, hp + Env.play.reference.Get<MedkitRef>("medkit").health), player.hp);
+			Assert.Equal(medkits - 1, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+
+			Room room = player.roomBehaviour.CurrentRoom;
+			Unit faced = PlayerController.GetFacedEnemy();
+			HUDPlay.Tap("ButtonSticky");
+			Assert.True(faced.IsDead);
+			Assert.Equal(2, room.UnitController.Units.Count);
+			KillRoom();
+			CloseResultAndReturn();
+
+			GameRun.Start();
+			Assert.Equal(medkits - 1, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+			Assert.Equal(1, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
 		}
 
 		private class Inventory

@@ -7,12 +7,16 @@ namespace Zenmetor.ContractKiller3
 	// Makes a room of the mission level from its wave set: the room prefab (Room and its sequences' Environment at its root)
 	// under the level root with its door locks
 	// (a duel's base only), and, when the prefab brings no scripted sequence (a blank placeholder), the plain content
-	// of a room: a player node, enemy spawn nodes and a sequence spawning the room's guards by class at the mission's
-	// level (and the boss in a boss mission's last room).
+	// of a room: the player's start node with covers left, right and ahead of it, enemy spawn nodes in a row before them
+	// and a sequence spawning the room's guards by class at the mission's level (and the boss in a boss mission's last
+	// room); a bomb mission's last room has its bomb (a touchable mark on the bomb layer) at the start node.
 	public static class RoomBuilder
 	{
 		private const string ROOMS_PATH = "Rooms/";
 		private const int SPAWN_NODES = 3;
+		private const float COVERS_APART = 4f;
+		private const float ENEMIES_APART = 6f;
+		private const float ENEMIES_AHEAD = 20f;
 
 		public static Room Create(RoomWaveSet set, bool lastRoom, MissionDescriptor mission, Transform parent)
 		{
@@ -35,10 +39,19 @@ namespace Zenmetor.ContractKiller3
 		private static void AddPlainContent(Room room, RoomWaveSet set, bool lastRoom, MissionDescriptor mission)
 		{
 			PlayerNode playerNode = NewChild<PlayerNode>(room.transform, "PlayerNode");
+			playerNode.Left = NewChild<PlayerNode>(room.transform, "PlayerNodeLeft");
+			playerNode.Right = NewChild<PlayerNode>(room.transform, "PlayerNodeRight");
+			playerNode.Forward = NewChild<PlayerNode>(room.transform, "PlayerNodeForward");
+			playerNode.Left.transform.localPosition = new Vector3(-COVERS_APART, 0f, 0f);
+			playerNode.Right.transform.localPosition = new Vector3(COVERS_APART, 0f, 0f);
+			playerNode.Forward.transform.localPosition = new Vector3(0f, 0f, COVERS_APART);
+			playerNode.Left.Right = playerNode.Right.Left = playerNode;
+			playerNode.Left.Forward = playerNode.Right.Forward = playerNode.Forward;
 			List<EnemySpawnNode> spawnNodes = new List<EnemySpawnNode>();
 			for (int i = 0; i < SPAWN_NODES; i++)
 			{
 				EnemySpawnNode node = NewChild<EnemySpawnNode>(room.transform, "EnemySpawnNode" + i);
+				node.transform.localPosition = new Vector3((i - 1) * ENEMIES_APART, 0f, ENEMIES_AHEAD);
 				node.Frontline = i;
 				node.Zone = i;
 				spawnNodes.Add(node);
@@ -66,6 +79,9 @@ namespace Zenmetor.ContractKiller3
 			{
 				Bomb bomb = NewChild<Bomb>(playerNode.transform, "Bomb");
 				bomb.CanBeActivated = true;
+				bomb.gameObject.layer = LayerMask.NameToLayer("Bomb");
+				bomb.gameObject.AddComponent<BoxCollider>();
+				bomb.transform.localPosition = new Vector3(0f, 0f, 3f);
 				SS.Sequence planted = NewChild<SS.Sequence>(room.transform, "BombSequence");
 				NewChild<SS.Condition_BombPlantedAtNode>(planted.transform, "BombPlantedAtNode").Node = playerNode;
 				NewChild<SS.Action_Log>(planted.transform, "Log").Text = room.name + ": bomb planted";

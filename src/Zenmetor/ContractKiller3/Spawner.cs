@@ -4,7 +4,7 @@ using Zenmetor.ContractKiller3.Model;
 
 namespace Zenmetor.ContractKiller3
 {
-	// Puts enemies of the given reference ids into a room, one per spawn node in turn.
+	// Puts enemies of the given reference ids into a room, one per spawn node in turn; guards carry their weapon.
 	public static class Spawner
 	{
 		public static void Create(List<string> enemyTypes, List<EnemySpawnNode> spawnNodes, Room room, bool inWarState)
@@ -15,6 +15,11 @@ namespace Zenmetor.ContractKiller3
 				GameObject go = new GameObject(unitRef.id);
 				Unit unit = unitRef is SentryGunRef ? go.AddComponent<SentryGun.SentryGun>() : go.AddComponent<Unit>();
 				unit.Init(unitRef);
+				unit.IsAtWar = inWarState;
+				if (unitRef is GuardRef)
+				{
+					go.AddComponent<UnitWeaponBehaviour>().Init(unit, (GuardRef)unitRef);
+				}
 				go.AddComponent<Zenmetor.Actor.DestructibleActor>();
 				EnemySpawnNode node = spawnNodes[i % spawnNodes.Count];
 				unit.placingBehaviour.CurrentNode = node;

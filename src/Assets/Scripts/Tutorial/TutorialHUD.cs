@@ -13,35 +13,14 @@ namespace Zenmetor.ContractKiller3
 		public TutorialFocus Focus;
 		public TutorialTouchInput TouchInput;
 
-		// The mission HUD's buttons that the tutorials point at.
-		private static readonly TutorialElements.ItemType[] MISSION_ITEMS =
-		{
-			TutorialElements.ItemType.HealthBar, TutorialElements.ItemType.ManaBar, TutorialElements.ItemType.HealthManaBarsBackground,
-			TutorialElements.ItemType.Weapon, TutorialElements.ItemType.Fire, TutorialElements.ItemType.PauseButton,
-			TutorialElements.ItemType.ZoomButton, TutorialElements.ItemType.SwitchWeaponButton, TutorialElements.ItemType.MedkitButton,
-			TutorialElements.ItemType.StickyButon, TutorialElements.ItemType.KnifeButon, TutorialElements.ItemType.LawRocketButton,
-			TutorialElements.ItemType.ChangeCoverLeft, TutorialElements.ItemType.ChangeCoverRight, TutorialElements.ItemType.ChangeCoverForward
-		};
-
 		private bool _active;
 
-		// The tutorial overlay of the mission being played: the game level has no HUD of its own, so it is made from its
-		// prefab with the HUD buttons under it the first time it is asked for.
+		// The tutorial overlay of the mission being played: the mission HUD's own, over the HUD's buttons.
 		public static TutorialHUD InMission()
 		{
-			TutorialHUD hud = FindObjectOfType<TutorialHUD>();
-			if (hud == null && global::GameplayController.Present)
-			{
-				hud = Utils.Instantiate(Resources.Load("HUD/TutorialHUD")).GetComponent<TutorialHUD>();
-				foreach (TutorialElements.ItemType type in MISSION_ITEMS)
-				{
-					GameObject button = new GameObject(type.ToString(), typeof(UISprite));
-					button.transform.parent = hud.Elements.ElementsParent.transform;
-					button.AddComponent<BoxCollider>();
-					button.AddComponent<TutorialElement>().ItemType = type;
-				}
+			TutorialHUD hud = global::GameplayController.Present ? FindObjectOfType<TutorialHUD>() : null;
+			if (hud != null && !hud._active)
 				hud.Activate();
-			}
 			return hud;
 		}
 

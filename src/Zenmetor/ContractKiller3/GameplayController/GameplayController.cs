@@ -12,13 +12,13 @@ using ObjectiveControllerState = Zenmetor.ContractKiller3.GameplayController.Obj
 // rooms as each is cleared, ends the mission when its objective is won or lost and goes back to the menu after.
 public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 {
-	private const string HUD_WEAPON_SWITCH_PATH = "GUI/HUD/Prefabs/WeaponSwitchButton";
-	private const string HUD_ZOOM_PATH = "GUI/HUD/Prefabs/ZoomButton";
+	private const string HUD_PATH = "GUI/HUD/Prefabs/HUD";
 
 	private static GameplayController _instance;
 
 	private MissionDescriptor _mission;
 	private Objective _objective;
+	private readonly MissionResult _result = new MissionResult();
 	private readonly List<Room> _rooms = new List<Room>();
 	private int _roomIndex = -1;
 	private float _timeLeft;
@@ -50,15 +50,10 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		_objective = ObjectiveControllerState.Objective;
 		_objective.Start();
 		gameObject.AddComponent<PauseHandler>();
-		Transform hud = new GameObject("HUD", typeof(UIRoot)).transform;
-		GameObject plates = new GameObject("UnitPlates");
-		plates.transform.parent = hud;
-		plates.AddComponent<Zenmetor.ContractKiller3.HUD.UnitPlatesController>();
-		AddHUDElement<WeaponSwitchButtonVisibility>(HUD_WEAPON_SWITCH_PATH, hud);
-		AddHUDElement<ZoomButtonController>(HUD_ZOOM_PATH, hud);
+		Utils.LoadAndInstantiate(HUD_PATH);
 
 		List<RoomWaveSet> sets = GetRoomWaveSets();
-		CreatePlayer(sets[0]);
+		CreatePlayer(sets);
 		Transform level = new GameObject("Mission").transform;
 		for (int i = 0; i < sets.Count; i++)
 		{
@@ -138,11 +133,13 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		return Env.play.reference.Get<BaseRoomSetRef>(Env.play.rules.gameState.ActiveDuelData.opponentRoomSetId).roomSets;
 	}
 
-	private static T AddHUDElement<T>(string path, Transform hud) where T : Component
+	// A consumable the player used in the mission, for the mission's result.
+	public static void ItemConsumed(string id)
 	{
-		GameObject go = Utils.LoadAndInstantiate(path);
-		Utils.PlaceUnder(go, hud);
-		return go.GetComponent<T>();
+		if (_instance != null)
+		{
+			_instance._result.ItemConsumed(id);
+		}
 	}
 
 	// Once the HUD has started, the player takes the first weapon; the switch button shows with a second one.
@@ -153,7 +150,7 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		GameMessenger.Get<MessagePlayerWeaponChangeStarted>().Send(PlayerControllerState.WeaponController.CurrentWeapon);
 	}
 
-	private void CreatePlayer(RoomWaveSet firstRoom)
+	private void CreatePlayer(List<RoomWaveSet> rooms)
 	{
 		GameObject player = new GameObject("Player");
 		Protagonist protagonist = player.AddComponent<Protagonist>();
@@ -168,7 +165,8 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		PlayerControllerState.PlayerCameraController.Camera = view.AddComponent<Camera>();
 
 		WeaponController weapons = new WeaponController();
-		WeaponType[] available = firstRoom.GetAvailableWeapons();
+		List<WeaponType> available = new List<WeaponType>();
+		rooms.ForEach(room => available.AddRange(room.GetAvailableWeapons()));
 		// A trial mission lends its weapon first.
 		List<string> ids = new List<string>(Env.play.rules.gameState.Inventory.GetEquippedWeaponIds());
 		if (_mission.Ref != null && _mission.Ref.weapon_trial_item != null)
@@ -178,7 +176,7 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		foreach (string id in ids)
 		{
 			PlayerWeaponRef weaponRef = Env.play.reference.Get<PlayerWeaponRef>(id);
-			if (System.Array.IndexOf(available, weaponRef.type) >= 0 && !weapons.Weapons.Exists(w => w.type == weaponRef.type))
+			if (available.Contains(weaponRef.type) && !weapons.Weapons.Exists(w => w.type == weaponRef.type))
 			{
 				GameObject go = new GameObject(id);
 				go.transform.parent = player.transform;
@@ -187,6 +185,7 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 				{
 					((ChargingPlayerWeapon)weapon).max_charges = weaponRef.max_charges;
 				}
+				weapon.Ref = weaponRef;
 				weapon.type = weaponRef.type;
 				weapon.have_scope = weaponRef.have_scope;
 				weapons.Weapons.Add(weapon);
@@ -211,13 +210,18 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 		protagonist.travelingBehaviour.CurrentNode = room.GetComponentInChildren<PlayerNode>(true);
 		protagonist.transform.position = protagonist.travelingBehaviour.CurrentNode != null ? protagonist.travelingBehaviour.CurrentNode.transform.position : room.transform.position;
 		room.gameObject.SetActive(true);
+		// A bomb hides itself when it wakes; the room shows the ones to plant.
+		foreach (Bomb bomb in room.GetComponentsInChildren<Bomb>(true))
+		{
+			bomb.gameObject.SetActive(bomb.CanBeActivated && !bomb.Activated);
+		}
 	}
 
 	private void Finish()
 	{
 		_finished = true;
 		_objective.Stop();
-		MissionResult result = new MissionResult();
+		MissionResult result = _result;
 		result.win = _objective.Completed;
 		enabled = false;
 		if (_mission.IsPVP && !_mission.IsWalledGarden)

@@ -27,5 +27,24 @@ namespace Zenmetor.ContractKiller3.GameplayController
 		{
 			return IsPlayerMoving();
 		}
+
+		// The living enemy of the player's room nearest to him (the first of them when several are as near).
+		public static Unit GetFacedEnemy()
+		{
+			Unit faced = null;
+			foreach (Unit unit in Protagonist.roomBehaviour.CurrentRoom.UnitController.Units)
+			{
+				if (!unit.IsDead && (faced == null || Distance(unit) < Distance(faced)))
+				{
+					faced = unit;
+				}
+			}
+			return faced;
+		}
+
+		private static float Distance(Unit unit)
+		{
+			return Vector3.Distance(unit.transform.position, Protagonist.transform.position);
+		}
 	}
 }

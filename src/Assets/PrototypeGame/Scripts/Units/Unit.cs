@@ -4,12 +4,13 @@ using Zenmetor.Destructible;
 namespace Zenmetor.ContractKiller3
 {
 	// A fighter of the mission (enemy, sentry gun or the player): reports its damage and death, and shows an
-	// enemy's health plate on the HUD once hit (an enemy carries a DestructibleActor).
+	// enemy's health plate on the HUD once hit (an enemy carries a DestructibleActor). An enemy hit goes to war.
 	public class Unit : Destructible.Destructible
 	{
 		public string enemyClass;
 		public int level;
 		public UnitPlacingBehaviour placingBehaviour = new UnitPlacingBehaviour();
+		public bool IsAtWar;
 
 		public void Init(DefensiveUnitRef unitRef)
 		{
@@ -22,6 +23,11 @@ namespace Zenmetor.ContractKiller3
 		protected override void OnDamaged(IWeapon weapon, DamageDescription damage, Hitable hitable)
 		{
 			GameMessenger.Get<MessageUnitDamaged>().Send(this, weapon, damage, hitable);
+			if (!IsAtWar && !(this is PlayerUnit))
+			{
+				IsAtWar = true;
+				GameMessenger.Get<MessageUnitWarStateActivated>().Send();
+			}
 			Zenmetor.Actor.DestructibleActor actor = GetComponent<Zenmetor.Actor.DestructibleActor>();
 			if (actor != null && !IsDead)
 			{
