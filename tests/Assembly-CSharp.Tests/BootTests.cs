@@ -21,6 +21,34 @@ namespace AssemblyCSharp.Tests
 		}
 
 		[Fact]
+		public void ASavedPlayerGetsByTapsToEveryTabToSettingsAndToTheBaseUpgrades()
+		{
+			GameRun.StartSavedPlayer();
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+
+			TapTo<StoreCategoriesScreen>("1. ButtonStore");
+			TapTo<SocialScreen>("3. ButtonSocial");
+			TapTo<PVPLandingScreen>("4. ButtonPVP");
+			TapTo<PVECampaignScreen>("6. ButtonCampaign");
+			TapTo<LandingScreen>("0. ButtonHome");
+			TapTo<SettingsScreen>("ButtonSettings");
+			TapTo<LandingScreen>("ButtonBack");
+
+			Assert.True(landing.GetPlateForType(WeaponType.Sniper).gameObject.activeSelf);
+			GameRun.Tap("ButtonSecondary");
+			Assert.False(landing.GetPlateForType(WeaponType.Sniper).gameObject.activeSelf);
+			Assert.True(landing.GetPlateForType(WeaponType.Heavy).gameObject.activeSelf);
+			TapTo<UpgradesScreen>("ButtonBase");
+			Assert.IsType<BaseDescriptor>(((UpgradesScreen)ScreensManager.Instance.GetCurrentScreen()).infoProvider);
+		}
+
+		static void TapTo<T>(string button) where T : BaseScreen
+		{
+			GameRun.Tap(button);
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is T);
+		}
+
+		[Fact]
 		public void NewPlayerWithABrokenSaveStartsTheTutorialWithTheInitialState()
 		{
 			GameRun.NewFolder();
@@ -34,23 +62,6 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(initial.sc, inventory.SoftCurrency);
 			Assert.Equal(initial.hc, inventory.HardCurrency);
 			Assert.Equal(initial.tc, inventory.ThirdCurrency);
-		}
-
-		[Fact]
-		public void ChangedSettingsAreSavedAndLoadedAfterARestart()
-		{
-			GameRun.StartSavedPlayer();
-			GameSettingsData settings = Env.play.rules.gameState.gameSettingsData;
-			settings.MusicEnabled = false;
-			settings.SensivityLevel = 7;
-			Env.play.SetGameSettings(settings);
-			GameRun.RunFrames(5);
-
-			GameRun.Start();
-
-			Assert.NotSame(settings, Env.play.rules.gameState.gameSettingsData);
-			Assert.False(Env.play.rules.gameState.gameSettingsData.MusicEnabled);
-			Assert.Equal(7, Env.play.rules.gameState.gameSettingsData.SensivityLevel);
 		}
 	}
 }

@@ -186,11 +186,13 @@ namespace AssemblyCSharp.Tests
 			Assert.True(landing.NormalDailyBonusButton.activeSelf);
 			Assert.True(landing.EventDailyBonusButton.activeSelf);
 
-			landing.OnNormalDailyBonusTapped();
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<DailyBonusReceivedDialog>());
-			landing.OnNormalDailyBonusTapped();
-			landing.OnEventDailyBonusTapped();
-			landing.OnEventDailyBonusTapped();
+			GameRun.Tap("ButtonDailyBonus");
+			GameRun.Tap("DailyBonusReceivedDialog/ButtonOK");
+			GameRun.Tap("ButtonDailyBonus");
+			Assert.Null(UnityEngine.Object.FindObjectOfType<DailyBonusReceivedDialog>());
+			GameRun.Tap("ButtonEventDailyBonus");
+			GameRun.Tap("DailyBonusReceivedDialog/ButtonOK");
+			GameRun.Tap("ButtonEventDailyBonus");
 
 			Assert.Equal(sc + 300, inventory.SoftCurrency);
 			Assert.Equal(hc + 5, inventory.HardCurrency);
@@ -208,18 +210,21 @@ namespace AssemblyCSharp.Tests
 			FetchAndRestart("CK3_DAILY_BONUS_URL", BONUS, () => DailyBonusManager.Instance.normalDailyBonus.Count == 2 && DailyBonusManager.Instance.eventBonus != null);
 			DailyBonusManager bonus = DailyBonusManager.Instance;
 			string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
-			bonus.PreGOTODailyBonusScreen("normal");
+			GameRun.Tap("ButtonDailyBonus");
+			GameRun.Tap("DailyBonusReceivedDialog/ButtonOK");
 			int knives = Env.play.rules.GetAmount(CountableItem.Type.knife);
 
 			AGlucnUtils.SaveCustomData(Configs.DailyBonus.CUSTOM_DATA_LAST_GET_NORMAL_BONUS_TIME, yesterday);
 			Assert.False(bonus.CheckNormalBonusState("normal"));
-			bonus.PreGOTODailyBonusScreen("normal");
+			GameRun.Tap("ButtonDailyBonus");
+			GameRun.Tap("DailyBonusReceivedDialog/ButtonOK");
 			Assert.Equal(knives + 2, Env.play.rules.GetAmount(CountableItem.Type.knife));
 			Assert.Equal(bool.TrueString, AGlucnUtils.GetCustomData(Configs.DailyBonus.CUSTOM_DATA_BONUS_FINISH));
 
 			AGlucnUtils.SaveCustomData(Configs.DailyBonus.CUSTOM_DATA_LAST_GET_NORMAL_BONUS_TIME, yesterday);
 			Assert.True(bonus.CheckNormalBonusState("normal"));
-			bonus.PreGOTODailyBonusScreen("normal");
+			GameRun.Tap("ButtonDailyBonus");
+			Assert.Null(UnityEngine.Object.FindObjectOfType<DailyBonusReceivedDialog>());
 			Assert.Equal(knives + 2, Env.play.rules.GetAmount(CountableItem.Type.knife));
 			Assert.False(bonus.CheckNormalBonusState("spring"));
 		}
@@ -235,6 +240,10 @@ namespace AssemblyCSharp.Tests
 			NoticeScreen notice = (NoticeScreen)ScreensManager.Instance.GetCurrentScreen();
 			Assert.Equal("Update", notice.TitleLabel.nonLocalizedText);
 			Assert.Equal("New maps\n\nEvent\nDouble rewards", notice.TextLabel.nonLocalizedText);
+			GameRun.Tap("ButtonBack");
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			GameRun.Tap("ButtonNotice");
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is NoticeScreen);
 			NoticeManager.Instance.Notices.Clear();
 		}
 

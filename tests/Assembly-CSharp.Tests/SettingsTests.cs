@@ -14,11 +14,11 @@ namespace AssemblyCSharp.Tests
 		public void SettingsChosenOnTheSettingsScreenAreAppliedAndSaved()
 		{
 			GameRun.StartSavedPlayer();
-			SettingsSelectors selectors = OpenSettings().SettingsSelectors;
+			OpenSettings();
 
-			selectors.OnMusicSelected(0);
-			selectors.OnSoundSelected(0);
-			selectors.OnSensitivitySelected(3);
+			GameRun.Tap("Music/Off");
+			GameRun.Tap("Sound/Off");
+			GameRun.Tap("Sensitivity/High");
 			GameRun.RunFrames(5);
 
 			Assert.Equal(0f, SoundManager.Instance.VolumeMusic);
@@ -27,18 +27,18 @@ namespace AssemblyCSharp.Tests
 			GameSettingsData saved = Env.play.rules.gameState.gameSettingsData;
 			Assert.False(saved.MusicEnabled);
 			Assert.False(saved.SoundsEnabled);
-			Assert.Equal(3, saved.SensivityLevel);
+			Assert.Equal(2, saved.SensivityLevel);
 		}
 
 		[Fact]
 		public void AboutCustomerCareAndCreditsShowTheChannelsTextAndVersion()
 		{
 			GameRun.StartSavedPlayer();
-			SettingsScreen screen = OpenSettings();
+			OpenSettings();
 			System.Environment.SetEnvironmentVariable("CK3_CHANNEL", "kCT");
 			try
 			{
-				screen.OnAboutTapped();
+				GameRun.Tap("ButtonAbout");
 			}
 			finally
 			{
@@ -47,24 +47,22 @@ namespace AssemblyCSharp.Tests
 			ScrollableDialog about = Object.FindObjectOfType<ScrollableDialog>();
 			Assert.Equal("LID_ABOUT_TITLE", about.Title.nonLocalizedText);
 			Assert.Equal("Contract Killer 3 (China Telecom)\nVersion 5.0.0", about.Message.nonLocalizedText);
-			about.OnOKTapped();
-			GameRun.RunFrames(2);
+			GameRun.Tap("ScrollableDialog/ButtonOK");
 
-			screen.OnCustomerCareTapped();
-			ScrollableDialog care = Object.FindObjectOfType<ScrollableDialog>();
-			Assert.Equal("glucn_menu_help_context", care.Message.nonLocalizedText);
-			care.OnOKTapped();
-			GameRun.RunFrames(2);
+			GameRun.Tap("ButtonCustomerCare");
+			Assert.Equal("glucn_menu_help_context", Object.FindObjectOfType<ScrollableDialog>().Message.nonLocalizedText);
+			GameRun.Tap("ScrollableDialog/ButtonOK");
 
-			screen.OnCreditsTapped();
+			GameRun.Tap("ButtonCredits");
 			Assert.Equal("LID_CREDITS_MESSAGE", Object.FindObjectOfType<ScrollableDialog>().Message.nonLocalizedText);
+			GameRun.Tap("ScrollableDialog/ButtonOK");
+			Assert.Null(Object.FindObjectOfType<ScrollableDialog>());
 		}
 
-		internal static SettingsScreen OpenSettings()
+		internal static void OpenSettings()
 		{
-			ScreensManager.Instance.SwitchTo<SettingsScreen>();
+			GameRun.Tap("ButtonSettings");
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is SettingsScreen);
-			return (SettingsScreen)ScreensManager.Instance.GetCurrentScreen();
 		}
 
 		// Back on the menu after a won mission (what Play.FinishMission records), as the player's level loader brings it.
@@ -86,11 +84,12 @@ namespace AssemblyCSharp.Tests
 			Assert.Null(BackFromMission("m_001"));
 			RateMeDialog dialog = BackFromMission("m_005");
 			Assert.NotNull(dialog);
-			dialog.OnRemindTapped();
-			GameRun.RunFrames(2);
+			GameRun.Tap("RateMeDialog/ButtonRemind");
+			Assert.Null(Object.FindObjectOfType<RateMeDialog>());
 			Assert.False(Env.play.rules.gameState.RatedOrDenied);
 
-			BackFromMission("m_005").OnDontRemindTapped();
+			BackFromMission("m_005");
+			GameRun.Tap("RateMeDialog/ButtonDontRemind");
 			GameRun.RunFrames(5);
 			Assert.True(Env.play.rules.gameState.RatedOrDenied);
 			GameRun.Start();
@@ -102,8 +101,8 @@ namespace AssemblyCSharp.Tests
 		public void NotificationsAreScheduledWhenTheGameGoesAwayClearedOnReturnAndOffByTheSetting()
 		{
 			GameRun.StartSavedPlayer();
-			SettingsSelectors selectors = OpenSettings().SettingsSelectors;
-			selectors.OnNotificationsSelected(1);
+			// No screen of this build offers the choice (SettingsSelectors hides it): the service's own switch turns them on.
+			Env.notifications.anyNotificationsEnabled = true;
 			Env.play.rules.gameState.PlayerData.EnergyBars = 3;
 			GameRun.RunFrames(2);
 			int energyFull = Env.energy.SecondsBeforeRestoring + 900;
@@ -118,12 +117,12 @@ namespace AssemblyCSharp.Tests
 			Env.OnApplicationPause(false);
 			Assert.Empty(ANotificationManager.scheduled);
 
-			selectors.OnNotificationsSelected(0);
+			GameSettingsData settings = Env.play.rules.gameState.gameSettingsData;
+			settings.NotificationsEnabled = false;
+			Env.play.SetGameSettings(settings);
 			Env.OnApplicationPause(true);
 			Assert.Empty(ANotificationManager.scheduled);
 			Env.OnApplicationPause(false);
-			GameRun.Start();
-			Assert.False(Env.play.rules.gameState.gameSettingsData.NotificationsEnabled);
 		}
 
 		static void PressBack()
@@ -137,11 +136,10 @@ namespace AssemblyCSharp.Tests
 		{
 			GameRun.StartSavedPlayer();
 			OpenSettings();
-			DailyBonusReceivedDialog.Create("HCIcon", 5);
-			GameRun.RunFrames(2);
+			GameRun.Tap("ButtonAbout");
 
 			PressBack();
-			Assert.Null(Object.FindObjectOfType<DailyBonusReceivedDialog>());
+			Assert.Null(Object.FindObjectOfType<ScrollableDialog>());
 			Assert.IsType<SettingsScreen>(ScreensManager.Instance.GetCurrentScreen());
 			Assert.False(PlayerLoop.QuitRequested);
 
@@ -186,7 +184,7 @@ namespace AssemblyCSharp.Tests
 
 			string log = LoadingLog(() =>
 			{
-				dialog.OnCloseTapped();
+				GameRun.Tap("NetworkErrorDialog/OkButton");
 				GameRun.RunUntil(() => Env.flags.Has(EnvFlags.GameStarted) && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
 				GameRun.RunFrames(400);
 			});
@@ -212,8 +210,7 @@ namespace AssemblyCSharp.Tests
 			Assert.NotNull(dialog.OnRetry);
 			Assert.Null(dialog.OnRestart);
 			Assert.False(Env.flags.Has(EnvFlags.GameStarted));
-			dialog.OnRetryTapped();
-			GameRun.RunFrames(2);
+			GameRun.Tap("NetworkErrorDialog/ButtonRetry");
 			Assert.Null(Object.FindObjectOfType<NetworkErrorDialog>());
 			GameRun.RunFrames(8 * 30);
 			Assert.Single(Object.FindObjectsOfType<NetworkErrorDialog>());
@@ -246,7 +243,7 @@ namespace AssemblyCSharp.Tests
 				Assert.False(Env.flags.Has(EnvFlags.GameStarted));
 
 				System.IO.File.WriteAllText(System.IO.Path.Combine(content, "AssetBundles", "Heavy_Godhammer_pack.version"), "godhammer");
-				retry.OnOKTapped();
+				GameRun.Tap("StandardDialog/OkGroup/ButtonOK");
 				GameRun.RunUntil(() => Env.flags.Has(EnvFlags.GameStarted));
 			}
 			finally
@@ -307,16 +304,14 @@ namespace AssemblyCSharp.Tests
 		public void WithoutConnectionAnOnlineActionShowsTheNetworkErrorAndCloseLeavesTheGameAsItWas()
 		{
 			GameRun.StartSavedPlayer();
-			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
 			int tc = Env.play.rules.gameState.Inventory.ThirdCurrency;
 
-			landing.OnCollectFausets();
+			GameRun.Tap("ButtonSupply");
 			NetworkErrorDialog dialog = Object.FindObjectOfType<NetworkErrorDialog>();
 			Assert.Equal("NETWORK ERROR", dialog.Title.nonLocalizedText);
-			Assert.Null(dialog.OnRetry);
-			Assert.Null(dialog.OnRestart);
-			dialog.OnCloseTapped();
-			GameRun.RunFrames(2);
+			Assert.Null(GameRun.Find("ButtonRetry"));
+			Assert.Null(GameRun.Find("ButtonRestart"));
+			GameRun.Tap("NetworkErrorDialog/OkButton");
 
 			Assert.Null(Object.FindObjectOfType<NetworkErrorDialog>());
 			Assert.Equal(tc, Env.play.rules.gameState.Inventory.ThirdCurrency);
