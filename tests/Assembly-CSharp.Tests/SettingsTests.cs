@@ -135,6 +135,12 @@ namespace AssemblyCSharp.Tests
 		public void BackKeyClosesTheTopDialogThenGoesBackAScreenThenOpensTheMapFromTheLanding()
 		{
 			GameRun.StartSavedPlayer();
+			// The mail fetched at start shows the new battle log once a run (the first start that gets it): that one first.
+			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
+			if (Object.FindObjectOfType<NewBattleLogDialog>() != null)
+			{
+				PressBack();
+			}
 			OpenSettings();
 			GameRun.Tap("ButtonAbout");
 
