@@ -146,7 +146,7 @@ namespace Services
 		{
 			MailMessage message = mailMessageNotification.message;
 		
-			this.UnreadMailCount++;
+			GetZenmetorOnInboxStatus(status => UnreadMailCount = status.unreadMailCount, null);
 
 			if (message.subject == "Attack")
 			{
