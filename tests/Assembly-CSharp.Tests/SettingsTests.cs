@@ -136,6 +136,13 @@ namespace AssemblyCSharp.Tests
 		public void BackKeyClosesTheTopDialogThenGoesBackAScreenThenOpensTheMapFromTheLanding()
 		{
 			GameRun.StartSavedPlayer();
+			// The new-battles dialog the offline mail's unread defenses open at the start, closed by its button.
+			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
+			GameRun.RunFrames(2);
+			if (Object.FindObjectOfType<NewBattleLogDialog>() != null)
+			{
+				GameRun.Tap("NewBattleLogDialog/Button");
+			}
 			OpenSettings();
 			DailyBonusReceivedDialog.Create("HCIcon", 5);
 			GameRun.RunFrames(2);
