@@ -135,11 +135,12 @@ namespace AssemblyCSharp.Tests
 		public void BackKeyClosesTheTopDialogThenGoesBackAScreenThenOpensTheMapFromTheLanding()
 		{
 			GameRun.StartSavedPlayer();
-			// The mail fetched at start shows the new battle log once a run (the first start that gets it): that one first.
+			// The new-battles dialog the offline mail's unread defenses open at the start, closed by its button.
 			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
+			GameRun.RunFrames(2);
 			if (Object.FindObjectOfType<NewBattleLogDialog>() != null)
 			{
-				PressBack();
+				GameRun.Tap("NewBattleLogDialog/Button");
 			}
 			OpenSettings();
 			GameRun.Tap("ButtonAbout");
