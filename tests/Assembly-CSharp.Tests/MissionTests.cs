@@ -13,10 +13,11 @@ namespace AssemblyCSharp.Tests
 	// Issue 7: the campaign map, a mission played from its briefing to its reward.
 	public class MissionTests
 	{
-		// The Campaign tab, then a tap on the plate of the mission: the screen and its side panel.
+		// The Campaign tab (unless the map is open), then a tap on the plate of the mission: the screen and its side panel.
 		private static PVECampaignScreen OpenMap()
 		{
-			GameRun.Tap("6. ButtonCampaign");
+			if (!(ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen))
+				GameRun.Tap("6. ButtonCampaign");
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
 			PVECampaignScreen screen = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
 			GameRun.RunUntil(() => !screen.IsReorganizing);
