@@ -5,7 +5,6 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Zenmetor.ContractKiller3;
-using NGUIControlsLibrary;
 using Zenmetor.ContractKiller3.Game.Server;
 using Zenmetor.ContractKiller3.Model;
 using Zenmetor.JSON;
@@ -14,10 +13,11 @@ using zenmetor.Gluon;
 
 namespace AssemblyCSharp.Tests
 {
-	// Issue 8: PVP duels, battle log, mail, leaderboards, PVP and VIP events, social and nickname.
+	// Issue 8/17: PVP duels, battle log, mail, leaderboards, PVP and VIP events, social and nickname, played by taps.
 	public class PvpTests
 	{
-		// A saved player past the tutorial with a nickname, on the landing screen; botsBeaten: the walled-garden bots are behind him.
+		// A saved player past the tutorial with a nickname, on the landing screen, the offline mail polled and the
+		// new-battles dialog it may open (unread defenses) closed by its button; botsBeaten: the walled-garden bots are behind him.
 		private static void StartPlayer(bool botsBeaten, Action<GameState> change)
 		{
 			GameRun.NewFolder();
@@ -36,50 +36,59 @@ namespace AssemblyCSharp.Tests
 				change(state);
 			}
 			GameRun.Save(state);
+			Restart();
+		}
+
+		// The game started again on the same save, to the landing screen.
+		private static void Restart()
+		{
 			GameRun.Start();
 			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
-			CloseNewBattleLog();
-		}
-
-		// The new-battles dialog the start may open over the landing screen (unread defenses in the offline mail), closed.
-		private static void CloseNewBattleLog()
-		{
-			GameRun.RunFrames(30);
-			foreach (NewBattleLogDialog d in UnityEngine.Object.FindObjectsOfType<NewBattleLogDialog>())
-			{
-				d.Destroy();
-			}
+			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
 			GameRun.RunFrames(2);
+			if (Shown<NewBattleLogDialog>())
+			{
+				GameRun.Tap("NewBattleLogDialog/Button");
+			}
 		}
 
-		// A bottom-board tab tapped (what TabControl.OnButtonTapped does; the blank tab buttons are not under the control).
-		private static T OpenTab<T>(Func<BottomBoard, TabButton> tab) where T : BaseScreen
+		private static bool Shown<T>() where T : Component
 		{
-			BottomBoard board = ScreensManager.Instance.BottomBoard;
-			board.TabControl.SelectItem(tab(board), true);
+			return UnityEngine.Object.FindObjectOfType<T>() != null;
+		}
+
+		private static T TheShown<T>() where T : Component
+		{
+			return UnityEngine.Object.FindObjectOfType<T>();
+		}
+
+		// The text of the shown label at the end of this path.
+		private static string Label(string path)
+		{
+			return GameRun.Find(path).GetComponent<Zenmetor.LabelLocalization>().nonLocalizedText;
+		}
+
+		// A bottom-board tab tapped.
+		private static T OpenTab<T>(string tab) where T : BaseScreen
+		{
+			GameRun.Tap(tab);
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is T);
 			return (T)ScreensManager.Instance.GetCurrentScreen();
 		}
 
 		// A screen's own handler that a tap reaches after a check this build makes first (the device's network).
-		private static void Call(object target, string method, params object[] args)
+		private static void Call(object target, string method)
 		{
-			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
 		}
 
-		// Closes the shown network error dialogs (the blank event pages open some without a network), as a player taps Close.
+		// The shown network error dialogs closed by their close button (OkButton, what the Close type shows).
 		private static void CloseNetworkErrors()
 		{
-			for (NetworkErrorDialog d = UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>(); d != null; d = UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>())
+			while (Shown<NetworkErrorDialog>())
 			{
-				d.OnCloseTapped();
-				GameRun.RunFrames(1);
+				GameRun.Tap("NetworkErrorDialog/OkButton");
 			}
-		}
-
-		private static bool NetworkErrorShown()
-		{
-			return UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>() != null;
 		}
 
 		private static PVPMatchupScreen Matchup()
@@ -88,18 +97,32 @@ namespace AssemblyCSharp.Tests
 			return (PVPMatchupScreen)ScreensManager.Instance.GetCurrentScreen();
 		}
 
-		// Job 1: the PVP tab's find (past the device's network check, which this build makes first: without a
-		// network the tap ends in the network error) pays the price for the consecutive find and shows the opponent.
+		// The PVP tab's find, past the device's network check (which refuses it here): the offline server finds the opponent.
+		private static PVPMatchupScreen FindOpponent(bool botsBeaten, Action<GameState> change)
+		{
+			StartPlayer(botsBeaten, change);
+			PVPLandingScreen landing = OpenTab<PVPLandingScreen>("4. ButtonPVP");
+			Call(landing.CommonPanel, "OnMaintenanceUpdated");
+			PVPMatchupScreen matchup = Matchup();
+			CloseNetworkErrors();
+			GameRun.RunFrames(2);
+			return matchup;
+		}
+
+		// Job 1: the PVP tab's find ends, without a network, in the game's network error, which closes by its Close tap;
+		// nothing is paid. Past the network check the find pays the price for the consecutive find and shows both sides'
+		// power, find next pays the next price, and after a restart the PVP tab shows that price.
 		[Fact]
-		public void FindOpponentPaysByConsecutiveFindsAndShowsBothSidesPower()
+		public void FindEndsInTheNetworkErrorAndPastItPaysByConsecutiveFinds()
 		{
 			StartPlayer(true, null);
-			PVPLandingScreen landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
+			PVPLandingScreen landing = OpenTab<PVPLandingScreen>("4. ButtonPVP");
 			Assert.True(landing.CommonPanel.WithoutPrice.activeSelf);
 			Assert.Equal("Hitman", landing.CommonPanel.Name.nonLocalizedText);
-			CloseNetworkErrors();
-			landing.CommonPanel.OnFindMatch();
-			Assert.True(NetworkErrorShown());
+			GameRun.Tap("PVPPanel/ButtonFind");
+			Assert.True(Shown<NetworkErrorDialog>());
+			GameRun.Tap("NetworkErrorDialog/OkButton");
+			Assert.False(Shown<NetworkErrorDialog>());
 			Assert.Equal(0, Env.play.rules.gameState.consecutivePvpFinds);
 
 			Call(landing.CommonPanel, "OnMaintenanceUpdated");
@@ -111,15 +134,14 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal("10", matchup.PlayerAttackPower.nonLocalizedText);
 			Assert.Equal("60", matchup.RewardValue.nonLocalizedText);
 
-			matchup.OnFindNext();
+			GameRun.RunFrames(2);
+			GameRun.Tap("PVPMatchupScreen/ButtonFindNext");
 			GameRun.RunFrames(40);
 			Assert.Equal(2, Env.play.rules.gameState.consecutivePvpFinds);
-			GameRun.Start();
+			Restart();
 			Assert.Equal(1000 - 50, Env.play.rules.gameState.Inventory.SoftCurrency);
 			Assert.Equal(2, Env.play.rules.gameState.consecutivePvpFinds);
-			Assert.Equal(50, Env.play.rules.GetPvpFindPrice());
-			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
-			landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
+			landing = OpenTab<PVPLandingScreen>("4. ButtonPVP");
 			Assert.True(landing.CommonPanel.WithPrice.activeSelf);
 			Assert.Equal((50).ToString("n0"), landing.CommonPanel.Price.nonLocalizedText);
 		}
@@ -147,25 +169,11 @@ namespace AssemblyCSharp.Tests
 		[Fact]
 		public void MatchupWithoutAFittingWeaponShowsPowerZero()
 		{
-			StartPlayer(true, s => s.Inventory.UnequipWeapon("w_assault_01"));
-			PVPLandingScreen landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
-			Call(landing.CommonPanel, "OnMaintenanceUpdated");
-			PVPMatchupScreen matchup = Matchup();
+			PVPMatchupScreen matchup = FindOpponent(true, s => s.Inventory.UnequipWeapon("w_assault_01"));
 			Assert.Equal("0", matchup.PlayerAttackPower.nonLocalizedText);
-			CloseNetworkErrors();
-			matchup.OnAttack();
-			Assert.True(NetworkErrorShown());
+			GameRun.Tap("PVPMatchupScreen/ButtonAttack");
+			Assert.True(Shown<NetworkErrorDialog>());
 			Assert.Equal(5, Env.play.rules.gameState.PlayerData.EnergyBars);
-		}
-
-		private static PVPMatchupScreen FindOpponent(bool botsBeaten, Action<GameState> change)
-		{
-			StartPlayer(botsBeaten, change);
-			PVPLandingScreen landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
-			Call(landing.CommonPanel, "OnMaintenanceUpdated");
-			PVPMatchupScreen matchup = Matchup();
-			CloseNetworkErrors();
-			return matchup;
 		}
 
 		// Job 2: the duel starts (one energy), its level needs the network this build checks for (back to the PVP
@@ -184,20 +192,20 @@ namespace AssemblyCSharp.Tests
 
 			Call(matchup, "GoToPvPOpponent");
 			Assert.True(PrototypeGame.Mission.IsPVP);
-			Assert.True(NetworkErrorShown());
+			Assert.True(Shown<NetworkErrorDialog>());
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is PVPLandingScreen);
 
 			Env.play.FinishDuel(new MissionResult { win = true });
-			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<ResultDialog>() != null);
-			ResultDialog result = UnityEngine.Object.FindObjectOfType<ResultDialog>();
+			GameRun.RunUntil(() => Shown<ResultDialog>());
+			ResultDialog result = TheShown<ResultDialog>();
 			Assert.Equal("trololosha", result.Name.nonLocalizedText);
 			Assert.False(result.ResultWin.activeSelf);
 			Assert.Null(Env.play.rules.gameState.ActiveDuelData);
 			Assert.Equal("42", Env.play.rules.gameState.BragData.opponentId);
 			result.OnNextTapped();
-			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<ResultDialog>() == null);
+			GameRun.RunUntil(() => !Shown<ResultDialog>());
 
-			GameRun.Start();
+			Restart();
 			GameState saved = Env.play.rules.gameState;
 			Assert.Equal(4, saved.PlayerData.EnergyBars);
 			Assert.Equal(0, saved.pvpWinPoints);
@@ -248,6 +256,7 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal("150", matchup.RewardValue.nonLocalizedText);
 			Assert.Contains(matchup.EnemyName.nonLocalizedText, bot.names);
 			Assert.Equal(1, Env.play.rules.gameState.consecutivePvpFinds);
+			Assert.Null(GameRun.Find("PVPMatchupScreen/ButtonFindNext"));
 
 			Call(matchup, "GoToPvPBot");
 			Assert.True(PrototypeGame.Mission.IsWalledGarden);
@@ -256,54 +265,71 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(0, Env.play.rules.gameState.consecutivePvpFinds);
 
 			Env.play.FinishMission(new MissionResult { win = true });
-			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<ResultDialog>() != null);
-			GameRun.Start();
+			GameRun.RunUntil(() => Shown<ResultDialog>());
+			Restart();
 			GameState saved = Env.play.rules.gameState;
 			Assert.Equal(4, saved.PlayerData.EnergyBars);
 			Assert.Equal(10, saved.PlayerData.Experience);
 			Assert.Equal(1000 + 20, saved.Inventory.SoftCurrency);
 		}
 
+		// The offline mail service's messages (the mail the dispatcher polled is the service's own list).
 		private static List<MailMessage> Mail()
 		{
 			return Env.mailDispatcher.LastReceivedMailMessages.ToList();
 		}
 
-		// Job 5: the mail polled at the start (the offline mail service's battle reports) marks the social tab with the
-		// unread defenses and opens the new-battles dialog; the battle log lists them and marks them read, which the
-		// offline server answers, so the next poll leaves the tab unmarked.
-		[Fact]
-		public void MailIsPolledListedAndMarkedRead()
+		private static DefenseLogPlate[] Plates(SocialScreen social)
 		{
-			StartPlayer(true, null);
-			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
-			GameRun.RunFrames(2);
-			BottomBoard board = ScreensManager.Instance.BottomBoard;
-			int unreadDefenses = Mail().Count(m => !m.isRead && m.subject == "Defense");
-			Assert.Equal(unreadDefenses > 0, board.SocialBadge.activeSelf);
-			Assert.Equal(unreadDefenses.ToString(), board.SocialBadgeLabel.nonLocalizedText);
-			Assert.True(unreadDefenses == 0 || Env.staticData.NewAttackBattleLogShowed);
-
-			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
-			social.OnBattleLogSelected();
-			GameRun.RunUntil(() => social.UIGrid.transform.childCount == Mail().Count(m => m.subject == "Attack" || m.subject == "Defense"));
-			Assert.Equal(Mail().Count(m => m.subject == "Defense"), social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).Length);
-			GameRun.RunFrames(5);
-			Assert.All(Mail(), m => Assert.True(m.isRead));
-
-			Env.mailDispatcher.Poll();
-			GameRun.RunFrames(30);
-			Assert.False(board.SocialBadge.activeSelf);
-			Assert.Equal("0", board.SocialBadgeLabel.nonLocalizedText);
+			return social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true);
 		}
 
-		// The debug mail of the landing screen: a defense and the matching attack report, whose win goes with its loot.
+		// Job 5: the offline mail service's battle reports mark the social tab with the unread defenses; the unread count
+		// is the service's (a new report notified counts). The social tab opens on the battle log (after the network error
+		// this build shows, closed by tap): the attacks and defenses with the time since each, the page of the pages; they
+		// are marked read, so the count ends at 0 (never below) and the tab's mark goes.
+		[Fact]
+		public void SocialTabReadsTheBattleLogAndTheUnreadCountEndsAtZero()
+		{
+			StartPlayer(true, null);
+			Services.MailOffline.TestReceiveMessage();
+			Env.mailDispatcher.Poll();
+			GameRun.RunFrames(30);
+			Assert.Equal(Mail().Count(m => !m.isRead), Env.mail.UnreadMailCount);
+			long lowest = Env.mail.UnreadMailCount;
+			Action changed = () => lowest = Math.Min(lowest, Env.mail.UnreadMailCount);
+			Env.mail.OnUnreadMailCountChanged += changed;
+			int unreadDefenses = Mail().Count(m => !m.isRead && m.subject == "Defense");
+			Assert.Equal(unreadDefenses > 0, GameRun.Find("3. ButtonSocial/Badge") != null);
+			if (unreadDefenses > 0)
+			{
+				Assert.Equal(unreadDefenses.ToString(), Label("Badge/Count"));
+			}
+
+			SocialScreen social = OpenTab<SocialScreen>("3. ButtonSocial");
+			Assert.True(Shown<NetworkErrorDialog>());
+			CloseNetworkErrors();
+			GameRun.RunUntil(() => social.UIGrid.transform.childCount == Mail().Count(m => m.subject == "Attack" || m.subject == "Defense"));
+			Assert.Equal(Mail().Count(m => m.subject == "Defense"), Plates(social).Length);
+			Assert.All(social.UIGrid.GetComponentsInChildren<BaseLogPlate>(true), p => Assert.Matches(@"^\d+ (sec|min|hours|days) ago$", p.TimeSince.nonLocalizedText));
+			Assert.Equal("Page 1 of 3", Label("PagesSwitch/Pages"));
+			GameRun.RunUntil(() => Env.mail.UnreadMailCount == 0);
+			GameRun.RunFrames(30);
+			Env.mail.OnUnreadMailCountChanged -= changed;
+			Assert.All(Mail(), m => Assert.True(m.isRead));
+			Assert.Equal(0, Env.mail.UnreadMailCount);
+			Assert.Equal(0, lowest);
+
+			OpenTab<LandingScreen>("0. ButtonHome");
+			Assert.Null(GameRun.Find("3. ButtonSocial/Badge"));
+		}
+
+		// The debug mail of the offline mail service: a defense and the matching attack report, whose win goes with its loot.
 		[Fact]
 		public void TestMailGivesADefenseAndAnAttackWhoseWinMatchesTheLoot()
 		{
 			StartPlayer(true, null);
-			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
-			((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).OnTestReceiveMail();
+			Services.MailOffline.TestReceiveMessage();
 			Env.mailDispatcher.Poll();
 			GameRun.RunFrames(30);
 			MailMessage defense = Mail()[Mail().Count - 2];
@@ -318,74 +344,95 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(attackData.Win ? 0 : 1, Env.play.rules.gameState.PlayerData.Loses);
 		}
 
-		// Job 4: an unread defense opens the new-battles dialog once; in the battle log a lost, not yet revenged defense
-		// offers revenge: the attacker is found free of charge and the duel starts against him (one energy) as a
-		// revenge of that mail; its level needs the network.
+		// Job 4: in the battle log a lost defense not yet revenged offers revenge (a won one does not). Without energy the
+		// tap opens the energy dialog and finds no one; the recharger tapped there gives one energy, and the revenge then
+		// finds the attacker free of charge and starts the duel against him (one energy) as a revenge of that mail; its
+		// level needs the network. An unread defense opens the new-battles dialog once, without revenge.
 		[Fact]
-		public void BattleLogRevengeStartsADuelAgainstTheAttacker()
+		public void RevengeOnALostDefenseChecksEnergyThenDuelsTheAttacker()
 		{
-			StartPlayer(true, null);
-			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
-			GameRun.RunFrames(2);
+			StartPlayer(true, s =>
+			{
+				s.PlayerData.EnergyBars = 0;
+				s.PlayerData.LastEnergyWaistOrRestore = DateTime.UtcNow;
+				s.Inventory.AddCountableItem(CountableItem.Type.one_energy_recharger, 1);
+			});
 			MailMessage lost = Mail().First(m => m.subject == "Defense" && !JSONCodec.Decode<DefenseBody>(m.body).hadWin);
 			lost.isRead = false;
 			Env.staticData.NewAttackBattleLogShowed = false;
-			ScreensManager.Instance.BottomBoard.RefreshSocialBadge();
-			NewBattleLogDialog dialog = UnityEngine.Object.FindObjectOfType<NewBattleLogDialog>();
-			Assert.Equal(Mail().Count(m => m.subject == "Defense" && !m.isRead), dialog.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).Length);
-			Assert.True(Env.staticData.NewAttackBattleLogShowed);
+			OpenTab<PVPLandingScreen>("4. ButtonPVP");
+			NewBattleLogDialog dialog = TheShown<NewBattleLogDialog>();
+			DefenseLogPlate[] dialogPlates = dialog.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true);
+			Assert.Equal(Mail().Count(m => m.subject == "Defense" && !m.isRead), dialogPlates.Length);
+			Assert.All(dialogPlates, p => Assert.False(p.RevengeButton.activeSelf));
+			GameRun.Tap("NewBattleLogDialog/Button");
+			Assert.False(Shown<NewBattleLogDialog>());
 
-			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
-			social.OnBattleLogSelected();
-			GameRun.RunUntil(() => social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).Any(p => p.Message == lost));
-			DefenseLogPlate plate = social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).First(p => p.Message == lost);
+			SocialScreen social = OpenTab<SocialScreen>("3. ButtonSocial");
+			CloseNetworkErrors();
+			GameRun.RunUntil(() => Plates(social).Any(p => p.Message == lost));
+			DefenseLogPlate plate = Plates(social).First(p => p.Message == lost);
 			Assert.True(plate.RevengeButton.activeSelf);
 			Assert.False(plate.WinGroup.activeSelf);
 			Assert.Equal(lost.fromPlayerInfo.nickName, plate.Name.nonLocalizedText);
-			Assert.False(social.UIGrid.GetComponentsInChildren<DefenseLogPlate>(true).First(p => p.DefenseWon).RevengeButton.activeSelf);
+			Assert.False(Plates(social).First(p => p.DefenseWon).RevengeButton.activeSelf);
 			int sc = Env.play.rules.gameState.Inventory.SoftCurrency;
-			CloseNetworkErrors();
 
-			plate.OnRevengeTapped();
-			GameRun.RunUntil(() => NetworkErrorShown());
+			GameRun.Tap(plate.RevengeButton);
+			Assert.True(Shown<EnergyDialog>());
+			Assert.Null(Env.play.rules.gameState.ActiveDuelData);
+			GameRun.Tap("EnergyDialog/OneRecharger");
+			Assert.Equal(1, Env.play.rules.gameState.PlayerData.EnergyBars);
+			GameRun.Tap("EnergyDialog/ButtonClose");
+			Assert.False(Shown<EnergyDialog>());
+
+			GameRun.Tap(plate.RevengeButton);
+			GameRun.RunUntil(() => Shown<NetworkErrorDialog>());
 			Assert.True(PrototypeGame.Mission.IsPVP);
 			Assert.Equal(lost.id, Env.play.rules.gameState.ActiveDuelData.revengeMailId);
 			Assert.Equal(lost.fromPlayerInfo.playerId, Env.play.rules.gameState.ActiveDuelData.opponentId);
-			GameRun.Start();
-			Assert.Equal(4, Env.play.rules.gameState.PlayerData.EnergyBars);
+			Restart();
+			Assert.Equal(0, Env.play.rules.gameState.PlayerData.EnergyBars);
+			Assert.Equal(0, Env.play.rules.gameState.Inventory.GetCountableItemCount("one_energy_recharger"));
 			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
 			Assert.Equal(0, Env.play.rules.gameState.consecutivePvpFinds);
 		}
 
-		private static StandardDialog EnterNickname(NicknameDialog dialog, string name)
+		// The name typed into the nickname dialog and its OK tapped; the error dialog shown, if any.
+		private static StandardDialog EnterNickname(string name)
 		{
-			dialog.InputControl.value = name;
-			dialog.OnNameEntered();
+			GameRun.Find("NicknameDialog/Input").GetComponent<UIInput>().value = name;
+			GameRun.Tap("NicknameDialog/ButtonOK");
 			GameRun.RunFrames(40);
-			return UnityEngine.Object.FindObjectOfType<StandardDialog>();
+			return TheShown<StandardDialog>();
 		}
 
-		// Job 8: the landing screen's nickname button opens the dialog; an invalid name shows its error and is not
-		// sent, a valid one is kept by the offline server and saved.
-		[Fact]
-		public void NicknameDialogKeepsAValidNameAndRefusesAnInvalidOne()
+		private static void RefusedWith(string lid, string name)
 		{
-			StartPlayer(true, s => s.nicknameChanged = false);
-			((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).OnChangeNickname();
-			NicknameDialog dialog = UnityEngine.Object.FindObjectOfType<NicknameDialog>();
+			Assert.Equal(Strings.GetString(lid), EnterNickname(name).Message.nonLocalizedText);
+			GameRun.Tap("StandardDialog/OkGroup/ButtonOK");
+			Assert.False(Shown<StandardDialog>());
+		}
 
-			Assert.Equal("LID_NICKNAME_INCORRECT_CHARACTERS", EnterNickname(dialog, "Bad name!").Message.nonLocalizedText);
-			UnityEngine.Object.FindObjectOfType<StandardDialog>().OnOKTapped();
-			Assert.Equal("LID_NICKNAME_TOO_LONG", EnterNickname(dialog, "Abcdefghijklmno").Message.nonLocalizedText);
-			UnityEngine.Object.FindObjectOfType<StandardDialog>().OnOKTapped();
-			Assert.Equal("LID_NICKNAME_EMPTY", EnterNickname(dialog, "").Message.nonLocalizedText);
-			UnityEngine.Object.FindObjectOfType<StandardDialog>().OnOKTapped();
-			GameRun.RunFrames(2);
+		// Job 8: the landing screen's nickname button opens the dialog with the current name; an empty name, a too long one
+		// and one with other characters than letters and digits are refused with their messages and not sent; a good one
+		// is kept by the offline server, saved and kept after a restart. The landing screen shows the player's level.
+		[Fact]
+		public void NicknameIsSetFromTheLandingScreenAndKeptAfterARestart()
+		{
+			StartPlayer(true, s => { s.nicknameChanged = false; s.PlayerData.Experience = 150; });
+			Assert.Equal("Level 2", Label("TopBoard/Level"));
+			GameRun.Tap("LandingScreen/ButtonNickname");
+			Assert.Equal("Hitman", GameRun.Find("NicknameDialog/Input").GetComponent<UIInput>().value);
+
+			RefusedWith("LID_NICKNAME_INCORRECT_CHARACTERS", "Bad name!");
+			RefusedWith("LID_NICKNAME_TOO_LONG", "Abcdefghijklmno");
+			RefusedWith("LID_NICKNAME_EMPTY", "");
 			Assert.Equal("Hitman", Env.play.rules.gameState.nickname);
 
-			Assert.Null(EnterNickname(dialog, "Agent47"));
-			Assert.Null(UnityEngine.Object.FindObjectOfType<NicknameDialog>());
-			GameRun.Start();
+			Assert.Null(EnterNickname("Agent47"));
+			Assert.False(Shown<NicknameDialog>());
+			Restart();
 			Assert.Equal("Agent47", Env.play.rules.gameState.nickname);
 			Assert.True(Env.play.rules.gameState.nicknameChanged);
 		}
@@ -397,23 +444,36 @@ namespace AssemblyCSharp.Tests
 			state.WatchdogItems.Add(new WatchdogItem { Id = "vip_event_01", ExpirationTime = DateTime.UtcNow.AddDays(30) });
 		}
 
-		// Job 7: during the VIP event, hard currency spent past a goal queues its reward; after the currency change the
-		// offline server verifies it, the reward is given and its dialog shown; saved.
+		// Job 7: the VIP tab, shown while the event runs, shows the hard currency spent and what is left to the next goal,
+		// and its buy button opens the bank. Hard currency spent past a goal queues its reward; after the currency change
+		// the offline server verifies it, the reward is given and its dialog shown, claimed by tap; saved, and the tab
+		// then shows the next goal and its reward.
 		[Fact]
 		public void HardCurrencySpentPastAVIPGoalGivesItsReward()
 		{
 			StartPlayer(true, InVIPEvent);
+			VIPEventScreen vip = OpenTab<VIPEventScreen>("5. ButtonVIP");
+			Assert.Equal("0", vip.SpentLabel.nonLocalizedText);
+			Assert.Equal("50", vip.ToNextGoalLabel.nonLocalizedText);
+			GameRun.Tap("VIPEventScreen/ButtonBuy");
+			Assert.True(Shown<BankDialog>());
+
 			StoreItemRef tesla = Env.play.reference.Get<StoreItemRef>("si_w_tesla_01");
 			Env.play.BuyWeapon(tesla, CountableItem.Type.hc, 80, false);
-			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<VIPEventRewardDialog>() != null);
+			GameRun.RunUntil(() => Shown<VIPEventRewardDialog>());
 			Assert.Empty(Env.play.rules.gameState.PlayerData.PendingVIPEventRewards);
+			GameRun.Tap("VIPEventRewardDialog/ButtonClaim");
+			Assert.False(Shown<VIPEventRewardDialog>());
 
-			GameRun.Start();
+			Restart();
 			GameState saved = Env.play.rules.gameState;
 			Assert.Equal(200 - 80 + 5, saved.Inventory.HardCurrency);
 			Assert.Equal(80, saved.PlayerData.CurrentVIPEventHCSpent);
 			Assert.Empty(saved.PlayerData.PendingVIPEventRewards);
-			Assert.Equal(120, Env.play.GetHCToVIPReward());
+			vip = OpenTab<VIPEventScreen>("5. ButtonVIP");
+			Assert.Equal("80", vip.SpentLabel.nonLocalizedText);
+			Assert.Equal("120", vip.ToNextGoalLabel.nonLocalizedText);
+			Assert.Equal("35% less damage", Label("Reward/One/VIPEventRewardPartPlateLarge/ItemGroup/Amount"));
 		}
 
 		// The goals: spending queues each goal crossed (none again for one already passed); nothing counts without an event.
@@ -438,40 +498,49 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunFrames(5);
 		}
 
-		// Job 6: the leaderboards come from the Gluon server, unreachable here: the social leaderboards page shows its
-		// error plate and no entries; the PVP event panel stays off without a network.
+		// Job 6: the leaderboards come from the Gluon server, unreachable here: the social screen's leaderboards tab shows
+		// the network error and its error plate, no entries; the battle log tab switches back. The PVP event panel stays
+		// off without a network.
 		[Fact]
 		public void LeaderboardsShowTheirErrorAndTheEventPanelIsOffWithoutNetwork()
 		{
 			StartPlayer(true, null);
-			PVPLandingScreen landing = OpenTab<PVPLandingScreen>(b => b.PVPButton);
+			PVPLandingScreen landing = OpenTab<PVPLandingScreen>("4. ButtonPVP");
 			Assert.False(landing.EventPanel.gameObject.activeSelf);
 
-			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
+			SocialScreen social = OpenTab<SocialScreen>("3. ButtonSocial");
 			CloseNetworkErrors();
-			social.OnLeaderboardsSelected();
+			Assert.Equal("BattleLogSocial", social.GetScreenName());
+			GameRun.Tap("Tabs/2. LeaderboardsButton");
 			GameRun.RunFrames(10);
-			Assert.True(NetworkErrorShown());
+			Assert.True(Shown<NetworkErrorDialog>());
+			Assert.True(social.Leaderboards.gameObject.activeSelf);
+			Assert.False(social.BattleLog.gameObject.activeSelf);
 			Assert.True(social.Leaderboards.errorPlate.activeSelf);
 			Assert.False(social.Leaderboards.loadingPlate.activeSelf);
 			Assert.Empty(social.UIGrid.GetComponentsInChildren<LeaderboardPlate>(true));
+			CloseNetworkErrors();
+
+			GameRun.Tap("Tabs/1. BattleLogButton");
+			Assert.True(social.BattleLog.gameObject.activeSelf);
+			Assert.False(social.Leaderboards.gameObject.activeSelf);
+			Assert.Equal("BattleLogSocial", social.GetScreenName());
 		}
 
 		// The event's end mail (as the mail events hand it to Play): marked read by the offline server, the place reward
-		// for the rank is given, the score starts again, the reward dialog shows the rank; saved.
+		// for the rank is given, the score starts again, the reward dialog shows the rank and is claimed by tap; saved.
 		[Fact]
 		public void PVPEventFinishedGivesThePlaceRewardForTheRank()
 		{
 			StartPlayer(true, s => { s.AP = 250; s.consecutiveWins = 3; });
 			int hc = Env.play.rules.gameState.Inventory.HardCurrency;
 			Env.play.PVPEventFinished(new PVPEventFinishedBody { leaderboard = "test_event01", leaderboardRank = 5 }, "mail_event");
-			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>() != null);
-			PVPEventRewardDialog dialog = UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>();
-			Assert.Equal(string.Format(Strings.GetString("LID_EARNED_RANK_DIGIT"), 5), dialog.Message.nonLocalizedText);
-			dialog.OnClaimTapped();
-			GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<PVPEventRewardDialog>() == null);
+			GameRun.RunUntil(() => Shown<PVPEventRewardDialog>());
+			Assert.Equal("You finished at rank 5", TheShown<PVPEventRewardDialog>().Message.nonLocalizedText);
+			GameRun.Tap("PVPEventRewardDialog/ButtonClaim");
+			GameRun.RunUntil(() => !Shown<PVPEventRewardDialog>());
 
-			GameRun.Start();
+			Restart();
 			Assert.Equal(hc + 50, Env.play.rules.gameState.Inventory.HardCurrency);
 			Assert.Equal(0, Env.play.rules.gameState.AP);
 			Assert.Equal(0, Env.play.rules.gameState.consecutiveWins);
@@ -516,32 +585,22 @@ namespace AssemblyCSharp.Tests
 				Message("hc_1", new CurrencyNotifyBody { gainHc = 30 }, false),
 				Message("hc_2", new CurrencyNotifyBody { gainHc = 7 }, true),
 			});
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<HardCurrencyDialog>());
+			Assert.True(Shown<HardCurrencyDialog>());
 			int energy = Env.play.rules.gameState.Inventory.GetCountableItemCount("one_energy_recharger");
 			Env.play.AddRewardFrom(new[] { Message("cva_1", new CVAOfferNotifyBody { offersIds = new List<string> { "cva_energy" } }, false) });
 			GameRun.RunFrames(5);
 
-			GameRun.Start();
+			Restart();
 			Assert.Equal(hc + 30, Env.play.rules.gameState.Inventory.HardCurrency);
 			Assert.Equal(energy + 1, Env.play.rules.gameState.Inventory.GetCountableItemCount("one_energy_recharger"));
 		}
 
-		// Job 8: the social screen's pages switch with its tabs; the Facebook sign-in flow (no caller in the tree)
-		// against the sign-in stand-in answers not signed in, for both sign-in and registering, and signs out.
+		// The Facebook sign-in flow (no caller in the tree) against the sign-in stand-in answers not signed in, for both
+		// sign-in and registering, and signs out.
 		[Fact]
-		public void SocialPagesSwitchAndFacebookSignInAnswersNotSignedIn()
+		public void FacebookSignInAnswersNotSignedIn()
 		{
 			StartPlayer(true, null);
-			SocialScreen social = OpenTab<SocialScreen>(b => b.SocialButton);
-			social.OnGCSelected();
-			Assert.True(social.GCPage.gameObject.activeSelf);
-			Assert.False(social.BattleLog.gameObject.activeSelf);
-			social.OnBattleLogSelected();
-			Assert.True(social.BattleLog.gameObject.activeSelf);
-			Assert.False(social.GCPage.gameObject.activeSelf);
-			Assert.Equal("BattleLogSocial", social.GetScreenName());
-			social.OnGCTapped();
-
 			LoginFacebookFlow flow = new LoginFacebookFlow();
 			List<bool> answers = new List<bool>();
 			flow.LoginFacebookPlayer(ok => answers.Add(ok));
