@@ -131,7 +131,18 @@ namespace AssemblyCSharp.Tests
 			RewardRef reward = Env.play.reference.Get<RewardRef>("rw_story_lose");
 
 			PlayMission("m_001");
-			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Pause, true);
+			HUDPlay.Tap("ButtonPause");
+			Assert.Equal(0f, Time.timeScale);
+			GameRun.Tap("PauseDialog/ButtonResume");
+			Assert.Null(GameRun.Find("PauseDialog"));
+			Assert.Equal(1f, Time.timeScale);
+
+			// Forfeit asks first: No keeps the mission paused, Yes ends it.
+			HUDPlay.Tap("ButtonPause");
+			GameRun.Tap("PauseDialog/ButtonExit");
+			GameRun.Tap("StandardDialog/YesNoGroup/ButtonNo");
+			Assert.NotNull(GameRun.Find("PauseDialog/ButtonExit"));
+			Assert.True(GameplayController.isGameplayActive);
 			GameRun.Tap("PauseDialog/ButtonExit");
 			GameRun.Tap("StandardDialog/YesNoGroup/ButtonYes");
 			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
