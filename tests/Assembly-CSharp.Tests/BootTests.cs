@@ -8,7 +8,7 @@ using Zenmetor.ContractKiller3.Model;
 
 namespace AssemblyCSharp.Tests
 {
-	// Issue 4: the start offline, through the boot level, and loading saved progress.
+	// Issues 4 and 14: the start offline, through the boot level, loading saved progress, and where a saved player gets by taps.
 	public class BootTests
 	{
 		[Fact]
