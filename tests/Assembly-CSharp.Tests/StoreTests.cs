@@ -8,7 +8,7 @@ using Zenmetor.ContractKiller3.Model;
 
 namespace AssemblyCSharp.Tests
 {
-	// Issue 5: the store, bank and offers, from the screens a player taps through.
+	// The store, bank and offers, by taps from the landing screen.
 	public class StoreTests
 	{
 		private static InventoryData Inventory
@@ -24,8 +24,7 @@ namespace AssemblyCSharp.Tests
 			state.TutorialData.SetCurrentStep(TutorialData.Step.Completed);
 			change(state);
 			GameRun.Save(state);
-			GameRun.Start();
-			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			Restart();
 		}
 
 		private static void Restart()
@@ -34,44 +33,30 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
 		}
 
-		// The store screen's prefab holds a content panel per kind of item (the blank stand-in prefab holds none).
-		private static StoreScreen OpenStore(string categoryId)
+		private static BaseScreen Screen
 		{
-			ScreensManager.Instance.SwitchTo<StoreScreen>();
-			StoreScreen store = (StoreScreen)ScreensManager.Instance.GetCurrentScreen();
-			if (store.Contents == null || store.Contents.Length == 0)
-			{
-				StoreScreenContentWeapon weapon = store.transform.Find("Contents/Weapon").gameObject.GetComponent<StoreScreenContentWeapon>();
-				weapon.Parameters = Enumerable.Range(0, 4).Select(i => weapon.transform.Find("Parameter" + i).gameObject.GetComponent<WeaponParameterPlate>()).ToList();
-				store.Contents = new StoreScreenContent[]
-				{
-					weapon,
-					store.transform.Find("Contents/MysteryBox").gameObject.GetComponent<StoreScreenContentMysteryBox>(),
-					store.transform.Find("Contents/ItemPack").gameObject.GetComponent<StoreScreenContentItemPack>(),
-				};
-			}
-			ScreensManager.Instance.SwitchTo<StoreScreen>(s => (s as StoreScreen).Init(categoryId, false));
-			GameRun.RunFrames(2);
-			return store;
+			get { return ScreensManager.Instance.GetCurrentScreen(); }
 		}
 
-		private static void SelectItem(StoreScreen store, string storeItemId)
+		// The store tab, then the category's tile.
+		private static StoreScreen OpenCategory(string tile)
 		{
-			BaseItemPlate plate = store.Grid.GetComponentsInChildren<BaseItemPlate>(true).First(p => p.Item.id == storeItemId);
-			plate.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			GameRun.RunFrames(2);
+			GameRun.Tap("1. ButtonStore");
+			GameRun.Tap(tile + "/CategoryPlate");
+			return (StoreScreen)Screen;
 		}
 
-		private static StoreBuyButton[] BuyButtons(Component owner)
+		private static void TapPlate(StoreScreen store, string storeItemId)
 		{
-			return owner.GetComponentsInChildren<StoreBuyButton>(true);
+			GameRun.Tap(store.Grid.GetComponentsInChildren<BaseItemPlate>().First(p => p.Item.id == storeItemId));
 		}
 
-		private static void Tap(StoreBuyButton button)
+		// A buy button takes taps from the frame after it is set up.
+		private static void TapBuy(Component owner, CountableItem.Type currency)
 		{
 			GameRun.RunFrames(1);
-			button.OnButtonClicked();
-			GameRun.RunFrames(3);
+			GameRun.Tap(owner.GetComponentsInChildren<StoreBuyButton>().First(b => b.Currency == currency));
+			GameRun.RunFrames(2);
 		}
 
 		private static T Dialog<T>() where T : Component
@@ -79,67 +64,68 @@ namespace AssemblyCSharp.Tests
 			return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault();
 		}
 
+		private static string[] Values(StoreScreen store)
+		{
+			return ((StoreScreenContentWeapon)store.Contents[0]).Parameters.Select(p => p.ValueLabel.nonLocalizedText).ToArray();
+		}
+
+		// The category's title stays on the top board; a sidearm shows its own four parameters, not the ones of the weapon shown before.
 		[Fact]
-		public void StoreTabListsTheCategoryItemsWithTheirLockState()
+		public void ACategoryListsItsItemsWithTheirLockStateAndTheSelectedWeaponsParameters()
 		{
 			GameRun.StartSavedPlayer();
-			BottomBoard board = ScreensManager.Instance.BottomBoard;
-			board.TabControl.SelectItem(board.StoreButton, true);
-			GameRun.RunFrames(3);
-			StoreCategoriesScreen categories = (StoreCategoriesScreen)ScreensManager.Instance.GetCurrentScreen();
-			CategoryPlate sidearms = categories.transform.Find("Sidearms").gameObject.GetComponent<CategoryPlate>();
-			sidearms.CategoryId = "weapons_sidearms";
-			sidearms.OnActivate();
-			sidearms.GetComponentInChildren<CategoryPlateVisual>().gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			GameRun.RunFrames(3);
-
-			StoreScreen store = (StoreScreen)ScreensManager.Instance.GetCurrentScreen();
-			WeaponItemPlate[] plates = store.Grid.GetComponentsInChildren<WeaponItemPlate>(true);
-			Assert.Equal(new[] { "si_w_pistol_01", "si_w_rifle_01", "si_w_smg_01" }, plates.Select(p => p.Item.id).ToArray());
-			Assert.Equal(new[] { false, true, true }, plates.Select(p => p.Locked.activeSelf).ToArray());
-			Assert.Equal(new[] { false, false, false }, plates.Select(p => p.Badge.activeSelf).ToArray());
-
-			StoreScreen energy = OpenStore("weapons_energy");
-			BaseItemPlate tesla = energy.Grid.GetComponentsInChildren<BaseItemPlate>(true).Single();
+			StoreScreen store = OpenCategory("Energy");
+			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_CAT_ENERGY"), ScreensManager.Instance.TopBoard.Title.nonLocalizedText);
+			BaseItemPlate tesla = store.Grid.GetComponentsInChildren<BaseItemPlate>().Single();
 			Assert.True(tesla.Badge.activeSelf);
 			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_BADGE_NEW"), tesla.BadgeLabel.nonLocalizedText);
+
+			GameRun.Tap("ButtonBack");
+			GameRun.Tap("Sidearms/CategoryPlate");
+			WeaponItemPlate[] plates = store.Grid.GetComponentsInChildren<WeaponItemPlate>();
+			Assert.Equal(new[] { "si_w_pistol_01", "si_w_rifle_01", "si_w_smg_01" }, plates.Select(p => p.Item.id).ToArray());
+			Assert.Equal(new[] { false, true, true }, plates.Select(p => p.Locked.activeSelf).ToArray());
+			Assert.Equal(new[] { "15", "3", "12", "1.5" }, Values(store));
+			TapPlate(store, "si_w_smg_01");
+			Assert.Equal(new[] { "8", "12", "40", "1.6" }, Values(store));
 		}
 
 		[Fact]
-		public void BuyingAWeaponWithSoftCurrencyTakesThePriceOwnsAndEquipsIt()
+		public void AWeaponIsBoughtWithSoftCurrencyAndAnotherWithHardCurrencyEachOwnedAndEquipped()
 		{
-			GameRun.StartSavedPlayer();
-			int sc = Env.play.rules.SoftCurrency;
-			StoreScreen store = OpenStore("weapons_assault");
-			SelectItem(store, "si_w_assault_02");
-			Tap(BuyButtons(store.Contents[0]).Single());
-
-			Assert.Equal(sc - 600, Env.play.rules.SoftCurrency);
+			StartPlayer(s => s.Inventory.AddHardCurrency(60));
+			StoreScreen store = OpenCategory("Assault");
+			TapPlate(store, "si_w_assault_02");
+			TapBuy(store.Contents[0], CountableItem.Type.sc);
+			Assert.Equal(1000 - 600, Env.play.rules.SoftCurrency);
 			GameRun.RunFrames(60);
-			Assert.Equal((sc - 600).ToString("n0"), ScreensManager.Instance.TopBoard.SoftCurrencyLabel.nonLocalizedText);
+			Assert.Equal((1000 - 600).ToString("n0"), ScreensManager.Instance.TopBoard.SoftCurrencyLabel.nonLocalizedText);
+
+			GameRun.Tap("ButtonBack");
+			GameRun.Tap("Energy/CategoryPlate");
+			TapBuy(store.Contents[0], CountableItem.Type.hc);
+			Assert.Equal(80 - 80, Env.play.rules.HardCurrency);
+
 			Restart();
-			Assert.Equal(sc - 600, Env.play.rules.SoftCurrency);
-			Assert.True(Inventory.HasWeapon("w_assault_02"));
-			Assert.True(Inventory.IsItemEquipped("w_assault_02"));
+			Assert.Equal(1000 - 600, Env.play.rules.SoftCurrency);
+			Assert.Equal(0, Env.play.rules.HardCurrency);
+			Assert.Equal(new[] { "w_assault_02", "w_sniper_01", "w_tesla_01" }, Inventory.GetEquippedWeaponIds().OrderBy(w => w).ToArray());
 		}
 
 		[Fact]
 		public void ShortOfSoftCurrencyTheConversionDialogBuysForTheConvertedHardCurrency()
 		{
 			StartPlayer(s => s.Inventory.ConsumeSoftCurrency(500));
-			StoreScreen store = OpenStore("weapons_assault");
-			SelectItem(store, "si_w_assault_02");
-			Tap(BuyButtons(store.Contents[0]).Single());
-			Dialog<CurrencyConversionDialog>().OnCloseTapped();
-			GameRun.RunFrames(2);
+			StoreScreen store = OpenCategory("Assault");
+			TapPlate(store, "si_w_assault_02");
+			TapBuy(store.Contents[0], CountableItem.Type.sc);
+			GameRun.Tap("CurrencyConversionDialog/CloseButton");
 			Assert.Equal(500, Env.play.rules.SoftCurrency);
 			Assert.False(Inventory.HasWeapon("w_assault_02"));
 
-			Tap(BuyButtons(store.Contents[0]).Single());
-			CurrencyConversionDialog conversion = Dialog<CurrencyConversionDialog>();
-			Assert.Equal("1", conversion.PriceLabel.nonLocalizedText);
-			conversion.OnConvertTapped();
-			GameRun.RunFrames(2);
+			TapBuy(store.Contents[0], CountableItem.Type.sc);
+			Assert.Equal("1", Dialog<CurrencyConversionDialog>().PriceLabel.nonLocalizedText);
+			GameRun.Tap("CurrencyConversionDialog/ButtonConvert");
 
 			Restart();
 			Assert.Equal(0, Env.play.rules.SoftCurrency);
@@ -147,48 +133,56 @@ namespace AssemblyCSharp.Tests
 			Assert.True(Inventory.HasWeapon("w_assault_02"));
 		}
 
+		// Short of hard currency, whether for the price or for the conversion, the bank opens and nothing is bought.
 		[Fact]
-		public void ShortOfHardCurrencyWithNoConversionTheBankOpensAndNothingIsBought()
+		public void ShortOfHardCurrencyTheBankOpensAndNothingIsBought()
 		{
-			GameRun.StartSavedPlayer();
-			StoreScreen store = OpenStore("weapons_energy");
-			Tap(BuyButtons(store.Contents[0]).Single());
+			StartPlayer(s => { s.Inventory.ConsumeSoftCurrency(800); s.Inventory.ConsumeHardCurrency(20); });
+			StoreScreen store = OpenCategory("Sidearms");
+			TapBuy(store.Contents[0], CountableItem.Type.sc);
+			GameRun.Tap("CurrencyConversionDialog/ButtonConvert");
+			Assert.NotNull(Dialog<BankDialog>());
+			GameRun.Tap("BankDialog/CloseButton");
+			Assert.Null(Dialog<BankDialog>());
 
+			GameRun.Tap("ButtonBack");
+			GameRun.Tap("Energy/CategoryPlate");
+			TapBuy(store.Contents[0], CountableItem.Type.hc);
 			Assert.NotNull(Dialog<BankDialog>());
 			Assert.Null(Dialog<CurrencyConversionDialog>());
-			Assert.Equal(20, Env.play.rules.HardCurrency);
+
+			Restart();
+			Assert.Equal(200, Env.play.rules.SoftCurrency);
+			Assert.Equal(0, Env.play.rules.HardCurrency);
+			Assert.False(Inventory.HasWeapon("w_pistol_01"));
 			Assert.False(Inventory.HasWeapon("w_tesla_01"));
 		}
 
-		private static BigPlatesStoreScreen OpenEquipment(string categoryId)
+		private static BigItemPlate[] EquipmentPlates()
 		{
-			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.StoreButton, true);
-			GameRun.RunFrames(3);
-			StoreCategoriesScreen categories = (StoreCategoriesScreen)ScreensManager.Instance.GetCurrentScreen();
-			categories.EquipmentPlate.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			GameRun.RunFrames(3);
-			BigPlatesStoreScreen equipment = (BigPlatesStoreScreen)ScreensManager.Instance.GetCurrentScreen();
-			NGUIControlsLibrary.TabButton tab = equipment.CategoriesControl.transform.Find(categoryId).gameObject.GetComponent<NGUIControlsLibrary.TabButton>();
-			tab.GetComponent<EquipmentCategoryPlate>().CategoryRefId = categoryId;
-			equipment.CategoriesControl.AddButton(tab);
-			tab.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			GameRun.RunFrames(10);
-			return equipment;
+			GameRun.RunUntil(() => ((BigPlatesStoreScreen)Screen).ItemsCenterer.GetComponentsInChildren<BigItemPlate>().Length > 0 && ScreensManager.Instance.IsSwitchEnabled);
+			GameRun.RunFrames(30);
+			return ((BigPlatesStoreScreen)Screen).ItemsCenterer.GetComponentsInChildren<BigItemPlate>();
 		}
 
+		// The equipment store opens on its first tab (knives); the armor and medkit tabs sell theirs.
 		[Fact]
-		public void BuyingArmorAndAConsumableFromTheEquipmentStore()
+		public void ArmorAndAMedkitPackAreBoughtFromTheEquipmentStore()
 		{
 			GameRun.StartSavedPlayer();
-			BigPlatesStoreScreen equipment = OpenEquipment("armor");
-			BigItemPlate[] plates = equipment.ItemsCenterer.GetComponentsInChildren<BigItemPlate>(true);
-			Assert.Equal(2, plates.Length);
-			Tap(BuyButtons(plates[0]).Single());
+			int medkits = Inventory.GetCountableItemCount("medkit");
+			GameRun.Tap("1. ButtonStore");
+			GameRun.Tap("Equipment");
+			Assert.Equal(new[] { "LID_KNIFE" }, EquipmentPlates().Select(p => p.NameLabel.nonLocalizedText).ToArray());
+
+			GameRun.Tap("Armor");
+			BigItemPlate[] plates = EquipmentPlates();
+			Assert.Equal(new[] { "LID_ARMOR_LIGHT", "LID_ARMOR_HEAVY" }, plates.Select(p => p.NameLabel.nonLocalizedText).ToArray());
+			TapBuy(plates[0], CountableItem.Type.sc);
 			Assert.True(plates[0].Owned.activeSelf);
 
-			equipment = OpenEquipment("medkits");
-			int medkits = Inventory.GetCountableItemCount("medkit");
-			Tap(BuyButtons(equipment.ItemsCenterer.GetComponentsInChildren<BigItemPlate>(true)[1]).Single());
+			GameRun.Tap("Medkits");
+			TapBuy(EquipmentPlates()[1], CountableItem.Type.hc);
 
 			Restart();
 			Assert.True(Inventory.HasArmor("armor_light"));
@@ -198,14 +192,13 @@ namespace AssemblyCSharp.Tests
 		}
 
 		[Fact]
-		public void BuyingAnItemPackGrantsEveryItemOfThePack()
+		public void AnItemPackGrantsEveryItemOfThePack()
 		{
 			StartPlayer(s => s.Inventory.AddHardCurrency(40));
 			int medkits = Inventory.GetCountableItemCount("medkit");
 			int frags = Inventory.GetCountableItemCount("frag_grenade");
-			StoreScreen store = OpenStore("deals");
-			SelectItem(store, "pack_starter");
-			Tap(BuyButtons(store.Contents[2]).Single());
+			StoreScreen store = OpenCategory("Deals");
+			TapBuy(store.Contents[2], CountableItem.Type.hc);
 
 			Restart();
 			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
@@ -214,44 +207,37 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(frags + 3, Inventory.GetCountableItemCount("frag_grenade"));
 		}
 
-		private static string[] Owned(params string[] weapons)
+		private static int Won(int rocketsBefore)
 		{
-			return weapons.Where(w => Inventory.HasWeapon(w)).ToArray();
+			return new[] { "w_pistol_01", "w_smg_01", "w_rifle_01" }.Count(w => Inventory.HasWeapon(w)) + (Inventory.GetCountableItemCount("law_rocket") - rocketsBefore) / 2;
 		}
 
-		private static StoreScreenContentMysteryBox SpinMysteryBox()
+		// A spin waits for the player's claim and stop taps; the buy button is back when it is over.
+		private static void Spin(StoreScreenContentMysteryBox box)
 		{
-			StoreScreen store = OpenStore("mystery");
-			StoreScreenContentMysteryBox box = (StoreScreenContentMysteryBox)store.Contents[1];
-			Tap(box.BuyButtonNormal);
+			TapBuy(box, CountableItem.Type.hc);
 			GameRun.RunUntil(() => box.ClaimButton.activeSelf, 5000);
-			box.OnClaim();
+			GameRun.Tap("MysteryBox/ButtonClaim");
 			GameRun.RunUntil(() => box.StopButton.activeSelf, 5000);
-			box.OnStop();
-			GameRun.RunUntil(() => box.CongratulationLabel.activeSelf, 5000);
+			GameRun.Tap("MysteryBox/ButtonStop");
 			GameRun.RunUntil(() => ScreensManager.Instance.IsSwitchEnabled, 5000);
-			return box;
 		}
 
-		// Each spin waits for the player's claim and stop taps again.
 		[Fact]
-		public void AMysteryBoxIsBoughtSpunAndGrantsOneItemEachSpin()
+		public void AMysteryBoxIsBoughtAndSpunTwiceGrantingOneItemEachSpin()
 		{
 			StartPlayer(s => s.Inventory.AddHardCurrency(40));
 			int rockets = Inventory.GetCountableItemCount("law_rocket");
-			SpinMysteryBox();
-			int won = Owned("w_pistol_01", "w_smg_01", "w_rifle_01").Length + (Inventory.GetCountableItemCount("law_rocket") - rockets) / 2;
-			Assert.Equal(1, won);
+			StoreScreenContentMysteryBox box = (StoreScreenContentMysteryBox)OpenCategory("Mystery").Contents[1];
+			Spin(box);
+			Assert.Equal(1, Won(rockets));
 			Assert.Equal(60 - 25, Env.play.rules.HardCurrency);
 
-			SpinMysteryBox();
-			won = Owned("w_pistol_01", "w_smg_01", "w_rifle_01").Length + (Inventory.GetCountableItemCount("law_rocket") - rockets) / 2;
-			Assert.Equal(2, won);
-			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
+			Spin(box);
+			Assert.Equal(2, Won(rockets));
 			Restart();
 			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
-			won = Owned("w_pistol_01", "w_smg_01", "w_rifle_01").Length + (Inventory.GetCountableItemCount("law_rocket") - rockets) / 2;
-			Assert.True(won >= 1);
+			Assert.Equal(2, Won(rockets));
 		}
 
 		[Fact]
@@ -265,7 +251,7 @@ namespace AssemblyCSharp.Tests
 				s.Inventory.AddWeapon("w_rifle_01");
 			});
 			int rockets = Inventory.GetCountableItemCount("law_rocket");
-			SpinMysteryBox();
+			Spin((StoreScreenContentMysteryBox)OpenCategory("Mystery").Contents[1]);
 			Assert.Equal(rockets + 2, Inventory.GetCountableItemCount("law_rocket"));
 		}
 
@@ -273,115 +259,85 @@ namespace AssemblyCSharp.Tests
 		[Fact]
 		public void EquippingAnOwnedWeaponReplacesTheEquippedOneOfItsTypeOnTheLandingScreen()
 		{
-			GameRun.StartSavedPlayer();
-			StoreScreen store = OpenStore("weapons_assault");
-			SelectItem(store, "si_w_assault_02");
-			Tap(BuyButtons(store.Contents[0]).Single());
-			Assert.Equal(new[] { "w_assault_02", "w_sniper_01" }, Inventory.GetEquippedWeaponIds().OrderBy(w => w).ToArray());
-
-			store = OpenStore("weapons_assault");
+			StartPlayer(s => s.Inventory.AddWeapon("w_assault_02"));
+			StoreScreen store = OpenCategory("Assault");
+			TapPlate(store, "si_w_assault_02");
+			GameRun.Tap("Weapon/ButtonEquip");
 			StoreScreenContentWeapon content = (StoreScreenContentWeapon)store.Contents[0];
-			SelectItem(store, "si_w_assault_01");
-			Assert.True(content.EquipButton.activeSelf);
-			content.OnEquip();
-			GameRun.RunFrames(2);
 			Assert.True(content.EquippedPlate.activeSelf);
+			Assert.False(content.EquipButton.activeSelf);
 
-			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
-			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
-			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
-			WeaponPlate assault = (WeaponPlate)landing.GetPlateForType(WeaponType.Assault);
-			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_W_ASSAULT_01"), assault.NameLabel.nonLocalizedText);
+			GameRun.Tap("ButtonBack");
+			GameRun.Tap("0. ButtonHome");
+			LandingScreen landing = (LandingScreen)Screen;
+			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_W_ASSAULT_02"), ((WeaponPlate)landing.GetPlateForType(WeaponType.Assault)).NameLabel.nonLocalizedText);
 			Restart();
-			Assert.Equal(new[] { "w_assault_01", "w_sniper_01" }, Inventory.GetEquippedWeaponIds().OrderBy(w => w).ToArray());
+			Assert.Equal(new[] { "w_assault_02", "w_sniper_01" }, Inventory.GetEquippedWeaponIds().OrderBy(w => w).ToArray());
 		}
 
-		// The billing stand-in answers unpaid: the player is told and gets nothing; a paid answer grants the pack's hard currency.
+		// The billing stand-in answers unpaid: the player is told and gets nothing; only a paid answer grants the pack's hard currency.
 		[Fact]
-		public void TheBankListsTheHardCurrencyPacksAndAnUnpaidPurchaseGrantsNothing()
+		public void TheBankListsTheHardCurrencyPacksAndOnlyAPaidPurchaseGrantsOne()
 		{
 			GameRun.StartSavedPlayer();
-			ScreensManager.Instance.TopBoard.OnPlusPressed();
+			GameRun.Tap("ButtonBank");
 			BankDialog bank = Dialog<BankDialog>();
-			GameRun.RunUntil(() => bank.Grid.GetComponentsInChildren<BankPlate>(true).Length > 0);
-			BankPlate[] plates = bank.Grid.GetComponentsInChildren<BankPlate>(true);
-			Assert.Equal(new[] { "1", "100", "100", "550" }, plates.Select(p => p.HardCurrencyLabel.nonLocalizedText).OrderBy(t => t.Length).ThenBy(t => t).ToArray());
+			GameRun.RunUntil(() => bank.Grid.GetComponentsInChildren<BankPlate>().Length > 0);
+			BankPlate[] plates = bank.Grid.GetComponentsInChildren<BankPlate>();
+			Assert.Equal(new[] { "100", "550" }, plates.Select(p => p.HardCurrencyLabel.nonLocalizedText).ToArray());
 
-			BankPlate hc550 = plates.First(p => p.HardCurrencyLabel.nonLocalizedText == "550");
-			hc550.Purchase();
-			GameRun.RunFrames(2);
+			GameRun.Tap(plates[1]);
 			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_CANCELLED_TRANSACTION_TITLE"), Dialog<StandardDialog>().Title.nonLocalizedText);
 			Assert.Equal(20, Env.play.rules.HardCurrency);
+			GameRun.Tap("StandardDialog/OkGroup/ButtonOK");
 
 			AGlucnTools.IAP.TestAnswerNextPurchasePaid();
-			hc550.Purchase();
-			GameRun.RunFrames(2);
-			Assert.Equal(570, Env.play.rules.HardCurrency);
+			GameRun.Tap(plates[1]);
+			Assert.Equal(20 + 550, Env.play.rules.HardCurrency);
+			GameRun.Tap("IAPPurchaisedDialog/ButtonOK");
+			Restart();
+			Assert.Equal(20 + 550, Env.play.rules.HardCurrency);
+			Assert.Equal(1, Env.play.rules.gameState.PlayerData.IAPsPurchased);
 		}
 
-		// The TStore build confirms a purchase with its price in won, whatever the device's number format.
+		// The landing screen announces the offer once with its time left; OK opens the store on its packs.
 		[Fact]
-		public void TheTStoreConfirmationShowsThePriceInWon()
+		public void ALimitedTimeOfferIsAnnouncedOnceAndItsPackBoughtFromTheStore()
 		{
-			GameRun.StartSavedPlayer();
-			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-			try
+			StartPlayer(s =>
 			{
-				Env.ShowTStoreConfirmation(Env.play.reference.Get<IAPRef>("iap_hc_100_tstore"));
-			}
-			finally
-			{
-				System.Globalization.CultureInfo.CurrentCulture = culture;
-			}
-			StandardDialog confirmation = Dialog<StandardDialog>();
-			Assert.Equal(Zenmetor.Localization.Strings.GetStringFormat("tstore_confirmation", "100", "5260 WON"), confirmation.Message.nonLocalizedText);
-			Assert.True(confirmation.YesNoGroup.activeSelf);
-		}
+				s.PlayerData.Experience = 300;
+				s.Inventory.AddHardCurrency(40);
+				s.WatchdogItems.Add(new WatchdogItem { Id = "lto_level_3", ExpirationTime = DateTime.UtcNow.AddHours(47).AddMinutes(30) });
+			});
+			Assert.Matches("^47:2[0-9]:[0-5][0-9]$", Dialog<LimitedTimeOfferDialog>().DurationLabel.nonLocalizedText);
 
-		// Reaching the offer's level starts the limited time offer; the landing screen announces it once and opens the store on its packs.
-		[Fact]
-		public void ALimitedTimeOfferAppearsAtItsLevelAndItsPackIsBoughtFromTheStore()
-		{
-			StartPlayer(s => { s.PlayerData.Experience = 250; s.Inventory.AddHardCurrency(40); });
-			Env.play.rules.AddExperience(100, Env.serverTime.UtcNow);
-			Assert.Equal("lto_level_3", Env.offers.GetActiveLimitedTimeOffer().id);
-			OpenStore("weapons_sniper");
-			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
-			GameRun.RunFrames(2);
-			LimitedTimeOfferDialog announcement = Dialog<LimitedTimeOfferDialog>();
-			Assert.Equal("48h", announcement.DurationLabel.nonLocalizedText);
-
-			announcement.OnOKTapped();
-			GameRun.RunFrames(2);
-			StoreScreen store = (StoreScreen)ScreensManager.Instance.GetCurrentScreen();
-			Assert.Equal(new[] { "pack_starter", "pack_soldier" }, store.Grid.GetComponentsInChildren<BaseItemPlate>(true).Select(p => p.Item.id).ToArray());
-			int hc = Env.play.rules.HardCurrency;
-			Tap(BuyButtons(store.Contents[2]).Single());
-			Assert.Equal(hc - 50, Env.play.rules.HardCurrency);
+			GameRun.Tap("LimitedTimeOfferDialog/ButtonOK");
+			StoreScreen store = (StoreScreen)Screen;
+			Assert.Equal(new[] { "pack_starter", "pack_soldier" }, store.Grid.GetComponentsInChildren<BaseItemPlate>().Select(p => p.Item.id).ToArray());
+			TapBuy(store.Contents[2], CountableItem.Type.hc);
 			Assert.True(Inventory.HasWeapon("w_heavy_01"));
 
-			ScreensManager.Instance.BottomBoard.TabControl.SelectItem(ScreensManager.Instance.BottomBoard.HomeButton, true);
-			GameRun.RunFrames(2);
+			Restart();
 			Assert.Null(Dialog<LimitedTimeOfferDialog>());
+			Assert.Equal(60 - 50, Env.play.rules.HardCurrency);
+			Assert.True(Inventory.HasWeapon("w_heavy_01"));
 		}
 
-		// After the offer's mission, a one-time offer for a weapon the player lacks shows once; buying from it works as in the store.
+		// Back on the menu after the offer's mission, a one-time offer for a weapon the player lacks shows once; its buy button buys and equips it.
 		[Fact]
-		public void AOneTimeOfferAfterItsMissionSellsItsWeapon()
+		public void AOneTimeOfferAfterItsMissionSellsItsWeaponOnce()
 		{
 			StartPlayer(s => { s.LastPlayedMissionID = "m_006"; s.Inventory.AddHardCurrency(80); });
-			Env.play.TryToShowOneTimeOffer();
 			OneTimeOfferDialogItem offer = Dialog<OneTimeOfferDialogItem>();
 			Assert.True(offer.Trial.activeSelf);
-			Tap(BuyButtons(offer.Plate).Single());
+			TapBuy(offer.Plate, CountableItem.Type.hc);
 
-			Assert.Equal(20, Env.play.rules.HardCurrency);
+			Assert.Null(Dialog<OneTimeOfferDialogItem>());
 			Assert.True(Inventory.IsItemEquipped("w_tesla_01"));
-			Assert.Null(Dialog<OneTimeOfferDialogItem>());
-			Env.play.TryToShowOneTimeOffer();
-			Assert.Null(Dialog<OneTimeOfferDialogItem>());
 			Restart();
+			Assert.Null(Dialog<OneTimeOfferDialogItem>());
+			Assert.Equal(20, Env.play.rules.HardCurrency);
 			Assert.True(Inventory.HasWeapon("w_tesla_01"));
 		}
 

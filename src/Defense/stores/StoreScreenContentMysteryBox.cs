@@ -237,6 +237,7 @@ namespace Zenmetor.ContractKiller3
 			ToggleScreenSwitchEnabled(true);
 			ToggleBlocker(false);
 			ToggleLabelsVisible(true);
+			Init();
 			InternalConsole.Log(this.GetType() + ".SpinCoroutine", "END");
 		}
 

@@ -589,6 +589,7 @@ namespace Zenmetor.ContractKiller3
             TreeNodePlate nextPlate = _plates.Where(p => (p.State == TreeNodePlateState.AVAILABLE))
                 .OrderBy(p => (p.Ref as UpgradeRef).level * 100000 - p.transform.localPosition.y)
                 .FirstOrDefault();
+            _lastClickedPlate = null;
             SetSelection(nextPlate);
         }
 

@@ -75,6 +75,9 @@ namespace Zenmetor.ContractKiller3
             {
             case Model.WeaponType.Assault:
             case Model.WeaponType.Sniper:
+            case Model.WeaponType.Pistol:
+            case Model.WeaponType.Rifle:
+            case Model.WeaponType.SMG:
                 {
                     Parameters[ 0 ].Init( weaponDescriptor, WeaponParameter.id( WeaponParameter.Type.damage ) );
                     Parameters[ 1 ].Init( weaponDescriptor, WeaponParameter.id( WeaponParameter.Type.fire_rate ) );

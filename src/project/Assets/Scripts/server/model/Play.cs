@@ -1503,7 +1503,7 @@ namespace Services
 					foreach (string droppedItem in s.droppedItems)
 					{
 						StoreItemRef rewardItem = reference.Get<StoreItemRef>(droppedItem);
-						Action onItemCollected = () => rules.GiveRewardForMysteryBox(rewardItem.id);
+						Action onItemCollected = () => { rules.GiveRewardForMysteryBox(rewardItem.id); EnvComponent.Instance.SaveOfflineGame(); };
 						reward.Add(new KeyValuePair<string, Action>(droppedItem, onItemCollected));
 					}
 					LangUtils.InvokeEvent(onComplete, reward);
@@ -2146,7 +2146,8 @@ namespace Services
 		{
 			Env.gameAnalytics.IAPS__PURCHASE_SUCCESSFUL(GetIAPAnalytics());
 			StoreItemRef itemRef = Env.play.reference.Get<StoreItemRef>(currentIAPRef.Get_store_item_id());
-			Env.play.rules.AddCurrency(itemRef.Get_amount(), CountableItem.Type.hc, CurrencySource.IAP);
+			AddPurchaisedIAP(currentIAPRef);
+			EnvComponent.Instance.SaveOfflineGame();
 			IAPPurchaisedDialog.Create(currentIAPRef.Get_store_item_id());
 			EndPurchaise();
 		}

@@ -54,6 +54,9 @@ namespace Zenmetor.ContractKiller3
                 o.AddMissingComponent<UIAnimationMoveAbsolute>().Setup(vec - new Vector3(0, 400, 0), vec, n * 0.1f + 0.1f, 0.3f, EasingType.CircularOut).SetSkipFrame(5).ForcePlay();
             }
 
+            if (_selectedCategoryId == null)
+                CategoriesControl.SelectItem(CategoriesControl.Items[0], true);
+
             if (!_isChanging)
                 StartCoroutine(CategoryChange());
 

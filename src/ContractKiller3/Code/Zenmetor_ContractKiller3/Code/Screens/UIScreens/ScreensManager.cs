@@ -6,8 +6,8 @@ namespace Zenmetor.ContractKiller3
 {
 	// The menu's screen switcher, on the menu level's UI root. One screen is current; switching
 	// removes it (cached screens are kept for later, see UIElement), makes the next one from its
-	// prefab (GUI/Menu/Prefabs/Screens/<Type>), runs the caller's init, activates it and sets the
-	// boards from it: TopBoard title and back button, BottomBoard tab and Play button.
+	// prefab (GUI/Menu/Prefabs/Screens/<Type>), sets the boards from it (TopBoard title and back button,
+	// BottomBoard tab and Play button), then runs the caller's init (which may set the title) and activates it.
 	public class ScreensManager : MonoBehaviour
 	{
 		private const string SCREENS_PATH = "GUI/Menu/Prefabs/Screens/";
@@ -150,6 +150,7 @@ namespace Zenmetor.ContractKiller3
 			Utils.PlaceUnderAndApplyLayer(screen.gameObject, transform);
 			_current = screen;
 			_currentEntry = entry;
+			UpdateBoards(screen);
 			if (entry.Init != null)
 			{
 				entry.Init(screen);
@@ -159,7 +160,6 @@ namespace Zenmetor.ContractKiller3
 				_history.Clear();
 			}
 			UIElement.manager.Activate(screen);
-			UpdateBoards(screen);
 			screen.OnOpened();
 		}
 
@@ -197,8 +197,9 @@ namespace Zenmetor.ContractKiller3
 			{
 				Show(new Entry { Type = start }, false);
 			}
-			// Back on the menu after a mission: the rate-me question, when that mission asks it.
+			// Back on the menu after a mission: the rate-me question, when that mission asks it, and its one-time offers.
 			Env.rateMe.TryToShow();
+			Env.play.TryToShowOneTimeOffer();
 		}
 
 		private void Update()

@@ -6,7 +6,8 @@ using Zenmetor.Localization;
 
 namespace Zenmetor.ContractKiller3
 {
-	// Offers to cover a currency shortage with hard currency; onClose(true) when accepted.
+	// Offers to cover a currency shortage with hard currency; onClose(true) when accepted. Accepted while
+	// the hard currency is short too, it closes as declined and the game's shortage path opens the bank.
 	public class CurrencyConversionDialog : ModalDialogContent
 	{
 		private const string RESOURCE_PATH = "GUI/Common/Prefabs/CurrencyConversionDialog";
@@ -15,6 +16,8 @@ namespace Zenmetor.ContractKiller3
 		public LabelLocalization PriceLabel;
 
 		private Action<bool> _onClose;
+		private int _hcPrice;
+		private bool _findingOpponent;
 
 		public static CurrencyConversionDialog Create(CountableItem.Type currency, int count, int hcPrice, bool findingOpponent, Action<bool> onClose)
 		{
@@ -22,12 +25,20 @@ namespace Zenmetor.ContractKiller3
 			dialog.Message.nonLocalizedText = Strings.GetStringFormat(findingOpponent ? "LID_CURRENCY_CONVERSION_FIND_OPPONENT" : "LID_CURRENCY_CONVERSION_MESSAGE", count, currency.ToString().ToUpperInvariant());
 			dialog.PriceLabel.nonLocalizedText = hcPrice.ToString();
 			dialog._onClose = onClose;
+			dialog._hcPrice = hcPrice;
+			dialog._findingOpponent = findingOpponent;
 			dialog.Init();
 			return dialog;
 		}
 
 		public void OnConvertTapped()
 		{
+			if (!Env.play.rules.HasEnoughCurrency(CountableItem.Type.hc, _hcPrice))
+			{
+				Close(false);
+				Env.play.ShowInsufficiencyOf(CountableItem.Type.hc, _findingOpponent);
+				return;
+			}
 			Close(true);
 		}
 

@@ -21,7 +21,8 @@ namespace Zenmetor.ContractKiller3
 		{
 			LimitedTimeOfferDialog dialog = ModalDialog.CreateFrom(RESOURCE_PATH) as LimitedTimeOfferDialog;
 			dialog.Title.nonLocalizedText = Strings.GetString("LID_LIMITED_TIME_OFFER");
-			dialog.DurationLabel.nonLocalizedText = offer.duration_hours + "h";
+			TimeSpan left = Env.offers.GetLimitedTimeOfferEndTime(offer) - Env.serverTime.UtcNow;
+			dialog.DurationLabel.nonLocalizedText = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)left.TotalHours, left.Minutes, left.Seconds);
 			dialog._openStore = openStore;
 			dialog._offer = offer;
 			dialog.Init();
