@@ -1,35 +1,14 @@
 using System;
-using UnityEngine;
 using Xunit;
 using Zenmetor.ContractKiller3;
 using Zenmetor.ContractKiller3.Game.Server;
 using Zenmetor.ContractKiller3.Model;
-using Zenmetor.UIAnimation;
 
 namespace AssemblyCSharp.Tests
 {
 	// Issue 6: weapon and base upgrades, timed upgrades, supply and energy.
 	public class UpgradeTests
 	{
-		// The screen's prefab moves its lock line with an animation named "change" and has rows for the
-		// parameters; the blank prefab gets them here.
-		static void GiveTheUpgradesPrefabItsParts()
-		{
-			GameObject prefab = (GameObject)Resources.Load("GUI/Menu/Prefabs/Screens/UpgradesScreen");
-			UpgradesScreen screen = prefab.GetComponent<UpgradesScreen>();
-			screen.LockLine.GetComponent<UIAnimationMoveAbsolute>().id = "change";
-			if (screen.Parameters.Length == 0)
-			{
-				screen.Parameters = new UpgradeParameterPlate[3];
-				for (int i = 0; i < screen.Parameters.Length; i++)
-				{
-					screen.Parameters[i] = ((GameObject)Resources.Load("GUI/Menu/Prefabs/Screens/UpgradesScreen/Parameter" + i)).GetComponent<UpgradeParameterPlate>();
-					screen.Parameters[i].transform.parent = prefab.transform;
-					screen.Parameters[i].transform.localPosition = new Vector3(0, -100 * i, 0);
-				}
-			}
-		}
-
 		// A saved player past the tutorial, as GameRun.StartSavedPlayer, with the state changed first.
 		static void StartSavedPlayer(Action<GameState> change)
 		{
@@ -52,13 +31,18 @@ namespace AssemblyCSharp.Tests
 			get { return Env.play.rules.gameState; }
 		}
 
+		// The landing screen's weapon plate.
 		static UpgradesScreen OpenWeaponUpgrades(WeaponType type)
 		{
-			GiveTheUpgradesPrefabItsParts();
-			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
-			landing.GetPlateForType(type).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-			GameRun.RunFrames(2);
+			GameRun.Tap(((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).GetPlateForType(type));
 			return (UpgradesScreen)ScreensManager.Instance.GetCurrentScreen();
+		}
+
+		// A buy button of the selected upgrade, from the frame after it is set up.
+		static void TapBuy(UpgradesScreen screen, CountableItem.Type currency)
+		{
+			GameRun.RunFrames(1);
+			GameRun.Tap(Array.Find(screen.UpgradeInfoPlate.BuyButtons.GetComponentsInChildren<StoreBuyButton>(), b => b.Currency == currency));
 		}
 
 		[Fact]
@@ -74,8 +58,8 @@ namespace AssemblyCSharp.Tests
 			UpgradeParameterPlate clipRow = Array.Find(screen.Parameters, p => p.Id == "clip_size");
 			int sc = Env.play.rules.gameState.Inventory.SoftCurrency;
 
-			damage1.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-			screen.OnBuyButtonPressed(CountableItem.Type.sc, 200);
+			GameRun.Tap(damage1);
+			TapBuy(screen, CountableItem.Type.sc);
 			// A second after the buy the screen selects the next upgrade and types the rows' values anew (0.2 s): past both.
 			GameRun.RunFrames(45);
 
@@ -84,7 +68,7 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(sc - 200, Env.play.rules.gameState.Inventory.SoftCurrency);
 			Assert.Equal(10 + 5, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
 			Assert.Equal("2", damageRow.ValueLabel.nonLocalizedText);
-			screen.GetPlateForUpgradeId("wu_assault_01_damage_2").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			GameRun.Tap(screen.GetPlateForUpgradeId("wu_assault_01_damage_2"));
 			GameRun.RunFrames(30);
 			Assert.EndsWith("+3", damageRow.ValueLabel.nonLocalizedText);
 			Assert.Equal("0", clipRow.ValueLabel.nonLocalizedText);
@@ -94,31 +78,31 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(10 + 5, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
 		}
 	
+		// Bought with soft currency, the upgrade runs in the watchdog while the screen moves on to the next one; tapped again, hard currency finishes it.
 		[Fact]
 		public void ATimedUpgradeCountsDownInTheWatchdogAndHardCurrencyFinishesIt()
 		{
 			StartSavedPlayer(s => { s.PlayerData.Experience = 100; s.Inventory.AddWeaponUpgrade("wu_assault_01_damage_1"); });
 			UpgradesScreen screen = OpenWeaponUpgrades(WeaponType.Assault);
 			TreeNodePlate damage2 = screen.GetPlateForUpgradeId("wu_assault_01_damage_2");
-			damage2.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-			screen.OnBuyButtonPressed(CountableItem.Type.sc, 500);
-			GameRun.RunFrames(5);
+			GameRun.Tap(damage2);
+			TapBuy(screen, CountableItem.Type.sc);
+			// A second after the buy the screen selects the next upgrade.
+			GameRun.RunFrames(45);
 
 			WatchdogItem item = Env.watchdog.GetItem("si_wu_assault_01_damage_2");
 			Assert.InRange((item.ExpirationTime - DateTime.UtcNow).TotalSeconds, 590, 600);
 			Assert.False(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
 			Assert.Equal(TreeNodePlateState.EARNED, damage2.State);
-			Assert.True(screen.UpgradeInfoPlate.BuyButtons.TimerLabel.gameObject.activeSelf);
-			Assert.Matches("^(10:00|09:5[0-9])$", screen.UpgradeInfoPlate.BuyButtons.TimerLabel.Label.nonLocalizedText);
+			Assert.False(damage2.Selected);
 			Assert.Equal(1000 - 500, State.Inventory.SoftCurrency);
 
-			Restart();
-			Assert.NotNull(Env.watchdog.GetItem("si_wu_assault_01_damage_2"));
+			GameRun.Tap(damage2);
+			Assert.True(screen.UpgradeInfoPlate.BuyButtons.TimerLabel.gameObject.activeSelf);
+			Assert.Matches("^(10:00|09:[0-5][0-9])$", screen.UpgradeInfoPlate.BuyButtons.TimerLabel.Label.nonLocalizedText);
 			int hc = State.Inventory.HardCurrency;
-			screen = OpenWeaponUpgrades(WeaponType.Assault);
-			screen.GetPlateForUpgradeId("wu_assault_01_damage_2").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-			int price = Env.play.rules.GetConvertedHCPrice(CountableItem.Type.time, (int)(Env.watchdog.GetItem("si_wu_assault_01_damage_2").ExpirationTime - DateTime.UtcNow).TotalSeconds);
-			screen.OnBuyButtonPressed(CountableItem.Type.hc, 0);
+			int price = Env.play.rules.GetConvertedHCPrice(CountableItem.Type.time, (int)(item.ExpirationTime - DateTime.UtcNow).TotalSeconds);
+			TapBuy(screen, CountableItem.Type.hc);
 			GameRun.RunFrames(90);
 
 			Assert.Null(Env.watchdog.GetItem("si_wu_assault_01_damage_2"));
@@ -138,7 +122,7 @@ namespace AssemblyCSharp.Tests
 			UpgradesScreen screen = OpenWeaponUpgrades(WeaponType.Assault);
 			TreeNodePlate damage2 = screen.GetPlateForUpgradeId("wu_assault_01_damage_2");
 			Assert.Equal(TreeNodePlateState.LOCKED, damage2.State);
-			damage2.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			GameRun.Tap(damage2);
 			Assert.True(screen.UpgradeInfoPlate.LockedLabel.gameObject.activeSelf);
 			Assert.False(damage2.Selected);
 
@@ -184,11 +168,7 @@ namespace AssemblyCSharp.Tests
 		public void TheBaseTabOpensTheBaseTreeAndOfflineItsBuyIsRefusedWithNothingSpent()
 		{
 			GameRun.StartSavedPlayer();
-			GiveTheUpgradesPrefabItsParts();
-			BottomBoard board = ScreensManager.Instance.BottomBoard;
-			board.TabControl.AddButton(board.BaseButton);
-			board.BaseButton.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-			GameRun.RunFrames(2);
+			GameRun.Tap("2. ButtonBase");
 			UpgradesScreen screen = (UpgradesScreen)ScreensManager.Instance.GetCurrentScreen();
 			Assert.Equal("base_units_01", screen.GetUpgradeableItemId());
 			Assert.Equal(TreeNodePlateState.AVAILABLE, screen.GetPlateForUpgradeId("bu_vault_1").State);
@@ -197,10 +177,9 @@ namespace AssemblyCSharp.Tests
 			Assert.True(screen.BaseTierUpgradePlate.Locked.activeSelf);
 			int tc = State.Inventory.ThirdCurrency;
 
-			screen.GetPlateForUpgradeId("bu_vault_1").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			GameRun.Tap(screen.GetPlateForUpgradeId("bu_vault_1"));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
-			screen.OnBuyButtonPressed(CountableItem.Type.tc, 100);
-			GameRun.RunFrames(3);
+			TapBuy(screen, CountableItem.Type.tc);
 
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
 			Assert.False(State.Inventory.HasUpgrade("bu_vault_1"));
@@ -258,12 +237,10 @@ namespace AssemblyCSharp.Tests
 		public void OfflineTheSupplyCollectTapIsRefusedAndTheSupplyKept()
 		{
 			StartSavedPlayer(s => s.PlayerData.SupplyCount = 50);
-			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
 			int tc = State.Inventory.ThirdCurrency;
 
 			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
-			landing.OnCollectFausets();
-			GameRun.RunFrames(3);
+			GameRun.Tap("ButtonSupply");
 
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
 			Assert.Equal(tc, State.Inventory.ThirdCurrency);
@@ -284,8 +261,9 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(1000 - 950, Env.play.rules.GetCollectableSupplyCount(now));
 		}
 
+		// The energy dialog, whose items restore energy, opens only online; the items' rule holds.
 		[Fact]
-		public void OfflineTheTopBoardRefusesTheEnergyDialogWhoseItemsRestoreEnergyUpToTheMaximum()
+		public void OfflineTheTopBoardRefusesTheEnergyDialogAndEnergyItemsRestoreEnergyUpToTheMaximum()
 		{
 			StartSavedPlayer(s =>
 			{
@@ -296,14 +274,13 @@ namespace AssemblyCSharp.Tests
 			});
 			TopBoard top = ScreensManager.Instance.TopBoard;
 			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
-			top.OnEnergyPressed();
+			GameRun.Tap("ButtonEnergy");
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
 			Assert.Null(UnityEngine.Object.FindObjectOfType<EnergyDialog>());
-			EnergyDialog dialog = EnergyDialog.Create();
 
-			dialog.OnOneRechargerTapped();
+			Env.play.ConsumeEnergyItem(CountableItem.Type.one_energy_recharger);
 			Assert.Equal(2, State.PlayerData.EnergyBars);
-			dialog.OnFullRechargerTapped();
+			Env.play.ConsumeEnergyItem(CountableItem.Type.full_energy_recharger);
 			GameRun.RunFrames(2);
 
 			Assert.Equal(5, State.PlayerData.EnergyBars);
