@@ -55,30 +55,26 @@ namespace AssemblyCSharp.Tests
 		public void DailyActivityCountedFromUpgradesIsClaimedOnceAndItsRewardSaved()
 		{
 			DailyActivitiesManager manager = StartWithActivities(DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1));
-			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
 			int sc = Env.play.rules.gameState.Inventory.SoftCurrency;
 
-			landing.OnActivitiesTapped();
-			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is GlucnActivitiesScreen);
-			GlucnActivitiesScreen screen = (GlucnActivitiesScreen)ScreensManager.Instance.GetCurrentScreen();
-			DailyActivitiesPlate[] plates = screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>();
+			DailyActivitiesPlate[] plates = OpenActivities();
 			Assert.Equal(3, plates.Length);
 			Assert.Equal("0/2", plates[0].ProcessLabel.nonLocalizedText);
 			Assert.True(plates[2].EventGroup.activeSelf);
+			Assert.False(plates[0].ReceivedButton.gameObject.activeInHierarchy);
 
 			// Two base upgrades bought (UpgradesScreen.Buy counts each before buying: issue 6's screen).
 			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.upgrade_base);
 			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.upgrade_base);
 			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.mission);
 
-			landing.OnActivitiesTapped();
-			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is GlucnActivitiesScreen);
-			screen = (GlucnActivitiesScreen)ScreensManager.Instance.GetCurrentScreen();
-			DailyActivitiesPlate plate = screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>()[0];
+			GameRun.Tap("ButtonBack");
+			plates = OpenActivities();
+			DailyActivitiesPlate plate = plates[0];
 			Assert.Equal("2/2", plate.ProcessLabel.nonLocalizedText);
-			Assert.True(plate.ReceivedButton.gameObject.activeSelf);
-			Assert.Equal("1/3", screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>()[1].ProcessLabel.nonLocalizedText);
-			plate.OnReceivedTapped();
+			Assert.Equal("1/3", plates[1].ProcessLabel.nonLocalizedText);
+			Assert.False(plates[1].ReceivedButton.gameObject.activeInHierarchy);
+			GameRun.Tap(plate.ReceivedButton);
 
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<DailyBonusReceivedDialog>());
 			Assert.False(plate.ReceivedButton.gameObject.activeSelf);
@@ -118,9 +114,8 @@ namespace AssemblyCSharp.Tests
 		public void EventActivitiesShowOnlyInTheirWindowAndResetWhenItIsOver()
 		{
 			DailyActivitiesManager manager = StartWithActivities(DateTime.Now.AddHours(-1), DateTime.Now.AddDays(2));
-			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
 			Assert.False(manager.activities[2].IsHidden);
-			landing.OnActivitiesTapped();
+			OpenActivities();
 			Assert.Equal("spring", AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
 			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.headshot);
 			Assert.Equal(1, manager.activities[2].CurrentAmount);
@@ -129,14 +124,19 @@ namespace AssemblyCSharp.Tests
 			Assert.Null(manager.eventActivities);
 			Assert.True(manager.activities[2].IsHidden);
 			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.headshot);
-			manager.GOTODailyActivitiesScreen();
-			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is GlucnActivitiesScreen);
-			GameRun.RunFrames(2);
-
-			GlucnActivitiesScreen screen = (GlucnActivitiesScreen)ScreensManager.Instance.GetCurrentScreen();
-			Assert.Equal(2, screen.UIGrid.GetComponentsInChildren<DailyActivitiesPlate>().Length);
+			GameRun.Tap("ButtonBack");
+			Assert.Equal(2, OpenActivities().Length);
 			Assert.Equal(0, manager.activities[2].CurrentAmount);
 			Assert.Equal(string.Empty, AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
+		}
+
+		// The landing screen's activities button.
+		static DailyActivitiesPlate[] OpenActivities()
+		{
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			GameRun.Tap("ButtonActivities");
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is GlucnActivitiesScreen);
+			return ((GlucnActivitiesScreen)ScreensManager.Instance.GetCurrentScreen()).UIGrid.GetComponentsInChildren<DailyActivitiesPlate>();
 		}
 
 		// The downloads (WWW) run in the background: frames with a little real time between them, until done (or a while).
@@ -240,9 +240,12 @@ namespace AssemblyCSharp.Tests
 
 		internal static GlucnAchievementsPlate OpenAchievement(int id)
 		{
-			ScreensManager.Instance.SwitchTo<LandingScreen>();
+			if (ScreensManager.Instance.GetCurrentScreen() is AchievementScreen)
+			{
+				GameRun.Tap("ButtonBack");
+			}
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
-			((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).OnAchievementsTapped();
+			GameRun.Tap("ButtonAchievements");
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is AchievementScreen);
 			AchievementScreen screen = (AchievementScreen)ScreensManager.Instance.GetCurrentScreen();
 			return Array.Find(screen.UIGrid.GetComponentsInChildren<GlucnAchievementsPlate>(), p => p.Item.id == id);
@@ -263,8 +266,8 @@ namespace AssemblyCSharp.Tests
 			plate = OpenAchievement(4);
 			Assert.Equal("55/50", plate.CountLabel.nonLocalizedText);
 			Assert.True(plate.ReceiveButton.gameObject.activeSelf);
-			plate.ReceiveButton.OnClick();
-			plate.ReceiveButton.OnClick();
+			GameRun.Tap(plate.ReceiveButton);
+			Assert.False(plate.ReceiveButton.gameObject.activeSelf);
 
 			Assert.Equal(medkits + 3, Env.play.rules.GetAmount(CountableItem.Type.medkit));
 			Assert.True(plate.ReceivedMark.activeSelf);
