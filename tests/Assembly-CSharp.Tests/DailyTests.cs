@@ -16,11 +16,14 @@ namespace AssemblyCSharp.Tests
 			+ "\"2\":{\"id\":\"2\",\"activities_type\":\"mission\",\"target_amount\":\"3\",\"reward_amount\":\"5\",\"reward_type\":\"hc\",\"activities_des\":\"glucn_da_mission\",\"hidden\":false},"
 			+ "\"3\":{\"id\":\"3\",\"activities_type\":\"headshot\",\"target_amount\":\"10\",\"reward_amount\":\"2\",\"reward_type\":\"knife\",\"activities_des\":\"glucn_da_headshot\",\"hidden\":true}}}";
 
-		// Boots a saved player and has the boot component fetch the activities (and one event window) from files on this machine.
+		// Boots a saved player, has the boot component fetch the activities (and one event window) from files on this machine
+		// and starts again: the landing shows its activities button when they came before it.
 		internal static DailyActivitiesManager StartWithActivities(DateTime eventStart, DateTime eventEnd)
 		{
 			GameRun.StartSavedPlayer();
-			return FetchActivities(eventStart, eventEnd);
+			DailyActivitiesManager manager = FetchActivities(eventStart, eventEnd);
+			GameRun.Start();
+			return manager;
 		}
 
 		internal static DailyActivitiesManager FetchActivities(DateTime eventStart, DateTime eventEnd)
