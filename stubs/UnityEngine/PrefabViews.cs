@@ -2,7 +2,8 @@
 // "Prefabs are views"): <GameObject name active position prefab> elements with their children in order; any other element is a
 // component of that class with its serialized fields as attributes (values, enum names, paths from the view's root, lists
 // separated by commas, delegates as [path:]Component.Method; a reference may name another view, that prefab). What the view leaves out
-// stays a blank placeholder.
+// stays a blank placeholder, except on an object marked complete="true": it has only the components the view gives it (code that
+// probes for a component finds none).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -91,7 +92,10 @@ namespace UnityEngine
 			{
 				go = new GameObject("GameObject", true);
 				go.m_placeholder = false;
-				b.objects.Add(go);
+				if (e.GetAttribute("complete") != "true")
+				{
+					b.objects.Add(go);
+				}
 			}
 			if (e.HasAttribute("name"))
 			{

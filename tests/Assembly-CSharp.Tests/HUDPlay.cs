@@ -14,9 +14,27 @@ namespace AssemblyCSharp.Tests
 		public static GameObject Button(string name)
 		{
 			GameObject button = GameRun.Find("HUD/" + name);
-			Assert.True(button != null && button.activeInHierarchy, name + " is not shown");
-			Assert.True(button.GetComponent<Collider>() == null || button.GetComponent<Collider>().enabled, name + " is locked");
+			Assert.True(button != null, "no " + name);
+			return Touchable(button);
+		}
+
+		// A shown button that is not locked.
+		private static GameObject Touchable(GameObject button)
+		{
+			Assert.True(IsShown(button), button.name + " is not shown");
+			Assert.True(button.GetComponent<Collider>() == null || button.GetComponent<Collider>().enabled, button.name + " is locked");
 			return button;
+		}
+
+		private static bool IsShown(GameObject button)
+		{
+			Zenmetor.ContractKiller3.HUD.HUDElementVisibility visibility = button.GetComponent<Zenmetor.ContractKiller3.HUD.HUDElementVisibility>();
+			return button.activeInHierarchy && (visibility == null || visibility.Visible);
+		}
+
+		public static bool IsTouchable(GameObject button)
+		{
+			return button != null && IsShown(button) && (button.GetComponent<Collider>() == null || button.GetComponent<Collider>().enabled);
 		}
 
 		public static void Tap(string name)
@@ -26,7 +44,7 @@ namespace AssemblyCSharp.Tests
 
 		public static void Tap(GameObject button)
 		{
-			Hold(button, 0, () => false);
+			Hold(Touchable(button), 0, () => false);
 		}
 
 		// The finger stays on the button for some frames, or until done.
@@ -53,16 +71,19 @@ namespace AssemblyCSharp.Tests
 		}
 
 		// Fires the weapon in hand as it is fired (an automatic one held, a charged one held to its full charge, another one
-		// tapped at its fire rate), healing with a medkit when low and reading on when a story shows, until done.
+		// tapped at its fire rate), healing with a medkit when low, reading on when a story shows and tapping what a tutorial's
+		// arrow points at, until done.
 		public static void FireUntil(Func<bool> done, int maxFrames = 3000)
 		{
 			for (int frame = 0; frame < maxFrames && !done(); frame += 30)
 			{
-				StoryDialog story = UnityEngine.Object.FindObjectOfType<StoryDialog>();
-				if (story != null)
-					story.OnContinue();
+				if (GameRun.Find("StoryDialog/Button") != null)
+					GameRun.Tap("StoryDialog/Button");
+				TutorialHUD hud = UnityEngine.Object.FindObjectOfType<TutorialHUD>();
+				if (hud != null && hud.Arrow.Visible)
+					Tap(hud.Arrow.Target.gameObject);
 				Protagonist player = PlayerController.Protagonist;
-				if (player.hp < player.maxHP * 0.35f && Env.play.rules.GetAmount(CountableItem.Type.medkit) > 0 && GameRun.Find("HUD/ButtonMedkit") != null)
+				if (player.hp < player.maxHP * 0.35f && Env.play.rules.GetAmount(CountableItem.Type.medkit) > 0 && IsTouchable(GameRun.Find("HUD/ButtonMedkit")))
 					Tap("ButtonMedkit");
 				PlayerWeapon weapon = PlayerController.WeaponController.CurrentWeapon;
 				if (weapon is ChargingPlayerWeapon)

@@ -30,111 +30,148 @@ namespace AssemblyCSharp.Tests
 		}
 
 		// The Tesla tutorial: in a mission with the energy rifle (the trial lends it) its story shows, then it waits for charged
-		// shots; done after enough of them, and recorded so that it never shows again.
+		// shots; Fire held until more charges than it asks for ends it, and it is recorded so that it never shows again.
 		[Fact]
 		public void TeslaContextualTutorialShowsInAMissionWithTheEnergyRifleOnlyOnce()
 		{
 			StartAt(TutorialData.Step.Completed, "m_001,m_002,m_003");
 			Fight("m_006");
-			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
+			GameRun.RunUntil(() => Object.FindObjectOfType<StoryDialog>() != null);
 			Assert.IsType<ContextualTutorialStep_Tesla>(Env.contextualTutorial.GetActiveTutorial());
 			ContinueStory();
-			GameRun.RunFrames(30 * 6);
+			PlayerWeaponRef tesla = PlayerController.WeaponController.CurrentWeapon.Ref;
+			HUDPlay.Hold("ButtonFire", (int)(30 * RefUtils.GetInt(Env.play.reference, "tutorial_tesla_charge_count") / tesla.charges_per_second));
 			Assert.NotNull(Env.contextualTutorial.GetActiveTutorial());
 
-			GameMessenger.Get<MessageChargedShotOccured>().Send(RefUtils.GetInt(Env.play.reference, "tutorial_tesla_charge_count") + 1);
+			GameRun.RunFrames(30);
+			HUDPlay.Hold("ButtonFire", (int)(30 * tesla.max_charges / tesla.charges_per_second) + 1);
 			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
 			Assert.Equal(1, PlayerPrefs.GetInt(new ContextualTutorialStep_Tesla().ToString(), 0));
 			Forfeit();
 
 			Fight("m_006");
-			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
 			GameRun.RunFrames(10);
 			Assert.Null(Object.FindObjectOfType<StoryDialog>());
 			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
 			Forfeit();
 		}
 
-		// The grenade tutorial gives a sticky grenade for mission 2; ended unused, the mission takes it back.
+		// The grenade tutorial gives a sticky grenade for mission 2: ended unused, the mission takes it back; thrown, it ends.
 		[Fact]
 		public void GrenadeContextualTutorialGivesAGrenadeThatAMissionEndedUnusedTakesBack()
 		{
 			StartAt(TutorialData.Step.Completed, "m_001");
 			int grenades = Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade);
 			Fight("m_002");
-			GameRun.RunUntil(() => GameplayController.isGameplayActive && Object.FindObjectOfType<StoryDialog>() != null);
+			GameRun.RunUntil(() => Object.FindObjectOfType<StoryDialog>() != null);
 			Assert.Equal(grenades, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
 			ContinueStory();
 			Assert.Equal(grenades + 1, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
 			Assert.IsType<ContextualTutorialStep_Grenade>(Env.contextualTutorial.GetActiveTutorial());
-
 			Forfeit();
 			Assert.Equal(grenades, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
 			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+
+			Fight("m_002");
+			ContinueStory();
+			HUDPlay.Tap("ButtonSticky");
+			GameRun.RunFrames(2);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Assert.Equal(grenades, Env.play.rules.GetAmount(CountableItem.Type.sticky_grenade));
+			Forfeit();
 		}
 
-		// The medkit tutorial: at low health a medkit is given and the arrow points at the medkit button; recorded at once,
-		// so the next mission's low health shows nothing; a mission ended with the medkit unused takes it back.
+		// The medkit tutorial: once the guards' fire takes the player's health low, a medkit is given and the arrow points at
+		// the medkit button; a tap heals him with it. Recorded at once, so the next mission's low health shows nothing.
 		[Fact]
 		public void MedkitContextualTutorialShowsAtLowHealthOnlyOnce()
 		{
-			StartAt(TutorialData.Step.Completed, "m_001");
+			StartAt(TutorialData.Step.Completed, "");
 			int medkits = Env.play.rules.GetAmount(CountableItem.Type.medkit);
+			float low = RefUtils.GetFloat(Env.play.reference, "tutorial_medkit_low_health");
 			Fight("m_001");
-			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
 			Protagonist player = PlayerController.Protagonist;
-			player.Damage(null, new DamageDescription(player.maxHP * 0.5f), null);
-			GameRun.RunFrames(3);
+			GameRun.RunUntil(() => player.hp < player.maxHP * 0.5f);
 			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
 
-			player.Damage(null, new DamageDescription(player.maxHP * 0.3f), null);
-			GameRun.RunFrames(3);
+			GameRun.RunUntil(() => player.hp < player.maxHP * low, 3000);
+			GameRun.RunFrames(2);
 			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
 			Assert.IsType<ContextualTutorialStep_Medkit>(Env.contextualTutorial.GetActiveTutorial());
 			Assert.Equal(medkits + 1, Env.play.rules.GetAmount(CountableItem.Type.medkit));
 			Assert.Same(hud.Elements.GetFirst(TutorialElements.ItemType.MedkitButton).GetSpriteRect(), hud.Arrow.Target);
-			Forfeit();
+			float hp = player.hp;
+			HUDPlay.Tap(hud.Arrow.Target.gameObject);
+			GameRun.RunFrames(2);
+			Assert.True(player.hp > hp);
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
 			Assert.Equal(medkits, Env.play.rules.GetAmount(CountableItem.Type.medkit));
+			Forfeit();
 
 			Fight("m_001");
-			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
-			PlayerController.Protagonist.Damage(null, new DamageDescription(PlayerController.Protagonist.maxHP * 0.8f), null);
-			GameRun.RunFrames(3);
+			GameRun.RunUntil(() => PlayerController.Protagonist.hp < PlayerController.Protagonist.maxHP * low, 3000);
+			GameRun.RunFrames(2);
 			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
 			Forfeit();
 		}
 
-		// The rocketeer tutorial pauses the game while a rocketeer aims until the player changes cover; a mission ended
-		// meanwhile resumes the game and leaves it to show again.
+		// The rocketeer tutorial: a rocketeer of the room (spawned by a sequence built here, standing for the level) aims at
+		// the player's cover; the game pauses with only the cover buttons usable until he changes cover, which the rocket then
+		// misses. A mission ended while paused (the back key pauses it) resumes the game and leaves the tutorial to show again.
 		[Fact]
 		public void RocketeerContextualTutorialPausesUntilTheCoverChangesAndResumesWhenStopped()
 		{
-			StartAt(TutorialData.Step.Completed, "m_001");
+			StartAt(TutorialData.Step.Completed, "");
 			Fight("m_001");
-			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
-			GameMessenger.Get<MessageRocketeerAimingStarted>().Send(null, Vector3.zero);
-			GameRun.RunFrames(2);
-			Assert.IsType<ContextualTutorialStep_Rocketeer>(Env.contextualTutorial.GetActiveTutorial());
+			SpawnRocketeer();
+			GameRun.RunUntil(() => Env.contextualTutorial.GetActiveTutorial() is ContextualTutorialStep_Rocketeer);
 			Assert.Equal(0f, Time.timeScale);
-			Forfeit();
+			Assert.Throws<Xunit.Sdk.TrueException>(() => HUDPlay.Tap("ButtonPause"));
+			Forfeit(true);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(0, PlayerPrefs.GetInt(new ContextualTutorialStep_Rocketeer().ToString(), 0));
 
 			Fight("m_001");
-			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null);
-			GameMessenger.Get<MessageRocketeerAimingStarted>().Send(null, Vector3.zero);
-			GameRun.RunFrames(2);
+			SpawnRocketeer();
+			GameRun.RunUntil(() => Env.contextualTutorial.GetActiveTutorial() is ContextualTutorialStep_Rocketeer);
 			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
 			Assert.Same(hud.Elements.GetFirst(TutorialElements.ItemType.ChangeCoverLeft).GetSpriteRect(), hud.Arrow.Target);
 			Assert.True(hud.Elements.GetFirst(TutorialElements.ItemType.MedkitButton).Locked);
-			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Left, true);
+			Protagonist player = PlayerController.Protagonist;
+			float hp = player.hp;
+			HUDPlay.Tap(hud.Arrow.Target.gameObject);
 			GameRun.RunFrames(2);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(1, PlayerPrefs.GetInt(new ContextualTutorialStep_Rocketeer().ToString(), 0));
+			GameRun.RunUntil(() => !PlayerController.IsPlayerMoving() && player.travelingBehaviour.CurrentNode.name == "PlayerNodeLeft");
+			GameRun.RunFrames(30 * 3);
+			Assert.True(player.hp > hp - RocketDamage());
 			Forfeit();
 		}
 
-		// The zoom tutorial: in the zoom mission with a sniper rifle only the zoom button stays usable until the player zooms.
+		private static float RocketDamage()
+		{
+			return Env.play.reference.Get<GuardRef>("guard_rocketeer_lvl1").damage_value;
+		}
+
+		// A sequence in the player's room that spawns a rocketeer on the room's spawn nodes.
+		private static void SpawnRocketeer()
+		{
+			Room room = PlayerController.Protagonist.roomBehaviour.CurrentRoom;
+			GameObject holder = new GameObject("RocketeerSequence");
+			holder.SetActive(false);
+			holder.transform.parent = room.transform;
+			GameObject spawn = new GameObject("SpawnRocketeer");
+			spawn.transform.parent = holder.transform;
+			SS.Action_SpawnEnemiesByTypeOnNodes action = spawn.AddComponent<SS.Action_SpawnEnemiesByTypeOnNodes>();
+			action.SpawnNodes = room.GetComponentsInChildren<EnemySpawnNode>().ToList();
+			action.SpawnRecords.Add(new SS.Action_SpawnEnemiesByType.EnemySpawnRecord { EnemyClass = "guard_rocketeer", Count = 1 });
+			holder.AddComponent<SS.Sequence>();
+			holder.SetActive(true);
+		}
+
+		// The zoom tutorial: in the zoom mission with a sniper rifle only the zoom button stays usable until the player taps
+		// it and looks through the scope.
 		[Fact]
 		public void ZoomContextualTutorialLeavesOnlyTheZoomButtonUntilThePlayerZooms()
 		{
@@ -146,10 +183,11 @@ namespace AssemblyCSharp.Tests
 			Assert.False(hud.Elements.GetFirst(TutorialElements.ItemType.ZoomButton).Locked);
 			Assert.True(hud.Elements.GetFirst(TutorialElements.ItemType.Fire).Locked);
 
-			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.ZoomingSwitch, true);
+			HUDPlay.Tap("ButtonZoom");
 			GameRun.RunFrames(3);
 			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
 			Assert.False(hud.Elements.GetFirst(TutorialElements.ItemType.Fire).Locked);
+			Assert.Equal(PlayerController.WeaponController.CurrentWeapon.Ref.zooming_fov, PlayerController.PlayerCameraController.Camera.fieldOfView);
 			Forfeit();
 		}
 
@@ -171,20 +209,27 @@ namespace AssemblyCSharp.Tests
 			Settle();
 		}
 
-		// What Play on a mission's briefing does (CampaignScreenSidePanelBriefing.Fight) for a mission the tutorial does not start.
+		// A mission the tutorial does not start, played as a player does: its plate on the map, then Play on its briefing.
 		private static void Fight(string missionId)
 		{
 			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
-			PrototypeGame.Mission = MissionDescriptor.CreatePVE(Env.play.reference.Get<MissionRef>(missionId));
-			PrototypeGame.Start();
+			if (!(ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen))
+				GameRun.Tap("6. ButtonCampaign");
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen);
+			PlayFromTheMap(missionId);
+			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom != null);
 		}
 
-		// Pause, forfeit, yes; the result dialog closed: back on the map.
-		private static void Forfeit()
+		// The HUD's pause button (or the back key), forfeit, yes; the result dialog closed: back on the map.
+		private static void Forfeit(bool backKey = false)
 		{
-			GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Pause, true);
+			if (backKey)
+				PlayerLoop.PressKey(KeyCode.Escape);
+			else
+				HUDPlay.Tap("ButtonPause");
+			GameRun.RunUntil(() => Time.timeScale == 0f && Object.FindObjectOfType<PauseDialog>() != null);
 			Object.FindObjectOfType<PauseDialog>().OnForfeitClicked();
-			Object.FindObjectOfType<StandardDialog>().OnYesTapped();
+			GameRun.Tap("ButtonYes");
 			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
 			ResultDialog result = null;
 			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
@@ -192,10 +237,10 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
 		}
 
-		// The whole tutorial from a new player's first start, played as a player does: the missions won (from the map when
-		// the tutorial does not start them), the story dialogs closed, Back tapped where the arrow points, the covers changed
-		// where mission 5 asks; every saved step in order (read each frame: a step with nothing to show is saved for one frame
-		// only), then the tutorial ends on the menu.
+		// The whole tutorial from a new player's first start, played by taps as a player does: the missions won by firing
+		// (from the map when the tutorial does not start them), the story dialogs closed, the buttons the arrow points at
+		// tapped (Back, mission 5's covers); every saved step in order (read each frame: a step with nothing to show is saved
+		// for one frame only), then the tutorial ends on the menu.
 		[Fact]
 		public void NewPlayerGoesThroughTheWholeTutorialToTheMenu()
 		{
@@ -212,15 +257,16 @@ namespace AssemblyCSharp.Tests
 				if (i % 3 != 2)
 					continue;
 				TutorialStep step = Env.tutorial.ActiveStep;
-				StoryDialog story = Object.FindObjectOfType<StoryDialog>();
-				if (story != null)
-					story.OnContinue();
+				if (GameRun.Find("StoryDialog/Button") != null)
+					GameRun.Tap("StoryDialog/Button");
+				else if (step is TutorialStep_ChangeCover && Env.tutorial.hud.Arrow.Visible)
+					HUDPlay.Tap(Env.tutorial.hud.Arrow.Target.gameObject);
 				else if (step is TutorialStep_ChangeCover)
-					GameMessenger.Get<MessagePlayerNodeChangeFinished>().Send(PlayerController.Protagonist.travelingBehaviour.CurrentNode);
+					continue;
 				else if (GameplayController.isGameplayActive)
 					WinMission(PrototypeGame.Mission.Ref.id);
 				else if (step is TutorialStep_Back)
-					ScreensManager.Instance.TopBoard.OnBackTapped();
+					GameRun.Tap("ButtonBack");
 				else if (step is TutorialStep_Mission && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen)
 					PlayFromTheMap(((TutorialStep_Mission)step).MissionId);
 			}
@@ -237,17 +283,13 @@ namespace AssemblyCSharp.Tests
 			Assert.Contains(RefUtils.GetString(Env.play.reference, "tutorial_weapon_upgrade"), Env.play.rules.gameState.Inventory.GetWeaponUpgrades());
 		}
 
-		// Kills every enemy of each room as the player's weapon does, then closes the result (and level-up) dialogs.
+		// Fires at the enemies of each room until the mission is won, then closes the result (and level-up) dialogs.
 		private static void WinMission(string missionId)
 		{
 			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom != null);
 			Assert.Equal(missionId, PrototypeGame.Mission.Ref.id);
-			for (int i = 0; i < 50 && GameplayController.isGameplayActive; i++)
-			{
-				foreach (Unit unit in PlayerController.Protagonist.roomBehaviour.CurrentRoom.UnitController.Units.ToArray())
-					unit.Damage(PlayerController.WeaponController.CurrentWeapon, new DamageDescription(unit.maxHP), null);
-				GameRun.RunFrames(3);
-			}
+			HUDPlay.FireUntil(() => !GameplayController.isGameplayActive, 6000);
+			Assert.True(ZenmetorObjective().Completed);
 			ResultDialog result = null;
 			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
 			result.OnNextTapped();
@@ -263,21 +305,25 @@ namespace AssemblyCSharp.Tests
 			}
 		}
 
+		private static Objective ZenmetorObjective()
+		{
+			return Zenmetor.ContractKiller3.GameplayController.ObjectiveController.Objective;
+		}
+
 		// Taps the mission's plate on the open map, then Play on its briefing.
 		private static void PlayFromTheMap(string missionId)
 		{
 			PVECampaignScreen map = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
 			GameRun.RunUntil(() => !map.IsReorganizing);
-			map.GetComponentsInChildren<MissionNodePlate>(true).First(p => p.CurrentMission != null && p.CurrentMission.id == missionId).OnPlateClicked();
+			GameRun.Tap(map.GetComponentsInChildren<MissionNodePlate>(true).First(p => p.CurrentMission != null && p.CurrentMission.id == missionId));
 			GameRun.RunFrames(3);
-			ScreensManager.Instance.BottomBoard.OnPlayTapped();
+			GameRun.Tap("ButtonPlay");
 		}
 
 		private static void ContinueStory()
 		{
-			StoryDialog story = null;
-			GameRun.RunUntil(() => (story = Object.FindObjectOfType<StoryDialog>()) != null);
-			story.OnContinue();
+			GameRun.RunUntil(() => GameRun.Find("StoryDialog/Button") != null);
+			GameRun.Tap("StoryDialog/Button");
 			GameRun.RunFrames(2);
 		}
 
@@ -292,7 +338,7 @@ namespace AssemblyCSharp.Tests
 			int sc = Env.play.rules.gameState.Inventory.SoftCurrency - Env.play.rules.GetPrice(rifle, CountableItem.Type.sc);
 			Assert.NotNull(ScreensManager.Instance.GetCurrentScreen().TutorialHUD.Arrow.Target);
 
-			ScreensManager.Instance.TopBoard.OnBackTapped();
+			GameRun.Tap("ButtonBack");
 			GameRun.RunUntil(() => Env.tutorial.SavedStep == TutorialData.Step.Mission_002);
 			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
 			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
@@ -364,7 +410,7 @@ namespace AssemblyCSharp.Tests
 			GameRun.NewFolder();
 			GameState state = GameStateFactory.CreateInitial(ReferenceDataTests.LoadShipped());
 			state.TutorialData.SetCurrentStep(step);
-			foreach (string id in completedMissions.Split(','))
+			foreach (string id in completedMissions.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				state.PlayerData.CompletedMissions_02.Add(new CompletedMissionData(id));
 			GameRun.Save(state);
 			GameRun.Start();

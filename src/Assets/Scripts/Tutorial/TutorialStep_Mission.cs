@@ -6,6 +6,7 @@ namespace Zenmetor.ContractKiller3
 {
 	// A mission step of the onboarding: a tutorial mission starts at once when no menu is loaded, else when Play is pressed
 	// on its briefing; other missions are played from the map. Done once the mission is being played, or once it is won.
+	// A step that starts in its mission (after the mission's own steps) gives the player the whole HUD back.
 	public class TutorialStep_Mission : TutorialStep, TutorialPlayPressedOnBriefingMessage.ISubscriber, MessageGame.ISubscriber
 	{
 		private readonly string _missionParam;
@@ -25,6 +26,8 @@ namespace Zenmetor.ContractKiller3
 			_levelFinished = false;
 			GameMessenger.Get<TutorialPlayPressedOnBriefingMessage>().Subscribe(this);
 			GameMessenger.Get<MessageGame>().Subscribe(this);
+			if (IsPlaying())
+				ShowAll();
 			if (IsPlaying() || Env.play.rules.IsMissionCompleted(MissionId) || Application.loadedLevel != (int)Level.BootLevel)
 				return;
 			if (TutorialProps.MissionStartedByTutorial(MissionId))
