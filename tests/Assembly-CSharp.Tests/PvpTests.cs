@@ -286,8 +286,8 @@ namespace AssemblyCSharp.Tests
 
 		// Job 5: the offline mail service's battle reports mark the social tab with the unread defenses; the unread count
 		// is the service's (a new report notified counts). The social tab opens on the battle log (after the network error
-		// this build shows, closed by tap): the attacks and defenses with the time since each, the page of the pages; they
-		// are marked read, so the count ends at 0 (never below) and the tab's mark goes.
+		// this build shows, closed by tap): the attacks and defenses with the time since each, the page of the pages (the
+		// next by its button); they are marked read, so the count ends at 0 (never below) and the tab's mark goes.
 		[Fact]
 		public void SocialTabReadsTheBattleLogAndTheUnreadCountEndsAtZero()
 		{
@@ -313,6 +313,11 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(Mail().Count(m => m.subject == "Defense"), Plates(social).Length);
 			Assert.All(social.UIGrid.GetComponentsInChildren<BaseLogPlate>(true), p => Assert.Matches(@"^\d+ (sec|min|hours|days) ago$", p.TimeSince.nonLocalizedText));
 			Assert.Equal("Page 1 of 3", Label("PagesSwitch/Pages"));
+			Assert.Null(GameRun.Find("PagesSwitch/ButtonPrev"));
+			GameRun.Tap("PagesSwitch/ButtonNext");
+			CloseNetworkErrors();
+			GameRun.RunUntil(() => GameRun.Find("PagesSwitch/Pages") != null && Label("PagesSwitch/Pages") == "Page 2 of 3");
+			Assert.NotNull(GameRun.Find("PagesSwitch/ButtonPrev"));
 			GameRun.RunUntil(() => Env.mail.UnreadMailCount == 0);
 			GameRun.RunFrames(30);
 			Env.mail.OnUnreadMailCountChanged -= changed;
