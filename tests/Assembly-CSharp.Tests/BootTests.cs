@@ -21,12 +21,13 @@ namespace AssemblyCSharp.Tests
 		}
 
 		[Fact]
-		public void ASavedPlayerGetsByTapsToEveryTabToSettingsAndToTheBaseUpgrades()
+		public void ASavedPlayerGetsByTapsToEveryTabToSettingsAndToTheBaseUpgradesAndBack()
 		{
 			GameRun.StartSavedPlayer();
 			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
 
 			TapTo<StoreCategoriesScreen>("1. ButtonStore");
+			TapTo<UpgradesScreen>("2. ButtonBase");
 			TapTo<SocialScreen>("3. ButtonSocial");
 			TapTo<PVPLandingScreen>("4. ButtonPVP");
 			TapTo<PVECampaignScreen>("6. ButtonCampaign");
@@ -40,6 +41,7 @@ namespace AssemblyCSharp.Tests
 			Assert.True(landing.GetPlateForType(WeaponType.Heavy).gameObject.activeSelf);
 			TapTo<UpgradesScreen>("ButtonBase");
 			Assert.IsType<BaseDescriptor>(((UpgradesScreen)ScreensManager.Instance.GetCurrentScreen()).infoProvider);
+			TapTo<LandingScreen>("0. ButtonHome");
 		}
 
 		static void TapTo<T>(string button) where T : BaseScreen
