@@ -30,7 +30,8 @@ namespace AssemblyCSharp.Tests
 		}
 
 		// The Tesla tutorial: in a mission with the energy rifle (the trial lends it) its story shows, then it waits for charged
-		// shots; Fire held until more charges than it asks for ends it, and it is recorded so that it never shows again.
+		// shots (the HUD shows the charges while Fire is held); Fire held until more charges than it asks for ends it, and it
+		// is recorded so that it never shows again.
 		[Fact]
 		public void TeslaContextualTutorialShowsInAMissionWithTheEnergyRifleOnlyOnce()
 		{
@@ -40,7 +41,16 @@ namespace AssemblyCSharp.Tests
 			Assert.IsType<ContextualTutorialStep_Tesla>(Env.contextualTutorial.GetActiveTutorial());
 			ContinueStory();
 			PlayerWeaponRef tesla = PlayerController.WeaponController.CurrentWeapon.Ref;
-			HUDPlay.Hold("ButtonFire", (int)(30 * RefUtils.GetInt(Env.play.reference, "tutorial_tesla_charge_count") / tesla.charges_per_second));
+			int asked = RefUtils.GetInt(Env.play.reference, "tutorial_tesla_charge_count");
+			string shown = null;
+			HUDPlay.Hold("ButtonFire", (int)(30 * (asked + 0.5f) / tesla.charges_per_second), () =>
+			{
+				GameObject charges = GameRun.Find("HUD/ChargeIndicator/Label");
+				shown = charges != null ? charges.GetComponent<Zenmetor.LabelLocalization>().nonLocalizedText : null;
+				return false;
+			});
+			Assert.Equal(asked.ToString(), shown);
+			Assert.Null(GameRun.Find("HUD/ChargeIndicator"));
 			Assert.NotNull(Env.contextualTutorial.GetActiveTutorial());
 
 			GameRun.RunFrames(30);
