@@ -8,7 +8,7 @@ using Zenmetor.ContractKiller3.Model;
 
 namespace AssemblyCSharp.Tests
 {
-	// Issue 4: the start offline, through the boot level, and loading saved progress.
+	// Issues 4 and 14: the start offline, through the boot level, loading saved progress, and where a saved player gets by taps.
 	public class BootTests
 	{
 		[Fact]
@@ -21,12 +21,13 @@ namespace AssemblyCSharp.Tests
 		}
 
 		[Fact]
-		public void ASavedPlayerGetsByTapsToEveryTabToSettingsAndToTheBaseUpgrades()
+		public void ASavedPlayerGetsByTapsToEveryTabToSettingsAndToTheBaseUpgradesAndBack()
 		{
 			GameRun.StartSavedPlayer();
 			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
 
 			TapTo<StoreCategoriesScreen>("1. ButtonStore");
+			TapTo<UpgradesScreen>("2. ButtonBase");
 			TapTo<SocialScreen>("3. ButtonSocial");
 			TapTo<PVPLandingScreen>("4. ButtonPVP");
 			TapTo<PVECampaignScreen>("6. ButtonCampaign");
@@ -40,6 +41,7 @@ namespace AssemblyCSharp.Tests
 			Assert.True(landing.GetPlateForType(WeaponType.Heavy).gameObject.activeSelf);
 			TapTo<UpgradesScreen>("ButtonBase");
 			Assert.IsType<BaseDescriptor>(((UpgradesScreen)ScreensManager.Instance.GetCurrentScreen()).infoProvider);
+			TapTo<LandingScreen>("0. ButtonHome");
 		}
 
 		static void TapTo<T>(string button) where T : BaseScreen
