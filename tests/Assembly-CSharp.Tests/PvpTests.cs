@@ -202,7 +202,7 @@ namespace AssemblyCSharp.Tests
 			Assert.False(result.ResultWin.activeSelf);
 			Assert.Null(Env.play.rules.gameState.ActiveDuelData);
 			Assert.Equal("42", Env.play.rules.gameState.BragData.opponentId);
-			result.OnNextTapped();
+			GameRun.Tap("ResultDialog/LeaveButton");
 			GameRun.RunUntil(() => !Shown<ResultDialog>());
 
 			Restart();
