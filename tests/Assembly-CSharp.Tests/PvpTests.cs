@@ -39,12 +39,12 @@ namespace AssemblyCSharp.Tests
 			Restart();
 		}
 
-		// The game started again on the same save, to the landing screen.
+		// The game started again on the same save, to the landing screen, the start's mail poll answered.
 		private static void Restart()
 		{
 			GameRun.Start();
 			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
-			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
+			GameRun.RunUntil(() => Env.mail.IsReadyToGetMail());
 			GameRun.RunFrames(2);
 			if (Shown<NewBattleLogDialog>())
 			{
@@ -273,6 +273,18 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(1000 + 20, saved.Inventory.SoftCurrency);
 		}
 
+		// The mail polled again, as the game does when it syncs, once the service is ready for it.
+		private static void PollMail()
+		{
+			GameRun.RunUntil(() => Env.mail.IsReadyToGetMail());
+			bool received = false;
+			EventHandler<Services.MailReceivedEventArgs> done = (sender, e) => received = true;
+			Env.mailDispatcher.MailReceived += done;
+			Env.mailDispatcher.Poll();
+			GameRun.RunUntil(() => received);
+			Env.mailDispatcher.MailReceived -= done;
+		}
+
 		// The offline mail service's messages (the mail the dispatcher polled is the service's own list).
 		private static List<MailMessage> Mail()
 		{
@@ -293,8 +305,7 @@ namespace AssemblyCSharp.Tests
 		{
 			StartPlayer(true, null);
 			Services.MailOffline.TestReceiveMessage();
-			Env.mailDispatcher.Poll();
-			GameRun.RunFrames(30);
+			PollMail();
 			Assert.Equal(Mail().Count(m => !m.isRead), Env.mail.UnreadMailCount);
 			long lowest = Env.mail.UnreadMailCount;
 			Action changed = () => lowest = Math.Min(lowest, Env.mail.UnreadMailCount);
@@ -335,8 +346,7 @@ namespace AssemblyCSharp.Tests
 		{
 			StartPlayer(true, null);
 			Services.MailOffline.TestReceiveMessage();
-			Env.mailDispatcher.Poll();
-			GameRun.RunFrames(30);
+			PollMail();
 			MailMessage defense = Mail()[Mail().Count - 2];
 			MailMessage attack = Mail()[Mail().Count - 1];
 			DefenseBody defenseBody = JSONCodec.Decode<DefenseBody>(defense.body);
