@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIButton (Tasharen NGUI): OnClick (what UICamera sends to the touched object) runs onClick and
-// passes the OnClick message to the object's other components, unless the button is disabled.
+// Stand-in for NGUI's UIButton (Tasharen NGUI): OnClick (what UICamera sends to the touched object, and so to its
+// other components too) runs onClick, unless the button is disabled.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,7 +30,6 @@ public class UIButton : MonoBehaviour
 		try
 		{
 			EventDelegate.Execute(onClick);
-			gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 		finally
 		{

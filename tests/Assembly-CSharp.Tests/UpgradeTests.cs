@@ -171,6 +171,7 @@ namespace AssemblyCSharp.Tests
 			GameRun.Tap("2. ButtonBase");
 			UpgradesScreen screen = (UpgradesScreen)ScreensManager.Instance.GetCurrentScreen();
 			Assert.Equal("base_units_01", screen.GetUpgradeableItemId());
+			Assert.False(ScreensManager.Instance.TopBoard.BackButton.activeSelf);
 			Assert.Equal(TreeNodePlateState.AVAILABLE, screen.GetPlateForUpgradeId("bu_vault_1").State);
 			Assert.Equal(TreeNodePlateState.LOCKED, screen.GetPlateForUpgradeId("bu_vault_2").State);
 			Assert.Null(screen.GetPlateForUpgradeId("bu_tier_1"));

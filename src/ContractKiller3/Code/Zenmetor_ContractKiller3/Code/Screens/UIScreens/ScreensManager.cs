@@ -7,7 +7,8 @@ namespace Zenmetor.ContractKiller3
 	// The menu's screen switcher, on the menu level's UI root. One screen is current; switching
 	// removes it (cached screens are kept for later, see UIElement), makes the next one from its
 	// prefab (GUI/Menu/Prefabs/Screens/<Type>), sets the boards from it (TopBoard title and back button,
-	// BottomBoard tab and Play button), then runs the caller's init (which may set the title) and activates it.
+	// BottomBoard tab and Play button), runs the caller's init (which may set the title, or what the boards
+	// read: then they are set again) and activates it.
 	public class ScreensManager : MonoBehaviour
 	{
 		private const string SCREENS_PATH = "GUI/Menu/Prefabs/Screens/";
@@ -154,6 +155,11 @@ namespace Zenmetor.ContractKiller3
 			if (entry.Init != null)
 			{
 				entry.Init(screen);
+				// A screen with no title of its own sets one in its init (StoreScreen); the others may read their boards from it (UpgradesScreen).
+				if (!string.IsNullOrEmpty(screen.TopPanelTitle))
+				{
+					UpdateBoards(screen);
+				}
 			}
 			if (!screen.HasBackButton)
 			{
