@@ -230,20 +230,19 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom != null);
 		}
 
-		// The HUD's pause button (or the back key), forfeit, yes; the result dialog closed: back on the map.
+		// The HUD's pause button (or the back key), the pause dialog's forfeit, yes; the result dialog left: back on the map.
 		private static void Forfeit(bool backKey = false)
 		{
 			if (backKey)
 				PlayerLoop.PressKey(KeyCode.Escape);
 			else
 				HUDPlay.Tap("ButtonPause");
-			GameRun.RunUntil(() => Time.timeScale == 0f && Object.FindObjectOfType<PauseDialog>() != null);
-			Object.FindObjectOfType<PauseDialog>().OnForfeitClicked();
+			GameRun.RunUntil(() => Time.timeScale == 0f && GameRun.Find("PauseDialog/ButtonExit") != null);
+			GameRun.Tap("PauseDialog/ButtonExit");
 			GameRun.Tap("ButtonYes");
 			GameRun.RunUntil(() => !GameplayController.isGameplayActive);
-			ResultDialog result = null;
-			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
-			result.OnNextTapped();
+			GameRun.RunUntil(() => GameRun.Find("ResultDialog/LeaveButton") != null);
+			GameRun.Tap("ResultDialog/LeaveButton");
 			GameRun.RunUntil(() => Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
 		}
 
@@ -257,13 +256,17 @@ namespace AssemblyCSharp.Tests
 			GameRun.NewFolder();
 			GameRun.Start();
 			List<TutorialData.Step> saved = new List<TutorialData.Step>();
+			Action record = () =>
+			{
+				if (Env.tutorial != null && (saved.Count == 0 || saved[saved.Count - 1] != Env.tutorial.SavedStep))
+					saved.Add(Env.tutorial.SavedStep);
+			};
 			for (int i = 0; i < 1200 && Env.tutorial != null; i++)
 			{
 				GameRun.RunFrames(1);
 				if (Env.tutorial == null)
 					break;
-				if (saved.Count == 0 || saved[saved.Count - 1] != Env.tutorial.SavedStep)
-					saved.Add(Env.tutorial.SavedStep);
+				record();
 				if (i % 3 != 2)
 					continue;
 				TutorialStep step = Env.tutorial.ActiveStep;
@@ -274,7 +277,7 @@ namespace AssemblyCSharp.Tests
 				else if (step is TutorialStep_ChangeCover)
 					continue;
 				else if (GameplayController.isGameplayActive)
-					WinMission(PrototypeGame.Mission.Ref.id);
+					WinMission(PrototypeGame.Mission.Ref.id, record);
 				else if (step is TutorialStep_Back)
 					GameRun.Tap("ButtonBack");
 				else if (step is TutorialStep_Mission && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen)
@@ -293,25 +296,29 @@ namespace AssemblyCSharp.Tests
 			Assert.Contains(RefUtils.GetString(Env.play.reference, "tutorial_weapon_upgrade"), Env.play.rules.gameState.Inventory.GetWeaponUpgrades());
 		}
 
-		// Fires at the enemies of each room until the mission is won, then closes the result (and level-up) dialogs.
-		private static void WinMission(string missionId)
+		// Fires at the enemies of each room until the mission is won, then taps through the result (reward, level-up) dialogs,
+		// calling eachFrame after every frame of these.
+		private static void WinMission(string missionId, Action eachFrame)
 		{
 			GameRun.RunUntil(() => GameplayController.isGameplayActive && PlayerController.Protagonist != null && PlayerController.Protagonist.roomBehaviour.CurrentRoom != null);
 			Assert.Equal(missionId, PrototypeGame.Mission.Ref.id);
 			HUDPlay.FireUntil(() => !GameplayController.isGameplayActive, 6000);
 			Assert.True(ZenmetorObjective().Completed);
-			ResultDialog result = null;
-			GameRun.RunUntil(() => (result = Object.FindObjectOfType<ResultDialog>()) != null);
-			result.OnNextTapped();
+			GameRun.RunUntil(() => GameRun.Find("ResultDialog/LeaveButton") != null);
+			GameRun.Tap("ResultDialog/LeaveButton");
+			eachFrame();
 			for (int i = 0; i < 200 && Application.loadedLevel != (int)Level.MenuLevel; i++)
 			{
-				LevelUpDialog levelUp = Object.FindObjectOfType<LevelUpDialog>();
-				if (levelUp != null)
-					levelUp.OnOKTapped();
-				MissionRewardDialog items = Object.FindObjectOfType<MissionRewardDialog>();
-				if (items != null)
-					items.OnClaimTapped();
+				foreach (string button in new[] { "LevelUpDialog/ButtonOK", "MissionRewardDialog/ButtonClaim" })
+				{
+					if (GameRun.Find(button) != null)
+					{
+						GameRun.Tap(button);
+						eachFrame();
+					}
+				}
 				GameRun.RunFrames(1);
+				eachFrame();
 			}
 		}
 
