@@ -90,7 +90,8 @@ namespace AssemblyCSharp.Tests
 				}
 				return Application.loadedLevel == (int)Level.MenuLevel && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen;
 			});
-			GameRun.RunUntil(() => !((PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen()).IsReorganizing);
+			// The map's animations end: it takes taps again within five seconds (each of its waits gives up at six).
+			GameRun.RunUntil(() => !((PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen()).IsReorganizing, 150);
 			GameRun.RunFrames(30);
 		}
 
@@ -188,7 +189,6 @@ namespace AssemblyCSharp.Tests
 			CloseResultAndReturn();
 
 			PVECampaignScreen screen = (PVECampaignScreen)ScreensManager.Instance.GetCurrentScreen();
-			GameRun.RunUntil(() => !screen.IsReorganizing);
 			Assert.True(Env.play.rules.IsMissionLockedByTimer("m_007", Env.serverTime.UtcNow));
 			GameRun.Tap(Plate(screen, "m_007"));
 			Assert.IsType<CampaignScreenSidePanelTimer>(SidePanel(screen));

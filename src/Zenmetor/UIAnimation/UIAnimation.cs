@@ -22,9 +22,14 @@ namespace Zenmetor.UIAnimation
 		public int skipFramesAfterStart;
 		public Action onFinish;
 
-		public bool isPlaying { get; private set; }
+		// As Unity's Animation, one on an inactive object is not playing (it goes on where it was when shown again).
+		public bool isPlaying
+		{
+			get { return _playing && isActiveAndEnabled; }
+		}
 		public float factor { get; private set; }
 
+		private bool _playing;
 		private bool _started;
 		private bool _paused;
 		private float _time;
@@ -62,7 +67,7 @@ namespace Zenmetor.UIAnimation
 
 		public UIAnimation Play()
 		{
-			if (!isPlaying)
+			if (!_playing)
 			{
 				Restart();
 			}
@@ -89,8 +94,8 @@ namespace Zenmetor.UIAnimation
 
 		public UIAnimation Pause()
 		{
-			_paused = isPlaying;
-			isPlaying = false;
+			_paused = _playing;
+			_playing = false;
 			return this;
 		}
 
@@ -99,7 +104,7 @@ namespace Zenmetor.UIAnimation
 			if (_paused)
 			{
 				_paused = false;
-				isPlaying = true;
+				_playing = true;
 			}
 			return this;
 		}
@@ -107,7 +112,7 @@ namespace Zenmetor.UIAnimation
 		public void Stop()
 		{
 			_paused = false;
-			isPlaying = false;
+			_playing = false;
 			_started = false;
 			_time = 0f;
 		}
@@ -134,7 +139,7 @@ namespace Zenmetor.UIAnimation
 		private void Restart()
 		{
 			_paused = false;
-			isPlaying = true;
+			_playing = true;
 			_started = false;
 			_time = 0f;
 			factor = 0f;
@@ -154,7 +159,7 @@ namespace Zenmetor.UIAnimation
 
 		protected virtual void Update()
 		{
-			if (!isPlaying)
+			if (!_playing)
 			{
 				return;
 			}
@@ -192,14 +197,14 @@ namespace Zenmetor.UIAnimation
 
 		private void Finish()
 		{
-			isPlaying = false;
+			_playing = false;
 			_started = false;
 			OnFinished();
 			if (onFinish != null)
 			{
 				onFinish();
 			}
-			if (destroyOnFinish && !isPlaying)
+			if (destroyOnFinish && !_playing)
 			{
 				Destroy(this);
 			}
