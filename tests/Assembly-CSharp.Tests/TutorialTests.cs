@@ -247,9 +247,9 @@ namespace AssemblyCSharp.Tests
 		}
 
 		// The whole tutorial from a new player's first start, played by taps as a player does: the missions won by firing
-		// (from the map when the tutorial does not start them), the story dialogs closed, the buttons the arrow points at
-		// tapped (Back, mission 5's covers); every saved step in order (read each frame: a step with nothing to show is saved
-		// for one frame only), then the tutorial ends on the menu.
+		// (from the map, which selects the next one, by Play when the tutorial does not start them), the story dialogs closed,
+		// the buttons the arrow points at tapped (Back, mission 5's covers); every saved step in order (read each frame: a step
+		// with nothing to show is saved for one frame only), then the tutorial ends on the menu with no arrow left.
 		[Fact]
 		public void NewPlayerGoesThroughTheWholeTutorialToTheMenu()
 		{
@@ -281,12 +281,13 @@ namespace AssemblyCSharp.Tests
 				else if (step is TutorialStep_Back)
 					GameRun.Tap("ButtonBack");
 				else if (step is TutorialStep_Mission && ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is PVECampaignScreen)
-					PlayFromTheMap(((TutorialStep_Mission)step).MissionId);
+					GameRun.Tap("ButtonPlay");
 			}
 			GameRun.RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() != null);
 			Settle();
 
 			Assert.Null(Env.tutorial);
+			Assert.False(ScreensManager.Instance.GetCurrentScreen().TutorialHUD.Arrow.Visible);
 			Assert.Equal(new[] { TutorialData.Step.Mission_001, TutorialData.Step.After_Mission_001, TutorialData.Step.After_Mission_001_WithAssault,
 				TutorialData.Step.Mission_002, TutorialData.Step.After_Mission_002, TutorialData.Step.Mission_003, TutorialData.Step.After_Mission_003,
 				TutorialData.Step.After_Mission_003_WithUpgrade, TutorialData.Step.Mission_004, TutorialData.Step.Wait_For_Mission_005, TutorialData.Step.Mission_005,
@@ -345,7 +346,7 @@ namespace AssemblyCSharp.Tests
 		}
 
 		// After mission 1 the map opens; tapping Back (the arrow's target) buys the tutorial's assault rifle and saves the step,
-		// the map then leads to mission 2, which starts when Play is pressed on its briefing.
+		// the arrow then points at the bottom board's Play, which starts mission 2 (the map selected it).
 		[Fact]
 		public void BackOnTheMapAfterMission1BuysTheAssaultRifleAndLeadsToMission2()
 		{
@@ -356,11 +357,13 @@ namespace AssemblyCSharp.Tests
 			Assert.NotNull(ScreensManager.Instance.GetCurrentScreen().TutorialHUD.Arrow.Target);
 
 			GameRun.Tap("ButtonBack");
-			GameRun.RunUntil(() => Env.tutorial.SavedStep == TutorialData.Step.Mission_002);
+			GameRun.RunUntil(() => Env.tutorial.SavedStep == TutorialData.Step.Mission_002 && Env.tutorial.ActiveStep is TutorialStep_Mission);
 			Assert.True(Env.play.rules.gameState.Inventory.HasWeapon("w_assault_02"));
 			Assert.Equal(sc, Env.play.rules.gameState.Inventory.SoftCurrency);
 
-			PlayFromTheMap("m_002");
+			UIWidget arrowAt = ScreensManager.Instance.GetCurrentScreen().TutorialHUD.Arrow.Target;
+			Assert.Same(ScreensManager.Instance.BottomBoard.PlayButton, arrowAt.gameObject);
+			GameRun.Tap(arrowAt);
 			GameRun.RunUntil(() => GameplayController.Present);
 			Assert.Equal("m_002", PrototypeGame.Mission.Ref.id);
 			Settle();

@@ -102,7 +102,11 @@ namespace Services
 			}
 			Env.ShutdownTutorial();
 			if (ScreensManager.Instance != null)
+			{
+				hud.Arrow.Hide();
+				hud.Message.Hide();
 				ScreensManager.Instance.BottomBoard.UpdateLocks();
+			}
 			else if (Application.loadedLevel == (int)Level.BootLevel)
 				LevelLoader.LoadMenu();
 		}

@@ -215,6 +215,8 @@ namespace Zenmetor.ContractKiller3
 			MissionNodePlate selected = null;
 			if (LastTimeSidePanelWasShown && _lastSelectedMissionId != null)
 				selected = Nodes().FirstOrDefault(p => p.CurrentMission != null && p.CurrentMission.id == _lastSelectedMissionId);
+			if (selected == null && Env.tutorial != null)
+				selected = NextMissionPlate();
 			SetSelection(selected);
 		}
 
@@ -290,6 +292,14 @@ namespace Zenmetor.ContractKiller3
 		private MissionNodePlate FindPlate(MissionRef mission)
 		{
 			return Nodes().FirstOrDefault(p => p.HasMission(mission));
+		}
+
+		// The tutorial's next mission: the one it waits for, else the newest playable one.
+		private MissionNodePlate NextMissionPlate()
+		{
+			TutorialStep_Mission step = Env.tutorial.ActiveStep as TutorialStep_Mission;
+			string waited = step != null ? step.MissionId : null;
+			return Nodes().Where(p => p.CurrentMission != null).OrderBy(p => p.CurrentMission.id == waited).ThenBy(p => p.CurrentMission.order_number).LastOrDefault();
 		}
 
 		private bool IsAnyPlateAnimating()
