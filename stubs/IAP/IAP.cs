@@ -1,4 +1,4 @@
-// Stand-in for IAP (store/billing plug-in): validates the product ids it is given, without prices (it knows no store prices here); it never takes a payment.
+// Stand-in for IAP (store/billing plug-in): validates the product ids it is given (their prices are the channel's table, IAPConfigs); it never takes a payment.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -298,8 +298,9 @@ namespace AssemblyCSharp.Tests
 
 		// Job 5: the offline mail service's battle reports mark the social tab with the unread defenses; the unread count
 		// is the service's (a new report notified counts). The social tab opens on the battle log (after the network error
-		// this build shows, closed by tap): the attacks and defenses with the time since each, the page of the pages (the
-		// next by its button); they are marked read, so the count ends at 0 (never below) and the tab's mark goes.
+		// this build shows, closed by tap): the attacks and defenses with the time since each (a won attack with its loot,
+		// vault and supply), the page of the pages (the next by its button); they are marked read, so the count ends at 0
+		// (never below) and the tab's mark goes.
 		[Fact]
 		public void SocialTabReadsTheBattleLogAndTheUnreadCountEndsAtZero()
 		{
@@ -322,6 +323,9 @@ namespace AssemblyCSharp.Tests
 			CloseNetworkErrors();
 			GameRun.RunUntil(() => social.UIGrid.transform.childCount == Mail().Count(m => m.subject == "Attack" || m.subject == "Defense"));
 			Assert.Equal(Mail().Count(m => m.subject == "Defense"), Plates(social).Length);
+			AttackLogPlate won = social.UIGrid.GetComponentsInChildren<AttackLogPlate>(true).First(p => p.Name.nonLocalizedText == "Pasha");
+			Assert.True(won.WinGroup.activeSelf);
+			Assert.Equal("+110", won.TC.nonLocalizedText);
 			Assert.All(social.UIGrid.GetComponentsInChildren<BaseLogPlate>(true), p => Assert.Matches(@"^\d+ (sec|min|hours|days) ago$", p.TimeSince.nonLocalizedText));
 			Assert.Equal("Page 1 of 3", Label("PagesSwitch/Pages"));
 			Assert.Null(GameRun.Find("PagesSwitch/ButtonPrev"));

@@ -165,7 +165,7 @@ namespace AssemblyCSharp.Tests
 			return ((BigPlatesStoreScreen)Screen).ItemsCenterer.GetComponentsInChildren<BigItemPlate>();
 		}
 
-		// The equipment store opens on its first tab (knives); the armor and medkit tabs sell theirs.
+		// The equipment store opens on its first tab (knives); the armor and medkit tabs sell theirs; after a buy each medkit plate shows the new count.
 		[Fact]
 		public void ArmorAndAMedkitPackAreBoughtFromTheEquipmentStore()
 		{
@@ -182,7 +182,9 @@ namespace AssemblyCSharp.Tests
 			Assert.True(plates[0].Owned.activeSelf);
 
 			GameRun.Tap("Medkits");
-			TapBuy(EquipmentPlates()[1], CountableItem.Type.hc);
+			BigItemPlate[] medkitPlates = EquipmentPlates();
+			TapBuy(medkitPlates[1], CountableItem.Type.hc);
+			Assert.All(medkitPlates, p => Assert.Equal((medkits + 5).ToString(), p.AmountLabel.nonLocalizedText));
 
 			Restart();
 			Assert.True(Inventory.HasArmor("armor_light"));
@@ -275,7 +277,7 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(new[] { "w_assault_02", "w_sniper_01" }, Inventory.GetEquippedWeaponIds().OrderBy(w => w).ToArray());
 		}
 
-		// The billing stand-in answers unpaid: the player is told and gets nothing; only a paid answer grants the pack's hard currency.
+		// Each pack shows its price (the channel's); the billing stand-in answers unpaid: the player is told and gets nothing; only a paid answer grants the pack's hard currency.
 		[Fact]
 		public void TheBankListsTheHardCurrencyPacksAndOnlyAPaidPurchaseGrantsOne()
 		{
@@ -285,6 +287,7 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunUntil(() => bank.Grid.GetComponentsInChildren<BankPlate>().Length > 0);
 			BankPlate[] plates = bank.Grid.GetComponentsInChildren<BankPlate>();
 			Assert.Equal(new[] { "100", "550" }, plates.Select(p => p.HardCurrencyLabel.nonLocalizedText).ToArray());
+			Assert.Equal(new[] { "6glucn_rmb", "30glucn_rmb" }, plates.Select(p => p.PriceLabel.nonLocalizedText).ToArray());
 
 			GameRun.Tap(plates[1]);
 			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_CANCELLED_TRANSACTION_TITLE"), Dialog<StandardDialog>().Title.nonLocalizedText);

@@ -14,7 +14,7 @@ namespace Zenmetor.ContractKiller3
 
 			AttackLogPlate plate = plateGO.GetComponent<AttackLogPlate>();
 			RewardData data = Zenmetor.JSON.JSONCodec.Decode<AttackBody>(message.body).data;
-			plate.InitCommon(message.fromPlayerInfo.nickName, message.createDate.ToUniversalTime(), data.Win, data.VictoryPoints, data.ThirdCurrency, scrollView);
+			plate.InitCommon(message.fromPlayerInfo.nickName, message.createDate.ToUniversalTime(), data.Win, data.VictoryPoints, data.ThirdCurrencyVault + data.ThirdCurrencySupply, scrollView);
 			return plate;
 		}
 	}

@@ -71,7 +71,7 @@ namespace Zenmetor.ContractKiller3
 		{
 			if (Env.play.reference.Get<Model.EntityRef>(item.Get_item_id()) is Model.ICountableRef)
 			{
-				Env.play.BuyCountable(item, currency, price, withConversion, true, Refresh);
+				Env.play.BuyCountable(item, currency, price, withConversion, true, () => System.Array.ForEach(transform.parent.GetComponentsInChildren<BigItemPlate>(), p => p.Refresh()));
 			}
 			else
 			{
