@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -102,6 +103,7 @@ namespace AssemblyCSharp.Tests
 			Inventory start = new Inventory(Env.play.rules.gameState);
 			RewardRef reward = Env.play.reference.Get<RewardRef>("rw_story_win");
 
+			Assert.False(Plate(OpenMap(), "m_001").GetComponentInChildren<MissionIcon>().WeaponTypeLabel.gameObject.activeInHierarchy);
 			PlayMission("m_001");
 			Assert.Equal((int)Level.GameLevel, Application.loadedLevel);
 			Assert.Equal("m_001", Env.play.rules.gameState.ActiveMissionID);
@@ -156,26 +158,31 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(start.xp + reward.xp, Env.play.rules.gameState.PlayerData.Experience);
 		}
 
+		// The reference the server sent last (the cached one) has mission 3 need the heavy weapon, which the player lacks.
 		[Fact]
 		public void MapShowsOnlyTheMissionsOpenToThePlayerAndAWeaponLockForAMissingWeapon()
 		{
-			StartPlayerWith(state => state.Inventory.UnequipWeapon("w_sniper_01"), "m_001", "m_002");
+			StartPlayerWith(state => File.WriteAllText(Path.Combine(Application.persistentDataPath, "reference.xml"), ((TextAsset)Resources.Load("Config/reference")).text.Replace("weapon_required=\"Sniper\"", "weapon_required=\"Heavy\"")), "m_001", "m_002");
 
 			PVECampaignScreen screen = OpenMap();
 			MissionNodePlate[] plates = screen.GetComponentsInChildren<MissionNodePlate>();
 			Assert.Equal(new[] { "m_003" }, plates.SelectMany(p => p.Missions).Select(m => m.id).ToArray());
+			MissionIcon icon = plates[0].GetComponentInChildren<MissionIcon>();
+			Assert.True(icon.WeaponTypeLabel.gameObject.activeInHierarchy);
+			Assert.Equal(Zenmetor.Localization.Strings.GetString("LID_HEAVY_ICON"), icon.WeaponTypeLabel.nonLocalizedText);
 			GameRun.Tap(Plate(screen, "m_003"));
-			Assert.IsType<CampaignScreenSidePanelWeaponLock>(SidePanel(screen));
+			CampaignScreenSidePanelWeaponLock weaponLock = Assert.IsType<CampaignScreenSidePanelWeaponLock>(SidePanel(screen));
+			Assert.False(weaponLock.MaxPowerLabel.gameObject.activeInHierarchy);
 
 			GameRun.Tap("ButtonPlay");
 			GameRun.RunFrames(5);
 			Assert.Equal((int)Level.MenuLevel, Application.loadedLevel);
 			GameRun.Tap("CampaignScreenSidePanelWeaponLock/StoreButton");
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is StoreScreen);
-			string snipers = Env.play.GetStoreCategoryForWeaponType(WeaponType.Sniper).id;
+			string heavies = Env.play.GetStoreCategoryForWeaponType(WeaponType.Heavy).id;
 			BaseItemPlate[] shown = ScreensManager.Instance.GetCurrentScreen().GetComponentsInChildren<BaseItemPlate>();
 			Assert.NotEmpty(shown);
-			Assert.All(shown, p => Assert.Equal(snipers, p.Item.Get_category_id()));
+			Assert.All(shown, p => Assert.Equal(heavies, p.Item.Get_category_id()));
 		}
 
 		[Fact]

@@ -165,7 +165,8 @@ namespace AssemblyCSharp.Tests
 			return ((BigPlatesStoreScreen)Screen).ItemsCenterer.GetComponentsInChildren<BigItemPlate>();
 		}
 
-		// The equipment store opens on its first tab (knives); the armor and medkit tabs sell theirs; after a buy each medkit plate shows the new count.
+		// The equipment store opens on its first tab (knives); the armor and medkit tabs sell theirs (an open price shows no lock text nor old
+		// price, a level-locked one its level); after a buy each medkit plate shows the new count.
 		[Fact]
 		public void ArmorAndAMedkitPackAreBoughtFromTheEquipmentStore()
 		{
@@ -178,6 +179,11 @@ namespace AssemblyCSharp.Tests
 			GameRun.Tap("Armor");
 			BigItemPlate[] plates = EquipmentPlates();
 			Assert.Equal(new[] { "LID_ARMOR_LIGHT", "LID_ARMOR_HEAVY" }, plates.Select(p => p.NameLabel.nonLocalizedText).ToArray());
+			StoreBuyButton open = plates[0].GetComponentInChildren<StoreBuyButton>(), locked = plates[1].GetComponentInChildren<StoreBuyButton>();
+			Assert.False(open.LockedLabel.gameObject.activeInHierarchy);
+			Assert.False(open.OldCurrencyAmountLabel.gameObject.activeInHierarchy);
+			Assert.True(locked.LockedLabel.gameObject.activeInHierarchy);
+			Assert.Equal(Zenmetor.Localization.Strings.GetStringFormat("LID_LOCK_LEVEL", 2), locked.LockedLabel.nonLocalizedText);
 			TapBuy(plates[0], CountableItem.Type.sc);
 			Assert.True(plates[0].Owned.activeSelf);
 
