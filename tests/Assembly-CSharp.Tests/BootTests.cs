@@ -11,6 +11,8 @@ namespace AssemblyCSharp.Tests
 	// Issues 4 and 14: the start offline, through the boot level, loading saved progress, and where a saved player gets by taps.
 	public class BootTests
 	{
+		// On its first landing the install gifts show (once: the save keeps installRewards510), closed by their button;
+		// they are only pictured, nothing is given.
 		[Fact]
 		public void SavedPlayerPastTheTutorialBootsToTheLandingScreen()
 		{
@@ -18,6 +20,18 @@ namespace AssemblyCSharp.Tests
 
 			Assert.Null(Env.tutorial);
 			Assert.Equal((int)Level.MenuLevel, Application.loadedLevel);
+			GameRun.CloseNewBattles();
+			GameRun.Tap("InstallRewardsDialog/ButtonOK");
+			Assert.Null(Object.FindObjectOfType<InstallRewardsDialog>());
+
+			GameRun.Start();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
+			GameRun.RunFrames(2);
+			Assert.Null(Object.FindObjectOfType<InstallRewardsDialog>());
+			GameState initial = GameStateFactory.CreateInitial(ReferenceDataTests.LoadShipped());
+			Assert.True(Env.play.rules.gameState.installRewards510);
+			Assert.Equal(initial.Inventory.HardCurrency, Env.play.rules.gameState.Inventory.HardCurrency);
+			Assert.Equal(initial.Inventory.SoftCurrency, Env.play.rules.gameState.Inventory.SoftCurrency);
 		}
 
 		[Fact]

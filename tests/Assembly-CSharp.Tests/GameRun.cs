@@ -58,6 +58,17 @@ namespace AssemblyCSharp.Tests
 			RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
 		}
 
+		// The new-battles dialog the start's offline mail opens over the landing (unread defenses), closed by its button.
+		public static void CloseNewBattles()
+		{
+			RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
+			RunFrames(2);
+			if (UnityEngine.Object.FindObjectOfType<NewBattleLogDialog>() != null)
+			{
+				Tap("NewBattleLogDialog/Button");
+			}
+		}
+
 		public static void RunUntil(Func<bool> done, int maxFrames = 2000)
 		{
 			for (int i = 0; i < maxFrames && !done(); i++)

@@ -459,7 +459,8 @@ namespace AssemblyCSharp.Tests
 			state.WatchdogItems.Add(new WatchdogItem { Id = "vip_event_01", ExpirationTime = DateTime.UtcNow.AddDays(30) });
 		}
 
-		// Job 7: the VIP tab, shown while the event runs, shows the hard currency spent and what is left to the next goal,
+		// Job 7: the new event's announcement on the landing opens the VIP screen by its details button; the VIP tab,
+		// shown while the event runs, shows the hard currency spent and what is left to the next goal,
 		// and its buy button opens the bank. Hard currency spent past a goal queues its reward; after the currency change
 		// the offline server verifies it, the reward is given and its dialog shown, claimed by tap; saved, and the tab
 		// then shows the next goal and its reward.
@@ -467,7 +468,10 @@ namespace AssemblyCSharp.Tests
 		public void HardCurrencySpentPastAVIPGoalGivesItsReward()
 		{
 			StartPlayer(true, InVIPEvent);
-			VIPEventScreen vip = OpenTab<VIPEventScreen>("5. ButtonVIP");
+			GameRun.Tap("VIPEventStartedDialog/DetailsButton");
+			Assert.False(Shown<VIPEventStartedDialog>());
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is VIPEventScreen);
+			VIPEventScreen vip = (VIPEventScreen)ScreensManager.Instance.GetCurrentScreen();
 			Assert.Equal("0", vip.SpentLabel.nonLocalizedText);
 			Assert.Equal("50", vip.ToNextGoalLabel.nonLocalizedText);
 			GameRun.Tap("VIPEventScreen/ButtonBuy");
@@ -489,6 +493,16 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal("80", vip.SpentLabel.nonLocalizedText);
 			Assert.Equal("120", vip.ToNextGoalLabel.nonLocalizedText);
 			Assert.Equal("35% less damage", Label("Reward/One/VIPEventRewardPartPlateLarge/ItemGroup/Amount"));
+		}
+
+		// The new VIP event's announcement, shown once on the landing, closes by its close button.
+		[Fact]
+		public void TheVIPEventAnnouncementClosesByItsCloseButton()
+		{
+			StartPlayer(true, InVIPEvent);
+			GameRun.Tap("VIPEventStartedDialog/ButtonClose");
+			Assert.False(Shown<VIPEventStartedDialog>());
+			Assert.IsType<LandingScreen>(ScreensManager.Instance.GetCurrentScreen());
 		}
 
 		// The goals: spending queues each goal crossed (none again for one already passed); nothing counts without an event.

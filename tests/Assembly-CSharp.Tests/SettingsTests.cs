@@ -135,13 +135,12 @@ namespace AssemblyCSharp.Tests
 		public void BackKeyClosesTheTopDialogThenGoesBackAScreenThenOpensTheMapFromTheLanding()
 		{
 			GameRun.StartSavedPlayer();
-			// The new-battles dialog the offline mail's unread defenses open at the start, closed by its button.
-			GameRun.RunUntil(() => Env.mailDispatcher.LastReceivedMailMessages != null);
-			GameRun.RunFrames(2);
-			if (Object.FindObjectOfType<NewBattleLogDialog>() != null)
-			{
-				GameRun.Tap("NewBattleLogDialog/Button");
-			}
+			GameRun.CloseNewBattles();
+			// The install gifts of the first landing, closed by the back key (BackKeyManager's "ButtonOK").
+			Assert.NotNull(Object.FindObjectOfType<InstallRewardsDialog>());
+			PressBack();
+			Assert.Null(Object.FindObjectOfType<InstallRewardsDialog>());
+			Assert.IsType<LandingScreen>(ScreensManager.Instance.GetCurrentScreen());
 			OpenSettings();
 			GameRun.Tap("ButtonAbout");
 
