@@ -38,10 +38,10 @@ namespace AssemblyCSharp.Tests
 			return (UpgradesScreen)ScreensManager.Instance.GetCurrentScreen();
 		}
 
-		// A buy button of the selected upgrade, from the frame after it is set up.
+		// A buy button of the selected upgrade: its panel stays shown while the node is selected (three seconds on).
 		static void TapBuy(UpgradesScreen screen, CountableItem.Type currency)
 		{
-			GameRun.RunFrames(1);
+			GameRun.RunFrames(90);
 			GameRun.Tap(Array.Find(screen.UpgradeInfoPlate.BuyButtons.GetComponentsInChildren<StoreBuyButton>(), b => b.Currency == currency));
 		}
 
@@ -78,15 +78,18 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(10 + 5, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
 		}
 	
-		// Bought with soft currency, the upgrade runs in the watchdog while the screen moves on to the next one; tapped again, hard currency finishes it.
+		// Bought short of soft currency through the conversion dialog, the upgrade runs in the watchdog, its timer and hard-currency
+		// button shown, while the screen moves on to the next one; after a new launch it still runs, and tapped again, hard currency finishes it.
 		[Fact]
-		public void ATimedUpgradeCountsDownInTheWatchdogAndHardCurrencyFinishesIt()
+		public void ATimedUpgradeBoughtThroughTheConversionDialogCountsDownAcrossALaunchAndHardCurrencyFinishesIt()
 		{
-			StartSavedPlayer(s => { s.PlayerData.Experience = 100; s.Inventory.AddWeaponUpgrade("wu_assault_01_damage_1"); });
+			StartSavedPlayer(s => { s.PlayerData.Experience = 100; s.Inventory.AddWeaponUpgrade("wu_assault_01_damage_1"); s.Inventory.ConsumeSoftCurrency(700); });
 			UpgradesScreen screen = OpenWeaponUpgrades(WeaponType.Assault);
 			TreeNodePlate damage2 = screen.GetPlateForUpgradeId("wu_assault_01_damage_2");
 			GameRun.Tap(damage2);
 			TapBuy(screen, CountableItem.Type.sc);
+			GameRun.Tap("CurrencyConversionDialog/ButtonConvert");
+			AssertTimerAndSpeedUpShown(screen);
 			// A second after the buy the screen selects the next upgrade.
 			GameRun.RunFrames(45);
 
@@ -95,12 +98,20 @@ namespace AssemblyCSharp.Tests
 			Assert.False(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
 			Assert.Equal(TreeNodePlateState.EARNED, damage2.State);
 			Assert.False(damage2.Selected);
-			Assert.Equal(1000 - 500, State.Inventory.SoftCurrency);
+			Restart();
+			Assert.NotNull(Env.watchdog.GetItem("si_wu_assault_01_damage_2"));
+			Assert.False(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
+			Assert.Equal(0, State.Inventory.SoftCurrency);
+			Assert.Equal(20 - 2, State.Inventory.HardCurrency);
 
-			GameRun.Tap(damage2);
-			Assert.True(screen.UpgradeInfoPlate.BuyButtons.TimerLabel.gameObject.activeSelf);
-			Assert.Matches("^(10:00|09:[0-5][0-9])$", screen.UpgradeInfoPlate.BuyButtons.TimerLabel.Label.nonLocalizedText);
-			int hc = State.Inventory.HardCurrency;
+			screen = OpenWeaponUpgrades(WeaponType.Assault);
+			// The bought one first: its panel hides.
+			GameRun.Tap(screen.GetPlateForUpgradeId("wu_assault_01_damage_1"));
+			GameRun.RunFrames(30);
+			Assert.False(screen.UpgradeInfoPlate.BuyButtons.gameObject.activeSelf);
+			GameRun.Tap(screen.GetPlateForUpgradeId("wu_assault_01_damage_2"));
+			AssertTimerAndSpeedUpShown(screen);
+			item = Env.watchdog.GetItem("si_wu_assault_01_damage_2");
 			int price = Env.play.rules.GetConvertedHCPrice(CountableItem.Type.time, (int)(item.ExpirationTime - DateTime.UtcNow).TotalSeconds);
 			TapBuy(screen, CountableItem.Type.hc);
 			GameRun.RunFrames(90);
@@ -111,8 +122,16 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(1, price);
 			GameRun.Start();
 			Assert.True(State.Inventory.HasUpgrade("wu_assault_01_damage_2"));
-			Assert.Equal(hc - 1, State.Inventory.HardCurrency);
+			Assert.Equal(20 - 2 - 1, State.Inventory.HardCurrency);
 			Assert.Equal(10 + 5 + 6, Env.play.GetPower(Env.player.GetWeapon("w_assault_01")));
+		}
+
+		static void AssertTimerAndSpeedUpShown(UpgradesScreen screen)
+		{
+			PanelBuyButtons buyButtons = screen.UpgradeInfoPlate.BuyButtons;
+			Assert.True(buyButtons.TimerLabel.gameObject.activeInHierarchy);
+			Assert.Matches("^(10:00|09:[0-5][0-9])$", buyButtons.TimerLabel.Label.nonLocalizedText);
+			Assert.Contains(buyButtons.GetComponentsInChildren<StoreBuyButton>(), b => b.Currency == CountableItem.Type.hc && b.gameObject.activeInHierarchy);
 		}
 
 		[Fact]

@@ -80,16 +80,17 @@ namespace Zenmetor.UIAnimation
 			return Play();
 		}
 
+		// A new play from the start, without the callback of an earlier one.
 		public UIAnimation ForcePlay()
 		{
-			Restart();
-			return this;
+			return ForcePlay(null);
 		}
 
 		public UIAnimation ForcePlay(Action onFinish)
 		{
 			this.onFinish = onFinish;
-			return ForcePlay();
+			Restart();
+			return this;
 		}
 
 		public UIAnimation Pause()

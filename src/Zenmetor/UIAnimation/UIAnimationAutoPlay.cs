@@ -22,7 +22,8 @@ namespace Zenmetor.UIAnimation
 		public void Play()
 		{
 			Collect();
-			collectedAnimations.ForcePlay();
+			// From the start, each with the callback set on it (MissionNodePlate's key block hides on its end).
+			collectedAnimations.ForEach(a => { if (a != null) a.ForcePlay(a.onFinish); });
 		}
 
 		public bool IsPlaying()
