@@ -26,7 +26,7 @@ namespace AssemblyCSharp.Tests
 			return button;
 		}
 
-		private static bool IsShown(GameObject button)
+		public static bool IsShown(GameObject button)
 		{
 			Zenmetor.ContractKiller3.HUD.HUDElementVisibility visibility = button.GetComponent<Zenmetor.ContractKiller3.HUD.HUDElementVisibility>();
 			return button.activeInHierarchy && (visibility == null || visibility.Visible);

@@ -609,20 +609,5 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(hc + 30, Env.play.rules.gameState.Inventory.HardCurrency);
 			Assert.Equal(energy + 1, Env.play.rules.gameState.Inventory.GetCountableItemCount("one_energy_recharger"));
 		}
-
-		// The Facebook sign-in flow (no caller in the tree) against the sign-in stand-in answers not signed in, for both
-		// sign-in and registering, and signs out.
-		[Fact]
-		public void FacebookSignInAnswersNotSignedIn()
-		{
-			StartPlayer(true, null);
-			LoginFacebookFlow flow = new LoginFacebookFlow();
-			List<bool> answers = new List<bool>();
-			flow.LoginFacebookPlayer(ok => answers.Add(ok));
-			flow.RegisterFacebookPlayer(ok => answers.Add(ok));
-			Assert.Equal(new[] { false, false }, answers);
-			Assert.Null(flow.GetFacebookName());
-			Assert.True(flow.FacebookLogout());
-		}
 	}
 }

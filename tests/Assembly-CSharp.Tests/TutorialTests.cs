@@ -136,7 +136,9 @@ namespace AssemblyCSharp.Tests
 			SpawnRocketeer();
 			GameRun.RunUntil(() => Env.contextualTutorial.GetActiveTutorial() is ContextualTutorialStep_Rocketeer);
 			Assert.Equal(0f, Time.timeScale);
-			Assert.Throws<Xunit.Sdk.TrueException>(() => HUDPlay.Tap("ButtonPause"));
+			GameObject pause = GameRun.Find("HUD/ButtonPause");
+			Assert.True(HUDPlay.IsShown(pause));
+			Assert.False(HUDPlay.IsTouchable(pause));
 			Forfeit(true);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(0, PlayerPrefs.GetInt(new ContextualTutorialStep_Rocketeer().ToString(), 0));

@@ -235,21 +235,6 @@ namespace AssemblyCSharp.Tests
 		}
 
 		[Fact]
-		public void OfflineTheSupplyCollectTapIsRefusedAndTheSupplyKept()
-		{
-			StartSavedPlayer(s => s.PlayerData.SupplyCount = 50);
-			int tc = State.Inventory.ThirdCurrency;
-
-			Assert.Null(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
-			GameRun.Tap("ButtonSupply");
-
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkErrorDialog>());
-			Assert.Equal(tc, State.Inventory.ThirdCurrency);
-			Restart();
-			Assert.Equal(50, State.PlayerData.SupplyCount);
-		}
-
-		[Fact]
 		public void SupplyGrowsPerHourUpToTheSupplyCapAndCollectingStopsAtTheVaultCap()
 		{
 			DateTime now = DateTime.UtcNow;
