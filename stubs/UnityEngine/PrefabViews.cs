@@ -1,9 +1,9 @@
 // Stand-in helper (not Unity's): builds a prefab from its view, Assets/Resources/<path>.prefab.xml (../../../shared/DESIGN.md,
 // "Prefabs are views"): <GameObject name active position prefab> elements with their children in order; any other element is a
 // component of that class with its serialized fields as attributes (values, enum names, paths from the view's root, lists
-// separated by commas, delegates as [path:]Component.Method; a reference may name another view, that prefab). What the view leaves out
-// stays a blank placeholder, except on an object marked complete="true": it has only the components the view gives it (code that
-// probes for a component finds none).
+// separated by commas, delegates as [path:]Component.Method; a reference may name another view, that prefab; a list's serialized plain
+// objects as child elements named after the field). What the view leaves out stays a blank placeholder, except on an object marked
+// complete="true": it has only the components the view gives it (code that probes for a component finds none).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,6 +54,13 @@ namespace UnityEngine
 				foreach (XmlAttribute a in kv.Value.Attributes)
 				{
 					SetMember(b, kv.Key, a.Name, a.Value);
+				}
+				foreach (XmlNode n in kv.Value.ChildNodes)
+				{
+					if (n is XmlElement)
+					{
+						AddItem(b, kv.Key, (XmlElement)n);
+					}
 				}
 			}
 			foreach (GameObject go in b.objects)
@@ -210,6 +217,32 @@ namespace UnityEngine
 				}
 			}
 			throw Error(b, c.GetType().Name + " has no field " + name);
+		}
+
+		// A serialized plain object of a list field (a spawn record): an element named after the field, its fields as attributes.
+		static void AddItem(Build b, Component c, XmlElement e)
+		{
+			FieldInfo f = null;
+			for (Type t = c.GetType(); t != null && f == null; t = t.BaseType)
+			{
+				f = t.GetField(e.Name, Members | BindingFlags.DeclaredOnly);
+			}
+			IList list = f != null ? f.GetValue(c) as IList : null;
+			if (list == null)
+			{
+				throw Error(b, c.GetType().Name + " has no list " + e.Name);
+			}
+			object item = Activator.CreateInstance(f.FieldType.GetGenericArguments()[0]);
+			foreach (XmlAttribute a in e.Attributes)
+			{
+				FieldInfo m = item.GetType().GetField(a.Name);
+				if (m == null)
+				{
+					throw Error(b, item.GetType().Name + " has no field " + a.Name);
+				}
+				m.SetValue(item, Parse(b, a.Value, m.FieldType, c));
+			}
+			list.Add(item);
 		}
 
 		static object Value(Build b, Component owner, string text, Type type, object current)

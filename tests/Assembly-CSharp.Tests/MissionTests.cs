@@ -404,8 +404,8 @@ namespace AssemblyCSharp.Tests
 			Assert.True(Env.play.rules.IsMissionCompleted("m_004"));
 		}
 
-		// In the bomb mission the cleared room shows the bomb in front of the player; a touch beside it plants nothing, a
-		// touch on it plants it and wins.
+		// In the bomb mission the cleared room shows the bomb in front of the player's first cover (the rocketeer's tutorial
+		// had him take the left one); a touch beside it plants nothing, a touch on it plants it and wins.
 		[Fact]
 		public void BombMissionIsWonOnceItsBombIsPlantedNotByClearingItsRooms()
 		{
@@ -413,6 +413,8 @@ namespace AssemblyCSharp.Tests
 
 			PlayMission("m_007");
 			KillRoom();
+			HUDPlay.Tap("ButtonCoverRight");
+			GameRun.RunUntil(() => !PlayerController.IsPlayerMoving() && PlayerController.Protagonist.travelingBehaviour.CurrentNode.name == "PlayerNode");
 			GameRun.RunFrames(5);
 			Assert.True(GameplayController.isGameplayActive);
 			HUDPlay.TapScreen(new Vector2(Screen.width * 0.9f, Screen.height * 0.9f));
@@ -426,8 +428,8 @@ namespace AssemblyCSharp.Tests
 			Assert.True(Env.play.rules.IsMissionCompleted("m_007"));
 		}
 
-		// A player who does not fire is shot dead by the guards; one who clears the bomb room and plants nothing runs out
-		// of time. Both lose with the loss reward.
+		// A player who does not fire (he only takes the cover the rocketeer's tutorial points at) is shot dead by the guards;
+		// one who clears the bomb room and plants nothing runs out of time. Both lose with the loss reward.
 		[Fact]
 		public void MissionIsLostWhenThePlayerIsShotDeadAndWhenItsTimeRunsOut()
 		{
@@ -439,6 +441,8 @@ namespace AssemblyCSharp.Tests
 			Protagonist player = PlayerController.Protagonist;
 			GameRun.RunUntil(() => player.hp < player.maxHP);
 			Assert.True(GameplayController.isGameplayActive);
+			GameRun.RunUntil(() => Env.contextualTutorial.GetActiveTutorial() is ContextualTutorialStep_Rocketeer);
+			HUDPlay.Tap(Object.FindObjectOfType<TutorialHUD>().Arrow.Target.gameObject);
 			GameRun.RunUntil(() => !GameplayController.isGameplayActive, 3000);
 			Assert.True(player.IsDead);
 			Assert.Equal(Zenmetor.ContractKiller3.GameplayController.ObjectiveResult.PlayerDied, CurrentObjective.Result);

@@ -125,15 +125,15 @@ namespace AssemblyCSharp.Tests
 			Forfeit();
 		}
 
-		// The rocketeer tutorial: a rocketeer of the room (spawned by a sequence built here, standing for the level) aims at
-		// the player's cover; the game pauses with only the cover buttons usable until he changes cover, which the rocket then
-		// misses. A mission ended while paused (the back key pauses it) resumes the game and leaves the tutorial to show again.
+		// The rocketeer tutorial, in the bomb mission whose villa room has a rocketeer: he aims at the player's cover; the game
+		// pauses with only the cover buttons usable until he changes cover, which the rocket then misses. A mission ended while
+		// paused (the back key pauses it) resumes the game and leaves the tutorial to show again; once done, it never shows again
+		// (the next time his rocket hits the player who stays).
 		[Fact]
-		public void RocketeerContextualTutorialPausesUntilTheCoverChangesAndResumesWhenStopped()
+		public void RocketeerContextualTutorialInTheBombMissionPausesUntilTheCoverChangesOnlyOnce()
 		{
-			StartAt(TutorialData.Step.Completed, "");
-			Fight("m_001");
-			SpawnRocketeer();
+			StartAt(TutorialData.Step.Completed, "m_001,m_002,m_003,m_006");
+			Fight("m_007");
 			GameRun.RunUntil(() => Env.contextualTutorial.GetActiveTutorial() is ContextualTutorialStep_Rocketeer);
 			Assert.Equal(0f, Time.timeScale);
 			GameObject pause = GameRun.Find("HUD/ButtonPause");
@@ -143,8 +143,7 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(0, PlayerPrefs.GetInt(new ContextualTutorialStep_Rocketeer().ToString(), 0));
 
-			Fight("m_001");
-			SpawnRocketeer();
+			Fight("m_007");
 			GameRun.RunUntil(() => Env.contextualTutorial.GetActiveTutorial() is ContextualTutorialStep_Rocketeer);
 			TutorialHUD hud = Object.FindObjectOfType<TutorialHUD>();
 			Assert.Same(hud.Elements.GetFirst(TutorialElements.ItemType.ChangeCoverLeft).GetSpriteRect(), hud.Arrow.Target);
@@ -159,27 +158,18 @@ namespace AssemblyCSharp.Tests
 			GameRun.RunFrames(30 * 3);
 			Assert.True(player.hp > hp - RocketDamage());
 			Forfeit();
+
+			Fight("m_007");
+			player = PlayerController.Protagonist;
+			GameRun.RunUntil(() => player.hp <= player.maxHP - RocketDamage());
+			Assert.Null(Env.contextualTutorial.GetActiveTutorial());
+			Assert.Equal(1f, Time.timeScale);
+			Forfeit();
 		}
 
 		private static float RocketDamage()
 		{
 			return Env.play.reference.Get<GuardRef>("guard_rocketeer_lvl1").damage_value;
-		}
-
-		// A sequence in the player's room that spawns a rocketeer on the room's spawn nodes.
-		private static void SpawnRocketeer()
-		{
-			Room room = PlayerController.Protagonist.roomBehaviour.CurrentRoom;
-			GameObject holder = new GameObject("RocketeerSequence");
-			holder.SetActive(false);
-			holder.transform.parent = room.transform;
-			GameObject spawn = new GameObject("SpawnRocketeer");
-			spawn.transform.parent = holder.transform;
-			SS.Action_SpawnEnemiesByTypeOnNodes action = spawn.AddComponent<SS.Action_SpawnEnemiesByTypeOnNodes>();
-			action.SpawnNodes = room.GetComponentsInChildren<EnemySpawnNode>().ToList();
-			action.SpawnRecords.Add(new SS.Action_SpawnEnemiesByType.EnemySpawnRecord { EnemyClass = "guard_rocketeer", Count = 1 });
-			holder.AddComponent<SS.Sequence>();
-			holder.SetActive(true);
 		}
 
 		// The zoom tutorial: in the zoom mission with a sniper rifle only the zoom button stays usable until the player taps

@@ -6,7 +6,8 @@ namespace Zenmetor.ContractKiller3
 {
 	// Makes a room of the mission level from its wave set: the room prefab (Room and its sequences' Environment at its root)
 	// under the level root with its door locks
-	// (a duel's base only), and, when the prefab brings no scripted sequence (a blank placeholder), the plain content
+	// (a duel's base only) and the prefab's object of the wave set's node set switched on (its own nodes and sequences, such
+	// as room_villa_01's rocketeer in nodes_a), and, when the prefab brings no player node (a blank placeholder), the plain content
 	// of a room: the player's start node with covers left, right and ahead of it, enemy spawn nodes in a row before them
 	// and a sequence spawning the room's guards by class at the mission's level (and the boss in a boss mission's last
 	// room); a bomb mission's last room has its bomb (a touchable mark on the bomb layer) at the start node.
@@ -29,7 +30,12 @@ namespace Zenmetor.ContractKiller3
 			room.DoorLocksController = mission.IsPVP ? go.GetComponent<RoomDoorLocksController>() : RoomDoorLocksController.CreateEmpty();
 			room.DoorLocksController.Setup(room);
 			room.DoorLocksController.Init();
-			if (go.GetComponentsInChildren<SS.Sequence>(true).Length == 0)
+			Transform nodeSet = go.transform.Find(set.NodeSet);
+			if (nodeSet != null)
+			{
+				nodeSet.gameObject.SetActive(true);
+			}
+			if (go.GetComponentsInChildren<PlayerNode>(true).Length == 0)
 			{
 				AddPlainContent(room, set, lastRoom, mission);
 			}

@@ -31,6 +31,7 @@ namespace Zenmetor.ContractKiller3
 
             _rocketeerStartAiming = false;
             _hitByRocketNotCrouching = false;
+            _lastPressedButton = MessageInput.Type.NotSet;
 
             float timeByEnd = 0;
             _tutorialSequence = new ActionSequence( new GameAction[]
