@@ -4,16 +4,15 @@ using Zenmetor.ContractKiller3.Model;
 
 namespace Zenmetor.ContractKiller3
 {
-	// Makes a room of the mission level from its wave set: the room prefab (Room and its sequences' Environment at its root)
+	// Makes a room of the mission level from its wave set: the room prefab at its RoomRef path (Room and its sequences' Environment at its root)
 	// under the level root with its door locks
 	// (a duel's base only) and the prefab's object of the wave set's node set switched on (its own nodes and sequences, such
-	// as room_villa_01's rocketeer in nodes_a), and, when the prefab brings no player node (a blank placeholder), the plain content
+	// as the villa's rocketeer in nodes_a), and, when the prefab brings no player node (a blank placeholder), the plain content
 	// of a room: the player's start node with covers left, right and ahead of it, enemy spawn nodes in a row before them
 	// and a sequence spawning the room's guards by class at the mission's level (and the boss in a boss mission's last
 	// room); a bomb mission's last room has its bomb (a touchable mark on the bomb layer) at the start node.
 	public static class RoomBuilder
 	{
-		private const string ROOMS_PATH = "Rooms/";
 		private const int SPAWN_NODES = 3;
 		private const float COVERS_APART = 4f;
 		private const float ENEMIES_APART = 6f;
@@ -21,7 +20,7 @@ namespace Zenmetor.ContractKiller3
 
 		public static Room Create(RoomWaveSet set, bool lastRoom, MissionDescriptor mission, Transform parent)
 		{
-			GameObject go = Utils.LoadAndInstantiate(ROOMS_PATH + set.Room);
+			GameObject go = Utils.LoadAndInstantiate(Env.play.reference.Get<RoomRef>(set.Room).path);
 			go.SetActive(false);
 			go.name = set.Room;
 			go.transform.parent = parent;
