@@ -14,7 +14,8 @@ namespace SS
 		public override void Perform()
 		{
 			SentryGun sentryGun = GetSentryGunOnNode(Node);
-			sentryGun.WakeUp();
+			if (sentryGun != null)
+				sentryGun.WakeUp();
 		}
 		
 		private static SentryGun GetSentryGunOnNode(EnemySpawnNode node)

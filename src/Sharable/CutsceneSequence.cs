@@ -50,6 +50,7 @@ namespace Zenmetor.ContractKiller3
 				_onFinish(true);
 				_onFinish = null;
 			}
+			DestroyCutscene();
 		}
 
 		private void DestroyCutscene()

@@ -25,6 +25,11 @@ namespace Zenmetor.ContractKiller3
 				_defaultColor = _fadeToBlackOnHUD.BaseColor;
 		}
 
+		private void OnDestroy()
+		{
+			Destroy(_fadeTexture);
+		}
+
 		public void Fade(Action onFinish, bool direction, float fadeTime)
 		{
 			if(_fadeToBlackOnHUD != null)

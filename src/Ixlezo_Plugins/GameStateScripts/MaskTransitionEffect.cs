@@ -27,6 +27,7 @@ namespace Zenmetor.ContractKiller3
         private void OnDestroy()
         {
             _texture.Release();
+            Destroy(_texture);
             _texture = null;
         }
 

@@ -109,7 +109,10 @@ namespace Zenmetor.SoundManager
 		public ISoundEffect PlayEffect(string name, bool loop)
 		{
 			ISoundEffect effect = GetEffect(name);
-			effect.Play();
+			if (effect != null)
+			{
+				effect.Play();
+			}
 			return effect;
 		}
 

@@ -84,7 +84,6 @@ namespace Zenmetor.ContractKiller3
         {
             hud.Hands.Hide();
             hud.Arrow.Hide();
-            hud.Message.HideImmediate();
 
             if (hud.Message != null)
                 hud.Message.HideImmediate();
@@ -102,7 +101,6 @@ namespace Zenmetor.ContractKiller3
         {
             hud.Hands.Hide();
             hud.Arrow.Hide();
-            hud.Message.HideImmediate();
 
             if (hud.Message != null)
                 hud.Message.HideImmediate();

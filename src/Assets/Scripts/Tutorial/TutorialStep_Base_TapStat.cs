@@ -11,16 +11,17 @@ namespace Zenmetor.ContractKiller3
         private bool _statSelectionChanged;
         private object _storedCollidersState;
         private Transform _widgetTransform;
+        private UpgradesScreen _upgradesScreen;
 
         protected override void OnStart()
         {
             _storedCollidersState = TutorialColliders.Disable();
 
-            var upgradesScreen = Utils.FindObjectOfType<UpgradesScreen>();
-            SetupUpgradeScreen(upgradesScreen);
+            _upgradesScreen = Utils.FindObjectOfType<UpgradesScreen>();
+            SetupUpgradeScreen(_upgradesScreen);
 
             _statSelectionChanged = false;
-            upgradesScreen.SelectionChangedEvent += OnSelectionChanged;
+            _upgradesScreen.SelectionChangedEvent += OnSelectionChanged;
 
             StoryDialog.Create("LID_STORY_BASE_UPGRADE_TITLE", "LID_STORY_BASE_UPGRADE_TEXT");
 
@@ -29,6 +30,7 @@ namespace Zenmetor.ContractKiller3
         protected override void OnFinish()
         {
             TutorialColliders.Restore(_storedCollidersState);
+            _upgradesScreen.SelectionChangedEvent -= OnSelectionChanged;
             UIAnimationPresets.StopTutorialBlinking(_widgetTransform.GetComponent<UIWidget>());
             Env.gameAnalytics.tutorial.Process(TutorialAnalytics.Step.TUI_BASE_UPGRADE_LVL);
         }

@@ -43,12 +43,12 @@ public class Billboard : MonoBehaviour
 		// flatten both reference and camera normal
 		Vector3 xAxis = Vector3.Cross(camForward, refTr.forward);
 	
-		Debug.DrawRay(ReferenceTransform.position, refTr.forward,  Color.blue);
-		Debug.DrawRay(ReferenceTransform.position, camForward.normalized, Color.green );
-		Debug.DrawRay(ReferenceTransform.position, xAxis.normalized, Color.red );
+		Debug.DrawRay(refTr.position, refTr.forward,  Color.blue);
+		Debug.DrawRay(refTr.position, camForward.normalized, Color.green );
+		Debug.DrawRay(refTr.position, xAxis.normalized, Color.red );
 		
 		var temp = Quaternion.FromToRotation(refTr.right, xAxis);
 		
-		Gizmos.DrawRay(ReferenceTransform.position, new Vector3 (temp.x, temp.y, temp.z));
+		Gizmos.DrawRay(refTr.position, new Vector3 (temp.x, temp.y, temp.z));
 	}
 }

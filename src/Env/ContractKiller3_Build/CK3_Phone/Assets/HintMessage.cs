@@ -90,7 +90,7 @@ namespace Zenmetor.ContractKiller3
             }
             else if(AutoHide)
             {
-                _activeTime -= Time.deltaTime / Time.timeScale;
+                _activeTime -= Time.unscaledDeltaTime;
                 if(_activeTime <= 0f)
                 {
                     Hide();

@@ -14,7 +14,7 @@ namespace Zenmetor.ContractKiller3.HUD
         private float _minFovMultiplyer;
         private float _maxFovMultiplyer;
 
-        private static Camera _hudCamera = null;
+        private Camera _hudCamera = null;
 
         protected abstract Vector3? GetWorldPosition();
 
@@ -46,10 +46,10 @@ namespace Zenmetor.ContractKiller3.HUD
 
         protected virtual void LateUpdate()
         {
+            bool isVisible = false;
             var unitPos = GetWorldPosition();
             if (unitPos != null)
             {
-                bool isVisible;
                 float distanceFromCamera;
                 Vector3 pos = Utils.TransformCoordFromMainCameraSpace(_hudCamera, unitPos.Value,
                     out distanceFromCamera, out isVisible);
@@ -65,7 +65,7 @@ namespace Zenmetor.ContractKiller3.HUD
                 transform.localScale = Vector3.zero;
             }
 
-            OnLateUpdate(true);
+            OnLateUpdate(isVisible);
         }
 
         private void OnDestroy()

@@ -176,12 +176,13 @@ namespace Zenmetor.ContractKiller3
 				effect.particle.rotation = particle.startRotationMin + particle.startRotationRange * rndValue;
 				effect.particle.size = particle.sizeMin + particle.sizeRange * rndValue;
 
-				particle.color.r = Convert.ToByte(Convert.ToSingle(255) * alpha);
-				particle.color.g = Convert.ToByte(Convert.ToSingle(255) * alpha);
-				particle.color.b = Convert.ToByte(Convert.ToSingle(255) * alpha);
-				particle.color.a = Convert.ToByte(Convert.ToSingle(255) * alpha);
+				Color32 color = particle.color;
+				color.r = Convert.ToByte(Convert.ToSingle(color.r) * alpha);
+				color.g = Convert.ToByte(Convert.ToSingle(color.g) * alpha);
+				color.b = Convert.ToByte(Convert.ToSingle(color.b) * alpha);
+				color.a = Convert.ToByte(Convert.ToSingle(color.a) * alpha);
 
-				effect.particle.color = particle.color;
+				effect.particle.color = color;
 				effect.particle.randomSeed = seed;
 				effect.particle.lifetime = effect.particle.startLifetime = particle.lifetimeMin + particle.lifetimeRange * rndValue;
 
@@ -205,12 +206,13 @@ namespace Zenmetor.ContractKiller3
 				effect.particle.rotation = particle.startRotationMin + particle.startRotationRange * rndValue;
 				effect.particle.size = particle.sizeMin + particle.sizeRange * rndValue;
 
-				particle.color.r = Convert.ToByte(Convert.ToSingle(255) * alpha);
-				particle.color.g = Convert.ToByte(Convert.ToSingle(255) * alpha);
-				particle.color.b = Convert.ToByte(Convert.ToSingle(255) * alpha);
-				particle.color.a = Convert.ToByte(Convert.ToSingle(255) * alpha);
+				Color32 color = particle.color;
+				color.r = Convert.ToByte(Convert.ToSingle(color.r) * alpha);
+				color.g = Convert.ToByte(Convert.ToSingle(color.g) * alpha);
+				color.b = Convert.ToByte(Convert.ToSingle(color.b) * alpha);
+				color.a = Convert.ToByte(Convert.ToSingle(color.a) * alpha);
 
-				effect.particle.color = particle.color;
+				effect.particle.color = color;
 				effect.particle.randomSeed = seed;
 				effect.particle.lifetime = effect.particle.startLifetime = particle.lifetimeMin + particle.lifetimeRange * rndValue;
 

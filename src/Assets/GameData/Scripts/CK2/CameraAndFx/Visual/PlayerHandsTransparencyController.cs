@@ -28,12 +28,11 @@ namespace Zenmetor.ContractKiller3
 		void Awake()
 		{
 			CloneMaterials();
-
-			GameMessenger.Get<MessageHUDState>().Subscribe(this);
 		}
 
 		void OnEnable()
 		{
+			GameMessenger.Get<MessageHUDState>().Subscribe(this);
 			StartAppearance();
 		}
 
