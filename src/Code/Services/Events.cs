@@ -41,6 +41,7 @@ namespace Services
 			eventFinishedMessages.Sort((MailMessage x, MailMessage y) =>
 			{
 				if (x.createDate > y.createDate) return 1;
+				if (x.createDate == y.createDate) return 0;
 				return -1;
 			});
 

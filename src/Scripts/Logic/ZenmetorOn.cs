@@ -48,10 +48,13 @@ namespace Services {
 			Gluon.Instance.loginType = LoginType.NONE;
 
 			Gluon.Instance.InitGluon (gameCode, null, Handle_GluonLogMessage, Handle_GluonDisconnect, Handle_GluonException, edgeDistribtorUri);
-			GluonClient.Instance.OnUtcHeartbeat += (currentTime) =>
-			{
-				lastHeartBeatTime = currentTime;
-			};
+			GluonClient.Instance.OnUtcHeartbeat -= Handle_UtcHeartbeat;
+			GluonClient.Instance.OnUtcHeartbeat += Handle_UtcHeartbeat;
+        }
+
+        void Handle_UtcHeartbeat(DateTime currentTime)
+        {
+            lastHeartBeatTime = currentTime;
         }
 
         public virtual void AttemptAuthentication(Action<bool> Handle_AuthenticationResult, float timeout)

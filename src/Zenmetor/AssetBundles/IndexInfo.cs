@@ -37,6 +37,8 @@ namespace Zenmetor.AssetBundles
 			public void Fail()
 			{
 				_index.IndexDownloadInfo = null;
+				if (_index.onFail != null)
+					_index.onFail(error);
 			}
 		}
 

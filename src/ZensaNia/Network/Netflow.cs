@@ -89,7 +89,11 @@ namespace Services
 		{
 			status.Reset(Status.DefferExceptionHandling) ;
 			if(pausedExceptionOpp != null) {
-				HandleOperationException(pausedExceptionOpp, pausedExceptionErr) ;
+				Operation opp = pausedExceptionOpp ;
+				OperationError err = pausedExceptionErr ;
+				pausedExceptionOpp = null ;
+				pausedExceptionErr = null ;
+				HandleOperationException(opp, err) ;
 			}
 		}
 		public void DisableExceptionsHandling()

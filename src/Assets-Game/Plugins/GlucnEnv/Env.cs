@@ -165,7 +165,7 @@ public static partial class Env
 		ids.gameCode = result.environmentState.gameId;
 		ids.zenmetorOnEndPoint = result.environmentState.endPoint;
 		
-		if(gameAnalytics == null)
+		if(!services.Contains(gameAnalytics))
 			gameAnalytics = StartupService<GameAnalytics>();
 		
 		gameAnalytics.UpdateAnalyticState(result);

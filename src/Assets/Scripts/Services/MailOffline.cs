@@ -101,6 +101,7 @@ namespace Services
 			mail.Messages.Add(msg);
 			
 			winAttack = !winAttack;
+			vp = RefUtils.GetInt(Env.play.reference, winAttack ? "vp_win" : "vp_lose");
 			vaultReward = winAttack ? rewardFromVault : 0;
 			supplyReward = winAttack ? rewardFromSupply : 0;
 			var exp = winAttack ? 10 : 1;

@@ -86,8 +86,6 @@ namespace DLC
                     _status = AssetBundlePack.Status.Unknown;
                     return;
                 }
-
-                Download();
             } else {
                 Success();
                 return;
@@ -95,10 +93,14 @@ namespace DLC
             _startTime = DateTime.UtcNow;
             Env.gameAnalytics.BUNDLES_START(_data.url);
             _status = Status.Loading;
+            Download();
         }
 
         public void Reset()
         {
+            OnDownloadingFinished();
+            _indexInfo.onFail -= OnLoadFromCacheFailed;
+            _indexInfo.onSuccess -= OnLoadFromCacheSucceeded;
             ResetIndexInfo();
             OnSuccess = null;
             OnFail = null;
@@ -146,10 +148,10 @@ namespace DLC
 
         private void OnDownloadingFailed(IndexInfo.Resolver res)
         {
-            OnDownloadingFinished();
             switch (res.error)
             {
                 case IndexInfo.Error.VersionNotFound:
+                    OnDownloadingFinished();
                     res.Fail();
                     Fail(res.error);
                     _status = Status.Unknown;
@@ -157,6 +159,7 @@ namespace DLC
                     break;
                 case IndexInfo.Error.BundleNotFound:
                 case IndexInfo.Error.DiskOutOfFreeSpace:
+                    OnDownloadingFinished();
                     res.Fail();
                     _status = Status.Unknown;
                     Fail(res.error);

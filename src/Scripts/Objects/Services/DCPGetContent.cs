@@ -22,6 +22,7 @@ namespace Services
 
 		#region fields
 		private System.Action onVerObsolete;
+		private System.Action onVerDeprecated;
 		private System.Action onConfigsDonwloadFail;
 		private System.Action<System.Exception> onDCPFail;		
 		private System.Action<Result> onDCPSuccess;
@@ -45,6 +46,7 @@ namespace Services
 	            IOperationStatus progressIndicator)
 		{
 			this.onVerObsolete = onVerObsolete;
+			this.onVerDeprecated = onVerDeprecated;
 			this.onConfigsDonwloadFail = onConfigsDonwloadFail;
 			this.onDCPFail = onDCPFail;
 			this.onDCPSuccess = onDCPSuccess;
@@ -130,12 +132,13 @@ namespace Services
     	{
             UnityEngine.Screen.sleepTimeout = UnityEngine.SleepTimeout.SystemSetting;
     		resolver.StopPipeline();
-			LangUtils.InvokeEvent(this.onVerObsolete);
+			LangUtils.InvokeEvent(this.onVerDeprecated);
 			Finish();
     	}
     	
 		private void Handle_DLCFail(Exception error) 
 		{
+			UnityEngine.Screen.sleepTimeout = UnityEngine.SleepTimeout.SystemSetting;
 			var result = new Result();
 			result.reference = Zenmetor.ContractKiller3.ReferenceReader.Read();
 			result.reference_override = Zenmetor.ContractKiller3.ReferenceReader.ReadOverride();

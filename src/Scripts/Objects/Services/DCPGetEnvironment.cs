@@ -23,6 +23,7 @@ namespace Services
 
 		#region fields
 		private System.Action onVerObsolete;
+		private System.Action onVerDeprecated;
 		private System.Action onConfigsDonwloadFail;
 		private System.Action<System.Exception> onDCPFail;
 		private System.Action<Result> onDCPSuccess;
@@ -79,6 +80,7 @@ namespace Services
 	            IOperationStatus progressIndicator)
 		{
 			this.onVerObsolete = onVerObsolete;
+			this.onVerDeprecated = onVerDeprecated;
 			this.onConfigsDonwloadFail = onConfigsDonwloadFail;
 			this.onDCPFail = onDCPFail;
 			this.onDCPSuccess = onDCPSuccess;
@@ -183,12 +185,13 @@ namespace Services
     	{
             UnityEngine.Screen.sleepTimeout = UnityEngine.SleepTimeout.SystemSetting;
     		resolver.StopPipeline();
-            LangUtils.InvokeEvent(this.onVerObsolete);
+            LangUtils.InvokeEvent(this.onVerDeprecated);
 			Finish();
     	}
     	
 		private void Handle_DLCFail(Exception error) 
 		{
+            UnityEngine.Screen.sleepTimeout = UnityEngine.SleepTimeout.SystemSetting;
             LangUtils.InvokeEvent(this.onDCPSuccess, new Result()
             {
                 environmentState = new Result.EnvironmentState()
