@@ -176,6 +176,19 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(5, Env.play.rules.gameState.PlayerData.EnergyBars);
 		}
 
+		// Find next without the money for it, its conversion to HC declined, finds nothing; the network's auto resolver, off
+		// while finding, is on again.
+		[Fact]
+		public void FindNextWithoutTheMoneyTurnsTheAutoResolverBackOn()
+		{
+			FindOpponent(true, s => s.Inventory.ZalvodorSoftCurrency = 0);
+			Assert.True(Env.netflow.status.Has(Services.Netflow.Status.AutoResolverException));
+			GameRun.Tap("PVPMatchupScreen/ButtonFindNext");
+			GameRun.Tap("CurrencyConversionDialog/CloseButton");
+			Assert.Equal(1, Env.play.rules.gameState.consecutivePvpFinds);
+			Assert.True(Env.netflow.status.Has(Services.Netflow.Status.AutoResolverException));
+		}
+
 		// Job 2: the duel starts (one energy), its level needs the network this build checks for (back to the PVP
 		// screen without one), and the finish the mission flow sends counts offline as a loss: the server's loss
 		// reward (XP, stolen TC), no victory points, the ResultDialog; all saved.

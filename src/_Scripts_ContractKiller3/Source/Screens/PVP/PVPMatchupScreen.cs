@@ -173,6 +173,7 @@ namespace Zenmetor.ContractKiller3
                 {
                     // Если not enough money, то не надо отображать диалог/переходить на следующий скрин
                     DialogWait.HideModal();
+                    Env.netflow.EnableAutoResolver();
                     Env.gameAnalytics.PROG__MATCH_MAKING_FAIL(Analytics.Calculator.FindOpponentFailReason.NOT_ENOUGH_MONEY);
                 });
 		}
