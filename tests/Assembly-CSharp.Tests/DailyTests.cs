@@ -156,6 +156,13 @@ namespace AssemblyCSharp.Tests
 		// Has the boot component fetch a file of this machine from the address the setting names, then starts again (the landing shows what came).
 		internal static void FetchAndRestart(string setting, string json, Func<bool> fetched)
 		{
+			Fetch(setting, json, fetched);
+			GameRun.Start();
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() != null);
+		}
+
+		internal static void Fetch(string setting, string json, Func<bool> fetched)
+		{
 			string file = Path.Combine(Application.persistentDataPath, setting + ".json");
 			File.WriteAllText(file, json);
 			Environment.SetEnvironmentVariable(setting, new Uri(file).AbsoluteUri);
@@ -171,8 +178,6 @@ namespace AssemblyCSharp.Tests
 			{
 				Environment.SetEnvironmentVariable(setting, null);
 			}
-			GameRun.Start();
-			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() != null);
 		}
 
 		const string BONUS = "{\"DailyBonus\":{\"normal\":{\"1\":{\"item_type\":\"sc\",\"item_count\":\"300\"},\"2\":{\"item_type\":\"knife\",\"item_count\":\"2\"}},"
@@ -204,6 +209,22 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(hc + 5, Env.play.rules.gameState.Inventory.HardCurrency);
 			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is LandingScreen);
 			Assert.False(((LandingScreen)ScreensManager.Instance.GetCurrentScreen()).NormalDailyBonusButton.activeSelf);
+		}
+
+		// The bonuses come after the landing was shown (the boot's download is late): shown again, it has their buttons.
+		[Fact]
+		public void BonusesThatComeLateShowTheirButtonsWhenTheLandingIsShownAgain()
+		{
+			GameRun.StartSavedPlayer();
+			LandingScreen landing = (LandingScreen)ScreensManager.Instance.GetCurrentScreen();
+			Assert.False(landing.NormalDailyBonusButton.activeSelf);
+			Fetch("CK3_DAILY_BONUS_URL", BONUS, () => DailyBonusManager.Instance.normalDailyBonus.Count == 2 && DailyBonusManager.Instance.eventBonus != null);
+			GameRun.Tap("ButtonSettings");
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() is SettingsScreen);
+			GameRun.Tap("ButtonBack");
+			GameRun.RunUntil(() => ScreensManager.Instance.GetCurrentScreen() == landing);
+			Assert.True(landing.NormalDailyBonusButton.activeSelf);
+			Assert.True(landing.EventDailyBonusButton.activeSelf);
 		}
 
 		[Fact]

@@ -138,10 +138,7 @@ namespace Zenmetor.ContractKiller3
             // Update TabControl
             _tabControl.SelectItem(_lastSelectedTabButton ?? _tabControl.Items.FirstOrDefault(), true, true);
 
-            if(NoticeManager.Instance.Notices.Count > 0)
-            {
-                NoticeButton.SetActive(true);
-            }
+            NoticeButton.SetActive(NoticeManager.Instance.Notices.Count > 0);
 
             MealsButton.SetActive(false);
 
@@ -157,28 +154,19 @@ namespace Zenmetor.ContractKiller3
 			if (DailyBonusManager.Instance.normalDailyBonus.Count == 0 || EnvComponent.Instance.NeedGetNow()) {
                 NormalDailyBonusButton.SetActive(false);
 			} else {
-				if (DailyBonusManager.Instance.CheckNormalBonusState("normal"))
-				{
-                	NormalDailyBonusButton.SetActive(false);
-				}
+				NormalDailyBonusButton.SetActive(!DailyBonusManager.Instance.CheckNormalBonusState("normal"));
 			}
 
 			if (DailyBonusManager.Instance.eventBonus != null) 
 			{
-				if (DailyBonusManager.Instance.eventBonus.eventDailyBonus.Count == 0 || EnvComponent.Instance.NeedGetNow())
-				{
-	                EventDailyBonusButton.SetActive(false);
-				}
+				EventDailyBonusButton.SetActive(DailyBonusManager.Instance.eventBonus.eventDailyBonus.Count > 0 && !EnvComponent.Instance.NeedGetNow());
 			}
 			else
 			{
 				EventDailyBonusButton.SetActive(false);
 			}
 
-			if(DailyActivitiesManager.Instance.activities.Count == 0 || EnvComponent.Instance.NeedGetNow())
-			{
-                ActivitiesButton.SetActive(false);
-			}
+			ActivitiesButton.SetActive(DailyActivitiesManager.Instance.activities.Count > 0 && !EnvComponent.Instance.NeedGetNow());
 
             if((bool)TopLeftUIGrid)
             {
