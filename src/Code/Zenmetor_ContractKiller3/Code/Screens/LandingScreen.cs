@@ -264,7 +264,8 @@ namespace Zenmetor.ContractKiller3
             foreach (WeaponType type in DisplayedTypes)
             {
                 BaseWeaponPlate plate = GetPlateForType(type);
-                plate.gameObject.SetActive(types.Contains(type));
+                if (plate != null)
+                    plate.gameObject.SetActive(types.Contains(type));
             }
         }
 
