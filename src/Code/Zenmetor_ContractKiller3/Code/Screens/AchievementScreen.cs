@@ -29,7 +29,7 @@ namespace Zenmetor.ContractKiller3
 			foreach (GlucnAchievementsItem item in GlucnAchievementsManager.achievements)
 			{
 				GameObject plate = (GameObject)Instantiate(Resources.Load(PLATE_PATH));
-				plate.transform.parent = UIGrid.transform;
+				plate.PlaceUnder(UIGrid.transform);
 				plate.GetComponent<GlucnAchievementsPlate>().Init(item);
 				text.Append(item.Name).Append("  ").Append(item.CountText).Append("\n");
 			}
