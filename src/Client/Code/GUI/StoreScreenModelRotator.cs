@@ -76,9 +76,9 @@ namespace Zenmetor.ContractKiller3
 			
             _model = instance.GetComponent<StoreWeaponModel>();
 
-            foreach (Transform child in _model.RotationPivot.transform)
+            while (_model.RotationPivot.transform.childCount > 0)
             {
-                Utils.PlaceUnder(child.gameObject, RotationPivot);
+                Utils.PlaceUnder(_model.RotationPivot.transform.GetChild(0).gameObject, RotationPivot);
             }
 
 			GameObject.Destroy(instance);
