@@ -103,7 +103,8 @@ namespace Zenmetor.ContractKiller3
                     _playerEntry = null;
                 }
                 loadingPlate.SetActive(false);
-                errorPlate.SetActive(false);
+                if (_allEntries != null)
+                    errorPlate.SetActive(false);
             }
             else
             {
@@ -125,6 +126,7 @@ namespace Zenmetor.ContractKiller3
 
             if (_actionsToDo <= 0 && this.gameObject.activeInHierarchy)
             {
+                _uiGrid.transform.DestroyChilds();
                 if (_allEntries != null)
                 {
                     ShowLeaderboardEntries();
