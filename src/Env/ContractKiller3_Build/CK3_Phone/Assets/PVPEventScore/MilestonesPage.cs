@@ -34,6 +34,7 @@ namespace Zenmetor.ContractKiller3
         {
             var apEarned = Env.play.rules.gameState.AP;
 
+            _uiGrid.transform.DestroyChilds();
             for (int i = 0; i < _rewards.Count; i++)
             {
                 CreateRewardsPlate(_rewards[i], i == 0, apEarned);
@@ -79,7 +80,7 @@ namespace Zenmetor.ContractKiller3
             var apEarned = Env.play.rules.gameState.AP;
             PointsLabel.nonLocalizedText = Strings.GetStringFormat("LID_AP_EARNED_DIGIT", apEarned);
 
-            PVPEventRewardRef previous = _rewards.FindLast(g => g.score <= apEarned);
+            PVPEventRewardRef previous = _rewards.Find(g => g.score <= apEarned);
             PVPEventRewardRef next = _rewards.FindLast(g => g.score > apEarned);
 
             float sliderPosition = 1;
