@@ -131,13 +131,13 @@ namespace Zenmetor.ContractKiller3
             RewardPlatesPositions.ForEach(t => t.DestroyChilds());
             var rewardPlateIndex = 0;
             var reward = Env.play.reference.Find<RewardRef>(mission.reward_id_win);
-            if (reward.xp > 0)
+            if (reward != null && reward.xp > 0)
                 RewardPlate.CreatePlate(ref rewardPlateIndex, RewardPlatesPositions, "GUI/Menu/Prefabs/XPRewardPlate", reward.xp);
-            if (reward.sc > 0)
+            if (reward != null && reward.sc > 0)
                 RewardPlate.CreatePlate(ref rewardPlateIndex, RewardPlatesPositions, "GUI/Menu/Prefabs/SCRewardPlate", reward.sc);
-            if (reward.tc > 0)
+            if (reward != null && reward.tc > 0)
                 RewardPlate.CreatePlate(ref rewardPlateIndex, RewardPlatesPositions, "GUI/Menu/Prefabs/TCRewardPlate", reward.tc);
-            if (reward.hc > 0)
+            if (reward != null && reward.hc > 0)
                 RewardPlate.CreatePlate(ref rewardPlateIndex, RewardPlatesPositions, "GUI/Menu/Prefabs/HCRewardPlate", reward.hc);
 
             if (mission.intel > 0)
