@@ -95,7 +95,7 @@ namespace Zenmetor.UIAnimation
 
 		public UIAnimation Pause()
 		{
-			_paused = _playing;
+			_paused = _paused || _playing;
 			_playing = false;
 			return this;
 		}

@@ -117,6 +117,7 @@ namespace Zenmetor.ContractKiller3
 		private void Select(TabButton button)
 		{
 			ChapterRef chapter = button != null ? button.gameObject.GetComponent<ChapterSelectionPlate>().Chapter : null;
+			SelectedChapter = chapter;
 			_onSelectionChanged.InvokeEvent(chapter);
 		}
 

@@ -328,6 +328,7 @@ namespace Zenmetor.ContractKiller3
 
                     if(missionIcon.DistanceIconOffset != null)
                     {
+                        DistanceTypeIcon.gameObject.SetActive(true);
                         bool isLong = (mission.weapon_required == WeaponType.Sniper);
                         LongDistanceIcon.SetActive(isLong);
                         ShortDistanceIcon.SetActive(!isLong);

@@ -483,7 +483,7 @@ namespace Zenmetor.ContractKiller3
                 infoProvider.SetupUpgradeIcon(_icon);
                 if (Env.qualitySettings.Quality.currentQuality.uiAnimationsLod > 0)
                 {
-                    IconParent.gameObject.AddComponent<UIAnimationAlphaPanel>().
+                    IconParent.gameObject.AddMissingComponent<UIAnimationAlphaPanel>().
                         Setup(0, 1, 0, 0.5f, EasingType.Linear).Play();
                 }
             }

@@ -106,6 +106,12 @@ namespace Zenmetor.ContractKiller3
             if(this == null || this.gameObject == null)
                 return;
 
+            if(response == null)
+            {
+                OnMailReceiveFailed();
+                return;
+            }
+
             if(response != null && response.messages != null && this.gameObject.activeInHierarchy)
             {
                 var sortedMessages = new List<MailMessage>(response.messages);

@@ -326,11 +326,13 @@ namespace Zenmetor.ContractKiller3
 			SetSelection(null);
 		}
 
+		// The downloaded chapter shown again, even while the map reorganizes (OnChapterSelected waits for that).
 		private void OnChapterDownloaded()
 		{
-			ChapterRef chapter = _chapter;
-			_chapter = null;
-			OnChapterSelected(chapter);
+			if (_chapter == null)
+				return;
+			ShowChapter(_chapter, Env.play.rules.gameState.PlayerData.CompletedMissions_02, null);
+			SetSelection(null);
 		}
 
 		private void OnPlay()

@@ -73,11 +73,11 @@ public class StandardDialog : ModalDialogContent {
     dialog.OkGroup.SetActive(false);
     dialog.OkCancelGroup.SetActive(false);
     dialog.YesNoGroup.SetActive(true);
-    GameObject goYes = GameObject.Find("ButtonYes");
+    Transform goYes = dialog.YesNoGroup.transform.Find("ButtonYes");
     if(goYes != null) {
       goYes.GetComponentInChildren<UILabel>().text = yesButtonText; 
     }  
-    GameObject goNo = GameObject.Find("ButtonNo");
+    Transform goNo = dialog.YesNoGroup.transform.Find("ButtonNo");
     if(goNo != null) {
       goNo.GetComponentInChildren<UILabel>().text = noButtonText;   
     }    
