@@ -326,7 +326,7 @@ namespace Zenmetor.ContractKiller3
 			SetSelection(null);
 		}
 
-		// The downloaded chapter shown again, even while the map reorganizes (OnChapterSelected waits for that).
+		// The downloaded chapter shown again, even while the map reorganizes (OnChapterSelected skips a chapter then).
 		private void OnChapterDownloaded()
 		{
 			if (_chapter == null)
