@@ -34,6 +34,23 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(initial.Inventory.SoftCurrency, Env.play.rules.gameState.Inventory.SoftCurrency);
 		}
 
+		// A device whose culture writes decimals with a comma reads the reference's dot decimals (the PVP boss's levels) as written.
+		[Fact]
+		public void ASavedPlayerBootsUnderACommaDecimalCulture()
+		{
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+			try
+			{
+				GameRun.StartSavedPlayer();
+				Assert.Equal(2.5f, Env.play.reference.Get<AIBossPVPRef>("boss_pvp_settings").boss_sets[0].aiming_time);
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+		}
+
 		[Fact]
 		public void ASavedPlayerGetsByTapsToEveryTabToSettingsAndToTheBaseUpgradesAndBack()
 		{

@@ -18,18 +18,18 @@ namespace AssemblyCSharp.Tests
 
 		// Boots a saved player, has the boot component fetch the activities (and one event window) from files on this machine
 		// and starts again: the landing shows its activities button when they came before it.
-		internal static DailyActivitiesManager StartWithActivities(DateTime eventStart, DateTime eventEnd)
+		internal static DailyActivitiesManager StartWithActivities(DateTime eventStart, DateTime eventEnd, string eventGroup = "headshot")
 		{
 			GameRun.StartSavedPlayer();
-			DailyActivitiesManager manager = FetchActivities(eventStart, eventEnd);
+			DailyActivitiesManager manager = FetchActivities(eventStart, eventEnd, eventGroup);
 			GameRun.Start();
 			return manager;
 		}
 
-		internal static DailyActivitiesManager FetchActivities(DateTime eventStart, DateTime eventEnd)
+		internal static DailyActivitiesManager FetchActivities(DateTime eventStart, DateTime eventEnd, string eventGroup = "headshot")
 		{
 			string events = "{\"DailyActivitiesEvent\":{\"1\":{\"StartTime\":\"" + eventStart.ToString("yyyy,M,d,H,m,s") + "\",\"EndTime\":\"" + eventEnd.ToString("yyyy,M,d,H,m,s")
-				+ "\",\"Activities_Group\":\"headshot\",\"EventName\":\"spring\"}}}";
+				+ "\",\"Activities_Group\":\"" + eventGroup + "\",\"EventName\":\"spring\"}}}";
 			string activitiesFile = Path.Combine(Application.persistentDataPath, "DailyActivities.json");
 			string eventFile = Path.Combine(Application.persistentDataPath, "DailyActivitiesEvent.json");
 			File.WriteAllText(activitiesFile, ACTIVITIES);
@@ -131,6 +131,16 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(2, OpenActivities().Length);
 			Assert.Equal(0, manager.activities[2].CurrentAmount);
 			Assert.Equal(string.Empty, AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
+		}
+
+		// An event that also names a type the day's activities lack still shows the ones they have.
+		[Fact]
+		public void AnEventNamingAnActivityNotDownloadedKeepsTheOthers()
+		{
+			StartWithActivities(DateTime.Now.AddHours(-1), DateTime.Now.AddDays(2), "pvp,headshot");
+			DailyActivitiesPlate[] plates = OpenActivities();
+			Assert.Equal(3, plates.Length);
+			Assert.True(plates[2].EventGroup.activeSelf);
 		}
 
 		// The landing screen's activities button.

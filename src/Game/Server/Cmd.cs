@@ -220,7 +220,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
                 {
                     state = CmdState.ReceivedResponse;
                     succeededTime = Env.serverTime.UtcNow;
-                    response = BuildResponse((string)gluonCGSMessage.response.payload);
+                    response = BuildResponse(responseJSONed);
 
                     HandleSucceed(gluonCGSMessage.response);
                     HandleResponse();

@@ -40,12 +40,14 @@ public static class LangUtils
 	public static string JoinToString<T>(this IEnumerable<T> items, Func<T, string> format, string separator)
 	{
 		var sb = new StringBuilder();
+		bool first = true;
 		foreach (T item in items)
 		{
-			if (sb.Length > 0)
+			if (!first)
 			{
 				sb.Append(separator);
 			}
+			first = false;
 			sb.Append(format(item));
 		}
 		return sb.ToString();

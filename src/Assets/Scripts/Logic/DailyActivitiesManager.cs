@@ -349,7 +349,10 @@ public class DailyActivitiesManager : MonoBehaviour {
 						for(int t = 0;t<activityTypes.Length;t++)
 						{
 							DailyActivitiesItem item = GetItemByType(AGlucnTools.ParseGlucnEnum<ActivitiesType>(activityTypes[t]));
-							eventActivities.eventDailyActivities.Add(item);
+							if(item != null)
+							{
+								eventActivities.eventDailyActivities.Add(item);
+							}
 						}
 
 						GlucnDebug.LogError("----------Current Event Activities-----------------");

@@ -38,7 +38,7 @@ namespace Zenmetor.ContractKiller3.Model
             for (int i = 0; i < levelConditions.Length; i++)
             {
 
-                var conditions = levelConditions[i].Split(',').Select(s => float.Parse(s)).ToArray();
+                var conditions = levelConditions[i].Split(',').Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 
                 if (conditions.Length >= 3)
                 {

@@ -24,8 +24,8 @@ namespace Zenmetor.ContractKiller3.Model
             foreach( string k in keyframeStrs )
             {
                 var fields = k.Split( new char[] { ',' } );
-                float time = float.Parse( fields[0].Trim() );
-                float value = float.Parse( fields[1].Trim() );
+                float time = float.Parse( fields[0].Trim(), System.Globalization.CultureInfo.InvariantCulture );
+                float value = float.Parse( fields[1].Trim(), System.Globalization.CultureInfo.InvariantCulture );
 
                 animationCurve.AddKey( new Keyframe( time, value ) );
             }

@@ -54,10 +54,10 @@ namespace Zenmetor.ContractKiller3.Game.Server
 		{
 			string tempNickname = null;
 			bool tempNicknameChanged = false;
-			if (state != null)
+			if (this.gameState != null)
 			{
-				tempNickname = state.nickname;
-				tempNicknameChanged = state.nicknameChanged;
+				tempNickname = this.gameState.nickname;
+				tempNicknameChanged = this.gameState.nicknameChanged;
 			}
 			this.gameState = state;
 			if (tempNickname != null)
@@ -1353,10 +1353,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 				newAmount = gameState.Inventory.SoftCurrency;
 				break;
 			case CountableItem.Type.hc:
-				if (doVIPCount)
-				{
-					gameState.Inventory.ConsumeHardCurrency(amount);
-				}
+				gameState.Inventory.ConsumeHardCurrency(amount);
 				newAmount = gameState.Inventory.HardCurrency;
 				if (doVIPCount)
 				{

@@ -79,7 +79,10 @@ namespace Zenmetor.ContractKiller3.Game.Server
                 GlucnAchievementsManager.Accumulate(GlucnAchievementsManager.ParseType(Type()), int.Parse(data));
             }
 
-            _count += int.Parse(data);
+            if (!String.IsNullOrEmpty(data))
+            {
+                _count += int.Parse(data);
+            }
         }
 
         public override float GetPercentage(string achievementParameter)

@@ -84,8 +84,11 @@ namespace Zenmetor.ContractKiller3.Game.Server
                 EnvComponent.Instance.SaveOfflineGame();
             }
 
-            string value = string.Empty;
-            this._zalvodorCustomData.TryGetValue(id, out value);
+            string value;
+            if (!this._zalvodorCustomData.TryGetValue(id, out value))
+            {
+                value = string.Empty;
+            }
             return value;
         }
     }

@@ -632,7 +632,7 @@ namespace Services
 			foreach (StoreItemRef item in allItems)
 			{
 				CategoryRef category = GetItemCategoty(item);
-				if (category.in_store)
+				if (category != null && category.in_store)
 				{
 					PlayerWeaponRef weapon = Env.play.reference.Find<PlayerWeaponRef>(item.Get_item_id());
 					if (weapon != null && weapon.type == type)
@@ -1376,7 +1376,7 @@ namespace Services
 				upgradeRef = reference.Find<UpgradeRef>(storeItemRef.Get_item_id());
 				if (upgradeRef != null)
 				{
-					bool wasTimerExpired = Env.realTime.SinceStartup > storeItemRef.Get_timer();
+					bool wasTimerExpired = Env.serverTime.UtcNow > item.ExpirationTime;
 					Analytics.Calculator.EndUpgradeWithTimer(upgradeRef is WeaponUpgradeRef, wasTimerExpired);
 				}
 			}
