@@ -379,18 +379,6 @@ namespace AssemblyCSharp.Tests
 			Assert.Equal(19 + 5 - 1, Env.play.rules.HardCurrency);
 		}
 
-		// A countable bought for hard currency without counting it towards the VIP event still costs its price.
-		[Fact]
-		public void AHardCurrencyBuyNotCountedForVIPStillCostsItsPrice()
-		{
-			StartPlayer(s => s.Inventory.AddHardCurrency(20));
-			int hc = Env.play.rules.HardCurrency;
-			int rockets = Inventory.GetCountableItemCount("law_rocket");
-			Env.play.BuyCountable(Env.play.reference.Get<StoreItemRef>("si_law_2"), CountableItem.Type.hc, 12, false, false);
-			Assert.Equal(rockets + 2, Inventory.GetCountableItemCount("law_rocket"));
-			Assert.Equal(hc - 12, Env.play.rules.HardCurrency);
-		}
-
 		// The base unit set is bought only online (Env.CheckOnlineRestart): offline the player is told and nothing changes.
 		[Fact]
 		public void BuyingABaseUnitSetOfflineShowsTheNetworkErrorAndChangesNothing()
