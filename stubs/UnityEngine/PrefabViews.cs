@@ -313,8 +313,8 @@ namespace UnityEngine
 				}
 				return type == typeof(Vector3) ? (object)new Vector3(v[0], v[1], v[2]) : new Color(v[0], v[1], v[2], v[3]);
 			}
-			ConstructorInfo call = type.GetConstructor(new Type[] { typeof(MonoBehaviour), typeof(string) });
-			if (call != null)
+			ConstructorInfo delegateConstructor = type.GetConstructor(new Type[] { typeof(MonoBehaviour), typeof(string) });
+			if (delegateConstructor != null)
 			{
 				// A delegate: [path:]Component.Method, on the component of that class on that object (this object without a path).
 				int colon = text.IndexOf(':');
@@ -326,7 +326,7 @@ namespace UnityEngine
 					throw Error(b, "a delegate is Component.Method: " + text);
 				}
 				MonoBehaviour target = on.GetComponent(ComponentNamed(b, member.Substring(0, dot))) as MonoBehaviour;
-				return call.Invoke(new object[] { target, member.Substring(dot + 1) });
+				return delegateConstructor.Invoke(new object[] { target, member.Substring(dot + 1) });
 			}
 			if (type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type))
 			{
