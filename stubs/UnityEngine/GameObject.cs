@@ -398,8 +398,8 @@ namespace UnityEngine
 			}
 			foreach (Transform child in src.m_transform.m_children)
 			{
-				GameObject cc = CloneHierarchy(child.gameObject, map);
-				cc.m_transform.SetParentRaw(go.m_transform);
+				GameObject childCopy = CloneHierarchy(child.gameObject, map);
+				childCopy.m_transform.SetParentRaw(go.m_transform);
 			}
 			return go;
 		}
