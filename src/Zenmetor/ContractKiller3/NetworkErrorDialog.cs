@@ -102,8 +102,7 @@ namespace Zenmetor.ContractKiller3
             string details
         )
         {
-            NetworkErrorDialog errorDialog = Create(title, message, type, action);
-            return errorDialog;
+            return Create(title, message, type, action);
         }
 
         public void OnRetryTapped()
