@@ -10,7 +10,7 @@ namespace Zenmetor.ContractKiller3
 
         public static NotEnoughTCDialog Create(bool findingOpponent)
         {
-            NotEnoughTCDialog dialog = ModalDialog.CreateFrom(GetResorcePath(findingOpponent)) as NotEnoughTCDialog;
+            NotEnoughTCDialog dialog = ModalDialog.CreateFrom(GetResourcePath(findingOpponent)) as NotEnoughTCDialog;
 
             dialog.Init();
 
@@ -23,7 +23,7 @@ namespace Zenmetor.ContractKiller3
             Utils.FindObjectOfType<ScreensManager>().SwitchTo<PVPLandingScreen>();
         }
 
-        private static string GetResorcePath(bool findingOpponent)
+        private static string GetResourcePath(bool findingOpponent)
         {
             if (TutorialProps.BlockThirdCurrency)
                 return RESOURCE_PATH_IN_TUTORIAL;
