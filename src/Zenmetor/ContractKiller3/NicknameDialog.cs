@@ -107,7 +107,7 @@ namespace Zenmetor.ContractKiller3
             {
                 return "LID_NICKNAME_EMPTY";
             }
-            if (nickname.Length > 14)
+            if (nickname.Length > Config.MAX_NAME_LENGTH)
             {
                 return "LID_NICKNAME_TOO_LONG";
             }
