@@ -40,22 +40,22 @@ namespace Zenmetor.ContractKiller3
 
         public virtual void PlayShowAnimations()
         {
-            Zenmetor.UIAnimation.UIAnimationAlphaPanel anim1 = NGUITools.AddMissingComponent<Zenmetor.UIAnimation.UIAnimationAlphaPanel>(gameObject).Setup(0, 1, 0, 0.3f);
-            anim1.destroyOnFinish = true;
-            anim1.SetSkipFrame(3);
-            anim1.lod = 1;
-            anim1.Play();
+            Zenmetor.UIAnimation.UIAnimationAlphaPanel alphaAnim = NGUITools.AddMissingComponent<Zenmetor.UIAnimation.UIAnimationAlphaPanel>(gameObject).Setup(0, 1, 0, 0.3f);
+            alphaAnim.destroyOnFinish = true;
+            alphaAnim.SetSkipFrame(3);
+            alphaAnim.lod = 1;
+            alphaAnim.Play();
 
             // If target is not provided, then take a local one
             GameObject targetObject = ScaleAnimationTarget != null ? ScaleAnimationTarget : gameObject;
             if (targetObject != null && IsScaleAnimationEnabled())
             {
                 // play scale animation for self
-                Zenmetor.UIAnimation.UIAnimationScaleAbsolute anim = NGUITools.AddMissingComponent<Zenmetor.UIAnimation.UIAnimationScaleAbsolute>(targetObject).Setup(0.01f, 1f, 0f, 0.3f, Zenmetor.UIAnimation.Interpolators.EasingType.CircularOut);
-                anim.destroyOnFinish = false;
-                anim.SetSkipFrame(3);
-                anim.lod = 1;
-                anim.Play(ShowScaleAnimationFinished);
+                Zenmetor.UIAnimation.UIAnimationScaleAbsolute scaleAnim = NGUITools.AddMissingComponent<Zenmetor.UIAnimation.UIAnimationScaleAbsolute>(targetObject).Setup(0.01f, 1f, 0f, 0.3f, Zenmetor.UIAnimation.Interpolators.EasingType.CircularOut);
+                scaleAnim.destroyOnFinish = false;
+                scaleAnim.SetSkipFrame(3);
+                scaleAnim.lod = 1;
+                scaleAnim.Play(ShowScaleAnimationFinished);
             }
         }
 
