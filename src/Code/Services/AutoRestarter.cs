@@ -91,9 +91,7 @@ namespace Services
 					? Env.gluon.lastHeartBeatTime.Value 
 					: Env.play.rules.gameState.lastRequestTime;
 
-			float notActiveTime = (float)(Env.serverTime.ApproximatelyUtcNow - lastActiveDate).TotalSeconds;
-
-			return notActiveTime;
+			return (float)(Env.serverTime.ApproximatelyUtcNow - lastActiveDate).TotalSeconds;
 		}
 	}
 }
