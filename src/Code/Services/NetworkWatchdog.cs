@@ -32,7 +32,7 @@ namespace Services
 				}
 			}
 
-			Action action = GetErrorResponceAction(description.dialogType, description.printoutUI);
+			Action action = GetErrorResponseAction(description.dialogType, description.printoutUI);
 			if (specialAction != null)
 			{
 				action = () =>
@@ -80,9 +80,9 @@ namespace Services
 
 		#endregion
 
-		private Action GetErrorResponceAction(ErrorDialogType errorType, string printout)
+		private Action GetErrorResponseAction(ErrorDialogType errorType, string printout)
 		{
-			Action action0 = () =>
+			Action retryAction = () =>
 			{
 				_activeDialog = null;
 
@@ -90,52 +90,52 @@ namespace Services
 				_attemptsCount++;
 			};
 
-			Action action1 = () =>
+			Action restartAction = () =>
 			{
 				_activeDialog = null;
 
 				Env.Restart();
 			};
 
-			Action action2 = () =>
+			Action closeAction = () =>
 			{
 				_activeDialog = null;
 
 				Env.netflow.Close();
 			};
 
-			Action action3 = () =>
+			Action updateAction = () =>
 			{
 				_activeDialog = null;
 
 				Application.OpenURL(ForcedUpdate.GetUpdateURL());
 			};
-			Action action = action1;
+			Action action = restartAction;
 			switch (errorType)
 			{
 				case ErrorDialogType.Retry:
 				{
-					action = action0;
+					action = retryAction;
 					break;
 				}
 				case ErrorDialogType.Restart:
 				{
-					action = action1;
+					action = restartAction;
 					break;
 				}
 				case ErrorDialogType.RetryOrClose:
 				{
-					action = action0;
+					action = retryAction;
 					break;
 				}
 				case ErrorDialogType.Close:
 				{
-					action = action2;
+					action = closeAction;
 					break;
 				}
 				case ErrorDialogType.Update:
 				{
-					action = action3;
+					action = updateAction;
 					break;
 				}
 			}
