@@ -11,7 +11,7 @@ namespace Zenmetor.ContractKiller3
 
 		void OnEnable()
 		{
-			SetupActivies();
+			SetupActivities();
 		}
 		
 		void OnDestroy()
@@ -26,7 +26,7 @@ namespace Zenmetor.ContractKiller3
 			_uiGrid = uiGrid;
 		}
 
-		public void SetupActivies()
+		public void SetupActivities()
 		{
 			UnityExtensions.DestroyChilds(_uiGrid.transform);
 
@@ -45,11 +45,11 @@ namespace Zenmetor.ContractKiller3
 				plateGo.transform.localPosition = Vector3.zero;
 				plateGo.transform.localScale = Vector3.one;
 
-				DailyActivitiesPlate tempPlate = plateGo.GetComponent<DailyActivitiesPlate>();
-				tempPlate.Init(dai);
+				DailyActivitiesPlate plate = plateGo.GetComponent<DailyActivitiesPlate>();
+				plate.Init(dai);
 
-				tempPlate.GetComponent<UIDragScrollView>().scrollView = _scrollView;
-				plates.Add(tempPlate);
+				plate.GetComponent<UIDragScrollView>().scrollView = _scrollView;
+				plates.Add(plate);
 			}
 			
 			_uiGrid.Reposition();
