@@ -13,20 +13,20 @@ namespace Zenmetor.ContractKiller3
 		public LabelLocalization RewardLabel;
 		public LabelLocalization ProcessLabel;
 		public UISprite RewardIcon;
-		private DailyActivitiesItem activities;
-		public void Init(DailyActivitiesItem _activities)
+		private DailyActivitiesItem activity;
+		public void Init(DailyActivitiesItem item)
 		{
-			activities = _activities;
+			activity = item;
 
-			ActiveDescriptionLabel.nonLocalizedText = string.Format(activities.ActivityDes,activities.TargetAmount);
+			ActiveDescriptionLabel.nonLocalizedText = string.Format(activity.ActivityDes,activity.TargetAmount);
 			RewardLabel.nonLocalizedText = AGlucnUtils.GetString("glucn_dailyactivities_reward_text");
-			RewardIcon.spriteName = activities.SpriteName;
-			RewardIcon.transform.Find("NumberAward").GetComponent<UILabel>().text = "x" + activities.RewardAmount;
-			ProcessLabel.nonLocalizedText = activities.CurrentAmount + "/" + activities.TargetAmount;
+			RewardIcon.spriteName = activity.SpriteName;
+			RewardIcon.transform.Find("NumberAward").GetComponent<UILabel>().text = "x" + activity.RewardAmount;
+			ProcessLabel.nonLocalizedText = activity.CurrentAmount + "/" + activity.TargetAmount;
 
 			RefreshFinishedGroup();
 
-			if((DailyActivitiesManager.Instance.eventActivities != null) && (DailyActivitiesManager.Instance.eventActivities.eventDailyActivities.Contains(activities)))
+			if((DailyActivitiesManager.Instance.eventActivities != null) && (DailyActivitiesManager.Instance.eventActivities.eventDailyActivities.Contains(activity)))
 			{
 				EventGroup.SetActive(true);
 				UILabel eventLabel = EventGroup.transform.Find("EventTimeLabel").GetComponent<UILabel>();
@@ -39,7 +39,7 @@ namespace Zenmetor.ContractKiller3
 		
 		public void RefreshFinishedGroup()
 		{
-			if(activities.CanClaim())
+			if(activity.CanClaim())
 			{
 				Finished.SetActive(true);
 				UnFinished.SetActive(false);
@@ -54,7 +54,7 @@ namespace Zenmetor.ContractKiller3
 		
 		public void RefreshReceivedGroup()
 		{
-			if(!activities.AlreadyGet)
+			if(!activity.AlreadyGet)
 			{
 				ReceivedButton.gameObject.SetActive(true);
 				ClosedButton.gameObject.SetActive(false);
@@ -69,7 +69,7 @@ namespace Zenmetor.ContractKiller3
 		
 		public void OnGoTapped()
 		{
-			switch(activities.ActivityType)
+			switch(activity.ActivityType)
 			{
 			case DailyActivitiesManager.ActivitiesType.pvp:
 			case DailyActivitiesManager.ActivitiesType.pvp_win:
@@ -104,8 +104,8 @@ namespace Zenmetor.ContractKiller3
 		
 		public void OnReceivedTapped()
 		{
-			DailyActivitiesManager.Instance.PreGetBonus(activities);
-			activities.AlreadyGet = true;
+			DailyActivitiesManager.Instance.PreGetBonus(activity);
+			activity.AlreadyGet = true;
 			RefreshReceivedGroup();
 		}
 	}
