@@ -142,11 +142,11 @@ namespace Zenmetor.ContractKiller3
 
             MealsButton.SetActive(false);
 
-            if(Boot.online && Env.Online && ServerConfigs.FirstAvaliableMeal() != null)
+            if(Boot.online && Env.Online && ServerConfigs.FirstAvailableMeal() != null)
             {
                 MealsDialog.PrepareMeals_byCheat();
                 MealsButton.SetActive(true);
-                MealsDialog.meal = ServerConfigs.FirstAvaliableMeal();
+                MealsDialog.meal = ServerConfigs.FirstAvailableMeal();
             }
 
 			GlucnAchievementsManager.Init();

@@ -7,7 +7,7 @@ namespace Zenmetor.ContractKiller3
 	{
 		public static List<string> meals = new List<string>();
 
-		public static string FirstAvaliableMeal()
+		public static string FirstAvailableMeal()
 		{
 			return meals.Count > 0 ? meals[0] : null;
 		}
