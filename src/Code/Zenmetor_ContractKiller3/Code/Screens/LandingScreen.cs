@@ -101,24 +101,24 @@ namespace Zenmetor.ContractKiller3
                         DestroyImmediate(existingPlate.gameObject);
                     }
 
-                    PlayerWeaponRef player = null;
+                    PlayerWeaponRef equippedWeapon = null;
                     foreach (string id in ids)
                     {
                         PlayerWeaponRef weapon = Env.play.reference.Get<PlayerWeaponRef>(id);
                         if (weapon.type == type)
                         {
-                            player = weapon;
+                            equippedWeapon = weapon;
                             break;
                         }
                     }
 
                     GameObject plate = null;
-                    if (player != null)
+                    if (equippedWeapon != null)
                     {
                         // weapon is not null
                         plate = Utils.Instantiate(WeaponPlatePrefab);
                         WeaponPlate weaponPlate = plate.GetComponent<WeaponPlate>();
-                        weaponPlate.Init(player);
+                        weaponPlate.Init(equippedWeapon);
                         weaponPlate.OnActivate();
                         _weaponPlates.Add(weaponPlate);
                     }
