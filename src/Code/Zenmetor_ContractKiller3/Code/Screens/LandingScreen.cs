@@ -154,7 +154,7 @@ namespace Zenmetor.ContractKiller3
 			if (DailyBonusManager.Instance.normalDailyBonus.Count == 0 || EnvComponent.Instance.NeedGetNow()) {
                 NormalDailyBonusButton.SetActive(false);
 			} else {
-				NormalDailyBonusButton.SetActive(!DailyBonusManager.Instance.CheckNormalBonusState("normal"));
+				NormalDailyBonusButton.SetActive(!DailyBonusManager.Instance.CheckNormalBonusState(Configs.DailyBonus.BONUS_GROUP_NORMAL));
 			}
 
 			if (DailyBonusManager.Instance.eventBonus != null) 
@@ -363,7 +363,7 @@ namespace Zenmetor.ContractKiller3
 
 		public void OnNormalDailyBonusTapped()
 		{
-			DailyBonusManager.Instance.PreGOTODailyBonusScreen("normal");
+			DailyBonusManager.Instance.PreGOTODailyBonusScreen(Configs.DailyBonus.BONUS_GROUP_NORMAL);
 		}
 
 		public void OnEventDailyBonusTapped()
