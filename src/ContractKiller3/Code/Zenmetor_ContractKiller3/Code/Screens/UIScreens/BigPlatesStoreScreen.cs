@@ -72,11 +72,9 @@ namespace Zenmetor.ContractKiller3
 
         public void Select(TabButton button)
         {
-            EquipmentCategoryPlate plate = button.GetComponent<EquipmentCategoryPlate>() as EquipmentCategoryPlate;
+            EquipmentCategoryPlate plate = button.GetComponent<EquipmentCategoryPlate>();
 
-            string id = plate.CategoryRefId;
-
-            _selectedCategoryId = id;
+            _selectedCategoryId = plate.CategoryRefId;
             StartCoroutine(CategoryChange());
         }
 
