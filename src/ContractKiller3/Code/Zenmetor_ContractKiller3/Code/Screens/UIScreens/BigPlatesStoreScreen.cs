@@ -138,7 +138,7 @@ namespace Zenmetor.ContractKiller3
 
             CategoryRef catRef = Env.play.reference.Get<CategoryRef>(id);
 
-            if (catRef.id == "medkits")
+            if (catRef.id == Config.MEDKITS_CATEGORY_ID)
             {
                 float health = Env.play.reference.GetAll<MedkitRef>()[0].health;
                 CategoryDescription.nonLocalizedText = Strings.GetStringFormat(catRef.lid_description, health);
