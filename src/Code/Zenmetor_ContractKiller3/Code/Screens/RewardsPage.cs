@@ -62,18 +62,18 @@ namespace Zenmetor.ContractKiller3
 
 		private void CreateWeaponPlate(PlayerWeaponRef weapon, StoreItemRef storeItem, long placeFrom, long placeTo)
 		{
-			GameObject prefab = Utils.LoadAndInstantiate(WEAPON_PLATE_RESOURCE_PATH);
-            Utils.PlaceUnderAndApplyLayer(prefab, _uiGrid.transform); 
-			PVPEventWeaponRewardPlate plate = prefab.GetComponent<PVPEventWeaponRewardPlate>();
+			GameObject plateObject = Utils.LoadAndInstantiate(WEAPON_PLATE_RESOURCE_PATH);
+            Utils.PlaceUnderAndApplyLayer(plateObject, _uiGrid.transform); 
+			PVPEventWeaponRewardPlate plate = plateObject.GetComponent<PVPEventWeaponRewardPlate>();
 
 			plate.Init(weapon, storeItem, placeFrom, placeTo, _scrollView);
 		}
 
 		private void CreateRewardsPlate(PVPEventRewardRef reward)
 		{
-			GameObject prefab = Utils.LoadAndInstantiate(REWARDS_PLATE_RESOURCE_PATH);
-            Utils.PlaceUnderAndApplyLayer(prefab, _uiGrid.transform);
-			PVPEventRewardsPlate plate = prefab.GetComponent<PVPEventRewardsPlate>();
+			GameObject plateObject = Utils.LoadAndInstantiate(REWARDS_PLATE_RESOURCE_PATH);
+            Utils.PlaceUnderAndApplyLayer(plateObject, _uiGrid.transform);
+			PVPEventRewardsPlate plate = plateObject.GetComponent<PVPEventRewardsPlate>();
 
 			plate.Init(reward.store_item_ids, reward.place_from, reward.place_to, _scrollView);
 		}
