@@ -23,12 +23,11 @@ namespace Zenmetor.ContractKiller3
 				cached.RemoveAll(e => e == null);
 				foreach (UIElement e in cached)
 				{
-					UIElement found = e;
-					if (type.IsInstanceOfType(found))
+					if (type.IsInstanceOfType(e))
 					{
 						cached.Remove(e);
-						found.gameObject.SetActive(true);
-						return found;
+						e.gameObject.SetActive(true);
+						return e;
 					}
 				}
 			}
