@@ -49,11 +49,11 @@ namespace Zenmetor.ContractKiller3
                 new ActionCall ( () =>
                 {
                     UIWidget.Pivot pivot = UIWidget.Pivot.BottomRight;
-                    TutorialElement taunt = _thud.Elements.GetFirst( TutorialElements.ItemType.ChangeCoverLeft );
-                    if ( taunt == null || !taunt.Visible || !taunt.gameObject.activeInHierarchy )
+                    TutorialElement coverButton = _thud.Elements.GetFirst( TutorialElements.ItemType.ChangeCoverLeft );
+                    if ( coverButton == null || !coverButton.Visible || !coverButton.gameObject.activeInHierarchy )
                     {
                         pivot = UIWidget.Pivot.BottomLeft;
-                        taunt = _thud.Elements.GetFirst( TutorialElements.ItemType.ChangeCoverRight );
+                        coverButton = _thud.Elements.GetFirst( TutorialElements.ItemType.ChangeCoverRight );
                     }
                     isTutorialActive = true;
 
@@ -62,13 +62,13 @@ namespace Zenmetor.ContractKiller3
                     if ( _thud != null )
                     {
                         _thud.Elements.SetAllLocked( true );
-                        _thud.Elements.SetLocked( taunt.ItemType, false );
-                        _thud.Focus.FocusOn( taunt.ItemType );
-                        _thud.Arrow.PointAt( taunt, pivot );
+                        _thud.Elements.SetLocked( coverButton.ItemType, false );
+                        _thud.Focus.FocusOn( coverButton.ItemType );
+                        _thud.Arrow.PointAt( coverButton, pivot );
                     }
                     GameMessenger.Get<MessageInput>().Subscribe( this );
                     GameplayController.PlayerController.PlayerCameraController.SetControl( false );
-                    taunt.SetVisible( true );
+                    coverButton.SetVisible( true );
 
                     Env.playTime.PushTimeScale( 0.0f );
                     _paused = true;
