@@ -86,7 +86,7 @@ namespace Zenmetor.ContractKiller3
                             {
                                 _thud.Focus.ClearFocus();
                                 base.SendGUIMessage( "LID_USE_SLIDER_TAB_TO_INCREASE_ZOOM_LEVEL", 0, () => this.isTutorialActive );
-                                _thud.Arrow.PointAt( (UIWidget)slider.sprite, UIWidget.Pivot.BottomRight );
+                                _thud.Arrow.PointAt( slider.sprite, UIWidget.Pivot.BottomRight );
                             }
                         }
                     }
