@@ -28,9 +28,9 @@ namespace Zenmetor.ContractKiller3
                 visible = false;
             _visible = visible;
 
-            Zenmetor.ContractKiller3.HUD.HUDElementVisibility statefulty = GetComponent<Zenmetor.ContractKiller3.HUD.HUDElementVisibility>();
-            if( statefulty != null )
-                statefulty.SetVisibility( visible );
+            Zenmetor.ContractKiller3.HUD.HUDElementVisibility hudVisibility = GetComponent<Zenmetor.ContractKiller3.HUD.HUDElementVisibility>();
+            if( hudVisibility != null )
+                hudVisibility.SetVisibility( visible );
             else
                 gameObject.SetActive( visible );
         }
