@@ -50,7 +50,7 @@ public class ResultDialog : ModalDialogContent {
   }
   public static ResultDialog CreateFromDuel(RewardData reward, System.Action onNextTapped) {
     var dialog = ModalDialog.CreateFrom(RESOURCE_PATH) as ResultDialog;
-    dialog.SetPVPEResult(reward.Win);
+    dialog.SetPVPResult(reward.Win);
     dialog.PlaySoundStinger(reward.Win);
     dialog.SetPVPRewards(reward);
     dialog.SetupButtons(reward.Win);
@@ -113,7 +113,7 @@ public class ResultDialog : ModalDialogContent {
     PVPIcon.SetActive(false);
   }
 
-  private void SetPVPEResult(bool win) {
+  private void SetPVPResult(bool win) {
     Title.nonLocalizedText = win ? Strings.GetString("LID_VICTORY") : Strings.GetString("LID_DEFEAT");
     ResultWin.SetActive(win);
     ResultLose.SetActive(!win);
