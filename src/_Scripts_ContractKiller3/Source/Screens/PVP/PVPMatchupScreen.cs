@@ -219,7 +219,7 @@ namespace Zenmetor.ContractKiller3
 		        DialogWait.HideModal();
 
 		        this.StartCoroutine(
-		            this.StartFightCorutine(
+		            this.StartFightCoroutine(
 		                () => { this.GoToPvPBot(); })
 		            );
 		    }
@@ -230,7 +230,7 @@ namespace Zenmetor.ContractKiller3
 		            DialogWait.HideModal();
 
 		            this.StartCoroutine(
-		                this.StartFightCorutine(
+		                this.StartFightCoroutine(
 		                    () => { this.GoToPvPOpponent(); })
 		                );
 		        }
@@ -281,7 +281,7 @@ namespace Zenmetor.ContractKiller3
 			}
 		}
 
-		IEnumerator StartFightCorutine(Action startAction)
+		IEnumerator StartFightCoroutine(Action startAction)
 		{
             Blocker.SetActive(true);
 
