@@ -156,13 +156,13 @@ namespace Zenmetor.ContractKiller3
             this.HelpShiftBadge.SetActive(false);
             this.HelpShiftBadgeLabel.gameObject.SetActive(false);   
 
-            var text1 = this.transform.Find("AnchorCenter/ButtonCustomerCare/LabelAbout");
-            var l1 = text1.GetComponent<UILabel>();
-            l1.text = AGlucnUtils.GetString("glucn_menu_help_title");
+            var customerCareTransform = this.transform.Find("AnchorCenter/ButtonCustomerCare/LabelAbout");
+            var customerCareLabel = customerCareTransform.GetComponent<UILabel>();
+            customerCareLabel.text = AGlucnUtils.GetString("glucn_menu_help_title");
 
-            var text2 = this.transform.Find("AnchorCenter/ButtonPrivacyTerms/LabelPrivacyTerms");
-            var l2 = text2.GetComponent<UILabel>();
-            l2.text = AGlucnUtils.GetString("glucn_menu_gift_context");
+            var privacyTermsTransform = this.transform.Find("AnchorCenter/ButtonPrivacyTerms/LabelPrivacyTerms");
+            var privacyTermsLabel = privacyTermsTransform.GetComponent<UILabel>();
+            privacyTermsLabel.text = AGlucnUtils.GetString("glucn_menu_gift_context");
 
             switch(AGlucnTools.Settings.GetChannel())
             {
@@ -170,13 +170,13 @@ namespace Zenmetor.ContractKiller3
                 case GlucnChannelType.kCT:
                 case GlucnChannelType.kCM2:
                 {
-                    var text3 = this.transform.Find("AnchorCenter/ButtonForums/LabelContactSupport");
-                    var l3 = text3.GetComponent<UILabel>();
-                    l3.text = AGlucnUtils.GetString("glucn_menu_exitgame_context");
+                    var forumsTransform = this.transform.Find("AnchorCenter/ButtonForums/LabelContactSupport");
+                    var forumsLabel = forumsTransform.GetComponent<UILabel>();
+                    forumsLabel.text = AGlucnUtils.GetString("glucn_menu_exitgame_context");
 
-                    var text4 = this.transform.Find("AnchorCenter/ButtonLicenses/LabelLicenses");
-                    var l4 = text4.GetComponent<UILabel>();
-                    l4.text = AGlucnUtils.GetString("glucn_menu_moregames_context");
+                    var licensesTransform = this.transform.Find("AnchorCenter/ButtonLicenses/LabelLicenses");
+                    var licensesLabel = licensesTransform.GetComponent<UILabel>();
+                    licensesLabel.text = AGlucnUtils.GetString("glucn_menu_moregames_context");
                 }
                     break;
                 default:
