@@ -101,24 +101,24 @@ namespace Zenmetor.ContractKiller3
                         DestroyImmediate(existingPlate.gameObject);
                     }
 
-                    PlayerWeaponRef player = null;
+                    PlayerWeaponRef equippedWeapon = null;
                     foreach (string id in ids)
                     {
                         PlayerWeaponRef weapon = Env.play.reference.Get<PlayerWeaponRef>(id);
                         if (weapon.type == type)
                         {
-                            player = weapon;
+                            equippedWeapon = weapon;
                             break;
                         }
                     }
 
                     GameObject plate = null;
-                    if (player != null)
+                    if (equippedWeapon != null)
                     {
                         // weapon is not null
                         plate = Utils.Instantiate(WeaponPlatePrefab);
                         WeaponPlate weaponPlate = plate.GetComponent<WeaponPlate>();
-                        weaponPlate.Init(player);
+                        weaponPlate.Init(equippedWeapon);
                         weaponPlate.OnActivate();
                         _weaponPlates.Add(weaponPlate);
                     }
@@ -142,11 +142,11 @@ namespace Zenmetor.ContractKiller3
 
             MealsButton.SetActive(false);
 
-            if(Boot.online && Env.Online && ServerConfigs.FirstAvaliableMeal() != null)
+            if(Boot.online && Env.Online && ServerConfigs.FirstAvailableMeal() != null)
             {
                 MealsDialog.PrepareMeals_byCheat();
                 MealsButton.SetActive(true);
-                MealsDialog.meal = ServerConfigs.FirstAvaliableMeal();
+                MealsDialog.meal = ServerConfigs.FirstAvailableMeal();
             }
 
 			GlucnAchievementsManager.Init();
@@ -154,7 +154,7 @@ namespace Zenmetor.ContractKiller3
 			if (DailyBonusManager.Instance.normalDailyBonus.Count == 0 || EnvComponent.Instance.NeedGetNow()) {
                 NormalDailyBonusButton.SetActive(false);
 			} else {
-				NormalDailyBonusButton.SetActive(!DailyBonusManager.Instance.CheckNormalBonusState("normal"));
+				NormalDailyBonusButton.SetActive(!DailyBonusManager.Instance.CheckNormalBonusState(Configs.DailyBonus.BONUS_GROUP_NORMAL));
 			}
 
 			if (DailyBonusManager.Instance.eventBonus != null) 
@@ -363,7 +363,7 @@ namespace Zenmetor.ContractKiller3
 
 		public void OnNormalDailyBonusTapped()
 		{
-			DailyBonusManager.Instance.PreGOTODailyBonusScreen("normal");
+			DailyBonusManager.Instance.PreGOTODailyBonusScreen(Configs.DailyBonus.BONUS_GROUP_NORMAL);
 		}
 
 		public void OnEventDailyBonusTapped()
