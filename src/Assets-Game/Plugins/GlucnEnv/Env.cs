@@ -637,19 +637,19 @@ public static partial class Env
 		{
 			if(PrototypeGame.Mission != null && PrototypeGame.Mission.IsPVP)
 			{
-				NetworkErrorDialog.Create(GlucnTextOnline.Instance.NetwordErrorTitle, GlucnTextOnline.Instance.NetwordErrorMessage, ErrorDialogType.Close, () => {
+				NetworkErrorDialog.Create(GlucnTextOnline.Instance.NetworkErrorTitle, GlucnTextOnline.Instance.NetworkErrorMessage, ErrorDialogType.Close, () => {
 					playTime.PopTimeScale();
 					GameMessenger.Get<MessagePauseFinished>().Send();
 					GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Exit, true);
 				});
 			}
 			else
-				NetworkErrorDialog.Create(GlucnTextOnline.Instance.NetwordErrorTitle, GlucnTextOnline.Instance.NetwordErrorMessage, ErrorDialogType.Close, null);
+				NetworkErrorDialog.Create(GlucnTextOnline.Instance.NetworkErrorTitle, GlucnTextOnline.Instance.NetworkErrorMessage, ErrorDialogType.Close, null);
 			return true;
 		}
 		if(!Boot.online && Online)
 		{
-			NetworkErrorDialog.Create(GlucnTextOnline.Instance.SynErrorTitle, GlucnTextOnline.Instance.SynErrorMessage, ErrorDialogType.RestartOrClose, GlucnRestart);
+			NetworkErrorDialog.Create(GlucnTextOnline.Instance.SyncErrorTitle, GlucnTextOnline.Instance.SyncErrorMessage, ErrorDialogType.RestartOrClose, GlucnRestart);
 			return true;
 		}
 		return false;
@@ -657,7 +657,7 @@ public static partial class Env
 
 	public static void ShowRestartDialog()
 	{
-		NetworkErrorDialog.Create(GlucnTextOnline.Instance.SynErrorTitle, GlucnTextOnline.Instance.SynErrorMessage, ErrorDialogType.Close, GlucnRestart);
+		NetworkErrorDialog.Create(GlucnTextOnline.Instance.SyncErrorTitle, GlucnTextOnline.Instance.SyncErrorMessage, ErrorDialogType.Close, GlucnRestart);
 	}
 
     public static void GlucnRestart()

@@ -119,7 +119,7 @@ namespace Zenmetor.ContractKiller3
 
 		public void UserAccountConflictPopup()
 		{
-			NetworkErrorDialog.Create(GlucnTextOnline.Instance.SynErrorTitle, GlucnTextOnline.Instance.SynErrorMessage, ErrorDialogType.Restart, Env.GlucnRestart);
+			NetworkErrorDialog.Create(GlucnTextOnline.Instance.SyncErrorTitle, GlucnTextOnline.Instance.SyncErrorMessage, ErrorDialogType.Restart, Env.GlucnRestart);
 		}
 
 		private static string ReferenceCachePath()

@@ -17,9 +17,9 @@ public class GlucnTextOnline
 
 	public string UpdateTitle { get { return Strings.GetParticularString("Dialog caption for update", "UPDATE"); } }
 	public string UpdateMessage { get { return Strings.GetParticularString("Dialog message for update", "A NEW VERSION IS AVAILABLE. PLEASE UPDATE THE GAME."); } }
-	public string NetwordErrorTitle { get { return Strings.GetParticularString("Dialog caption for network error", "NETWORK ERROR"); } }
-	public string NetwordErrorMessage { get { return Strings.GetParticularString("Dialog message for network error", "NETWORK ERROR HAS OCCURRED. CHECK YOUR INTERNET CONNECTION AND TRY AGAIN"); } }
-	public string SynErrorTitle { get { return Strings.GetParticularString("Dialog caption for sync error", "SYNC ERROR"); } }
-	public string SynErrorMessage { get { return Strings.GetParticularString("Dialog message for sync error", "THE GAME IS NOT IN SYNC WITH THE SERVER. PLEASE RESTART."); } }
+	public string NetworkErrorTitle { get { return Strings.GetParticularString("Dialog caption for network error", "NETWORK ERROR"); } }
+	public string NetworkErrorMessage { get { return Strings.GetParticularString("Dialog message for network error", "NETWORK ERROR HAS OCCURRED. CHECK YOUR INTERNET CONNECTION AND TRY AGAIN"); } }
+	public string SyncErrorTitle { get { return Strings.GetParticularString("Dialog caption for sync error", "SYNC ERROR"); } }
+	public string SyncErrorMessage { get { return Strings.GetParticularString("Dialog message for sync error", "THE GAME IS NOT IN SYNC WITH THE SERVER. PLEASE RESTART."); } }
 	public string OpenChapter4Message { get { return Strings.GetParticularString("Chapter 4 locked message", "COMING SOON"); } }
 }
