@@ -292,7 +292,7 @@ public static partial class Env
 	{
 		mailDispatcher = StartupService<MailDispatcher>();
 		mailDispatcher.MailReceived += mailDispatcher_MailReceived;
-		mailDispatcher.MailRecieveFailed += () => GameMessenger.Get<MessageMailReceiveFailed>().Send();
+		mailDispatcher.MailReceiveFailed += () => GameMessenger.Get<MessageMailReceiveFailed>().Send();
 		mail = flags.Has(EnvFlags.UsesOfflineProxy) ? StartupService<MailOffline>() : StartupService<Mail>();		
 		mail.OnUnreadMailCountChanged += OnUnreadMailCountChanged;
 	}

@@ -9,7 +9,7 @@ namespace Services
 	public class MailDispatcher : Service
 	{
 		public event EventHandler<MailReceivedEventArgs> MailReceived;
-		public event Action MailRecieveFailed;
+		public event Action MailReceiveFailed;
 
 		public IEnumerable<MailMessage> LastReceivedMailMessages { get; private set; }
 
@@ -17,7 +17,7 @@ namespace Services
 		{
 			if (Env.mail == null || !Env.mail.IsReadyToGetMail())
 				return;
-			Env.mail.GetMail(OnMailReceived, OnMailRecieveFailed, 0, false);
+			Env.mail.GetMail(OnMailReceived, OnMailReceiveFailed, 0, false);
 		}
 
 		public void MarkAllAsRead()
@@ -36,9 +36,9 @@ namespace Services
 				MailReceived(this, new MailReceivedEventArgs(LastReceivedMailMessages));
 		}
 
-		private void OnMailRecieveFailed()
+		private void OnMailReceiveFailed()
 		{
-			LangUtils.InvokeEvent(MailRecieveFailed);
+			LangUtils.InvokeEvent(MailReceiveFailed);
 		}
 	}
 }
