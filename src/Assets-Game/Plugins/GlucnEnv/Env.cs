@@ -154,12 +154,12 @@ public static partial class Env
 		
 		netflow.ExecuteOperation(new ZenmetorOnInit()
 			{
-				OnDCPGetEnvironmentSuccess = (result) => ProcessEnviromentConfig( result )
+				OnDCPGetEnvironmentSuccess = (result) => ProcessEnvironmentConfig( result )
 				,OnSucceed = () => StartDCPUpdate()
 			});
 	}
 	
-	private static void ProcessEnviromentConfig(DCPGetEnvironment.Result result)
+	private static void ProcessEnvironmentConfig(DCPGetEnvironment.Result result)
 	{
 		ids.cgsCode = result.environmentState.cgsId;
 		ids.gameCode = result.environmentState.gameId;
