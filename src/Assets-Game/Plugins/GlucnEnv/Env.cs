@@ -523,16 +523,16 @@ public static partial class Env
 	public static T StartupService<T>() where T : Service
 	{
         LoadingLogger.Info("Env.StartupService "+typeof(T));
-		T Service = services.OfType<T>().FirstOrDefault();
-		if(Service == null)
+		T service = services.OfType<T>().FirstOrDefault();
+		if(service == null)
 		{
-			Service = (T)Activator.CreateInstance(typeof(T));
-			services.Add(Service);
-			Service.StartUp();
+			service = (T)Activator.CreateInstance(typeof(T));
+			services.Add(service);
+			service.StartUp();
 		}
 		else
 			throw new Exception("Services cannot be runned twice");
-		return Service;
+		return service;
 	}
 	
 	public static void ShutdownService(Service service)
