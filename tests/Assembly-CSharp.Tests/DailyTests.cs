@@ -119,7 +119,7 @@ namespace AssemblyCSharp.Tests
 			DailyActivitiesManager manager = StartWithActivities(DateTime.Now.AddHours(-1), DateTime.Now.AddDays(2));
 			Assert.False(manager.activities[2].IsHidden);
 			OpenActivities();
-			Assert.Equal("spring", AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
+			Assert.Equal("spring", AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVENT_NAME));
 			manager.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.headshot);
 			Assert.Equal(1, manager.activities[2].CurrentAmount);
 
@@ -130,7 +130,7 @@ namespace AssemblyCSharp.Tests
 			GameRun.Tap("ButtonBack");
 			Assert.Equal(2, OpenActivities().Length);
 			Assert.Equal(0, manager.activities[2].CurrentAmount);
-			Assert.Equal(string.Empty, AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVNET_NAME));
+			Assert.Equal(string.Empty, AGlucnUtils.GetCustomData(Configs.DailyActivities.DAILY_ACTIVITIES_EVENT_NAME));
 		}
 
 		// An event that also names a type the day's activities lack still shows the ones they have.
