@@ -65,12 +65,12 @@ namespace Zenmetor.ContractKiller3
 			SubEffect firstSubEffect = subEffects[0];
 			if (firstSubEffect.effect != null) return;
 
-			var particleEffectManger = ParticleEffectManager.instance;
+			var particleEffectManager = ParticleEffectManager.instance;
 			_hasDirectionParticles = false;
 			for(int i = 0; i < subEffects.Length; ++i)
 			{
 				SubEffect subEffect = subEffects[i];
-				subEffect.effect = particleEffectManger.GetParticleEmitter(subEffect.effectPrefab);
+				subEffect.effect = particleEffectManager.GetParticleEmitter(subEffect.effectPrefab);
 				if (subEffect.directionParticles.Length != 0)
 				 _hasDirectionParticles = true;
 			}
