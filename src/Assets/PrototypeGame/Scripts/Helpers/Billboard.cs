@@ -24,11 +24,11 @@ public class Billboard : MonoBehaviour
 
 		// flatten both reference and camera normal
 		Vector3 xAxis = Vector3.Cross(camForward, refTr.forward).normalized;
-		float angle = Vector3.Dot(refTr.right, xAxis);
+		float dot = Vector3.Dot(refTr.right, xAxis);
 
 		float t = Vector3.Dot(Vector3.Cross(refTr.right, xAxis), refTr.forward);
-		float dot = 180.0f / Mathf.PI * Mathf.Atan2(t, angle);
-		Transform.localRotation = Quaternion.AngleAxis(dot, Vector3.forward);
+		float angle = 180.0f / Mathf.PI * Mathf.Atan2(t, dot);
+		Transform.localRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 	}
 	
 	void OnDrawGizmos() 
@@ -47,8 +47,8 @@ public class Billboard : MonoBehaviour
 		Debug.DrawRay(refTr.position, camForward.normalized, Color.green );
 		Debug.DrawRay(refTr.position, xAxis.normalized, Color.red );
 		
-		var temp = Quaternion.FromToRotation(refTr.right, xAxis);
+		var rotation = Quaternion.FromToRotation(refTr.right, xAxis);
 		
-		Gizmos.DrawRay(refTr.position, new Vector3 (temp.x, temp.y, temp.z));
+		Gizmos.DrawRay(refTr.position, new Vector3 (rotation.x, rotation.y, rotation.z));
 	}
 }
