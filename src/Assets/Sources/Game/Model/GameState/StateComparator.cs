@@ -10,7 +10,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 
         public static bool CompareStates(GameState clientState, GameState serverState)
         {
-            PrepareStateS(clientState, serverState);
+            PrepareStates(clientState, serverState);
 
             var clientStateStringed = JSONCodec.Encode(clientState, true);
             var serverStateStringed = JSONCodec.Encode(serverState, true);
@@ -24,7 +24,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
             return statesEqual;
         }
 
-        private static void PrepareStateS(GameState clientState, GameState serverState)
+        private static void PrepareStates(GameState clientState, GameState serverState)
         {
             PrepareState(clientState);
             PrepareState(serverState);
