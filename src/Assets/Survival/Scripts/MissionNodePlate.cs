@@ -321,8 +321,8 @@ namespace Zenmetor.ContractKiller3
                 MissionIcon missionIcon = prefab.GetComponent<MissionIcon>();
                 if(missionIcon != null)
                 {
-                    var isUnclocked = Env.play.rules.IsMissionRequirementsMet(CurrentMission.id);
-                    if(!isUnclocked) missionIcon.SetUnavailable();
+                    var isUnlocked = Env.play.rules.IsMissionRequirementsMet(CurrentMission.id);
+                    if(!isUnlocked) missionIcon.SetUnavailable();
 
                     missionIcon.AnimationsDelay += LCG.Range(0f, 2f);
 
@@ -358,10 +358,10 @@ namespace Zenmetor.ContractKiller3
                         string key = icon.mission_type == MissionType.boss ? Strings.GetString("LID_BOSS_LOCATED") : Strings.GetString("LID_INTEL_LOCATED");     
                         UIAnimationPresets.SetTextAndAnimate(KeyLabel, key, 0.7f, 0.7f, 0.7f);
 
-                        string pp = mission.icon_prefab_path_briefing;
-                        if(!string.IsNullOrEmpty(pp))
+                        string prefabPath = mission.icon_prefab_path_briefing;
+                        if(!string.IsNullOrEmpty(prefabPath))
                         {
-                            GameObject o = Utils.LoadAndInstantiate(pp);
+                            GameObject o = Utils.LoadAndInstantiate(prefabPath);
                             Utils.PlaceUnder(o, KeyIconOffset);
                             Array.ForEach(o.GetComponentsInChildren<UIWidget>(true), w => w.depth = 13);
                         }
