@@ -154,12 +154,12 @@ public static partial class Env
 		
 		netflow.ExecuteOperation(new ZenmetorOnInit()
 			{
-				OnDCPGetEnvironmentSuccess = (result) => ProcessEnviromentConfig( result )
+				OnDCPGetEnvironmentSuccess = (result) => ProcessEnvironmentConfig( result )
 				,OnSucceed = () => StartDCPUpdate()
 			});
 	}
 	
-	private static void ProcessEnviromentConfig(DCPGetEnvironment.Result result)
+	private static void ProcessEnvironmentConfig(DCPGetEnvironment.Result result)
 	{
 		ids.cgsCode = result.environmentState.cgsId;
 		ids.gameCode = result.environmentState.gameId;
@@ -292,7 +292,7 @@ public static partial class Env
 	{
 		mailDispatcher = StartupService<MailDispatcher>();
 		mailDispatcher.MailReceived += mailDispatcher_MailReceived;
-		mailDispatcher.MailRecieveFailed += () => GameMessenger.Get<MessageMailReceiveFailed>().Send();
+		mailDispatcher.MailReceiveFailed += () => GameMessenger.Get<MessageMailReceiveFailed>().Send();
 		mail = flags.Has(EnvFlags.UsesOfflineProxy) ? StartupService<MailOffline>() : StartupService<Mail>();		
 		mail.OnUnreadMailCountChanged += OnUnreadMailCountChanged;
 	}
@@ -523,16 +523,16 @@ public static partial class Env
 	public static T StartupService<T>() where T : Service
 	{
         LoadingLogger.Info("Env.StartupService "+typeof(T));
-		T Service = services.OfType<T>().FirstOrDefault();
-		if(Service == null)
+		T service = services.OfType<T>().FirstOrDefault();
+		if(service == null)
 		{
-			Service = (T)Activator.CreateInstance(typeof(T));
-			services.Add(Service);
-			Service.StartUp();
+			service = (T)Activator.CreateInstance(typeof(T));
+			services.Add(service);
+			service.StartUp();
 		}
 		else
 			throw new Exception("Services cannot be runned twice");
-		return Service;
+		return service;
 	}
 	
 	public static void ShutdownService(Service service)
@@ -637,19 +637,19 @@ public static partial class Env
 		{
 			if(PrototypeGame.Mission != null && PrototypeGame.Mission.IsPVP)
 			{
-				NetworkErrorDialog.Create(GlucnTextOnline.Instance.NetwordErrorTitle, GlucnTextOnline.Instance.NetwordErrorMessage, ErrorDialogType.Close, () => {
+				NetworkErrorDialog.Create(GlucnTextOnline.Instance.NetworkErrorTitle, GlucnTextOnline.Instance.NetworkErrorMessage, ErrorDialogType.Close, () => {
 					playTime.PopTimeScale();
 					GameMessenger.Get<MessagePauseFinished>().Send();
 					GameMessenger.Get<MessageInput>().Send(MessageInput.Type.Exit, true);
 				});
 			}
 			else
-				NetworkErrorDialog.Create(GlucnTextOnline.Instance.NetwordErrorTitle, GlucnTextOnline.Instance.NetwordErrorMessage, ErrorDialogType.Close, null);
+				NetworkErrorDialog.Create(GlucnTextOnline.Instance.NetworkErrorTitle, GlucnTextOnline.Instance.NetworkErrorMessage, ErrorDialogType.Close, null);
 			return true;
 		}
 		if(!Boot.online && Online)
 		{
-			NetworkErrorDialog.Create(GlucnTextOnline.Instance.SynErrorTitle, GlucnTextOnline.Instance.SynErrorMessage, ErrorDialogType.RestartOrClose, GlucnRestart);
+			NetworkErrorDialog.Create(GlucnTextOnline.Instance.SyncErrorTitle, GlucnTextOnline.Instance.SyncErrorMessage, ErrorDialogType.RestartOrClose, GlucnRestart);
 			return true;
 		}
 		return false;
@@ -657,7 +657,7 @@ public static partial class Env
 
 	public static void ShowRestartDialog()
 	{
-		NetworkErrorDialog.Create(GlucnTextOnline.Instance.SynErrorTitle, GlucnTextOnline.Instance.SynErrorMessage, ErrorDialogType.Close, GlucnRestart);
+		NetworkErrorDialog.Create(GlucnTextOnline.Instance.SyncErrorTitle, GlucnTextOnline.Instance.SyncErrorMessage, ErrorDialogType.Close, GlucnRestart);
 	}
 
     public static void GlucnRestart()
