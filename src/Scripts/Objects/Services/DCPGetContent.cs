@@ -204,8 +204,7 @@ namespace Services
 
 		private void RegisterSuperPackForDownloading()
 		{
-			string keyName = SUPER_PACK_NAME;
-			CustomConfigs.RegisterABTestedDownloadableFile(keyName, SuperPackFilename);
+			CustomConfigs.RegisterABTestedDownloadableFile(SUPER_PACK_NAME, SuperPackFilename);
 		}
 
 		private void ReadDownloadedSuperPack()

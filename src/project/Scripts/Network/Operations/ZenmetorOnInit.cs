@@ -23,8 +23,7 @@ namespace Services
 
 		public override string GetPrintout()
 		{
-			string result = base.GetPrintout() ;
-			return result ;
+			return base.GetPrintout() ;
 		}
 
 		public override void Start()

@@ -90,8 +90,7 @@ namespace Services
 
 		public GameState CloneState()
 		{
-			GameState result = JSONCodec.Decode<GameState>(JSONCodec.Encode(rules.gameState, true));
-			return result;
+			return JSONCodec.Decode<GameState>(JSONCodec.Encode(rules.gameState, true));
 		}
 		#endregion
 
