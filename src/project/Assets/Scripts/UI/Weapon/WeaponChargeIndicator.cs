@@ -37,7 +37,7 @@ namespace Zenmetor.ContractKiller3
 
         private void SetValue(float t)
         {
-            SetValue((int)Mathf.FloorToInt(t * _maxCharges));
+            SetValue(Mathf.FloorToInt(t * _maxCharges));
         }
 
         private void SetValue(int charge)
@@ -58,7 +58,7 @@ namespace Zenmetor.ContractKiller3
 
                 _maxCharges = weapon.max_charges;
 
-                var width = (int)Mathf.FloorToInt((float)((BarWidth - (_maxCharges - 1) * Spacing) / _maxCharges));
+                var width = Mathf.FloorToInt((float)((BarWidth - (_maxCharges - 1) * Spacing) / _maxCharges));
                 ProgressControl.Offset = Spacing + width;
                 ProgressControl.Create(_maxCharges);
                 foreach (var dot in ProgressControl.Dots)

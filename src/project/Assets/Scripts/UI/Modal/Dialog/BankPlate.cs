@@ -57,7 +57,7 @@ namespace Zenmetor.ContractKiller3
                 SaleBadge.SetActive(hasSale);
                 if (hasSale)
                 {
-                    var percentInt = (int)(Mathf.FloorToInt(salePercent * 100f));
+                    var percentInt = Mathf.FloorToInt(salePercent * 100f);
                     SaleText.nonLocalizedText = Strings.GetStringFormat("LID_SALE_PERCENT", percentInt);
                 }
 
@@ -66,7 +66,7 @@ namespace Zenmetor.ContractKiller3
                 BonusLabel.gameObject.SetActive(hasBonus);
                 if (hasBonus)
                 {
-                    var percentInt = (int)(Mathf.FloorToInt(bonusPercent * 100f));
+                    var percentInt = Mathf.FloorToInt(bonusPercent * 100f);
                     BonusLabel.nonLocalizedText = Strings.GetStringFormat("LID_MORE_FREE_PERCENT", percentInt);
                 }
             }
