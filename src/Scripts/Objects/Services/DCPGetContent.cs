@@ -23,14 +23,14 @@ namespace Services
 		#region fields
 		private System.Action onVerObsolete;
 		private System.Action onVerDeprecated;
-		private System.Action onConfigsDonwloadFail;
+		private System.Action onConfigsDownloadFail;
 		private System.Action<System.Exception> onDCPFail;		
 		private System.Action<Result> onDCPSuccess;
 		private IOperationStatus progressIndicator;
 
 		public class Result
 		{
-			public string ABTestingVairiantId;
+			public string ABTestingVariantId;
 			public Dictionary<string, string> ABTestingResolve;
 			public byte[] reference;
 			public byte[] reference_override;
@@ -41,13 +41,13 @@ namespace Services
 				System.Action<Result> onDCPSuccess,
 				System.Action onVerObsolete,
 				System.Action onVerDeprecated,
-				System.Action onConfigsDonwloadFail,
+				System.Action onConfigsDownloadFail,
 				System.Action<System.Exception> onDCPFail,
 	            IOperationStatus progressIndicator)
 		{
 			this.onVerObsolete = onVerObsolete;
 			this.onVerDeprecated = onVerDeprecated;
-			this.onConfigsDonwloadFail = onConfigsDonwloadFail;
+			this.onConfigsDownloadFail = onConfigsDownloadFail;
 			this.onDCPFail = onDCPFail;
 			this.onDCPSuccess = onDCPSuccess;
 			this.progressIndicator = progressIndicator;
@@ -62,7 +62,7 @@ namespace Services
 				var result = new Result();
 				result.reference = Zenmetor.ContractKiller3.ReferenceReader.Read();
 				result.reference_override = Zenmetor.ContractKiller3.ReferenceReader.ReadOverride();
-				result.ABTestingVairiantId = "Offline";
+				result.ABTestingVariantId = "Offline";
 				result.ABTestingResolve = new Dictionary<string, string>()
 				{
 						{"VariantId", "Offline"},
@@ -142,7 +142,7 @@ namespace Services
 			var result = new Result();
 			result.reference = Zenmetor.ContractKiller3.ReferenceReader.Read();
 			result.reference_override = Zenmetor.ContractKiller3.ReferenceReader.ReadOverride();
-			result.ABTestingVairiantId = "Offline";
+			result.ABTestingVariantId = "Offline";
 			result.ABTestingResolve = new Dictionary<string, string>()
 				{
 						{"VariantId", "Offline"},
@@ -188,7 +188,7 @@ namespace Services
     		{
 				reference = reference,
 				reference_override = reference_override,
-				ABTestingVairiantId = DynamicContent.ABTestingResolution.VariantId,
+				ABTestingVariantId = DynamicContent.ABTestingResolution.VariantId,
     		};
     		
             result.ABTestingResolve = new Dictionary<string, string>(DynamicContent.ABTestingResolution.Data);

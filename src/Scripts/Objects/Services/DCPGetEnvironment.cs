@@ -24,7 +24,7 @@ namespace Services
 		#region fields
 		private System.Action onVerObsolete;
 		private System.Action onVerDeprecated;
-		private System.Action onConfigsDonwloadFail;
+		private System.Action onConfigsDownloadFail;
 		private System.Action<System.Exception> onDCPFail;
 		private System.Action<Result> onDCPSuccess;
 		private IOperationStatus progressIndicator;
@@ -75,13 +75,13 @@ namespace Services
 				System.Action<Result> onDCPSuccess,
 				System.Action onVerObsolete,
 				System.Action onVerDeprecated,
-				System.Action onConfigsDonwloadFail,
+				System.Action onConfigsDownloadFail,
 				System.Action<System.Exception> onDCPFail,
 	            IOperationStatus progressIndicator)
 		{
 			this.onVerObsolete = onVerObsolete;
 			this.onVerDeprecated = onVerDeprecated;
-			this.onConfigsDonwloadFail = onConfigsDonwloadFail;
+			this.onConfigsDownloadFail = onConfigsDownloadFail;
 			this.onDCPFail = onDCPFail;
 			this.onDCPSuccess = onDCPSuccess;
 			this.progressIndicator = progressIndicator;

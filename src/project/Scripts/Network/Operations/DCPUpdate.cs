@@ -112,7 +112,7 @@ namespace Services
 					}
 				}
 
-                Env.ab_group = result.ABTestingVairiantId;
+                Env.ab_group = result.ABTestingVariantId;
 
 				Env.play.AssignReference(result.reference);
 				Env.play.CacheAllReferences() ;
