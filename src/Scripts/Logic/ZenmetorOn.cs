@@ -36,18 +36,18 @@ namespace Services {
         public Action<Exception, List<System.Diagnostics.StackFrame>> OnZenmetorOnException;
 
         string cgsServerCode;
-        string edgeDistribtorUri;
+        string edgeDistributorUri;
 
         ActionSequence authenticationOpp;
 
-        public virtual void Initialize(string cgsServerCode, string gameCode, string edgeDistribtorUri)
+        public virtual void Initialize(string cgsServerCode, string gameCode, string edgeDistributorUri)
         {
             this.cgsServerCode = cgsServerCode;
-			this.edgeDistribtorUri = edgeDistribtorUri;
+			this.edgeDistributorUri = edgeDistributorUri;
             
 			Gluon.Instance.loginType = LoginType.NONE;
 
-			Gluon.Instance.InitGluon (gameCode, null, Handle_GluonLogMessage, Handle_GluonDisconnect, Handle_GluonException, edgeDistribtorUri);
+			Gluon.Instance.InitGluon (gameCode, null, Handle_GluonLogMessage, Handle_GluonDisconnect, Handle_GluonException, edgeDistributorUri);
 			GluonClient.Instance.OnUtcHeartbeat -= Handle_UtcHeartbeat;
 			GluonClient.Instance.OnUtcHeartbeat += Handle_UtcHeartbeat;
         }
@@ -201,8 +201,8 @@ namespace Services {
 
         private void RegisterIfNotYet()
         {
-            string hasBennRegisteredKey = PlayerPrefs.GetString(GLUON_REGISTER_KEY, string.Empty);
-            if (hasBennRegisteredKey == string.Empty)
+            string registeredValue = PlayerPrefs.GetString(GLUON_REGISTER_KEY, string.Empty);
+            if (registeredValue == string.Empty)
             {
                 PlayerPrefs.SetString(GLUON_REGISTER_KEY, true.ToString());
                 PlayerPrefs.Save();
@@ -237,7 +237,7 @@ namespace Services {
 
         public void Restart()
         {
-            Initialize(Env.ids.cgsCode, Env.ids.gameCode, edgeDistribtorUri);
+            Initialize(Env.ids.cgsCode, Env.ids.gameCode, edgeDistributorUri);
             Connect();
         }
 
@@ -290,7 +290,7 @@ namespace Services {
 						}
 						Log(string.Format("Network error: {0}, stackTrace: {1}", exception.Message, sb.ToString()));
 						haveAnswer = true;
-					}, edgeDistribtorUri);
+					}, edgeDistributorUri);
 				Gluon.Instance.Login(success =>
 				{
 					if (!success)
@@ -329,7 +329,7 @@ namespace Services {
 
 	public class ZenmetorOnOffline : ZenmetorOn
 	{
-		public override void Initialize(string cgsServerCode, string gameCode, string edgeDistribtorUri) { }
+		public override void Initialize(string cgsServerCode, string gameCode, string edgeDistributorUri) { }
 		public override void AttemptAuthentication(Action<bool> Handle_AuthenticationResult, float timeout) { LangUtils.InvokeEvent(Handle_AuthenticationResult, true); }
 		public override void Update() { }
 		public override CustomGameServerMessageMessage SendCGSMessage(string requestBody, float timeOut) { return null; }
