@@ -7,12 +7,12 @@ namespace Zenmetor.ContractKiller3.HUD
     {
         private float _minDistance;
         private float _maxDistance;
-        private float _minDistanceMultiplyer;
-        private float _maxDistanceMultiplyer;
+        private float _minDistanceMultiplier;
+        private float _maxDistanceMultiplier;
         private float _minFov;
         private float _maxFov;
-        private float _minFovMultiplyer;
-        private float _maxFovMultiplyer;
+        private float _minFovMultiplier;
+        private float _maxFovMultiplier;
 
         private Camera _hudCamera = null;
 
@@ -33,15 +33,15 @@ namespace Zenmetor.ContractKiller3.HUD
 
             _minDistance = RefUtils.GetFloat(Env.play.reference, "unit_plate_min_distance");
             _maxDistance = RefUtils.GetFloat(Env.play.reference, "unit_plate_max_distance");
-            _minDistanceMultiplyer =
+            _minDistanceMultiplier =
                 RefUtils.GetFloat(Env.play.reference, "unit_plate_min_distance_multiplyer");
-            _maxDistanceMultiplyer =
+            _maxDistanceMultiplier =
                 RefUtils.GetFloat(Env.play.reference, "unit_plate_max_distance_multiplyer");
 
             _minFov = RefUtils.GetFloat(Env.play.reference, "unit_plate_min_fov");
             _maxFov = RefUtils.GetFloat(Env.play.reference, "unit_plate_max_fov");
-            _minFovMultiplyer = RefUtils.GetFloat(Env.play.reference, "unit_plate_min_fov_multiplyer");
-            _maxFovMultiplyer = RefUtils.GetFloat(Env.play.reference, "unit_plate_max_fov_multiplyer");
+            _minFovMultiplier = RefUtils.GetFloat(Env.play.reference, "unit_plate_min_fov_multiplyer");
+            _maxFovMultiplier = RefUtils.GetFloat(Env.play.reference, "unit_plate_max_fov_multiplyer");
         }
 
         protected virtual void LateUpdate()
@@ -90,11 +90,11 @@ namespace Zenmetor.ContractKiller3.HUD
             var scale = 1f;
 
             var distanceVal = NormalizeValue(_minDistance, _maxDistance, distance);
-            scale *= Mathf.Lerp(_minDistanceMultiplyer, _maxDistanceMultiplyer,
+            scale *= Mathf.Lerp(_minDistanceMultiplier, _maxDistanceMultiplier,
                 distanceVal);
 
             var fovVal = NormalizeValue(_minFov, _maxFov, fov);
-            scale *= Mathf.Lerp(_minFovMultiplyer, _maxFovMultiplyer, fovVal);
+            scale *= Mathf.Lerp(_minFovMultiplier, _maxFovMultiplier, fovVal);
 
             return scale;
         }
