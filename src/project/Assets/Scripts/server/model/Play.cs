@@ -584,10 +584,10 @@ namespace Services
 		public int GetMaxUpgradesPower(string itemId)
 		{
 			int result = 0;
-			List<UpgradeRef> upgrades = reference.GetAll<UpgradeRef>().FindAll(nodeRef => nodeRef.upgradable_item_id == itemId);
-			foreach (var upgradeType in upgrades)
+			List<UpgradeRef> upgrades = reference.GetAll<UpgradeRef>().FindAll(upgradeRef => upgradeRef.upgradable_item_id == itemId);
+			foreach (var upgrade in upgrades)
 			{
-				result += upgradeType.power;
+				result += upgrade.power;
 			}
 
 			return result;
@@ -608,7 +608,7 @@ namespace Services
 		/// </summary>
 		/// <returns>Reference category of item</returns>
 		/// <param name="item">Item.</param>
-		private CategoryRef GetItemCategoty(StoreItemRef item)
+		private CategoryRef GetItemCategory(StoreItemRef item)
 		{
 			string categoryID = item.Get_category_id();
 			if (string.IsNullOrEmpty(categoryID))
@@ -630,7 +630,7 @@ namespace Services
 
 			foreach (StoreItemRef item in allItems)
 			{
-				CategoryRef category = GetItemCategoty(item);
+				CategoryRef category = GetItemCategory(item);
 				if (category != null && category.in_store)
 				{
 					PlayerWeaponRef weapon = Env.play.reference.Find<PlayerWeaponRef>(item.Get_item_id());
@@ -1769,15 +1769,15 @@ namespace Services
 
 				for (int i = 0; i < offerBody.offersIds.Count; i++)
 				{
-					CVAOfferRef spgofferRef = reference.Find<CVAOfferRef>(offerBody.offersIds[i]);
-					if (spgofferRef != null)
+					CVAOfferRef cvaOfferRef = reference.Find<CVAOfferRef>(offerBody.offersIds[i]);
+					if (cvaOfferRef != null)
 					{
-						CVAOfferDialog.Create(spgofferRef, CVAOfferDialog.DialogType.REWARD);
+						CVAOfferDialog.Create(cvaOfferRef, CVAOfferDialog.DialogType.REWARD);
 					}
 
 					if (!alreadyRegisteredInKontagent)
 					{
-						Env.gameAnalytics.AD__AD_CONVERSION(spgofferRef);
+						Env.gameAnalytics.AD__AD_CONVERSION(cvaOfferRef);
 					}
 					if (!message.isRead)
 					{
