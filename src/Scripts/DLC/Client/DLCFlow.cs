@@ -214,8 +214,8 @@ public class DLCFlow : Service
             bundlesProvider = new DLC.ABTestingPacksProviderOffline(packSizeProvider);
         }
 
-        bool _isRemoteDLCMode = !Env.props.Online && !_processLocalizationOnly; // in online we never use cdn directly. in localization test we do not have to
-        _dlc.Init(bundlesProvider, _isRemoteDLCMode);
+        bool isRemoteDLCMode = !Env.props.Online && !_processLocalizationOnly; // in online we never use cdn directly. in localization test we do not have to
+        _dlc.Init(bundlesProvider, isRemoteDLCMode);
 
         CompleteState();
     }
