@@ -26,8 +26,7 @@ namespace Services
 
 		public override string GetPrintout()
 		{
-			string result = base.GetPrintout() ;
-			return result ;
+			return base.GetPrintout() ;
 		}
 
 		public override void Start()
@@ -113,7 +112,7 @@ namespace Services
 					}
 				}
 
-                Env.ab_group = result.ABTestingVairiantId;
+                Env.ab_group = result.ABTestingVariantId;
 
 				Env.play.AssignReference(result.reference);
 				Env.play.CacheAllReferences() ;
