@@ -8,7 +8,7 @@ namespace Zenmetor.ContractKiller3
 {
 	public abstract class StoreScreenContent : MonoBehaviour
 	{
-		protected Model.StoreItemRef apw;
+		protected Model.StoreItemRef _storeItem;
 		protected DLC.AssetBundlePack.Status _bundleStatus;
 		protected int _priceSC;
 		protected int _priceHC;
@@ -24,7 +24,7 @@ namespace Zenmetor.ContractKiller3
 
 		public void Init(Model.StoreItemRef item, DLC.AssetBundlePack.Status status, Action onRefreshInvoked, Action onReopenInvoked)
 		{
-			apw = item;
+			_storeItem = item;
 			_bundleStatus = status;
 			_onRefreshInvoked = onRefreshInvoked;
 			_onReopenInvoked = onReopenInvoked;
@@ -100,12 +100,12 @@ namespace Zenmetor.ContractKiller3
 			Transform buyButtonPosition = GetBuyButtonPosition();
 			unlockLevel = unlockLevel <= _level ? 0 : unlockLevel;
 
-			var isOnSale = Env.play.HasNewPrice(apw, currency);
+			var isOnSale = Env.play.HasNewPrice(_storeItem, currency);
 			StoreBuyButton buyButton;
 			if (isOnSale)
 			{
-				int oldPrice = Env.play.rules.GetRegularPrice(apw, currency);
-				buyButton = StoreBuyButton.CreateSaleButton(apw, buyButtonPosition, currency, oldPrice, price, unlockLevel, OnBuy);
+				int oldPrice = Env.play.rules.GetRegularPrice(_storeItem, currency);
+				buyButton = StoreBuyButton.CreateSaleButton(_storeItem, buyButtonPosition, currency, oldPrice, price, unlockLevel, OnBuy);
 			}
 			else
 			{
@@ -125,12 +125,12 @@ namespace Zenmetor.ContractKiller3
 				return;
 			}
 
-			_priceSC = rules.GetPrice(apw, Model.CountableItem.Type.sc);
-			_priceHC = rules.GetPrice(apw, Model.CountableItem.Type.hc);
-			_priceTC = rules.GetPrice(apw, Model.CountableItem.Type.tc);
-			int lockSC = rules.GetLock(apw, Model.CountableItem.Type.sc);
-			int lockHC = rules.GetLock(apw, Model.CountableItem.Type.hc);
-			int lockTC = rules.GetLock(apw, Model.CountableItem.Type.tc);
+			_priceSC = rules.GetPrice(_storeItem, Model.CountableItem.Type.sc);
+			_priceHC = rules.GetPrice(_storeItem, Model.CountableItem.Type.hc);
+			_priceTC = rules.GetPrice(_storeItem, Model.CountableItem.Type.tc);
+			int lockSC = rules.GetLock(_storeItem, Model.CountableItem.Type.sc);
+			int lockHC = rules.GetLock(_storeItem, Model.CountableItem.Type.hc);
+			int lockTC = rules.GetLock(_storeItem, Model.CountableItem.Type.tc);
 
 			bool listSC = _priceSC > 0;
 			bool listHC = _priceHC > 0;

@@ -20,7 +20,7 @@ namespace Zenmetor.ContractKiller3
 		protected override void OnActivate()
 		{
 			base.OnActivate();
-			_item = apw as Model.ItemPackRef;
+			_item = _storeItem as Model.ItemPackRef;
 			Init();
 		}
 

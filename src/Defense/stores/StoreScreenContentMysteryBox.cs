@@ -80,7 +80,7 @@ namespace Zenmetor.ContractKiller3
 			base.OnActivate();
 			CustomAndroidUtils.isMysteryBoxActive = true;
 			_camera = UICamera.list[0].cachedCamera;
-			_item = apw as Model.MysteryBoxRef;
+			_item = _storeItem as Model.MysteryBoxRef;
 			_alternativeItem = Env.play.reference.GetAll<Model.MysteryBoxRef>().Find(m => m.item_id == _item.item_id && 
 			     m != _item && m.items.Select(i => i.storeItemId).SequenceEqual(_item.items.Select(i => i.storeItemId)));
 			Init();

@@ -52,7 +52,7 @@ namespace Zenmetor.ContractKiller3
 
             GameMessenger.Get<MessageLeaderboardsUpdated>().Subscribe( this );
 
-            string id = apw.Get_item_id();
+            string id = _storeItem.Get_item_id();
 
             _weapon = Env.play.reference.Get<Model.EntityRef>( id ) as Model.PlayerWeaponRef;
 
@@ -106,7 +106,7 @@ namespace Zenmetor.ContractKiller3
             }
 
             ModelRotator.gameObject.SetActive( true );
-            ItemName.nonLocalizedText = Env.play.GetLocalizedName( apw );
+            ItemName.nonLocalizedText = Env.play.GetLocalizedName( _storeItem );
 
             UpdatePower();
             UpdateTier();
@@ -131,7 +131,7 @@ namespace Zenmetor.ContractKiller3
 
         protected override void OnBuy( Model.CountableItem.Type currency, int price )
         {
-            Env.play.TryToBuy( apw, currency, price, true, Buy );
+            Env.play.TryToBuy( _storeItem, currency, price, true, Buy );
         }
 
         protected void Buy( Model.StoreItemRef storeItem, Model.CountableItem.Type currency, int price, bool withConversion )
@@ -198,32 +198,32 @@ namespace Zenmetor.ContractKiller3
 
         private void UpdateButtons()
         {
-            string itemId = apw.Get_item_id();
+            string itemId = _storeItem.Get_item_id();
             Game.Server.InventoryData inventory = Env.play.rules.gameState.Inventory;
             bool hasItem = inventory.HasItem( itemId );
             bool isEquipped = inventory.IsItemEquipped( itemId ) && hasItem;
 
             _redirect = null;
 
-            if ( !hasItem && apw.Get_redirect_enabled() )
+            if ( !hasItem && _storeItem.Get_redirect_enabled() )
             {
-                if ( Env.play.IsItemInCurrentVIPGoals( apw ) )
+                if ( Env.play.IsItemInCurrentVIPGoals( _storeItem ) )
                 {
                     _redirect = RedirectToVIPEvent;
                     RedirectButtonLabel.nonLocalizedText = Strings.GetString( "LID_GO_TO_VIP_EVENT" );
                 }
-                else if ( Env.play.GetMysteryBoxWithContent( apw ) != null )
+                else if ( Env.play.GetMysteryBoxWithContent( _storeItem ) != null )
                 {
                     _redirect = RedirectToMysteryBox;
                     RedirectButtonLabel.nonLocalizedText = Strings.GetString( "LID_GO_TO_MYSTERY" );
                 }
-                else if ( Env.play.GetCurrentEventWithReward( apw ) != null )
+                else if ( Env.play.GetCurrentEventWithReward( _storeItem ) != null )
                 {
                     _redirect = RedirectToPVPEvent;
                     RedirectButtonLabel.nonLocalizedText = Strings.GetString( "LID_GO_TO_EVENT" );
                 }
 
-                if ( Env.play.GetItemPackWithContent( apw ) != null )
+                if ( Env.play.GetItemPackWithContent( _storeItem ) != null )
                 {
                     _redirect = RedirectToPacks;
                     RedirectButtonLabel.nonLocalizedText = Strings.GetString( "LID_GO_TO_SPECIAL" );
@@ -233,7 +233,7 @@ namespace Zenmetor.ContractKiller3
             bool canHaveRedirect = _redirect != null;
             RedirectButton.SetActive( canHaveRedirect );
 
-            int unlockLevel = Env.play.GetUnlockLevel( apw );
+            int unlockLevel = Env.play.GetUnlockLevel( _storeItem );
             bool isLocked = !hasItem && unlockLevel > _level && !canHaveRedirect;
             LockedPlate.SetActive( isLocked );
 
@@ -288,7 +288,7 @@ namespace Zenmetor.ContractKiller3
 
         private PlayerWeaponDescriptor GetDescriptor()
         {
-            return Env.player.GetWeapon( apw.Get_item_id() );
+            return Env.player.GetWeapon( _storeItem.Get_item_id() );
         }
 
         private void RedirectToVIPEvent()
@@ -298,7 +298,7 @@ namespace Zenmetor.ContractKiller3
 
         private void RedirectToMysteryBox()
         {
-            Model.MysteryBoxRef mbox = Env.play.GetMysteryBoxWithContent( apw );
+            Model.MysteryBoxRef mbox = Env.play.GetMysteryBoxWithContent( _storeItem );
 
             if ( mbox != null )
             {
@@ -317,7 +317,7 @@ namespace Zenmetor.ContractKiller3
 
         private void RedirectToPacks()
         {
-            Model.ItemPackRef pack = Env.play.GetItemPackWithContent( apw );
+            Model.ItemPackRef pack = Env.play.GetItemPackWithContent( _storeItem );
 
             if ( pack != null )
             {
@@ -338,7 +338,7 @@ namespace Zenmetor.ContractKiller3
 
         private void EquipIfPossible()
         {
-            if ( Env.play.rules.CanItemBeEquipped( apw.Get_item_id() ) )
+            if ( Env.play.rules.CanItemBeEquipped( _storeItem.Get_item_id() ) )
             {
                 Env.play.EquipItem( _weapon.id );
             }
