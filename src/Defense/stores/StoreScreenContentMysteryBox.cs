@@ -15,7 +15,7 @@ namespace Zenmetor.ContractKiller3
 	{
 		private const float MAX_SPEED = 3700f;
 		private const float ACCELERATION = 10 * 1000f;
-		private const float DEACCELERATION = 3f * 1000f;
+		private const float DECELERATION = 3f * 1000f;
 		private const float DELAY_AFTER_MAX_SPEED = 0.1f;
 		private const float DELAY_AFTER_STOP = 0.1f;
 		private const float MAX_SPEED_AFTER_STOP = 3700f;
@@ -122,8 +122,8 @@ namespace Zenmetor.ContractKiller3
 				yield return new WaitForEndOfFrame();
 			}
 
-			const float OKAY_SPEED_TOLLERANCE = 0.1f;
-			while(Mathf.Abs(1f - speed / MAX_SPEED) > OKAY_SPEED_TOLLERANCE)
+			const float OKAY_SPEED_TOLERANCE = 0.1f;
+			while(Mathf.Abs(1f - speed / MAX_SPEED) > OKAY_SPEED_TOLERANCE)
 			{
 				ScrollView.MoveRelative(new Vector3(Time.deltaTime * speed, 0f, 0f));
 				yield return new WaitForEndOfFrame();
@@ -159,7 +159,7 @@ namespace Zenmetor.ContractKiller3
 					speed = SLOW_DOWN_SPEED;
 					break;
 				}
-				speed = Mathf.MoveTowards(speed, SLOW_DOWN_SPEED, Time.deltaTime * (DEACCELERATION / SLOW_DOWN_SPEED * 1000f));
+				speed = Mathf.MoveTowards(speed, SLOW_DOWN_SPEED, Time.deltaTime * (DECELERATION / SLOW_DOWN_SPEED * 1000f));
 				ScrollView.MoveRelative(new Vector3(Time.deltaTime * speed, 0f, 0f));
 				yield return new WaitForEndOfFrame();
 			}
@@ -183,7 +183,7 @@ namespace Zenmetor.ContractKiller3
 			// hide all except center one
 			ToggleLabelsVisible(false);
 			yield return new WaitForSeconds(0.1f);
-			ToggleOnlyCenteredItemVIsible(true);
+			ToggleOnlyCenteredItemVisible(true);
 			yield return new WaitForSeconds(0.1f);
 			bool first = true;
 			foreach (var _plate in _plates)
@@ -349,7 +349,7 @@ namespace Zenmetor.ContractKiller3
 			ToggleStopButton(false);
 			ToggleBlocker(false);
 			ToggleLabelsVisible(true);
-			ToggleOnlyCenteredItemVIsible(false);
+			ToggleOnlyCenteredItemVisible(false);
 			SetupBuyButtons();
 			PopulateItems();
 			_appearAnimationTime = 0f;
@@ -456,7 +456,7 @@ namespace Zenmetor.ContractKiller3
 			_itemLabelsVisible = visible;
 		}
 
-		void ToggleOnlyCenteredItemVIsible(bool toggle)
+		void ToggleOnlyCenteredItemVisible(bool toggle)
 		{
 			_onlyCenteredItemVisible = toggle;
 		}
