@@ -186,14 +186,14 @@ namespace Zenmetor.ContractKiller3
 			ToggleOnlyCenteredItemVisible(true);
 			yield return new WaitForSeconds(0.1f);
 			bool first = true;
-			foreach (var _plate in _plates)
+			foreach (var plate in _plates)
 			{
 				if (first)
 				{
 					first = false;
 					continue;
 				}
-				_plate.Hide();
+				plate.Hide();
 				yield return new WaitForEndOfFrame();
 			}
 			ToggleDragEnabled(false);
@@ -205,13 +205,13 @@ namespace Zenmetor.ContractKiller3
 			{
 				StartCoroutine(FocusOn(focusOnPlate.Item.id, speed / 2, false, FOCUS_DAMPING));
 			}
-			foreach (var _plate in _plates)
+			foreach (var plate in _plates)
 			{
-				if (_plate == focusOnPlate)
+				if (plate == focusOnPlate)
 				{
 					yield return new WaitForSeconds(FOCUS_MAX_TIME);
 				}
-				_plate.Show();
+				plate.Show();
 				yield return new WaitForEndOfFrame();
 			}
 			yield return new WaitForSeconds(0.1f);
