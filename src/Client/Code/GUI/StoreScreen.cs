@@ -87,10 +87,10 @@ namespace Zenmetor.ContractKiller3
             region.z = Utils.GetWidth();
             panel.baseClipRegion = region;
 
-            var gridTranslate = Grid.transform;
-            var localPosition = gridTranslate.localPosition;
+            var gridTransform = Grid.transform;
+            var localPosition = gridTransform.localPosition;
             localPosition.x = (Grid.cellWidth - Utils.GetWidth())/2f;
-            gridTranslate.localPosition = localPosition;
+            gridTransform.localPosition = localPosition;
 
             _tabControl = Grid.GetComponent<NGUIControlsLibrary.TabControl>();
             _tabControl.OnSelected += Select;
