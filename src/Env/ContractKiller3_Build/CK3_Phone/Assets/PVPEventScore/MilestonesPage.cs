@@ -113,14 +113,14 @@ namespace Zenmetor.ContractKiller3
         {
             GameObject line = Utils.Instantiate(ScoreLinePrefab);
             {
-                var plateTransform = line.transform;
-                plateTransform.parent = LinesParent;
+                var lineTransform = line.transform;
+                lineTransform.parent = LinesParent;
 
                 var position = Vector3.zero;
                 position.x = Mathf.RoundToInt(Slider.foregroundWidget.width * (progress - 0.5f));
 
-                plateTransform.localPosition = position;
-                plateTransform.localScale = Vector3.one;
+                lineTransform.localPosition = position;
+                lineTransform.localScale = Vector3.one;
             }
 
             return line;
