@@ -7,7 +7,7 @@ namespace Zenmetor.ContractKiller3
 		private PlayerCameraController _cameraController;
 		private Transform _cameraDummy;
 		private Transform _cameraFOVDummy;
-		private TypeCameraControll _cameraControllType;
+		private TypeCameraControll _cameraControlType;
 	
 		public void Init()
 		{
@@ -22,21 +22,21 @@ namespace Zenmetor.ContractKiller3
 
 		public void SetStandardCamera(bool withMotion)
 		{
-			_cameraControllType = TypeCameraControll.Standard;
+			_cameraControlType = TypeCameraControll.Standard;
 			GameplayController.PlayerController.PlayerCameraController.SetControl(withMotion);
 			GameplayController.PlayerController.SetPlayerModelVisibility(true);
 		}
 
 		public void SetDummyCamera()
 		{
-			_cameraControllType = TypeCameraControll.FromDummy;
+			_cameraControlType = TypeCameraControll.FromDummy;
 			GameplayController.PlayerController.PlayerCameraController.SetControl(false);
 			_cameraController.Camera.transform.parent = null;
 			GameplayController.PlayerController.SetPlayerModelVisibility(true);
-			DummyControllCamera();
+			DummyControlCamera();
 		}
 
-		private void DummyControllCamera()
+		private void DummyControlCamera()
 		{
 			if (_cameraDummy != null)
 			{
