@@ -74,7 +74,7 @@ namespace Zenmetor.ContractKiller3
         private void SetDoorLocksCountBasedOnBaseUpgradeTier()
         {
             var baseUpgradeTier = PrototypeGame.Mission.BaseUpgradeTier;
-            var doorLockCount = GetDoorLockcCountFromBaseTier(baseUpgradeTier);
+            var doorLockCount = GetDoorLockCountFromBaseTier(baseUpgradeTier);
 
             for (var i = DoorLocks.Count - doorLockCount; i > 0; --i)
             {
@@ -89,7 +89,7 @@ namespace Zenmetor.ContractKiller3
             Destroy(lockToDestroy.gameObject);
         }
 
-        private static int GetDoorLockcCountFromBaseTier(int baseUpgradeTier)
+        private static int GetDoorLockCountFromBaseTier(int baseUpgradeTier)
         {
             var refs = Env.play.reference.GetAll<DoorLocksCountRef>();
             var countRef = refs.Find(r => r.baseUpgradeTier == baseUpgradeTier);
