@@ -124,15 +124,15 @@ namespace Zenmetor.ContractKiller3
 
         private int GetActiveLocksCount()
         {
-            var unitCount = DoorLocks.Count;
-            foreach (DoorLock unit in DoorLocks)
+            var lockCount = DoorLocks.Count;
+            foreach (DoorLock doorLock in DoorLocks)
             {
-                if (unit == null)
+                if (doorLock == null)
                 {
-                    --unitCount;
+                    --lockCount;
                 }
             }
-            return unitCount;
+            return lockCount;
         }
 
         private void AllLocksDestroyedAction()
