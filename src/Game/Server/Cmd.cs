@@ -191,11 +191,6 @@ namespace Zenmetor.ContractKiller3.Game.Server
 
                         state = CmdState.Failed;
 
-                        string errorMessage =
-                              "CGS CMD ERROR | Command: " + GetType().Name
-                            + " | Description: " + gluonCGSMessage.response.description
-                            + " | Request: " + GetRequestJSONed();
-
 						HandleError(gluonCGSMessage.response);
 						return;
 					}
@@ -250,10 +245,6 @@ namespace Zenmetor.ContractKiller3.Game.Server
                 if (failedSauronsCheck)
                 {
                     state = CmdState.Failed;
-
-                    string errorMessage =
-                        "CGS CMD SYNC ERROR | Command: " + GetType().Name
-                        + " | Request: " + GetRequestJSONed();
 
                     gluonCGSMessage.response.description = "CGS_FAILURE: PlayState unsynced";
                     gluonCGSMessage.response.errorType = zenmetor.Gluon.ErrorType.RESOLVE_CONFLICT_ERROR;

@@ -18,9 +18,7 @@ namespace DLC
 
 		public List<IAssetBundlePack> GetAssetBundlePacks()
 		{
-			var packs = _packs.ConvertAll(data => new AssetBundlePack(data) as IAssetBundlePack);
-			
-			return packs;
+			return _packs.ConvertAll(data => new AssetBundlePack(data) as IAssetBundlePack);
 		}
 
 		public int GetSize(string packId)

@@ -221,16 +221,15 @@ public class GameplayController : MonoBehaviour, MessageGame.ISubscriber
 	{
 		_finished = true;
 		_objective.Stop();
-		MissionResult result = _result;
-		result.win = _objective.Completed;
+		_result.win = _objective.Completed;
 		enabled = false;
 		if (_mission.IsPVP && !_mission.IsWalledGarden)
 		{
-			Env.play.FinishDuel(result);
+			Env.play.FinishDuel(_result);
 		}
 		else
 		{
-			Env.play.FinishMission(result);
+			Env.play.FinishMission(_result);
 		}
 	}
 }

@@ -51,8 +51,7 @@ namespace Zenmetor.ContractKiller3
 		    {
 				if (d != null)
 		        {
-			        var da = d.GetActor();
-			        action(da);
+			        action(d.GetActor());
 		        }
 		    }
 	    }

@@ -58,10 +58,8 @@ namespace Services
 
 			if (lastCmd != null && isNoActiveCmds)
 			{                
-				Boolean isReady = true;
-
                 // Requesting usage of internet
-                if (isReady && Env.netflow.HasOngoingOperation() == false)
+                if (Env.netflow.HasOngoingOperation() == false)
                 {
 					lastCmd.GetRequest().id = globalMsgIndex++;
                     Env.netflow.ExecuteOperation(new ServerRequest(lastCmd));
