@@ -111,7 +111,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 
         public CmdRequest GetRequest<T>() where T : CmdRequest
         {
-            return (CmdRequest)(T)request;
+            return (T)request;
         }
 
         public string GetRequestJSONed()
