@@ -244,13 +244,13 @@ namespace Zenmetor
 			{
 				var buttonsCount = GetItems().Count();
 				var buttonWidth = Utils.GetWidth() / (2 * buttonsCount - 1);
-				var homeButtonWidth = buttonWidth * 2;
-				var maxWidth = Utils.GetWidth() - homeButtonWidth * (buttonsCount - 1);
+				var otherButtonWidth = buttonWidth * 2;
+				var homeButtonWidth = Utils.GetWidth() - otherButtonWidth * (buttonsCount - 1);
 
 				var currentPositionX = -Utils.GetWidth() / 2;
 				foreach(var button in GetItems())
 				{
-					var buttonWidthToSet = button == HomeButton.gameObject ? maxWidth : homeButtonWidth;
+					var buttonWidthToSet = button == HomeButton.gameObject ? homeButtonWidth : otherButtonWidth;
 					var localPositionX = currentPositionX + buttonWidthToSet / 2;
 
 					var positionVector = button.transform.localPosition;
