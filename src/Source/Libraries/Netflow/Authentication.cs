@@ -17,16 +17,16 @@ namespace Services
 		private const int MAX_AUTHENTICATION_ATTEMPTS = 2;
         private const int AUTHENTICATION_RETRY_WAIT_SEC = 2;
         
-        private Action onAuthenticaionSuccess;
-        private Action onAuthenticaionFailed;
+        private Action onAuthenticationSuccess;
+        private Action onAuthenticationFailed;
         
         private bool authenticated = false;
         private int attemptsCount = 0;
         
-        public Authentication(Action onAuthenticaionSuccess, Action onAuthenticaionFailed, Action onTimeout)
+        public Authentication(Action onAuthenticationSuccess, Action onAuthenticationFailed, Action onTimeout)
         {
-            this.onAuthenticaionSuccess = onAuthenticaionSuccess;
-            this.onAuthenticaionFailed = onAuthenticaionFailed;
+            this.onAuthenticationSuccess = onAuthenticationSuccess;
+            this.onAuthenticationFailed = onAuthenticationFailed;
         }
 
         public override void Start()
@@ -55,7 +55,7 @@ namespace Services
                 }
                 , new ActionCall(() =>
                    {
-                        LangUtils.InvokeEvent(onAuthenticaionSuccess);
+                        LangUtils.InvokeEvent(onAuthenticationSuccess);
                         Finish ();
                    })
                 , new ActionSequence(
@@ -64,7 +64,7 @@ namespace Services
                           {
                                 if(attemptsCount == MAX_AUTHENTICATION_ATTEMPTS)
                                 {
-                                        LangUtils.InvokeEvent(onAuthenticaionFailed);
+                                        LangUtils.InvokeEvent(onAuthenticationFailed);
                                         Finish ();
                                 }
                                 else

@@ -14,13 +14,13 @@ namespace Services
 			}
 		}
 
-		private Action onAuthenticaionAttemptSuccess;
-		private Action onAuthenticaionAttemptFailed;
+		private Action onAuthenticationAttemptSuccess;
+		private Action onAuthenticationAttemptFailed;
 
-		public AuthenticationAttempt(Action onAuthenticaionAttemptSuccess, Action onAuthenticaionAttemptFailed = null)
+		public AuthenticationAttempt(Action onAuthenticationAttemptSuccess, Action onAuthenticationAttemptFailed = null)
         {
-			this.onAuthenticaionAttemptSuccess = onAuthenticaionAttemptSuccess;
-			this.onAuthenticaionAttemptFailed = onAuthenticaionAttemptFailed;
+			this.onAuthenticationAttemptSuccess = onAuthenticationAttemptSuccess;
+			this.onAuthenticationAttemptFailed = onAuthenticationAttemptFailed;
         }
 	
         public override void Start()
@@ -37,12 +37,12 @@ namespace Services
 		{
 			if(!success)
 			{
-				LangUtils.InvokeEvent(onAuthenticaionAttemptFailed);
+				LangUtils.InvokeEvent(onAuthenticationAttemptFailed);
 				Finish ();
 			}
 			else
 			{
-				LangUtils.InvokeEvent(onAuthenticaionAttemptSuccess);
+				LangUtils.InvokeEvent(onAuthenticationAttemptSuccess);
 				Finish ();
 			}
 		}
