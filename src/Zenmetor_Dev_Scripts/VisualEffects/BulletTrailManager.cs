@@ -59,9 +59,9 @@ namespace Zenmetor.ContractKiller3
             if (_trails == null || _trails.Count == 0)
                 return;
     	
-    	    foreach (var trail in _trails.Values)
+    	    foreach (var list in _trails.Values)
     	    {
-    	        foreach (BulletTrail bt in trail)
+    	        foreach (BulletTrail bt in list)
     	        {
                     if (bt.gameObject.activeSelf)
                     {
