@@ -51,8 +51,7 @@ namespace Zenmetor.ContractKiller3
 		    {
 				if (d != null)
 		        {
-			        var da = d.GetActor();
-			        action(da);
+			        action(d.GetActor());
 		        }
 		    }
 	    }
@@ -74,7 +73,7 @@ namespace Zenmetor.ContractKiller3
         private void SetDoorLocksCountBasedOnBaseUpgradeTier()
         {
             var baseUpgradeTier = PrototypeGame.Mission.BaseUpgradeTier;
-            var doorLockCount = GetDoorLockcCountFromBaseTier(baseUpgradeTier);
+            var doorLockCount = GetDoorLockCountFromBaseTier(baseUpgradeTier);
 
             for (var i = DoorLocks.Count - doorLockCount; i > 0; --i)
             {
@@ -89,7 +88,7 @@ namespace Zenmetor.ContractKiller3
             Destroy(lockToDestroy.gameObject);
         }
 
-        private static int GetDoorLockcCountFromBaseTier(int baseUpgradeTier)
+        private static int GetDoorLockCountFromBaseTier(int baseUpgradeTier)
         {
             var refs = Env.play.reference.GetAll<DoorLocksCountRef>();
             var countRef = refs.Find(r => r.baseUpgradeTier == baseUpgradeTier);
@@ -124,15 +123,15 @@ namespace Zenmetor.ContractKiller3
 
         private int GetActiveLocksCount()
         {
-            var unitCount = DoorLocks.Count;
-            foreach (DoorLock unit in DoorLocks)
+            var lockCount = DoorLocks.Count;
+            foreach (DoorLock doorLock in DoorLocks)
             {
-                if (unit == null)
+                if (doorLock == null)
                 {
-                    --unitCount;
+                    --lockCount;
                 }
             }
-            return unitCount;
+            return lockCount;
         }
 
         private void AllLocksDestroyedAction()
