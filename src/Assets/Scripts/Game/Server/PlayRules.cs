@@ -909,7 +909,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 					else
 					{
 						gameState.isFullEngergyCVAViewed = true;
-						List<CVAOfferRef> fullEnergyOffers = GetAvailableCVAOffersByType(1, CVAOfferRef.MissionResultType.None, CVAOfferRef.EnergyEventType.EveryTime);
+						List<CVAOfferRef> fullEnergyOffers = GetAvailableCVAOffersByType((int)CVAOfferRef.MissionType.None, CVAOfferRef.MissionResultType.None, CVAOfferRef.EnergyEventType.EveryTime);
 						if (fullEnergyOffers.Count > 0)
 						{
 							CVAOfferRef fullEnergyOffer = fullEnergyOffers[0];
@@ -1738,7 +1738,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 			if (mission != null && reference.Find<PVPWalledGardenBotRef>(mission.id) == null && !mission.block_cva)
 			{
 				bool missionIsAssault = mission.room_wave_sets.First().Weapon1 == WeaponType.Assault;
-				List<CVAOfferRef> cvaOffers = GetAvailableCVAOffersByType(2 | (missionIsAssault ? 8 : 4), win ? CVAOfferRef.MissionResultType.Win : CVAOfferRef.MissionResultType.Lose, CVAOfferRef.EnergyEventType.None);
+				List<CVAOfferRef> cvaOffers = GetAvailableCVAOffersByType((int)(CVAOfferRef.MissionType.PVE | (missionIsAssault ? CVAOfferRef.MissionType.PVEShort : CVAOfferRef.MissionType.PVELong)), win ? CVAOfferRef.MissionResultType.Win : CVAOfferRef.MissionResultType.Lose, CVAOfferRef.EnergyEventType.None);
 				if (cvaOffers.Count > 0)
 				{
 					return cvaOffers.First();
@@ -1756,7 +1756,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 			if (gameState.PlayerData.EnergyBars == 0)
 			{
 				CVAOfferRef.EnergyEventType energyEvent = ((!gameState.isFullEngergyCVAViewed) ? CVAOfferRef.EnergyEventType.FullLost : CVAOfferRef.EnergyEventType.FullLostRepeat);
-				List<CVAOfferRef> fullEnergyOffers = GetAvailableCVAOffersByType(1, CVAOfferRef.MissionResultType.None, energyEvent);
+				List<CVAOfferRef> fullEnergyOffers = GetAvailableCVAOffersByType((int)CVAOfferRef.MissionType.None, CVAOfferRef.MissionResultType.None, energyEvent);
 				if (fullEnergyOffers.Count > 0)
 				{
 					return fullEnergyOffers.First();
@@ -1764,7 +1764,7 @@ namespace Zenmetor.ContractKiller3.Game.Server
 			}
 			BaseRoomSetRef baseRoomSet = reference.Get<BaseRoomSetRef>(gameState.ActiveDuelData.opponentRoomSetId);
 			bool enemyBaseAssault = baseRoomSet.roomSets.First().Weapon1 == WeaponType.Assault;
-			List<CVAOfferRef> cvaOffers = GetAvailableCVAOffersByType(16 | (enemyBaseAssault ? 64 : 32), win ? CVAOfferRef.MissionResultType.Win : CVAOfferRef.MissionResultType.Lose, CVAOfferRef.EnergyEventType.None);
+			List<CVAOfferRef> cvaOffers = GetAvailableCVAOffersByType((int)(CVAOfferRef.MissionType.PVP | (enemyBaseAssault ? CVAOfferRef.MissionType.PVPShort : CVAOfferRef.MissionType.PVPLong)), win ? CVAOfferRef.MissionResultType.Win : CVAOfferRef.MissionResultType.Lose, CVAOfferRef.EnergyEventType.None);
 			if (cvaOffers.Count > 0)
 			{
 				return cvaOffers.First();
