@@ -95,11 +95,11 @@ namespace Zenmetor.ContractKiller3.Game.Server
 		{
 			List<PlayerLevelRef> levels = reference.GetAll<PlayerLevelRef>().FindAll((PlayerLevelRef l) => l.level_experience <= experience);
 			PlayerLevelRef max = null;
-			foreach (PlayerLevelRef ref2 in levels)
+			foreach (PlayerLevelRef levelRef in levels)
 			{
-				if ((max == null) || (ref2.level_index > max.level_index))
+				if ((max == null) || (levelRef.level_index > max.level_index))
 				{
-					max = ref2;
+					max = levelRef;
 				}
 			}
 			return max;
@@ -619,21 +619,21 @@ namespace Zenmetor.ContractKiller3.Game.Server
 
 		public bool IsMissionRequirementsMet(string id)
 		{
-			bool requirmentsAreMet = true;
+			bool requirementsAreMet = true;
 			MissionRef missionRef = this.reference.Get<MissionRef>(id);
 			if (missionRef.mission_type != MissionType.trial && missionRef.weapon_required != WeaponType.None)
 			{
 				PlayerWeaponRef weaponRef = GetEquippedWeaponByType(missionRef.weapon_required);
 				if (weaponRef != null)
 				{
-					requirmentsAreMet = GetPower(weaponRef.id, weaponRef) >= missionRef.weapon_power_required;
+					requirementsAreMet = GetPower(weaponRef.id, weaponRef) >= missionRef.weapon_power_required;
 				}
 				else
 				{
-					requirmentsAreMet = false;
+					requirementsAreMet = false;
 				}
 			}
-			return requirmentsAreMet;
+			return requirementsAreMet;
 		}
 
 		private bool IsMissionLocked(string id)
@@ -1132,10 +1132,10 @@ namespace Zenmetor.ContractKiller3.Game.Server
 
 		public void EquipShield(StoreItemRef item, DateTime startTime)
 		{
-			ShieldRef sheildRef = reference.Get<ShieldRef>(item.Get_item_id());
+			ShieldRef shieldRef = reference.Get<ShieldRef>(item.Get_item_id());
 			this.RemoveAllShields(startTime);
-			AddShield(sheildRef, startTime);
-			_callbackReceiver.OnEquipItem(sheildRef.id);
+			AddShield(shieldRef, startTime);
+			_callbackReceiver.OnEquipItem(shieldRef.id);
 		}
 
 		public void GiveRewardForMysteryBox(string rewardItemId)
@@ -1153,8 +1153,8 @@ namespace Zenmetor.ContractKiller3.Game.Server
 			int maxEnergy = GetMaxEnergy();
 			if (result < maxEnergy)
 			{
-				DateTime lastTimeEnergyIncreace = gameState.PlayerData.LastEnergyWaistOrRestore;
-				double timerSecondsCount = (now - lastTimeEnergyIncreace).TotalSeconds;
+				DateTime lastTimeEnergyIncrease = gameState.PlayerData.LastEnergyWaistOrRestore;
+				double timerSecondsCount = (now - lastTimeEnergyIncrease).TotalSeconds;
 				int energyRestoreTime = this.reference.GetInt("energy_restore_time");
 				int energyCountToIncrease = (int)(timerSecondsCount / energyRestoreTime);
 				int energyAllow = (energyCountToIncrease < maxEnergy - result) ? energyCountToIncrease : (maxEnergy - result);
@@ -1162,8 +1162,8 @@ namespace Zenmetor.ContractKiller3.Game.Server
 				{
 					result += energyAllow;
 					TimeSpan timer = new TimeSpan(0, 0, energyAllow * energyRestoreTime);
-					lastTimeEnergyIncreace += timer;
-					UpdateEnergyParams(result, lastTimeEnergyIncreace);
+					lastTimeEnergyIncrease += timer;
+					UpdateEnergyParams(result, lastTimeEnergyIncrease);
 				}
 			}
 			return result;
@@ -1490,10 +1490,10 @@ namespace Zenmetor.ContractKiller3.Game.Server
 		public int GetCollectableSupplyCount(DateTime currentTime)
 		{
 			int availableSupplyCount = GetAvailableSupply(currentTime);
-			int vaultCap = (int)GetInitBaseParameter(BaseUpgradeRef.Type.vault_cap) - gameState.Inventory.ThirdCurrency;
-			if (vaultCap > 0)
+			int freeVaultSpace = (int)GetInitBaseParameter(BaseUpgradeRef.Type.vault_cap) - gameState.Inventory.ThirdCurrency;
+			if (freeVaultSpace > 0)
 			{
-				return Math.Min(vaultCap, availableSupplyCount);
+				return Math.Min(freeVaultSpace, availableSupplyCount);
 			}
 			return 0;
 		}
