@@ -1700,21 +1700,20 @@ namespace Zenmetor.ContractKiller3.Game.Server
 				UnitSetId = botRef.unit_set_id,
 				Upgrades = new List<string>()
 			};
-			OpponentStats opponent = new OpponentStats
+			return new OpponentStats
 			{
 				name = string.Empty,
 				level = botRef.level,
 				victoryPoints = botRef.VP,
 				baseData = baseData
 			};
-			return opponent;
 		}
 
 		public DuelData CreateWalledGardenDuelData(PVPWalledGardenBotRef botRef)
 		{
 			RewardRef rewardWin = reference.Get<RewardRef>(botRef.reward_id_win);
 			RewardRef rewardLose = reference.Get<RewardRef>(botRef.reward_id_lose);
-			DuelData duelData = new DuelData
+			return new DuelData
 			{
 				opponentRoomSetId = botRef.room_set_id,
 				resultSelf = new DuelResultData
@@ -1729,7 +1728,6 @@ namespace Zenmetor.ContractKiller3.Game.Server
 					victoryPointsOnLose = rewardWin.vp
 				}
 			};
-			return duelData;
 		}
 
 		public CVAOfferRef GetCVAOffer(bool win)
