@@ -128,7 +128,7 @@ namespace Services
 			static MailMessage CreateAttackTestMessage(string nickname, bool win, int rewardFromVault, int rewardFromSupply, int exp, int vp)
 			{
 				_messageNumber++;
-				MailMessage message = new MailMessage()
+				return new MailMessage()
 					{
 						id = "email_id_" + nickname + "_" + _messageNumber,
 									fromPlayerInfo = new PlayerInfo("uid_" + nickname, nickname),
@@ -138,13 +138,12 @@ namespace Services
 									isRead = GetRandomBool(),
 									createDate = Env.serverTime.UtcNow
 								};
-								return message;
 							}
 		
 			static MailMessage CreateDefenseTestMessage(string nickname, bool win, bool attackedByRevenge, int vp, int rewardFromVault, int rewardFromSupply)
 			{
 				_messageNumber++;
-				MailMessage message = new MailMessage()
+				return new MailMessage()
 					{
 						id = "email_id_" + nickname + "_" + _messageNumber,
 									fromPlayerInfo = new PlayerInfo("uid_" + nickname, nickname),
@@ -154,13 +153,12 @@ namespace Services
 									isRead = GetRandomBool(),
 									createDate = Env.serverTime.UtcNow
 								};
-								return message;
 							}
 		
 			static MailMessage CreatePVPEventFinishedTestMessage(long rank, string eventID)
 			{
 				_messageNumber++;
-				MailMessage message = new MailMessage()
+				return new MailMessage()
 					{
 						id = "email_id_" + _messageNumber,
 									fromPlayerInfo = new PlayerInfo("uid_PVPEvent", "PVPEvent"),
@@ -170,7 +168,6 @@ namespace Services
 									isRead = false,
 									createDate = Env.serverTime.UtcNow
 								};
-								return message;
 							}
 		
 			static string CreateTestAttackMessageBody(bool win, int rewardFromVault, int rewardFromSupply, int exp, int vp)
