@@ -38,17 +38,17 @@ namespace Services
 			return _markedAsReadMailsInQueue == 0 && !_receiveMailInProgress;
 		}
 
-		public void GetMail(Action<GetMailResponse> onMailReceived, Action onMailRecieveFailed, int page, bool unreadMessagesOnly)
+		public void GetMail(Action<GetMailResponse> onMailReceived, Action onMailReceiveFailed, int page, bool unreadMessagesOnly)
 		{
-			GetMail(onMailReceived, onMailRecieveFailed, page, unreadMessagesOnly, new List<string>());
+			GetMail(onMailReceived, onMailReceiveFailed, page, unreadMessagesOnly, new List<string>());
 		}
 
-		public void GetMail(Action<GetMailResponse> onMailReceived, Action onMailRecieveFailed, int page, bool unreadMessagesOnly, List<string> tags)
+		public void GetMail(Action<GetMailResponse> onMailReceived, Action onMailReceiveFailed, int page, bool unreadMessagesOnly, List<string> tags)
 		{
 			if (!IsReadyToGetMail())
 				return;
 
-			ReceiveMail(onMailReceived, onMailRecieveFailed, page, unreadMessagesOnly, tags);
+			ReceiveMail(onMailReceived, onMailReceiveFailed, page, unreadMessagesOnly, tags);
 		}
 
 		public void MarkMailAsReadCGS(string id, Action OnComplete)
@@ -164,7 +164,7 @@ namespace Services
 
 		#region network
 		/// <summary>Begins receive mail procedure</summary>
-		void ReceiveMail(Action<GetMailResponse> onMailReceived, Action onMailRecieveFailed, int page, bool unreadMessagesOnly, List<string> tags)
+		void ReceiveMail(Action<GetMailResponse> onMailReceived, Action onMailReceiveFailed, int page, bool unreadMessagesOnly, List<string> tags)
 		{
 			_receiveMailInProgress = true;
 
@@ -181,7 +181,7 @@ namespace Services
 						},
 						() =>
 						{
-							if (onMailRecieveFailed != null) onMailRecieveFailed();
+							if (onMailReceiveFailed != null) onMailReceiveFailed();
 							_receiveMailInProgress = false;
 						}, page, unreadMessagesOnly, tags);
 				}))
