@@ -23,7 +23,7 @@ namespace Zenmetor.ContractKiller3
 
         private void OnEnable()
         {
-            GetMailPageID(0);
+            GetMailPage(0);
         }
 
         private void OnDestroy()
@@ -69,18 +69,18 @@ namespace Zenmetor.ContractKiller3
             float yAccumulatedOffset = 0f;
             foreach(var it in plates)
             {
-                var width = it.GetHeight() * it.transform.localScale.y;
-                it.transform.SetLocalPosition(0, yAccumulatedOffset - width / 2f, 0);
-                yAccumulatedOffset -= width + 10;
+                var height = it.GetHeight() * it.transform.localScale.y;
+                it.transform.SetLocalPosition(0, yAccumulatedOffset - height / 2f, 0);
+                yAccumulatedOffset -= height + 10;
             }
         }
 
         void GetMail()
         {
-            GetMailPageID(0);
+            GetMailPage(0);
         }
 
-        void GetMailPageID(int page)
+        void GetMailPage(int page)
         {
             Env.CheckOnlineRestart();
             _page = page;
@@ -206,12 +206,12 @@ namespace Zenmetor.ContractKiller3
 
         public void OnNextPage()
         {
-            GetMailPageID(_page + 1);
+            GetMailPage(_page + 1);
         }
 
         public void OnPrevPage()
         {
-            GetMailPageID(_page - 1);
+            GetMailPage(_page - 1);
         }
 
         private List<Model.BaseUpgradeRef> GetOpponentBaseUpgrades(OpponentStats stats)
