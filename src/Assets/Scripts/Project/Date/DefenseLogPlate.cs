@@ -34,15 +34,15 @@ namespace Zenmetor.ContractKiller3
             plate.Message = message;
             plate.InitCommon(message.fromPlayerInfo.nickName, message.createDate.ToUniversalTime(), body.hadWin, body.vp, body.tcSupplyStolen + body.tcVaultStolen, scrollView);
 
-            var isRevengAvailable = !body.hadWin;
-            if(isRevengAvailable)
+            var isRevengeAvailable = !body.hadWin;
+            if(isRevengeAvailable)
             {
                 var isAlreadyRevenged = (revengedMails == null) || revengedMails.Find(mail => mail.Id.Equals(message.id)) != null;
-                isRevengAvailable = !isAlreadyRevenged;
+                isRevengeAvailable = !isAlreadyRevenged;
             }
 
             plate.DefenseWon = body.hadWin;
-            plate.RevengeButton.SetActive(isRevengAvailable);
+            plate.RevengeButton.SetActive(isRevengeAvailable);
             plate._onRevenge = onRevenge;
 
             plate.ToggleFullMode(false);
