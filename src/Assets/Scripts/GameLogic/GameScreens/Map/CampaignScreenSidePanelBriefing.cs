@@ -210,15 +210,15 @@ namespace Zenmetor.ContractKiller3
             if (playerWeaponRef != null)
             {
                 plate = Utils.Instantiate(WeaponPlatePrefab);
-                var screen = plate.GetComponent<WeaponPlate>();
-                screen.Init(playerWeaponRef);
-                screen.OnActivate();
+                var weaponPlate = plate.GetComponent<WeaponPlate>();
+                weaponPlate.Init(playerWeaponRef);
+                weaponPlate.OnActivate();
             }
             else
             {
                 plate = Utils.Instantiate(WeaponPlateEmptyPrefab);
-                var screen = plate.GetComponent<WeaponPlateEmpty>();
-                screen.Init(type);
+                var emptyPlate = plate.GetComponent<WeaponPlateEmpty>();
+                emptyPlate.Init(type);
             }
 
             plate.PlaceUnderAndApplyLayer(parent);
