@@ -47,9 +47,9 @@ namespace Zenmetor.ContractKiller3
 
         private void SetupUpgradeScreen(UpgradesScreen screen)
         {
-            var torsoPlate = GetBaseUpgradePlate(screen);
-            FocusOnTreeNodePlate(torsoPlate);
-            UpdateTopBoardCurrency(torsoPlate);
+            var upgradePlate = GetBaseUpgradePlate(screen);
+            FocusOnTreeNodePlate(upgradePlate);
+            UpdateTopBoardCurrency(upgradePlate);
         }
 
         private static void UpdateTopBoardCurrency(TreeNodePlate upgradeNodePlate)
