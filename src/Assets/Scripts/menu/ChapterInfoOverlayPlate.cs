@@ -16,7 +16,7 @@ namespace Zenmetor.ContractKiller3
 		public Transform ImageOffset;
 
 		public GameObject LoadingBarPlate;
-		public LabelLocalization LocadingLabel;
+		public LabelLocalization LoadingLabel;
 		public GameObject WarningSign;
 		public GameObject Button;
 		public LabelLocalization ButtonLabel;
@@ -39,11 +39,11 @@ namespace Zenmetor.ContractKiller3
 
 			if (_status == AssetBundlePack.Status.Loading)
 			{
-				float value = GetLoadedPathSize();
+				float value = GetLoadedPacksSize();
 				if (_cachedProgress != value)
 				{
 					_cachedProgress = value;
-					LocadingLabel.nonLocalizedText = string.Format("{0:0.00} / {1:0.00}mb", value, _loadingSize);
+					LoadingLabel.nonLocalizedText = string.Format("{0:0.00} / {1:0.00}mb", value, _loadingSize);
 				}
 			}
 		}
@@ -148,7 +148,7 @@ namespace Zenmetor.ContractKiller3
 			UpdateStatus(true);
 		}
 
-		private float GetLoadedPathSize()
+		private float GetLoadedPacksSize()
 		{
 			float retValue = 0;
 			for (int i = 0; i < _packs.Count; i++)
