@@ -186,7 +186,7 @@ public class DailyActivitiesManager : MonoBehaviour {
 		}
 	}
 
-	public void TryNotifiHalfTimeMission()
+	public void TryNotifyHalfTimeMission()
 	{
 		int missionTargetTime = PrototypeGame.Mission.Ref.time;
 		int halfTime = missionTargetTime/2;

@@ -230,7 +230,7 @@ namespace Services
 				if (missionResult.win)
 				{
 					DailyActivitiesManager.Instance.NotifyActivitiesManager(DailyActivitiesManager.ActivitiesType.mission_win);
-					DailyActivitiesManager.Instance.TryNotifiHalfTimeMission();
+					DailyActivitiesManager.Instance.TryNotifyHalfTimeMission();
 				}
 			}
 
