@@ -6,7 +6,7 @@ namespace Services
 	{
 		private int _suppliedCheckedCount;
 		private float _timeFromLastCheck;
-		private float _timeBoard = 1.0f;
+		private float _timeThreshold = 1.0f;
 		private bool _waitCollect = false;
 		private BaseDescriptor _baseDescriptor = null;
 		
@@ -105,7 +105,7 @@ namespace Services
 			if (GlucnUpdate.Instance.Update)
 				return;
 
-			if(_timeFromLastCheck > _timeBoard)
+			if(_timeFromLastCheck > _timeThreshold)
 			{
 				var updatedSupplyCount = Env.play.rules.GetAvailableSupply(Env.serverTime.UtcNow);
 				if(updatedSupplyCount != _suppliedCheckedCount)
@@ -134,7 +134,7 @@ namespace Services
 		{
 			_baseDescriptor = Env.play.GetEquippedBaseDescriptor();
 			UpdateSupplyCount();
-			_timeBoard = (1f * 3600f) / _baseDescriptor.tc_generation_per_hour;
+			_timeThreshold = (1f * 3600f) / _baseDescriptor.tc_generation_per_hour;
 			GameMessenger.Get<MessageBaseUpgraded>().Send();
 		}
 		
