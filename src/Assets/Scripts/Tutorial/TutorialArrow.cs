@@ -14,7 +14,7 @@ namespace Zenmetor.ContractKiller3
 
 		public void PointAt(TutorialElement element, UIWidget.Pivot pivot)
 		{
-			PointAt(element != null ? (UIWidget)element.GetSpriteRect() : null, pivot);
+			PointAt(element != null ? element.GetSpriteRect() : null, pivot);
 		}
 
 		public void PointAt(UIWidget widget, UIWidget.Pivot pivot)
