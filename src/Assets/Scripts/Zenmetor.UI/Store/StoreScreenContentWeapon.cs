@@ -252,8 +252,8 @@ namespace Zenmetor.ContractKiller3
             }
 
 
-            var canBeEquiped = hasItem && !isEquipped;
-            EquipButton.SetActive( canBeEquiped );
+            var canBeEquipped = hasItem && !isEquipped;
+            EquipButton.SetActive( canBeEquipped );
             EquippedPlate.SetActive( isEquipped );
 
             bool canUpgrade = hasItem && !TutorialProps.HideWeaponUpgrade;
